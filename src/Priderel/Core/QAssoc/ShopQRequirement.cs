@@ -1,0 +1,8 @@
+using Priderel.Core.QAssoc.BaseClasses;
+
+namespace Priderel.Core.QAssoc
+{
+    public class ShopQRequirement : BaseQRequirement
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace Priderel.Core.Strategies
+{
+    public class MobileCurrencyUse
+    {
+        public NexUseLog NexUseLog { get; set; }
+    }
+}
