@@ -1,0 +1,177 @@
+// Stand-in for the Unity engine: components, behaviours and the MonoBehaviour life cycle.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Reflection;
+
+namespace UnityEngine
+{
+    public partial class Component : Object
+    {
+        internal GameObject gameObjectValue;
+        public GameObject gameObject => gameObjectValue;
+        public Transform transform => gameObjectValue?.transform;
+        public string tag { get => gameObject.tag; set => gameObject.tag = value; }
+        public bool CompareTag(string tag) { return gameObject.tag == tag; }
+
+        public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
+        public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
+        public T[] GetComponents<T>() { return gameObject.GetComponents<T>(); }
+        public void GetComponents<T>(List<T> results) { gameObject.GetComponents(results); }
+        public Component[] GetComponents(Type type) { return gameObject.GetComponents(type); }
+        public T GetComponentInChildren<T>() { return gameObject.GetComponentInChildren<T>(); }
+        public T GetComponentInChildren<T>(bool includeInactive) { return gameObject.GetComponentInChildren<T>(includeInactive); }
+        public T[] GetComponentsInChildren<T>() { return gameObject.GetComponentsInChildren<T>(); }
+        public T[] GetComponentsInChildren<T>(bool includeInactive) { return gameObject.GetComponentsInChildren<T>(includeInactive); }
+        public void GetComponentsInChildren<T>(bool includeInactive, List<T> results) { gameObject.GetComponentsInChildren(includeInactive, results); }
+        public T GetComponentInParent<T>() { return gameObject.GetComponentInParent<T>(); }
+        public T[] GetComponentsInParent<T>(bool includeInactive = false) { return gameObject.GetComponentsInParent<T>(includeInactive); }
+        public void SendMessage(string methodName, object value = null) { gameObject.SendMessage(methodName, value); }
+
+        internal virtual void ResetForClone() { destroyed = false; }
+
+        internal void DestroyComponent(bool remove = true)
+        {
+            if (destroyed) return;
+            if (this is Transform && remove) { gameObject.DestroyTree(); return; }
+            if (this is Behaviour b) b.OnDestroyed();
+            destroyed = true;
+            if (remove) gameObject.components.Remove(this);
+        }
+    }
+
+    public partial class Behaviour : Component
+    {
+        bool enabledValue = true;
+        internal bool awoken, started, onEnabled;
+
+        public bool enabled
+        {
+            get => enabledValue;
+            set
+            {
+                if (enabledValue == value) return;
+                enabledValue = value;
+                if (gameObject == null || !gameObject.IsLive) return;
+                if (value) OnBecameActive(); else if (onEnabled) { onEnabled = false; LifeCycle.Call(this, "OnDisable"); }
+            }
+        }
+        public bool isActiveAndEnabled => enabledValue && gameObject != null && gameObject.activeInHierarchy;
+
+        internal override void ResetForClone() { base.ResetForClone(); awoken = started = onEnabled = false; }
+
+        internal void OnBecameActive()
+        {
+            if (destroyed || !gameObject.IsLive) return;
+            if (!awoken)
+            {
+                awoken = true;
+                EngineLoop.Register(this);
+                LifeCycle.Call(this, "Awake");
+                if (destroyed || !gameObject.IsLive) return;
+            }
+            if (enabledValue && !onEnabled)
+            {
+                onEnabled = true;
+                LifeCycle.Call(this, "OnEnable");
+            }
+        }
+
+        internal void OnBecameInactive()
+        {
+            if (onEnabled) { onEnabled = false; LifeCycle.Call(this, "OnDisable"); }
+            (this as MonoBehaviour)?.StopAllCoroutines();
+        }
+
+        internal void OnDestroyed()
+        {
+            if (onEnabled) { onEnabled = false; LifeCycle.Call(this, "OnDisable"); }
+            (this as MonoBehaviour)?.StopAllCoroutines();
+            if (awoken) LifeCycle.Call(this, "OnDestroy");
+            EngineLoop.Unregister(this);
+        }
+    }
+
+    public partial class MonoBehaviour : Behaviour
+    {
+        internal readonly List<Coroutine> coroutines = new List<Coroutine>();
+        public bool useGUILayout { get; set; }
+
+        internal override void ResetForClone()
+        {
+            base.ResetForClone();
+            typeof(MonoBehaviour).GetField(nameof(coroutines), BindingFlags.Instance | BindingFlags.NonPublic).SetValue(this, new List<Coroutine>());
+        }
+
+        public Coroutine StartCoroutine(IEnumerator routine)
+        {
+            if (routine == null) throw new ArgumentNullException(nameof(routine));
+            if (!gameObject.activeInHierarchy)
+                throw new InvalidOperationException("Coroutine couldn't be started because the the game object '" + name + "' is inactive!");
+            var c = new Coroutine(this, routine);
+            coroutines.Add(c);
+            c.Step();
+            return c;
+        }
+        public Coroutine StartCoroutine(string methodName)
+        {
+            var m = GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+            return StartCoroutine((IEnumerator)m.Invoke(this, null));
+        }
+        public void StopCoroutine(Coroutine routine) { routine?.Stop(); }
+        public void StopCoroutine(IEnumerator routine) { foreach (var c in coroutines.ToArray()) if (c.Routine == routine) c.Stop(); }
+        public void StopAllCoroutines() { foreach (var c in coroutines.ToArray()) c.Stop(); }
+
+        public void Invoke(string methodName, float time) { StartCoroutine(InvokeLater(methodName, time, -1f)); }
+        public void InvokeRepeating(string methodName, float time, float repeatRate) { StartCoroutine(InvokeLater(methodName, time, repeatRate)); }
+        public void CancelInvoke() { foreach (var c in coroutines.ToArray()) if (c.InvokeName != null) c.Stop(); }
+        public void CancelInvoke(string methodName) { foreach (var c in coroutines.ToArray()) if (c.InvokeName == methodName) c.Stop(); }
+        public bool IsInvoking(string methodName) { return coroutines.Exists(c => c.InvokeName == methodName && !c.Done); }
+
+        IEnumerator InvokeLater(string methodName, float time, float repeat)
+        {
+            coroutines[coroutines.Count - 1].InvokeName = methodName;
+            yield return new WaitForSeconds(time);
+            var m = GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+            do
+            {
+                m.Invoke(this, null);
+                if (repeat < 0f) yield break;
+                yield return new WaitForSeconds(repeat);
+            } while (true);
+        }
+
+        public static void print(object message) { Debug.Log(message); }
+    }
+
+    /// <summary>Calls a behaviour's life-cycle messages (Awake, Start, Update...) by name, as the engine does.</summary>
+    internal static class LifeCycle
+    {
+        static readonly Dictionary<(Type, string), MethodInfo> cache = new Dictionary<(Type, string), MethodInfo>();
+
+        internal static MethodInfo Find(Type type, string message)
+        {
+            if (cache.TryGetValue((type, message), out var m)) return m;
+            for (var t = type; t != null && t != typeof(MonoBehaviour) && m == null; t = t.BaseType)
+                m = t.GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
+            return cache[(type, message)] = m;
+        }
+
+        internal static bool Has(Behaviour b, string message) { return Find(b.GetType(), message) != null; }
+
+        internal static void Call(Behaviour b, string message)
+        {
+            var m = Find(b.GetType(), message);
+            if (m == null) return;
+            try
+            {
+                var result = m.Invoke(b, null);
+                if (result is IEnumerator routine && b is MonoBehaviour mb && mb.gameObject.activeInHierarchy) mb.StartCoroutine(routine);
+            }
+            catch (TargetInvocationException e)
+            {
+                Debug.LogException(e.InnerException ?? e);
+            }
+        }
+    }
+}

@@ -1,0 +1,182 @@
+// Stand-in for the Unity engine: time, logging and the scene list that the host fills.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public static partial class Time
+    {
+        static readonly System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
+        public static float time { get; private set; }
+        public static float unscaledTime { get; private set; }
+        public static float deltaTime { get; private set; }
+        public static float unscaledDeltaTime { get; private set; }
+        public static float fixedDeltaTime { get; set; } = 0.02f;
+        public static float fixedTime => time;
+        public static float timeScale { get; set; } = 1f;
+        public static float timeSinceLevelLoad => time;
+        public static int frameCount { get; private set; }
+        public static float realtimeSinceStartup => (float)clock.Elapsed.TotalSeconds;
+
+        internal static void Advance(float dt)
+        {
+            unscaledDeltaTime = dt;
+            deltaTime = dt * timeScale;
+            unscaledTime += dt;
+            time += deltaTime;
+            frameCount++;
+        }
+    }
+
+    public enum LogType { Error = 0, Assert = 1, Warning = 2, Log = 3, Exception = 4 }
+
+    public static partial class Debug
+    {
+        /// <summary>Where the log goes; the host writes it to standard output.</summary>
+        public static Action<LogType, string> Sink = (type, message) => Console.Error.WriteLine("[" + type + "] " + message);
+        public static bool isDebugBuild => true;
+
+        public static void Log(object message) { Sink(LogType.Log, Convert.ToString(message)); }
+        public static void Log(object message, Object context) { Log(message); }
+        public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
+        public static void LogWarning(object message) { Sink(LogType.Warning, Convert.ToString(message)); }
+        public static void LogWarning(object message, Object context) { LogWarning(message); }
+        public static void LogWarningFormat(string format, params object[] args) { LogWarning(string.Format(format, args)); }
+        public static void LogError(object message) { Sink(LogType.Error, Convert.ToString(message)); }
+        public static void LogError(object message, Object context) { LogError(message); }
+        public static void LogErrorFormat(string format, params object[] args) { LogError(string.Format(format, args)); }
+        public static void LogException(Exception exception) { Sink(LogType.Exception, exception.ToString()); }
+        public static void LogException(Exception exception, Object context) { LogException(exception); }
+        public static void Assert(bool condition) { if (!condition) Sink(LogType.Assert, "Assertion failed"); }
+        public static void Assert(bool condition, object message) { if (!condition) Sink(LogType.Assert, Convert.ToString(message)); }
+        public static void DrawLine(Vector3 start, Vector3 end) { }
+        public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration = 0f) { }
+        public static void DrawRay(Vector3 start, Vector3 dir) { }
+        public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration = 0f) { }
+    }
+}
+
+namespace UnityEngine.SceneManagement
+{
+    public enum LoadSceneMode { Single = 0, Additive = 1 }
+
+    public struct Scene : IEquatable<Scene>
+    {
+        internal SceneData data;
+        internal Scene(SceneData d) { data = d; }
+        public string name => data?.Name;
+        public string path => data?.Name;
+        public int buildIndex => data?.BuildIndex ?? -1;
+        public bool isLoaded => data != null && data.Loaded;
+        public bool IsValid() { return data != null; }
+        public int rootCount => GetRootGameObjects().Length;
+        public GameObject[] GetRootGameObjects()
+        {
+            var d = data;
+            return GameObject.Live.Where(g => g.transform.parent == null && g.sceneValue.data == d).ToArray();
+        }
+        public void GetRootGameObjects(List<GameObject> roots) { roots.Clear(); roots.AddRange(GetRootGameObjects()); }
+        public bool Equals(Scene o) { return data == o.data; }
+        public override bool Equals(object o) { return o is Scene s && Equals(s); }
+        public override int GetHashCode() { return data?.GetHashCode() ?? 0; }
+        public static bool operator ==(Scene a, Scene b) { return a.data == b.data; }
+        public static bool operator !=(Scene a, Scene b) { return a.data != b.data; }
+    }
+
+    internal class SceneData
+    {
+        public string Name;
+        public int BuildIndex;
+        public bool Loaded;
+    }
+
+    public static partial class SceneManager
+    {
+        /// <summary>The scenes the host knows, by name: each builds its root objects when loaded.</summary>
+        public static readonly Dictionary<string, Action> Scenes = new Dictionary<string, Action>();
+        static readonly List<SceneData> loaded = new List<SceneData>();
+        static SceneData active, building;
+        internal static readonly Scene DontDestroyScene = new Scene(new SceneData { Name = "DontDestroyOnLoad", BuildIndex = -1, Loaded = true });
+
+        public static event Action<Scene, LoadSceneMode> sceneLoaded;
+        public static event Action<Scene> sceneUnloaded;
+        public static event Action<Scene, Scene> activeSceneChanged;
+
+        internal static Scene SceneForNewObjects
+        {
+            get
+            {
+                if (building != null) return new Scene(building);
+                if (active == null) { active = new SceneData { Name = "Untitled", BuildIndex = -1, Loaded = true }; loaded.Add(active); }
+                return new Scene(active);
+            }
+        }
+
+        public static int sceneCount => loaded.Count;
+        public static int sceneCountInBuildSettings => Scenes.Count;
+        public static Scene GetActiveScene() { var _ = SceneForNewObjects; return new Scene(active); }
+        public static bool SetActiveScene(Scene scene)
+        {
+            if (!scene.isLoaded) return false;
+            var old = GetActiveScene();
+            active = scene.data;
+            activeSceneChanged?.Invoke(old, scene);
+            return true;
+        }
+        public static Scene GetSceneAt(int index) { return new Scene(loaded[index]); }
+        public static Scene GetSceneByName(string name) { return new Scene(loaded.FirstOrDefault(s => s.Name == name)); }
+        public static Scene CreateScene(string name)
+        {
+            var d = new SceneData { Name = name, BuildIndex = -1, Loaded = true };
+            loaded.Add(d);
+            return new Scene(d);
+        }
+        public static void MoveGameObjectToScene(GameObject go, Scene scene) { go.transform.root.gameObject.sceneValue = scene; }
+
+        public static void LoadScene(string name) { LoadScene(name, LoadSceneMode.Single); }
+        public static void LoadScene(string name, LoadSceneMode mode) { Load(name, mode); }
+        public static void LoadScene(int buildIndex) { LoadScene(Scenes.Keys.ElementAt(buildIndex)); }
+        public static AsyncOperation LoadSceneAsync(string name) { return LoadSceneAsync(name, LoadSceneMode.Single); }
+        public static AsyncOperation LoadSceneAsync(int buildIndex) { return LoadSceneAsync(Scenes.Keys.ElementAt(buildIndex)); }
+        public static AsyncOperation LoadSceneAsync(string name, LoadSceneMode mode)
+        {
+            var op = new AsyncOperation();
+            EngineLoop.AtEndOfFrame(() => { Load(name, mode); op.Complete(); });
+            return op;
+        }
+        public static AsyncOperation UnloadSceneAsync(string name) { return UnloadSceneAsync(GetSceneByName(name)); }
+        public static AsyncOperation UnloadSceneAsync(Scene scene)
+        {
+            var op = new AsyncOperation();
+            EngineLoop.AtEndOfFrame(() => { Unload(scene.data); op.Complete(); });
+            return op;
+        }
+
+        static void Load(string name, LoadSceneMode mode)
+        {
+            if (!Scenes.TryGetValue(name, out var build))
+                throw new ArgumentException("Scene '" + name + "' couldn't be loaded because it is not known to the host.");
+            if (mode == LoadSceneMode.Single)
+                foreach (var s in loaded.ToList()) Unload(s);
+            var d = new SceneData { Name = name, BuildIndex = Scenes.Keys.ToList().IndexOf(name) };
+            loaded.Add(d);
+            if (mode == LoadSceneMode.Single || active == null) active = d;
+            building = d;
+            try { build(); }
+            finally { building = null; }
+            d.Loaded = true;
+            sceneLoaded?.Invoke(new Scene(d), mode);
+        }
+
+        static void Unload(SceneData d)
+        {
+            if (d == null) return;
+            foreach (var go in GameObject.Live.Where(g => g.transform.parent == null && g.sceneValue.data == d).ToList()) go.DestroyTree();
+            loaded.Remove(d);
+            d.Loaded = false;
+            if (active == d) active = loaded.FirstOrDefault();
+            sceneUnloaded?.Invoke(new Scene(d));
+        }
+    }
+}

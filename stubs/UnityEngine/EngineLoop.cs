@@ -1,0 +1,159 @@
+// Stand-in for the Unity engine: the frame loop that drives behaviours, coroutines and delayed destruction.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+    /// <summary>The stand-in's player loop: the host (or a test) calls <see cref="Frame"/> to run one frame.</summary>
+    public static class EngineLoop
+    {
+        static readonly List<Behaviour> behaviours = new List<Behaviour>();
+        static readonly List<(Object obj, float at)> pendingDestroy = new List<(Object, float)>();
+        static readonly List<Action> endOfFrame = new List<Action>();
+
+        /// <summary>Called after each frame's updates, before the end of the frame (UniRx, DOTween and the like hook in here).</summary>
+        public static event Action<float> OnUpdate;
+        public static event Action OnLateUpdate;
+        /// <summary>How many frames have run.</summary>
+        public static int FrameCount { get; private set; }
+
+        internal static void Register(Behaviour b) { if (!behaviours.Contains(b)) behaviours.Add(b); }
+        internal static void Unregister(Behaviour b) { behaviours.Remove(b); }
+        internal static void DestroyLater(Object obj, float delay) { pendingDestroy.Add((obj, Time.time + delay)); }
+        internal static void DestroyAtEndOfFrame(Object obj) { pendingDestroy.Add((obj, float.MinValue)); }
+        internal static void AtEndOfFrame(Action a) { endOfFrame.Add(a); }
+
+        /// <summary>Runs one frame of <paramref name="deltaTime"/> seconds: Start, FixedUpdate, Update, coroutines, LateUpdate, destruction.</summary>
+        public static void Frame(float deltaTime)
+        {
+            Time.Advance(deltaTime);
+            FrameCount++;
+            foreach (var b in Live()) if (!b.started && b.isActiveAndEnabled) { b.started = true; LifeCycle.Call(b, "Start"); }
+            foreach (var b in Live()) if (b.started && b.isActiveAndEnabled) LifeCycle.Call(b, "FixedUpdate");
+            foreach (var b in Live()) if (b.started && b.isActiveAndEnabled) LifeCycle.Call(b, "Update");
+            foreach (var mb in Live().OfType<MonoBehaviour>())
+                foreach (var c in mb.coroutines.ToArray()) if (!c.Done && c.Ready(false)) c.Step();
+            OnUpdate?.Invoke(deltaTime);
+            foreach (var b in Live()) if (b.started && b.isActiveAndEnabled) LifeCycle.Call(b, "LateUpdate");
+            OnLateUpdate?.Invoke();
+            foreach (var mb in Live().OfType<MonoBehaviour>())
+                foreach (var c in mb.coroutines.ToArray()) if (!c.Done && c.Ready(true)) c.Step();
+            var actions = endOfFrame.ToArray(); endOfFrame.Clear();
+            foreach (var a in actions) a();
+            foreach (var d in pendingDestroy.Where(p => p.at <= Time.time).ToList())
+            {
+                pendingDestroy.Remove(d);
+                Object.DestroyNow(d.obj);
+            }
+        }
+
+        /// <summary>Runs frames of <paramref name="step"/> seconds until <paramref name="seconds"/> of game time have passed.</summary>
+        public static void Run(float seconds, float step = 1f / 30f)
+        {
+            for (float t = 0; t < seconds; t += step) Frame(step);
+        }
+
+        static Behaviour[] Live() { return behaviours.Where(b => !b.destroyed && b.gameObject != null && b.gameObject.IsLive).ToArray(); }
+    }
+
+    public class YieldInstruction { }
+
+    public sealed class Coroutine : YieldInstruction
+    {
+        readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
+        readonly MonoBehaviour owner;
+        object waitingOn;
+        internal string InvokeName;
+        internal IEnumerator Routine { get; }
+        internal bool Done { get; private set; }
+
+        internal Coroutine(MonoBehaviour owner, IEnumerator routine) { this.owner = owner; Routine = routine; stack.Push(routine); }
+
+        internal void Stop() { Done = true; owner.coroutines.Remove(this); }
+
+        /// <summary>Whether what the routine yielded has come to pass (at the end of the frame or in the update).</summary>
+        internal bool Ready(bool endOfFrame)
+        {
+            switch (waitingOn)
+            {
+                case null: return !endOfFrame;
+                case WaitForEndOfFrame _: return endOfFrame;
+                case WaitForSeconds w: return !endOfFrame && Time.time >= w.Until;
+                case WaitForSecondsRealtime r: return !endOfFrame && !r.keepWaiting;
+                case CustomYieldInstruction c: return !endOfFrame && !c.keepWaiting;
+                case Coroutine other: return !endOfFrame && other.Done;
+                case AsyncOperation op: return !endOfFrame && op.isDone;
+                default: return !endOfFrame;
+            }
+        }
+
+        internal void Step()
+        {
+            while (!Done)
+            {
+                var top = stack.Peek();
+                bool moved;
+                try { moved = top.MoveNext(); }
+                catch (Exception e) { Debug.LogException(e); Stop(); return; }
+                if (!moved)
+                {
+                    stack.Pop();
+                    if (stack.Count == 0) { Stop(); return; }
+                    continue;
+                }
+                var yielded = top.Current;
+                if (yielded is IEnumerator nested) { stack.Push(nested); continue; }
+                if (yielded is WaitForSeconds w) w.Until = Time.time + w.Seconds;
+                waitingOn = yielded;
+                return;
+            }
+        }
+    }
+
+    public sealed class WaitForSeconds : YieldInstruction
+    {
+        internal readonly float Seconds;
+        internal float Until;
+        public WaitForSeconds(float seconds) { Seconds = seconds; }
+    }
+    public sealed class WaitForEndOfFrame : YieldInstruction { }
+    public sealed class WaitForFixedUpdate : YieldInstruction { }
+
+    public abstract class CustomYieldInstruction : IEnumerator
+    {
+        public abstract bool keepWaiting { get; }
+        public object Current => null;
+        public bool MoveNext() { return keepWaiting; }
+        public virtual void Reset() { }
+    }
+    public class WaitForSecondsRealtime : CustomYieldInstruction
+    {
+        readonly float until;
+        public WaitForSecondsRealtime(float time) { until = Time.realtimeSinceStartup + time; }
+        public override bool keepWaiting => Time.realtimeSinceStartup < until;
+    }
+    public sealed class WaitUntil : CustomYieldInstruction
+    {
+        readonly Func<bool> predicate;
+        public WaitUntil(Func<bool> predicate) { this.predicate = predicate; }
+        public override bool keepWaiting => !predicate();
+    }
+    public sealed class WaitWhile : CustomYieldInstruction
+    {
+        readonly Func<bool> predicate;
+        public WaitWhile(Func<bool> predicate) { this.predicate = predicate; }
+        public override bool keepWaiting => predicate();
+    }
+
+    public class AsyncOperation : YieldInstruction
+    {
+        public bool isDone { get; internal set; }
+        public float progress => isDone ? 1f : 0f;
+        public bool allowSceneActivation { get; set; } = true;
+        public int priority { get; set; }
+        public event Action<AsyncOperation> completed;
+        internal void Complete() { isDone = true; completed?.Invoke(this); }
+    }
+}
