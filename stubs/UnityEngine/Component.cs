@@ -62,7 +62,8 @@ namespace UnityEngine
 
         internal void OnBecameActive()
         {
-            if (destroyed || !gameObject.IsLive) return;
+            // While the host builds a scene, Awake waits until the whole scene exists (as in the engine).
+            if (destroyed || !gameObject.IsLive || SceneManagement.SceneManager.IsBuilding(gameObject.scene)) return;
             if (!awoken)
             {
                 awoken = true;
@@ -107,7 +108,10 @@ namespace UnityEngine
         {
             if (routine == null) throw new ArgumentNullException(nameof(routine));
             if (!gameObject.activeInHierarchy)
-                throw new InvalidOperationException("Coroutine couldn't be started because the the game object '" + name + "' is inactive!");
+            {
+                Debug.LogError("Coroutine couldn't be started because the the game object '" + name + "' is inactive!");
+                return null;
+            }
             var c = new Coroutine(this, routine);
             coroutines.Add(c);
             c.Step();

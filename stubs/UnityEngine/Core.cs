@@ -7,7 +7,6 @@ namespace UnityEngine
 {
     public static partial class Time
     {
-        static readonly System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
         public static float time { get; private set; }
         public static float unscaledTime { get; private set; }
         public static float deltaTime { get; private set; }
@@ -17,7 +16,8 @@ namespace UnityEngine
         public static float timeScale { get; set; } = 1f;
         public static float timeSinceLevelLoad => time;
         public static int frameCount { get; private set; }
-        public static float realtimeSinceStartup => (float)clock.Elapsed.TotalSeconds;
+        /// <summary>Unscaled time of the frames run so far (frames are simulated, so "real" time advances with them).</summary>
+        public static float realtimeSinceStartup => unscaledTime;
 
         internal static void Advance(float dt)
         {
@@ -141,6 +141,7 @@ namespace UnityEngine.SceneManagement
         public static AsyncOperation LoadSceneAsync(int buildIndex) { return LoadSceneAsync(Scenes.Keys.ElementAt(buildIndex)); }
         public static AsyncOperation LoadSceneAsync(string name, LoadSceneMode mode)
         {
+            if (!Scenes.ContainsKey(name)) { NotKnown(name); return null; }
             var op = new AsyncOperation();
             EngineLoop.AtEndOfFrame(() => { Load(name, mode); op.Complete(); });
             return op;
@@ -155,8 +156,7 @@ namespace UnityEngine.SceneManagement
 
         static void Load(string name, LoadSceneMode mode)
         {
-            if (!Scenes.TryGetValue(name, out var build))
-                throw new ArgumentException("Scene '" + name + "' couldn't be loaded because it is not known to the host.");
+            if (!Scenes.TryGetValue(name, out var build)) { NotKnown(name); return; }
             if (mode == LoadSceneMode.Single)
                 foreach (var s in loaded.ToList()) Unload(s);
             var d = new SceneData { Name = name, BuildIndex = Scenes.Keys.ToList().IndexOf(name) };
@@ -164,9 +164,18 @@ namespace UnityEngine.SceneManagement
             if (mode == LoadSceneMode.Single || active == null) active = d;
             building = d;
             try { build(); }
+            catch (Exception e) { Debug.LogException(e); }
             finally { building = null; }
             d.Loaded = true;
+            foreach (var root in new Scene(d).GetRootGameObjects()) root.ActivateTree();
             sceneLoaded?.Invoke(new Scene(d), mode);
+        }
+
+        internal static bool IsBuilding(Scene scene) { return building != null && scene.data == building; }
+
+        static void NotKnown(string name)
+        {
+            Debug.LogError("Scene '" + name + "' couldn't be loaded because it has not been added to the build settings (the host knows no such scene).");
         }
 
         static void Unload(SceneData d)

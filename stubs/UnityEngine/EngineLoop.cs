@@ -30,23 +30,24 @@ namespace UnityEngine
         {
             Time.Advance(deltaTime);
             FrameCount++;
-            foreach (var b in Live()) if (!b.started && b.isActiveAndEnabled) { b.started = true; LifeCycle.Call(b, "Start"); }
-            foreach (var b in Live()) if (b.started && b.isActiveAndEnabled) LifeCycle.Call(b, "FixedUpdate");
-            foreach (var b in Live()) if (b.started && b.isActiveAndEnabled) LifeCycle.Call(b, "Update");
+            foreach (var b in Live()) if (!b.started && Runs(b)) { b.started = true; LifeCycle.Call(b, "Start"); }
+            foreach (var b in Live()) if (b.started && Runs(b)) LifeCycle.Call(b, "FixedUpdate");
+            foreach (var b in Live()) if (b.started && Runs(b)) LifeCycle.Call(b, "Update");
             foreach (var mb in Live().OfType<MonoBehaviour>())
                 foreach (var c in mb.coroutines.ToArray()) if (!c.Done && c.Ready(false)) c.Step();
-            OnUpdate?.Invoke(deltaTime);
-            foreach (var b in Live()) if (b.started && b.isActiveAndEnabled) LifeCycle.Call(b, "LateUpdate");
-            OnLateUpdate?.Invoke();
+            if (OnUpdate != null) foreach (Action<float> h in OnUpdate.GetInvocationList()) Safe(() => h(deltaTime));
+            foreach (var b in Live()) if (b.started && Runs(b)) LifeCycle.Call(b, "LateUpdate");
+            if (OnLateUpdate != null) foreach (Action h in OnLateUpdate.GetInvocationList()) Safe(h);
             foreach (var mb in Live().OfType<MonoBehaviour>())
                 foreach (var c in mb.coroutines.ToArray()) if (!c.Done && c.Ready(true)) c.Step();
             var actions = endOfFrame.ToArray(); endOfFrame.Clear();
-            foreach (var a in actions) a();
+            foreach (var a in actions) Safe(a);
             foreach (var d in pendingDestroy.Where(p => p.at <= Time.time).ToList())
             {
                 pendingDestroy.Remove(d);
                 Object.DestroyNow(d.obj);
             }
+            Input.EndFrame();
         }
 
         /// <summary>Runs frames of <paramref name="step"/> seconds until <paramref name="seconds"/> of game time have passed.</summary>
@@ -54,6 +55,15 @@ namespace UnityEngine
         {
             for (float t = 0; t < seconds; t += step) Frame(step);
         }
+
+        /// <summary>An exception in a handler is logged, as the engine does, and the frame goes on.</summary>
+        static void Safe(Action a)
+        {
+            try { a(); }
+            catch (Exception e) { Debug.LogException(e); }
+        }
+
+        static bool Runs(Behaviour b) { return !b.destroyed && b.isActiveAndEnabled && b.gameObject.IsLive; }
 
         static Behaviour[] Live() { return behaviours.Where(b => !b.destroyed && b.gameObject != null && b.gameObject.IsLive).ToArray(); }
     }
@@ -65,6 +75,7 @@ namespace UnityEngine
         readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         readonly MonoBehaviour owner;
         object waitingOn;
+        int yieldFrame;
         internal string InvokeName;
         internal IEnumerator Routine { get; }
         internal bool Done { get; private set; }
@@ -76,6 +87,8 @@ namespace UnityEngine
         /// <summary>Whether what the routine yielded has come to pass (at the end of the frame or in the update).</summary>
         internal bool Ready(bool endOfFrame)
         {
+            // Only the end of the frame comes in the frame the routine yielded in; everything else waits for a later frame.
+            if (!endOfFrame && EngineLoop.FrameCount <= yieldFrame) return false;
             switch (waitingOn)
             {
                 case null: return !endOfFrame;
@@ -107,6 +120,7 @@ namespace UnityEngine
                 if (yielded is IEnumerator nested) { stack.Push(nested); continue; }
                 if (yielded is WaitForSeconds w) w.Until = Time.time + w.Seconds;
                 waitingOn = yielded;
+                yieldFrame = EngineLoop.FrameCount;
                 return;
             }
         }
@@ -153,7 +167,19 @@ namespace UnityEngine
         public float progress => isDone ? 1f : 0f;
         public bool allowSceneActivation { get; set; } = true;
         public int priority { get; set; }
-        public event Action<AsyncOperation> completed;
-        internal void Complete() { isDone = true; completed?.Invoke(this); }
+        Action<AsyncOperation> completedHandlers;
+        /// <summary>Raised when the operation is done; a handler added after that runs at once, as in the engine.</summary>
+        public event Action<AsyncOperation> completed
+        {
+            add { if (isDone) value?.Invoke(this); else completedHandlers += value; }
+            remove { completedHandlers -= value; }
+        }
+        internal void Complete()
+        {
+            if (isDone) return;
+            isDone = true;
+            var handlers = completedHandlers; completedHandlers = null;
+            handlers?.Invoke(this);
+        }
     }
 }

@@ -91,6 +91,9 @@ namespace UnityEngine
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
         public Component AddComponent(Type componentType)
         {
+            foreach (RequireComponent need in componentType.GetCustomAttributes(typeof(RequireComponent), true))
+                foreach (var t in new[] { need.m_Type0, need.m_Type1, need.m_Type2 })
+                    if (t != null && !t.IsAbstract && GetComponent(t) == null) AddComponent(t);
             var c = (Component)Activator.CreateInstance(componentType, true);
             AttachComponent(c);
             BlankReferences.Fill(c);

@@ -1,4 +1,3 @@
-using Cinema;
 using Priderel.Core;
 using Priderel.Core.DataInterfaces;
 using Skyless.Assets.Code;

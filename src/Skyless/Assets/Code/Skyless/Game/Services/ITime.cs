@@ -1,3 +1,4 @@
+using System;
 using UniRx;
 
 namespace Skyless.Assets.Code.Skyless.Game.Services

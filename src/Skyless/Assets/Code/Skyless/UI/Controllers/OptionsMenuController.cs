@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using ModestTree;
-using Rewired;
 using Skyless.Assets.Code.Skyless.Audio.Interfaces;
 using Skyless.Assets.Code.Skyless.Extensions;
 using Skyless.Assets.Code.Skyless.Game.Config;

@@ -1,3 +1,4 @@
+using System;
 using Skyless.Assets.Code.Skyless.UI.BaseClasses;
 using UnityEngine.EventSystems;
 using Priderel.Presentation.PresentationData;

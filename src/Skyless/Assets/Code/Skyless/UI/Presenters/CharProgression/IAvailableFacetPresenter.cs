@@ -1,3 +1,4 @@
+using System;
 using Candlelight.UI;
 using Skyless.Assets.Code.Skyless.UI.Interfaces;
 using Skyless.Assets.Code.Skyless.UI.Providers;

@@ -12,7 +12,7 @@ namespace Skyless.Assets.Code.Skyless.UI.Presenters.CharProgression
     public interface IFacetChoicePresenter : IPresenter
     {
         void Initialize(BranchPresentation parentBranch, EventPresentation resultEvent);
-        UniRx.IObservable<Unit> OnCloseClick { get; }
+        IObservable<Unit> OnCloseClick { get; }
         RectTransform BranchesContainer { get; }
         /// <summary>
         /// The callback runs once the fade has finished.

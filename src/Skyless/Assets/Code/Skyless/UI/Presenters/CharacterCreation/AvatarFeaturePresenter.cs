@@ -1,3 +1,4 @@
+using System;
 using Candlelight;
 using Candlelight.UI;
 using Priderel.Core;

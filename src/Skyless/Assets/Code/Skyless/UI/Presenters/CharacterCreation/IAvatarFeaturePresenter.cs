@@ -1,3 +1,4 @@
+using System;
 using Skyless.Assets.Code.Skyless.UI.Interfaces;
 using UniRx;
 using UnityEngine;

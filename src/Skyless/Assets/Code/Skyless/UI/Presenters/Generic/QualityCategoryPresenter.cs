@@ -77,7 +77,7 @@ namespace Skyless.Assets.Code.Skyless.UI.Presenters.Generic
         RectTransform IQualityCategoryPresenter.ExpandedGrid { get { return _fullGridTrans; } }
         string IQualityCategoryPresenter.Name { get { return _groupName; } }
         bool IQualityCategoryPresenter.Expanded { get { return _qualitiesExpanded; } }
-        UniRx.IObservable<Unit> IQualityCategoryPresenter.OnClickHeader { get { return HeaderButton.OnClickAsObservable(); } }
+        IObservable<Unit> IQualityCategoryPresenter.OnClickHeader { get { return HeaderButton.OnClickAsObservable(); } }
 
         /// <summary>
         /// Need to store these buttons so that when we expand and collapse the categories, we can control where navigating to the left should lead to

@@ -93,7 +93,7 @@ namespace Skyless.Assets.Code.Skyless.UI.Presenters.Generic
             }
         }
 
-        UniRx.IObservable<Unit> IScrollPanelPresenter.OnCloseClick { get { return CloseButton.OnClickAsObservable(); } }
+        IObservable<Unit> IScrollPanelPresenter.OnCloseClick { get { return CloseButton.OnClickAsObservable(); } }
 
         /// <summary>
         /// Null-checked so it can be called on panels whose close button has been removed.

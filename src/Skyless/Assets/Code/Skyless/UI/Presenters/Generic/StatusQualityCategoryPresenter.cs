@@ -77,7 +77,7 @@ namespace Skyless.Assets.Code.Skyless.UI.Presenters.Generic
         RectTransform IStatusQualityCategoryPresenter.ExpandedGrid { get { return _fullGridTrans; } }
         string IStatusQualityCategoryPresenter.Name { get { return _groupName; } }
         bool IStatusQualityCategoryPresenter.Expanded { get { return _qualitiesExpanded; } }
-        UniRx.IObservable<Unit> IStatusQualityCategoryPresenter.OnClickHeader { get { return HeaderButton.OnClickAsObservable(); } }
+        IObservable<Unit> IStatusQualityCategoryPresenter.OnClickHeader { get { return HeaderButton.OnClickAsObservable(); } }
 
         public void Toggle()
         {

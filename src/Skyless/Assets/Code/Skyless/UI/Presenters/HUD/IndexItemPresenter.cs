@@ -41,7 +41,7 @@ namespace Skyless.Assets.Code.Skyless.UI.Presenters.HUD
             set { _button = value; }
         }
 
-        UniRx.IObservable<Unit> IIndexItemPresenter.WhenClicked
+        IObservable<Unit> IIndexItemPresenter.WhenClicked
         {
             get { return _button.OnClickAsObservable(); }
         }

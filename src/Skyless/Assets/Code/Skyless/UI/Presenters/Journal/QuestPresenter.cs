@@ -1,5 +1,6 @@
 #region
 
+using System;
 using Candlelight.UI;
 using Priderel.Core;
 using Priderel.Presentation.Interfaces;

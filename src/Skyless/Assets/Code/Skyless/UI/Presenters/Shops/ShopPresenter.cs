@@ -62,7 +62,7 @@ namespace Skyless.Assets.Code.Skyless.UI.Presenters.Shops
         RectTransform IShopPresenter.FooterContainer { get => FooterContainer; set => FooterContainer = value; }
         RectTransform IShopPresenter.AvailabilitiesContainer => AvailabilityContainer;
         ChromelessScrollRect IShopPresenter.ScrollRect => ScrollRect;
-        UniRx.IObservable<Unit> IShopPresenter.OnCloseClick => CloseButton.OnClickAsObservable();
+        IObservable<Unit> IShopPresenter.OnCloseClick => CloseButton.OnClickAsObservable();
 
         public override string PrefabPath
         {

@@ -1,0 +1,109 @@
+// Stand-in for UniRx (UniRx.Triggers): small behaviours added on demand that turn engine messages into observables.
+using System;
+using UnityEngine;
+
+namespace UniRx.Triggers
+{
+    public abstract class ObservableTriggerBase : MonoBehaviour
+    {
+        bool calledDestroy;
+        Subject<Unit> onDestroy;
+
+        void OnDestroy()
+        {
+            calledDestroy = true;
+            if (onDestroy != null) { onDestroy.OnNext(Unit.Default); onDestroy.OnCompleted(); }
+            RaiseOnCompletedOnDestroy();
+        }
+
+        public IObservable<Unit> OnDestroyAsObservable()
+        {
+            if (this == null || calledDestroy) return Observable.ReturnUnit();
+            return onDestroy ?? (onDestroy = new Subject<Unit>());
+        }
+
+        protected abstract void RaiseOnCompletedOnDestroy();
+    }
+
+    /// <summary>Disposes what was added to it (AddTo) and notifies when its GameObject is destroyed.</summary>
+    public class ObservableDestroyTrigger : MonoBehaviour
+    {
+        bool awoken, calledDestroy;
+        Subject<Unit> onDestroy;
+        CompositeDisposable disposeOnDestroy;
+        IDisposable watch;
+
+        void Awake() { awoken = true; watch?.Dispose(); watch = null; }
+
+        void OnDestroy() { Raise(); }
+
+        void Raise()
+        {
+            if (calledDestroy) return;
+            calledDestroy = true;
+            watch?.Dispose();
+            disposeOnDestroy?.Dispose();
+            if (onDestroy != null) { onDestroy.OnNext(Unit.Default); onDestroy.OnCompleted(); }
+        }
+
+        /// <summary>An object that never became active gets no OnDestroy, so until it wakes, watch it each frame.</summary>
+        void WatchUntilAwake()
+        {
+            if (awoken || watch != null) return;
+            var go = gameObject;
+            watch = FrameLoop.EveryUpdate(() => { if (go == null) Raise(); });
+        }
+
+        public void AddDisposableOnDestroy(IDisposable disposable)
+        {
+            if (calledDestroy) { disposable.Dispose(); return; }
+            (disposeOnDestroy ?? (disposeOnDestroy = new CompositeDisposable())).Add(disposable);
+            WatchUntilAwake();
+        }
+
+        public IObservable<Unit> OnDestroyAsObservable()
+        {
+            if (this == null || calledDestroy) return Observable.ReturnUnit();
+            WatchUntilAwake();
+            return onDestroy ?? (onDestroy = new Subject<Unit>());
+        }
+    }
+
+    public class ObservableUpdateTrigger : ObservableTriggerBase
+    {
+        Subject<Unit> update;
+
+        void Update() { update?.OnNext(Unit.Default); }
+
+        public IObservable<Unit> UpdateAsObservable() { return update ?? (update = new Subject<Unit>()); }
+
+        protected override void RaiseOnCompletedOnDestroy() { update?.OnCompleted(); }
+    }
+
+    public static class ObservableTriggerExtensions
+    {
+        public static IObservable<Unit> OnDestroyAsObservable(this GameObject gameObject)
+        {
+            if (gameObject == null) return Observable.ReturnUnit();
+            return GetOrAdd<ObservableDestroyTrigger>(gameObject).OnDestroyAsObservable();
+        }
+
+        public static IObservable<Unit> OnDestroyAsObservable(this Component component)
+        {
+            if (component == null) return Observable.ReturnUnit();
+            return component.gameObject.OnDestroyAsObservable();
+        }
+
+        public static IObservable<Unit> UpdateAsObservable(this Component component)
+        {
+            if (component == null) return Observable.Empty<Unit>();
+            return GetOrAdd<ObservableUpdateTrigger>(component.gameObject).UpdateAsObservable();
+        }
+
+        static T GetOrAdd<T>(GameObject gameObject) where T : Component
+        {
+            var c = gameObject.GetComponent<T>();
+            return c != null ? c : gameObject.AddComponent<T>();
+        }
+    }
+}

@@ -1,0 +1,53 @@
+// Stand-in for the Unity engine (UnityEngine, UI module): canvas, canvas group and renderer state, text enums. Nothing is drawn.
+namespace UnityEngine
+{
+    public enum RenderMode { ScreenSpaceOverlay = 0, ScreenSpaceCamera = 1, WorldSpace = 2 }
+    public enum FontStyle { Normal = 0, Bold = 1, Italic = 2, BoldAndItalic = 3 }
+    public enum TextAnchor { UpperLeft = 0, UpperCenter = 1, UpperRight = 2, MiddleLeft = 3, MiddleCenter = 4, MiddleRight = 5, LowerLeft = 6, LowerCenter = 7, LowerRight = 8 }
+
+    public sealed class Canvas : Behaviour
+    {
+        public RenderMode renderMode { get; set; }
+        public float scaleFactor { get; set; } = 1f;
+        public bool overrideSorting { get; set; }
+        public int sortingOrder { get; set; }
+        public static event WillRenderCanvases willRenderCanvases;
+        public delegate void WillRenderCanvases();
+        /// <summary>Layout is not computed, so this only tells the listeners that canvases are about to render.</summary>
+        public static void ForceUpdateCanvases() { willRenderCanvases?.Invoke(); }
+    }
+
+    public sealed class CanvasGroup : Behaviour
+    {
+        float alphaValue = 1f;
+        public float alpha { get => alphaValue; set => alphaValue = Mathf.Clamp01(value); }
+        public bool interactable { get; set; } = true;
+        public bool blocksRaycasts { get; set; } = true;
+        public bool ignoreParentGroups { get; set; }
+
+        /// <summary>Whether the groups on this object and its parents (up to one that ignores its parents) allow interaction.</summary>
+        internal static bool AllowsInteraction(GameObject go)
+        {
+            for (var t = go.transform; t != null; t = t.parent)
+            {
+                foreach (var g in t.GetComponents<CanvasGroup>())
+                {
+                    if (!g.enabled) continue;
+                    if (!g.interactable) return false;
+                    if (g.ignoreParentGroups) return true;
+                }
+            }
+            return true;
+        }
+    }
+
+    public sealed class CanvasRenderer : Component
+    {
+        Color colorValue = Color.white;
+        float alphaValue = 1f;
+        public void SetColor(Color color) { colorValue = color; alphaValue = color.a; }
+        public Color GetColor() { return new Color(colorValue.r, colorValue.g, colorValue.b, alphaValue); }
+        public void SetAlpha(float alpha) { alphaValue = alpha; }
+        public float GetAlpha() { return alphaValue; }
+    }
+}

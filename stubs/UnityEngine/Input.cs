@@ -1,0 +1,76 @@
+// Stand-in for the Unity engine (UnityEngine.Input): keyboard and mouse state that the host feeds between frames.
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public static class Input
+    {
+        static readonly HashSet<KeyCode> held = new HashSet<KeyCode>();
+        static readonly HashSet<KeyCode> down = new HashSet<KeyCode>();
+        static readonly HashSet<KeyCode> up = new HashSet<KeyCode>();
+        static readonly HashSet<KeyCode> tapped = new HashSet<KeyCode>();
+
+        public static Vector3 mousePosition { get; private set; }
+        public static bool anyKey => held.Count > 0;
+        public static bool anyKeyDown => down.Count > 0;
+
+        public static bool GetKey(KeyCode key) { return held.Contains(key); }
+        public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
+        public static bool GetKeyUp(KeyCode key) { return up.Contains(key); }
+        public static bool GetMouseButton(int button) { return GetKey(MouseKey(button)); }
+        public static bool GetMouseButtonDown(int button) { return GetKeyDown(MouseKey(button)); }
+        public static bool GetMouseButtonUp(int button) { return GetKeyUp(MouseKey(button)); }
+
+        // --- Fed by the host (or a test) ---
+
+        /// <summary>The key goes down now and comes up at the end of the next frame (down and held in it, up in the one after).</summary>
+        public static void PressKey(KeyCode key) { HoldKey(key); tapped.Add(key); }
+        /// <summary>The key goes down now and stays held until <see cref="ReleaseKey"/>.</summary>
+        public static void HoldKey(KeyCode key) { if (held.Add(key)) down.Add(key); }
+        public static void ReleaseKey(KeyCode key) { if (held.Remove(key)) up.Add(key); tapped.Remove(key); }
+        /// <summary>A click of mouse button 0, 1 or 2 for the next frame.</summary>
+        public static void PressMouseButton(int button) { PressKey(MouseKey(button)); }
+        public static void MoveMouse(Vector3 position) { mousePosition = position; }
+        /// <summary>Releases every key and forgets the frame's presses.</summary>
+        public static void ResetInput() { held.Clear(); down.Clear(); up.Clear(); tapped.Clear(); }
+
+        /// <summary>Called by the frame loop at the very end of each frame.</summary>
+        internal static void EndFrame()
+        {
+            down.Clear();
+            up.Clear();
+            foreach (var key in tapped.ToList()) if (held.Remove(key)) up.Add(key);
+            tapped.Clear();
+        }
+
+        static KeyCode MouseKey(int button) { return KeyCode.Mouse0 + button; }
+    }
+
+    public enum KeyCode
+    {
+        None = 0, Backspace = 8, Tab = 9, Clear = 12, Return = 13, Pause = 19, Escape = 27, Space = 32,
+        Exclaim = 33, DoubleQuote = 34, Hash = 35, Dollar = 36, Percent = 37, Ampersand = 38, Quote = 39,
+        LeftParen = 40, RightParen = 41, Asterisk = 42, Plus = 43, Comma = 44, Minus = 45, Period = 46, Slash = 47,
+        Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
+        Colon = 58, Semicolon = 59, Less = 60, Equals = 61, Greater = 62, Question = 63, At = 64,
+        LeftBracket = 91, Backslash = 92, RightBracket = 93, Caret = 94, Underscore = 95, BackQuote = 96,
+        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
+        LeftCurlyBracket = 123, Pipe = 124, RightCurlyBracket = 125, Tilde = 126, Delete = 127,
+        Keypad0 = 256, Keypad1, Keypad2, Keypad3, Keypad4, Keypad5, Keypad6, Keypad7, Keypad8, Keypad9,
+        KeypadPeriod = 266, KeypadDivide = 267, KeypadMultiply = 268, KeypadMinus = 269, KeypadPlus = 270,
+        KeypadEnter = 271, KeypadEquals = 272,
+        UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276, Insert = 277, Home = 278, End = 279,
+        PageUp = 280, PageDown = 281,
+        F1 = 282, F2, F3, F4, F5, F6, F7, F8, F9, F10, F11, F12, F13, F14, F15,
+        Numlock = 300, CapsLock = 301, ScrollLock = 302, RightShift = 303, LeftShift = 304, RightControl = 305,
+        LeftControl = 306, RightAlt = 307, LeftAlt = 308, RightCommand = 309, RightApple = 309, LeftCommand = 310,
+        LeftApple = 310, LeftWindows = 311, RightWindows = 312, AltGr = 313, Help = 315, Print = 316, SysReq = 317,
+        Break = 318, Menu = 319,
+        Mouse0 = 323, Mouse1, Mouse2, Mouse3, Mouse4, Mouse5, Mouse6,
+        JoystickButton0 = 330, JoystickButton1, JoystickButton2, JoystickButton3, JoystickButton4, JoystickButton5,
+        JoystickButton6, JoystickButton7, JoystickButton8, JoystickButton9, JoystickButton10, JoystickButton11,
+        JoystickButton12, JoystickButton13, JoystickButton14, JoystickButton15, JoystickButton16, JoystickButton17,
+        JoystickButton18, JoystickButton19,
+    }
+}
