@@ -1,0 +1,26 @@
+namespace Priderel.Core
+{
+    public enum InvitationState
+    {
+        Active,
+        Accepted,
+        Cancelled,
+        Expired
+    }
+
+    /// <summary>
+    /// A user invited by an Invitation.
+    /// </summary>
+    public class InvitationRecipient : Entity
+    {
+        public virtual User Recipient { get; set; }
+    }
+
+    /// <summary>
+    /// A line posted to an invitation's feed.
+    /// </summary>
+    public class FeedMessage : Entity
+    {
+        public virtual string Message { get; set; }
+    }
+}

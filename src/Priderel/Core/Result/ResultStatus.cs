@@ -1,0 +1,8 @@
+namespace Priderel.Core.Result
+{
+    public enum ResultStatus
+    {
+        Success,
+        Failure
+    }
+}

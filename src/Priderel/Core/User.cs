@@ -1,0 +1,9 @@
+namespace Priderel.Core
+{
+    /// <summary>
+    /// A player account.
+    /// </summary>
+    public class User : EntityWithName
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Priderel.Presentation.Enums
+{
+    public enum EquipmentStatus
+    {
+        Unusable,
+        Equippable,
+        Equipped
+    }
+}
