@@ -31,6 +31,7 @@ namespace Skyless.Host
             Application.QuitRequested += () => Quit = true;
             foreach (ControlOption action in Enum.GetValues(typeof(ControlOption)))
                 Rewired.ReInput.Feed.DefineAction((int)action, action.ToString());
+            Scenes.StartProject();
             Scenes.Register();
         }
 

@@ -1,5 +1,12 @@
 // The host's scene list: each scene the game loads by name, as the root objects the code needs there.
+using System.Collections.Generic;
+using Skyless.Assets.Code;
+using Skyless.Assets.Code.Skyless.AI;
+using Skyless.Assets.Code.Skyless.Game.Procedural_Generation;
+using Skyless.Assets.Code.Skyless.Game.Procedural_Generation.Classes;
+using Skyless.Assets.Code.Skyless.Game.Procedural_Generation.SceneBehaviourScripts;
 using Skyless.Assets.Code.Skyless.Installers;
+using Skyless.Assets.Code.Skyless.UI;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Zenject;
@@ -8,19 +15,101 @@ namespace Skyless.Host
 {
     public static class Scenes
     {
-        public static void Register()
+        /// <summary>The world's scene definitions (the game's SceneData assets) that the host builds scenes from.</summary>
+        public const string WorldScenesPath = "World/Scenes";
+        /// <summary>The port trigger's size, from the port's own outline (PortBehaviour.OnDrawGizmos).</summary>
+        static readonly Vector2 PortSize = new Vector2(70f, 120f);
+
+        /// <summary>
+        /// The project context, which outlives scene loads: the project's installers and the UI director with its
+        /// event system. The game's services and controllers are single for the whole run, as the title screen hands
+        /// the new captain on to "Init Game".
+        /// </summary>
+        public static void StartProject()
         {
-            SceneManager.Scenes["Title Screen"] = () => Context("Title Screen");
+            if (ProjectContext.HasInstance) Object.DestroyImmediate(ProjectContext.Instance.transform.root.gameObject);
+            var go = new GameObject("ProjectContext");
+            go.SetActive(false);
+            var context = go.AddComponent<ProjectContext>();
+            context.Installers.Add(go.AddComponent<DataInstaller>());
+            context.Installers.Add(go.AddComponent<GameInstaller>());
+            context.Installers.Add(go.AddComponent<WorldInstaller>());
+            context.Installers.Add(go.AddComponent<ViewsInstaller>());
+            context.Installers.Add(go.AddComponent<ControllersInstaller>());
+            var ui = new GameObject("UI");
+            ui.transform.SetParent(go.transform, false);
+            UIDirectorSetup.Prepare(ui.AddComponent<UIDirector>());
+            go.SetActive(true);
         }
 
-        /// <summary>The scene context with the project's installer, started once the scene's other roots exist.</summary>
-        static GameObject Context(string sceneName)
+        public static void Register()
         {
-            var go = new GameObject("SceneContext");
+            SceneManager.Scenes["Title Screen"] = () =>
+            {
+                Context();
+                new GameObject("Title Screen").AddComponent<TitleScreen>();
+            };
+            SceneManager.Scenes["CharacterCreation"] = () => Context();
+            SceneManager.Scenes["Init Game"] = () =>
+            {
+                Context();
+                var camera = new GameObject("Main Camera") { tag = "MainCamera" };
+                camera.AddComponent<Camera>();
+                camera.AddComponent<PlayerCamera>();
+                new GameObject("Init Game").AddComponent<InitGame>();
+            };
+            foreach (var asset in Resources.LoadAll<SceneData>(WorldScenesPath))
+            {
+                var data = asset;
+                SceneManager.Scenes[data.SceneName] = () => WorldScene(data);
+            }
+            SceneManager.Scenes["Reach Skybox"] = () => Inactive("Skybox").AddComponent<SkyboxSceneBehaviour>();
+        }
+
+        /// <summary>The scene context that injects the scene's roots; the bindings are the project context's.</summary>
+        static void Context()
+        {
+            new GameObject("SceneContext").AddComponent<SceneContext>();
+        }
+
+        /// <summary>A segment's scene: its root waits inactive until the scene loader has injected and placed it.</summary>
+        static void WorldScene(SceneData data)
+        {
+            var root = Inactive(data.SceneName);
+            root.AddComponent<SceneBehaviour>();
+            root.AddComponent<NodeGraph>();
+            root.AddComponent<BSPTree>();
+            foreach (var landmark in data.Landmarks ?? new List<LandmarkData>())
+            {
+                var child = new GameObject(landmark.Name);
+                child.transform.SetParent(root.transform, false);
+                child.transform.localPosition = landmark.Position;
+                if (landmark.Type == LandmarkType.Port)
+                {
+                    var port = child.AddComponent<PortBehaviour>();
+                    port.LandmarkName = landmark.Name;
+                    port.LandmarkDescription = landmark.Description;
+                    port.IconType = landmark.IconType;
+                    port.SettingId = landmark.SettingId;
+                    port.IsMajorPort = landmark.MajorPort;
+                    port.ExportQualityId = landmark.ExportQualityId;
+                    var trigger = child.AddComponent<BoxCollider2D>();
+                    trigger.size = PortSize;
+                    trigger.isTrigger = true;
+                }
+                else if (landmark.Type == LandmarkType.Label)
+                {
+                    var label = child.AddComponent<LabelBehavior>();
+                    label.LandmarkName = landmark.Name;
+                    label.LandmarkDescription = landmark.Description;
+                }
+            }
+        }
+
+        static GameObject Inactive(string name)
+        {
+            var go = new GameObject(name);
             go.SetActive(false);
-            var context = go.AddComponent<SceneContext>();
-            context.Installers.Add(go.AddComponent<GameInstaller>());
-            go.SetActive(true);
             return go;
         }
     }

@@ -5,8 +5,6 @@ using DG.Tweening;
 using Priderel.Core;
 using Priderel.Core.DataInterfaces;
 using Priderel.Core.Provider;
-using Priderel.Core.Service;
-using Priderel.Core.Utils;
 using Skyless.Assets.Code.Skyless.Game.Procedural_Generation.Classes;
 using Skyless.Assets.Code.Skyless.Game.Procedural_Generation.SceneBehaviourScripts;
 using Skyless.Assets.Code.Skyless.Game.Services;
@@ -15,8 +13,6 @@ using Skyless.Assets.Code.Skyless.UI.Controllers;
 using Skyless.Assets.Code.Skyless.UI.Presenters.Generic;
 using Skyless.Assets.Code.Skyless.UI.Tooltips;
 using Skyless.Assets.Code.Skyless.Utilities;
-using Skyless.Assets.Code.Skyless.Game.Actors;
-using Skyless.Assets.Code.Skyless.Game.Providers;
 using Sirenix.OdinInspector;
 
 using TMPro;
@@ -29,7 +25,6 @@ using UnityEngine.UI;
 using UniRx;
 
 using Zenject;
-using Skyless.Assets.Code.Skyless.UI.Consts;
 
 /// <summary>
 /// Chart marker for a landmark: picks its icon by discovery state, scales and fades labels with

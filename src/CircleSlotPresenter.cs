@@ -11,7 +11,6 @@ using Skyless.Assets.Code.Skyless.Game.Services;
 using Priderel.Interfaces;
 using UniRx.Async;
 using Priderel.Presentation.PresentationData;
-using Skyless.Assets.Code.Skyless.Interfaces;
 
 /// <summary>
 /// Empty MonoBehaviour; Start and Update do nothing, so it has no effect beyond being attached.

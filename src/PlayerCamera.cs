@@ -2,7 +2,9 @@ using Skyless.Assets.Code.Skyless.Game.Config;
 using Skyless.Assets.Code.Skyless.Game.Procedural_Generation.Classes;
 using Skyless.Assets.Code.Skyless.Game.Procedural_Generation.Interfaces;
 using Skyless.Assets.Code.Skyless.Game.Services;
+using System;
 using System.Collections;
+using Random = UnityEngine.Random;
 using UniRx;
 using UnityEngine;
 

@@ -18,6 +18,7 @@ namespace ModestTree
     public static class LinqExtensions
     {
         public static bool IsEmpty<T>(this IEnumerable<T> enumerable) { return !enumerable.Any(); }
+        public static void ForEach<T>(this IEnumerable<T> enumerable, Action<T> action) { foreach (var item in enumerable.ToList()) action(item); }
     }
 
     public static class MiscExtensions

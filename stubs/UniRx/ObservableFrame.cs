@@ -68,6 +68,12 @@ namespace UniRx
             return Rx.Create<Unit>(o => FrameLoop.StartCoroutine(RunThenNotify(coroutine(), o)));
         }
 
+        /// <summary>Like FromCoroutine for a coroutine already started as an enumerator: runs it on the frame loop when subscribed.</summary>
+        public static IObservable<Unit> ToObservable(this IEnumerator coroutine)
+        {
+            return Rx.Create<Unit>(o => FrameLoop.StartCoroutine(RunThenNotify(coroutine, o)));
+        }
+
         static IEnumerator RunThenNotify(IEnumerator routine, IObserver<Unit> observer)
         {
             yield return routine;

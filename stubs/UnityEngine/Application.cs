@@ -92,11 +92,12 @@ namespace UnityEngine
             get
             {
                 if (store != null) return store;
+                var path = FilePath; // first use of the data folder may Forget(): read it before making the store
                 store = new Store();
-                if (File.Exists(FilePath))
+                if (File.Exists(path))
                 {
-                    try { JsonConvert.PopulateObject(File.ReadAllText(FilePath), store); }
-                    catch (JsonException e) { Debug.LogWarning("PlayerPrefs: unreadable " + FilePath + ": " + e.Message); }
+                    try { JsonConvert.PopulateObject(File.ReadAllText(path), store); }
+                    catch (JsonException e) { Debug.LogWarning("PlayerPrefs: unreadable " + path + ": " + e.Message); }
                 }
                 return store;
             }

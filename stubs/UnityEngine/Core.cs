@@ -63,8 +63,8 @@ namespace UnityEngine.SceneManagement
 
     public struct Scene : IEquatable<Scene>
     {
-        internal SceneData data;
-        internal Scene(SceneData d) { data = d; }
+        internal LoadedScene data;
+        internal Scene(LoadedScene d) { data = d; }
         public string name => data?.Name;
         public string path => data?.Name;
         public int buildIndex => data?.BuildIndex ?? -1;
@@ -84,7 +84,7 @@ namespace UnityEngine.SceneManagement
         public static bool operator !=(Scene a, Scene b) { return a.data != b.data; }
     }
 
-    internal class SceneData
+    internal class LoadedScene
     {
         public string Name;
         public int BuildIndex;
@@ -95,9 +95,9 @@ namespace UnityEngine.SceneManagement
     {
         /// <summary>The scenes the host knows, by name: each builds its root objects when loaded.</summary>
         public static readonly Dictionary<string, Action> Scenes = new Dictionary<string, Action>();
-        static readonly List<SceneData> loaded = new List<SceneData>();
-        static SceneData active, building;
-        internal static readonly Scene DontDestroyScene = new Scene(new SceneData { Name = "DontDestroyOnLoad", BuildIndex = -1, Loaded = true });
+        static readonly List<LoadedScene> loaded = new List<LoadedScene>();
+        static LoadedScene active, building;
+        internal static readonly Scene DontDestroyScene = new Scene(new LoadedScene { Name = "DontDestroyOnLoad", BuildIndex = -1, Loaded = true });
 
         public static event Action<Scene, LoadSceneMode> sceneLoaded;
         public static event Action<Scene> sceneUnloaded;
@@ -108,7 +108,7 @@ namespace UnityEngine.SceneManagement
             get
             {
                 if (building != null) return new Scene(building);
-                if (active == null) { active = new SceneData { Name = "Untitled", BuildIndex = -1, Loaded = true }; loaded.Add(active); }
+                if (active == null) { active = new LoadedScene { Name = "Untitled", BuildIndex = -1, Loaded = true }; loaded.Add(active); }
                 return new Scene(active);
             }
         }
@@ -128,7 +128,7 @@ namespace UnityEngine.SceneManagement
         public static Scene GetSceneByName(string name) { return new Scene(loaded.FirstOrDefault(s => s.Name == name)); }
         public static Scene CreateScene(string name)
         {
-            var d = new SceneData { Name = name, BuildIndex = -1, Loaded = true };
+            var d = new LoadedScene { Name = name, BuildIndex = -1, Loaded = true };
             loaded.Add(d);
             return new Scene(d);
         }
@@ -159,7 +159,7 @@ namespace UnityEngine.SceneManagement
             if (!Scenes.TryGetValue(name, out var build)) { NotKnown(name); return; }
             if (mode == LoadSceneMode.Single)
                 foreach (var s in loaded.ToList()) Unload(s);
-            var d = new SceneData { Name = name, BuildIndex = Scenes.Keys.ToList().IndexOf(name) };
+            var d = new LoadedScene { Name = name, BuildIndex = Scenes.Keys.ToList().IndexOf(name) };
             loaded.Add(d);
             if (mode == LoadSceneMode.Single || active == null) active = d;
             building = d;
@@ -178,7 +178,7 @@ namespace UnityEngine.SceneManagement
             Debug.LogError("Scene '" + name + "' couldn't be loaded because it has not been added to the build settings (the host knows no such scene).");
         }
 
-        static void Unload(SceneData d)
+        static void Unload(LoadedScene d)
         {
             if (d == null) return;
             foreach (var go in GameObject.Live.Where(g => g.transform.parent == null && g.sceneValue.data == d).ToList()) go.DestroyTree();

@@ -20,6 +20,11 @@ namespace Priderel.Core
 
         public virtual string Image { get; set; }
 
+        /// <summary>
+        /// Sort key for listing the shops of a setting (equal keys keep the content's order).
+        /// </summary>
+        public virtual int Ordering { get; set; }
+
         public virtual IList<Availability> Availabilities { get; set; }
 
         public virtual IList<ShopQRequirement> QualitiesRequired { get; set; }

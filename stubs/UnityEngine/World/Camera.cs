@@ -12,6 +12,7 @@ namespace UnityEngine
 
         /// <summary>Half the view's height in world units.</summary>
         public float orthographicSize { get; set; } = 5f;
+        public bool orthographic { get; set; } = true;
 
         public int pixelWidth => Screen.width;
         public int pixelHeight => Screen.height;

@@ -3,7 +3,6 @@ namespace Skyless.Assets.Code.Skyless.AI
 	using System;
 	using System.Collections.Generic;
 	using global::Skyless.Assets.Code.Skyless.Game.Data;
-	using global::Skyless.Assets.Code.Skyless.Game.Game_Data;
 	using global::Skyless.Assets.Code.Skyless.Game.Services;
 	using global::Skyless.Assets.Code.Skyless.Utilities.Logging;
 	using UnityEngine;

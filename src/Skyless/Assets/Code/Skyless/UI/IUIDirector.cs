@@ -49,7 +49,7 @@ namespace Skyless.Assets.Code.Skyless.UI
          /// is hidden.
          /// </summary>
          void Crossfade(float duration, System.Action midpointCallback);
-         void FadeToBlack(float duration, System.Action midpointCallback);
+         void FadeToBlack(float duration, System.Action midpointCallback = null);
          void FadeDown(float duration, System.Action midpointCallback);
          /// <summary>
          /// Returns the back action for the secondary panel, falling back to defaultMethod.

@@ -13,8 +13,6 @@ namespace Skyless.Assets.Code.Skyless.UI
     using ModestTree;
     using Presenters.HUD;
     using Rewired.Integration.UnityUI;
-    using Skyless.Candlelight;
-    using Skyless.Game.ViewModels;
     using UniRx;
     using UnityEngine;
     using UnityEngine.EventSystems;

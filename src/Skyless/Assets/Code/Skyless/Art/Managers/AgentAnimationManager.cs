@@ -3,7 +3,6 @@
 using System;
 using System.Collections.Generic;
 using Skyless.Assets.Code.Skyless.Art.Animations.Agent_Scripts;
-using Skyless.Assets.Code.Skyless.Assets.Code.Skyless.Art.Animations.Agent_Scripts;
 using Sirenix.OdinInspector;
 using UnityEngine;
 

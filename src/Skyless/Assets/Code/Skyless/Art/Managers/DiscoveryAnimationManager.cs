@@ -2,7 +2,6 @@ using UnityEngine;
 using Sirenix.OdinInspector;
 using System;
 using System.Collections.Generic;
-using Skyless.Assets.Code.Skyless.Game.Audio;
 using Skyless.Assets.Code.Skyless.Game.Procedural_Generation.SceneBehaviourScripts;
 using UnityEngine.Audio;
 

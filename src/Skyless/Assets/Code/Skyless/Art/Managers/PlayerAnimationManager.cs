@@ -1,5 +1,4 @@
 using Skyless.Assets.Code.Skyless.Art.Animations.Agent_Scripts;
-using Skyless.Assets.Code.Skyless.Core;
 using UnityEngine;
 
 #pragma warning disable 649

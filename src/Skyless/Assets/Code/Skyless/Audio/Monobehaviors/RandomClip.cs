@@ -1,7 +1,6 @@
 using Skyless.Assets.Code.Skyless.Audio.Helpers;
 using Sirenix.OdinInspector;
 using System.Linq;
-using Skyless.Assets.Code.Skyless.Core;
 using Skyless.Assets.Code.Skyless.Game.Services;
 using UnityEngine;
 using UnityEngine.Audio;

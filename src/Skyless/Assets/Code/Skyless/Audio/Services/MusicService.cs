@@ -1,3 +1,4 @@
+using System;
 using System.Collections;
 using System.Linq;
 using Priderel.Core.Provider;

@@ -49,7 +49,7 @@ namespace Skyless.Assets.Code.Skyless.Game.Data
 			// themselves.
 			return new BaseQRequirement
 			{
-				AssociatedQuality = new Priderel.Core.Quality
+				AssociatedQuality = new global::Priderel.Core.Quality
 				{
 					Id = QualityId
 				},

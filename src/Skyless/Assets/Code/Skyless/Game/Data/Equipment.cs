@@ -3,10 +3,10 @@ namespace Skyless.Assets.Code.Skyless.Game.Data
 	using System;
 	using System.Collections.Generic;
 	using System.Linq;
-	using Priderel.Core;
-	using Priderel.Core.Interfaces;
-	using Priderel.Core.QAssoc.Interfaces;
-	using Priderel.Core.QAssocExtensions;
+	using global::Priderel.Core;
+	using global::Priderel.Core.Interfaces;
+	using global::Priderel.Core.QAssoc.Interfaces;
+	using global::Priderel.Core.QAssocExtensions;
 	using global::Skyless.Assets.Code.Skyless.Audio.Monobehaviors;
 	using UnityEngine;
 
@@ -27,7 +27,7 @@ namespace Skyless.Assets.Code.Skyless.Game.Data
         /// <summary>
         /// Exposes the editable requirements through the interface as a lazily converted sequence.
         /// </summary>
-        IEnumerable<Priderel.Core.QAssoc.BaseClasses.BaseQRequirement> IRequiresQualities.QualitiesRequired { 
+        IEnumerable<global::Priderel.Core.QAssoc.BaseClasses.BaseQRequirement> IRequiresQualities.QualitiesRequired { 
             get { return QualitiesRequired.Select(x => x.AsQRequirement()); } 
         }
 

@@ -7,7 +7,8 @@ namespace Skyless.Assets.Code.Skyless.Game.Enums
 	{
 		// ReSharper disable InconsistentNaming
 		OwlScout = 0,
-		RabbitMascot = 1
+		RabbitMascot = 1,
+		Logo = 2
 		// ReSharper restore InconsistentNaming
 	}
 }

@@ -21,7 +21,7 @@ namespace Skyless.Assets.Code.Skyless.Game.Procedural_Generation
     /**
      * This class provides the methods to generate worlds and load locations in those world as needed
      */
-    public class WorldGenerator : Controller, IWorldGenerator
+    public partial class WorldGenerator : Controller, IWorldGenerator
     {
         private readonly IWorldDataRepository _worldDataRepository;
         private readonly ISceneLoader _sceneLoader;

@@ -8,7 +8,6 @@ using Skyless.Assets.Code.Skyless.Game.Procedural_Generation.Classes;
 using Skyless.Assets.Code.Skyless.Game.Procedural_Generation.Helpers;
 using Skyless.Assets.Code.Skyless.Game.Procedural_Generation.Interfaces;
 using Skyless.Assets.Code.Skyless.Game.Services;
-using Skyless.Assets.Code.Skyless.Game.Services.Messaging;
 using Skyless.Assets.Code.Skyless.Utilities.Randomisation;
 using UniRx;
 using UnityEngine;

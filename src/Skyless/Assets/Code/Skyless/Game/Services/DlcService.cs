@@ -1,7 +1,7 @@
 namespace Skyless.Assets.Code.Skyless.Game.Services
 {
-	using Skyless.Assets.Code.Skyless.Game.Data;
-	using Skyless.Assets.Code.Skyless.Game.Enums;
+	using global::Skyless.Assets.Code.Skyless.Game.Data;
+	using global::Skyless.Assets.Code.Skyless.Game.Enums;
 	using System;
 	using System.Collections.Generic;
 	using System.Runtime.Serialization;
@@ -9,8 +9,8 @@ namespace Skyless.Assets.Code.Skyless.Game.Services
 	using System.Reflection;
 	using System.IO;
     using UnityEngine;
-    using Priderel.Core;
-    using Priderel.Core.Provider;
+    using global::Priderel.Core;
+    using global::Priderel.Core.Provider;
     using System.Linq;
     using Zenject;
 

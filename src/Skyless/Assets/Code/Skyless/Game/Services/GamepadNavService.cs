@@ -1,5 +1,6 @@
 using Skyless.Assets.Code.Skyless.UI.Interfaces;
 using Skyless.Assets.Code.Skyless.UI.Presenters.Generic;
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using UniRx;

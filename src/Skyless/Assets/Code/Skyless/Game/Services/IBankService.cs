@@ -1,6 +1,5 @@
 using Skyless.Assets.Code.Skyless.UI.Controllers;
 using Priderel.Core;
-using Priderel.Logic.Library;
 using Skyless.Assets.Code.Skyless.Game.Data;
 using Skyless.Game.Data;
 

@@ -22,15 +22,15 @@ namespace Skyless.Assets.Code.Skyless.Game.Services
         /// majorPort separates a save at a major port from a minor save; LoadSave and GetSave take
         /// the same flag.
         /// </summary>
-        void Save( bool majorPort );
+        void Save( bool majorPort = false );
         /// <summary>
         /// legacyMode marks a character created in legacy mode.
         /// </summary>
-        SkylessCharacter CreateCharacter( string characterName, bool legacyMode );
+        SkylessCharacter CreateCharacter( string characterName, bool legacyMode = false );
         void CreateNewSave( string characterName, bool legacyMode );
         void SaveAvatar( string lineageFolderName );
         Texture2D LoadAvatar( string lineageFolderName );
-        void LoadSave( string lineageFolderName, bool majorSave );
+        void LoadSave( string lineageFolderName, bool majorSave = false );
 		void LoadMostRecentSave();
 		void AttemptToLoadSave(SaveFileSnippet saveSnippet);
 

@@ -5,7 +5,7 @@ namespace Skyless.Assets.Code.Skyless.Game.Services
 	/// </summary>
 	public interface IGamepadNavService
 	{
-		void CreateGamepadNavInfo( UnityEngine.Transform container, bool updown, bool leftright, bool alldirections, bool select, bool moreinfo, bool back, bool jettison, bool titleScreen);
+		void CreateGamepadNavInfo( UnityEngine.Transform container, bool updown, bool leftright, bool alldirections, bool select, bool moreinfo, bool back, bool jettison = false, bool titleScreen = false);
 		void CreateDpadNavInfo( UnityEngine.RectTransform container );
 		void DestroyDpadNavInfo();
 		void SetSelectText( string text );

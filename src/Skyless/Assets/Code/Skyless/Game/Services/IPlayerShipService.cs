@@ -9,6 +9,6 @@ namespace Skyless.Assets.Code.Skyless.Game.Services
     {
         Sprite ReturnShipBlueprint( int shipQualityId );
         string ReturnShipPrefabName( int shipQualityId );
-        int ReturnSlotCategoryCount( int qualityId, Priderel.Interfaces.Enums.Category cat );
+        int ReturnSlotCategoryCount( int qualityId, global::Priderel.Interfaces.Enums.Category cat );
     }
 }

@@ -30,7 +30,7 @@ namespace Skyless.Assets.Code.Skyless.Game.Services
 		/// <summary>
 		/// The maximum UI scale depends on the screen height.
 		/// </summary>
-		float ReturnMaxUiScale( float height );
+		float ReturnMaxUiScale( float height = 0 );
 		void RestoreDefaults();
 	}
 }

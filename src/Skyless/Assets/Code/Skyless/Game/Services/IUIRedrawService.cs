@@ -29,7 +29,7 @@ namespace Skyless.Assets.Code.Skyless.Game.Services
         /// <summary>
         /// One flag for each port index section that is open.
         /// </summary>
-        void PortIndexOpened(bool area, bool shop, bool shipyard, bool bank, bool bazaar);
+        void PortIndexOpened(bool area = false, bool shop = false, bool shipyard = false, bool bank = false, bool bazaar = false);
         IList<IEquipment> ReturnUnslottedEquipment();
     }
 }

@@ -6,10 +6,8 @@ using Skyless.Assets.Code.Skyless.Game.Handlers;
 using Skyless.Assets.Code.Skyless.Game.Helpers;
 using Skyless.Assets.Code.Skyless.Game.MemoryPools;
 using Skyless.Assets.Code.Skyless.Game.Player;
-using Skyless.Assets.Code.Skyless.UI.Storylet;
 using Skyless.Assets.Code.Skyless.Utilities;
 using Skyless.Assets.Code.Skyless.Utilities.ExtensionMethods;
-using Skyless.Game.Audio;
 using UnityEngine;
 using Zenject;
 

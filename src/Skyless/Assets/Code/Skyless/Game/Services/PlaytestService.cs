@@ -15,7 +15,6 @@ using Skyless.Assets.Code.Skyless.Game.Procedural_Generation.SceneBehaviourScrip
 using Skyless.Assets.Code.Skyless.UI;
 using Skyless.Assets.Code.Skyless.UI.Controllers;
 using Skyless.Assets.Code.Skyless.UI.Interfaces;
-using Skyless.Assets.Code.Skyless.UI.Storylet;
 using Skyless.Assets.Code.Skyless.Utilities.ExtensionMethods;
 using Skyless.Assets.Code.Skyless.Utilities.Logging;
 using Skyless.Game;

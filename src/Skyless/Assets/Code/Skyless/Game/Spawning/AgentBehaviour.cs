@@ -1,16 +1,13 @@
 #region
 
 using System;
-using priderel.NewDawn.Assets.Code.Skyless.Services;
 using Priderel.Core;
 using Priderel.Core.DataInterfaces;
 using Skyless.Assets.Code.Skyless.AI;
 using Skyless.Assets.Code.Skyless.Game.Config;
 using Skyless.Assets.Code.Skyless.Game.Procedural_Generation.Helpers;
 using Skyless.Assets.Code.Skyless.Game.Procedural_Generation.SceneBehaviourScripts;
-using Skyless.Assets.Code.Skyless.Game.Procedural_Generation.SceneComponents;
 using Skyless.Assets.Code.Skyless.Game.Services;
-using Skyless.Assets.Code.Skyless.UI.UnityUI;
 using Skyless.Assets.Code.Skyless.Utilities.Logging;
 using UniRx;
 using UnityEngine;

@@ -275,7 +275,7 @@ namespace Skyless.Assets.Code.Skyless.Game.Spawning
                 throw new NotSupportedException();
             }
 
-            IEnumerable<Priderel.Core.QAssoc.BaseClasses.BaseQRequirement>
+            IEnumerable<global::Priderel.Core.QAssoc.BaseClasses.BaseQRequirement>
                 IRequiresQualities.QualitiesRequired => QualitiesRequired.Select(x => x.AsQRequirement());
 
             public bool OpenFor(IPossessesQualities c)

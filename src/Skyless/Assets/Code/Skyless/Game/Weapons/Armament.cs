@@ -316,7 +316,7 @@ namespace Skyless.Assets.Code.Skyless.Game.Weapons
 
 			// Projectile weapons test their conditions from the spawn point, so the context's
 			// agent is swapped for the checks and then restored.
-			if (Category == ArmamentCategory.Projectile)
+			if (Category == ArmamentCategory.Ranged)
 			{
 				agentContext.Agent = this.ProjectileSpawnPoint.gameObject;
 			}

@@ -46,8 +46,8 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers
         private readonly ICharacterService _characterService;
         private readonly IBankService _bankService;
         private readonly IProspectsAndBargainsService _prospectsAndBargainsService;
-        private readonly Priderel.Core.Provider.IWellKnownQualityProvider _wellKnownQualityProvider;
-        private readonly Priderel.Core.DataInterfaces.IQualityRepository _qualityRepository;
+        private readonly global::Priderel.Core.Provider.IWellKnownQualityProvider _wellKnownQualityProvider;
+        private readonly global::Priderel.Core.DataInterfaces.IQualityRepository _qualityRepository;
         private readonly IPlayerShipService _playerShipService;
         private readonly ISFXService _sfxService;
         private readonly IRuntimeInputHandler _runtimeInputHandler;
@@ -88,8 +88,8 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers
             ICharacterService characterService,
             IBankService bankService,
             IProspectsAndBargainsService prospectAndBargainsService,
-            Priderel.Core.Provider.IWellKnownQualityProvider wellKnownQualityProvider,
-            Priderel.Core.DataInterfaces.IQualityRepository qualityRepository,
+            global::Priderel.Core.Provider.IWellKnownQualityProvider wellKnownQualityProvider,
+            global::Priderel.Core.DataInterfaces.IQualityRepository qualityRepository,
             IPlayerShipService playerShipService,
             ISFXService sfxService,
             IPresenterFactory<IScrollPanelPresenter> panelFactory,
@@ -293,29 +293,29 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers
 
                 // Each slot joins at most one navigation group. Categories not listed here get no
                 // explicit navigation.
-                if (slot.Category == Priderel.Interfaces.Enums.Category.Weapon ||
-                    slot.Category == Priderel.Interfaces.Enums.Category.SmallWeapon ||
-                    slot.Category == Priderel.Interfaces.Enums.Category.LargeWeapon)
+                if (slot.Category == global::Priderel.Interfaces.Enums.Category.Weapon ||
+                    slot.Category == global::Priderel.Interfaces.Enums.Category.SmallWeapon ||
+                    slot.Category == global::Priderel.Interfaces.Enums.Category.LargeWeapon)
                 {
                     weapons.Add(slotPres);
                 }
 
-                if (slot.Category == Priderel.Interfaces.Enums.Category.Scout)
+                if (slot.Category == global::Priderel.Interfaces.Enums.Category.Scout)
                 {
                     scout.Add(slotPres);
                 }
 
-                if (slot.Category == Priderel.Interfaces.Enums.Category.Auxiliary)
+                if (slot.Category == global::Priderel.Interfaces.Enums.Category.Auxiliary)
                 {
                     aux.Add(slotPres);
                 }
 
-                if (slot.Category == Priderel.Interfaces.Enums.Category.Bridge)
+                if (slot.Category == global::Priderel.Interfaces.Enums.Category.Bridge)
                 {
                     bridge.Add(slotPres);
                 }
 
-                if (slot.Category == Priderel.Interfaces.Enums.Category.Plating)
+                if (slot.Category == global::Priderel.Interfaces.Enums.Category.Plating)
                 {
                     hull.Add(slotPres);
                 }
@@ -592,7 +592,7 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers
                 // Equipment assigned to the Scout quality may go into a Scout slot even when
                 // EquipmentHelper.CanEquip rejects its category.
                 bool scoutHack = equipmentPres.Equipment.AssociatedQuality.AssignToSlot == _wellKnownQualityProvider.Scout() &&
-                    slotPres.Slot.Category == Priderel.Interfaces.Enums.Category.Scout;
+                    slotPres.Slot.Category == global::Priderel.Interfaces.Enums.Category.Scout;
 
                 if (EquipmentHelper.CanEquip(slotPres.Slot, equipmentPres.Equipment.AssociatedQuality.Category) || scoutHack)
                 {
@@ -616,7 +616,7 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers
         /// Works only while the bank screen is open. It moves one unit from the character into the
         /// bank count and then redraws both screens.
         /// </summary>
-        private void ListenForBankTransfer(Priderel.Core.Quality item)
+        private void ListenForBankTransfer(global::Priderel.Core.Quality item)
         {
             if (!_gameState.BankInterfaceOpen)
             {
@@ -639,7 +639,7 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers
 
         private void EquipItem(IEquipmentSlotPresenter slotPresenter, IEquipmentPresenter equipmentPresenter)
         {
-            Priderel.Core.Result.Result result =_equipmentService.TryEquip(slotPresenter.Slot, equipmentPresenter.Equipment);
+            global::Priderel.Core.Result.Result result =_equipmentService.TryEquip(slotPresenter.Slot, equipmentPresenter.Equipment);
             if (result.IsSuccess)
             {
                 RedrawHold();
@@ -657,7 +657,7 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers
 
         private void UnequipItem(IEquipmentSlotPresenter slotPresenter)
         {
-            Priderel.Core.Result.Result result = _equipmentService.TryUnequip(slotPresenter.Slot);
+            global::Priderel.Core.Result.Result result = _equipmentService.TryUnequip(slotPresenter.Slot);
             if (result.IsSuccess)
             {
                 RedrawHold();
@@ -680,7 +680,7 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers
             if (_gameState.IsDocked.Value)
             {
                 if (slotPresenter.Slot.EquippedItem.AssociatedQuality.Category ==
-                    Priderel.Interfaces.Enums.Category.Plating)
+                    global::Priderel.Interfaces.Enums.Category.Plating)
                 {
                     int hullFromEnhance = 0;
                     QEnhancement enhancement =
@@ -708,7 +708,7 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers
                 }
 
                 if (slotPresenter.Slot.EquippedItem.AssociatedQuality.Category ==
-                    Priderel.Interfaces.Enums.Category.Auxiliary)
+                    global::Priderel.Interfaces.Enums.Category.Auxiliary)
                 {
                     int crewFromEnhance = 0;
                     QEnhancement enhancement =
@@ -805,7 +805,7 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers
         private void DisplayHoldSlots(int maxHold)
         {
             _listeningForSlot = false;
-            List<PossessionPresentation> goods = _characterService.GetPossessionsForCategories(Priderel.Interfaces.Enums.Category.Goods);
+            List<PossessionPresentation> goods = _characterService.GetPossessionsForCategories(global::Priderel.Interfaces.Enums.Category.Goods);
             IEnumerable<IEquipment> equipment = _equipmentService.GetUnslottedEquipment(_characterService.CurrentCharacter);
 
             int countHold = 0;
@@ -1060,7 +1060,7 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers
             }
         }
 
-        private void RemovePropsect(Priderel.Core.Prospect prospect)
+        private void RemovePropsect(global::Priderel.Core.Prospect prospect)
         {
             _prospectsAndBargainsService.AbandonProspect(prospect);
             if (_gameState.IsDocked.Value)

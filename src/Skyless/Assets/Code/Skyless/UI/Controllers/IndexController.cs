@@ -1,26 +1,26 @@
 namespace Skyless.Assets.Code.Skyless.UI.Controllers
 {
-    using Skyless.Assets.Code.Skyless.Game.Handlers;
+    using global::Skyless.Assets.Code.Skyless.Game.Handlers;
     using System.Collections.Generic;
-    using Priderel.Core;
-    using Priderel.Core.DataInterfaces;
-    using Priderel.Core.Provider;
-    using Priderel.Core.QAssoc;
-    using Priderel.Core.QAssocExtensions;
-    using Skyless.Assets.Code.Skyless.Game.Procedural_Generation.SceneBehaviourScripts;
-    using Skyless.Assets.Code.Skyless.Game.Services;
-    using Skyless.Assets.Code.Skyless.UI.BaseClasses;
-    using Skyless.Assets.Code.Skyless.UI.Interfaces;
-    using Skyless.Assets.Code.Skyless.UI.Presenters.HUD;
-    using Skyless.Assets.Code.Skyless.UI.Providers;
-    using Skyless.Assets.Code.Skyless.Utilities.Logging;
+    using global::Priderel.Core;
+    using global::Priderel.Core.DataInterfaces;
+    using global::Priderel.Core.Provider;
+    using global::Priderel.Core.QAssoc;
+    using global::Priderel.Core.QAssocExtensions;
+    using global::Skyless.Assets.Code.Skyless.Game.Procedural_Generation.SceneBehaviourScripts;
+    using global::Skyless.Assets.Code.Skyless.Game.Services;
+    using global::Skyless.Assets.Code.Skyless.UI.BaseClasses;
+    using global::Skyless.Assets.Code.Skyless.UI.Interfaces;
+    using global::Skyless.Assets.Code.Skyless.UI.Presenters.HUD;
+    using global::Skyless.Assets.Code.Skyless.UI.Providers;
+    using global::Skyless.Assets.Code.Skyless.Utilities.Logging;
     using System;
     using System.Linq;
     using UniRx;
     using UnityEngine;
     using UnityEngine.EventSystems;
     using UnityEngine.UI;
-    using ILogger = Skyless.Assets.Code.Skyless.Utilities.Logging.ILogger;
+    using ILogger = global::Skyless.Assets.Code.Skyless.Utilities.Logging.ILogger;
 
     public class IndexController : Controller, IIndexController
     {

@@ -6,18 +6,15 @@ using Priderel.Presentation.Interfaces;
 using Priderel.Presentation.PresentationData;
 using Skyless.Assets.Code.Skyless.Game.Handlers;
 using Skyless.Assets.Code.Skyless.Game.Services;
-using Skyless.Assets.Code.Skyless.Locations.Checks;
 using Skyless.Assets.Code.Skyless.UI.BaseClasses;
 using Skyless.Assets.Code.Skyless.UI.Interfaces;
 using Skyless.Assets.Code.Skyless.UI.Presenters.Generic;
 using Skyless.Assets.Code.Skyless.UI.Presenters.Journal;
 using Skyless.Assets.Code.Skyless.UI.Presenters.Officers;
-using Skyless.Core.UI.journal;
 using UniRx;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using Director = Skyless.Assets.Code.Skyless.UI.Director;
 
 namespace Skyless.Assets.Code.Skyless.UI.Controllers
 {

@@ -126,7 +126,7 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers
                 var possessionList = _characterService.GetPossessionsForSlot(slot);
                 // A slot is cleared only when none of its possessions is equipped. All() is true
                 // for an empty list, so a slot with no possessions is also cleared.
-                if (possessionList.All(x => x.EquipmentStatus == Priderel.Presentation.Enums.EquipmentStatus.Unusable || x.EquipmentStatus == Priderel.Presentation.Enums.EquipmentStatus.Equippable))
+                if (possessionList.All(x => x.EquipmentStatus == global::Priderel.Presentation.Enums.EquipmentStatus.Unusable || x.EquipmentStatus == global::Priderel.Presentation.Enums.EquipmentStatus.Equippable))
                 {
                     ClearOfficer(slot.Name);
                 }
@@ -134,7 +134,7 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers
                 // equipped the presenter receives each of them.
                 foreach (var officer in possessionList)
                 {
-                    if (officer.EquipmentStatus == Priderel.Presentation.Enums.EquipmentStatus.Equipped)
+                    if (officer.EquipmentStatus == global::Priderel.Presentation.Enums.EquipmentStatus.Equipped)
                     {
                         AssignNewOfficer(ImageHelper.GetIcon(officer.ImageName, IconSize.Normal), slot.Name, officer.UsableStoryId);
                     }

@@ -9,7 +9,6 @@ using Skyless.Assets.Code.Skyless.Game.Data;
 using Skyless.Assets.Code.Skyless.Game.Handlers;
 using Skyless.Assets.Code.Skyless.Game.Services;
 using Skyless.Assets.Code.Skyless.UI.BaseClasses;
-using Skyless.Assets.Code.Skyless.UI.Extensions;
 using Skyless.Assets.Code.Skyless.UI.Interfaces;
 using Skyless.Assets.Code.Skyless.UI.Presenters.Generic;
 using Skyless.Assets.Code.Skyless.UI.Presenters.Hold;

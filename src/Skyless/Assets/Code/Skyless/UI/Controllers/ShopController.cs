@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Skyless.Assets.Code.Skyless._Clarity.Unity5.Extensions;
 using Priderel.Core;
 using Priderel.Core.Provider;
 using Priderel.Interfaces.Enums;
@@ -13,10 +12,8 @@ using Skyless.Assets.Code.Skyless.UI.Presenters;
 using Skyless.Assets.Code.Skyless.UI.Presenters.Generic;
 using Skyless.Assets.Code.Skyless.UI.Presenters.Shops;
 using Skyless.Assets.Code.Skyless.UI.Presenters.TitleScreen;
-using Skyless.Assets.Code.Skyless.UI.Presenters.TransientPanels;
 using Skyless.Assets.Code.Skyless.UI.BaseClasses;
 using Skyless.Assets.Code.Skyless.UI.Interfaces;
-using Skyless.Assets.Code.Skyless.UI.Services;
 using Skyless.Assets.Code.Skyless.Utilities;
 using Skyless.Assets.Code.Skyless.Utilities.ExtensionMethods;
 using UniRx;

@@ -11,7 +11,6 @@ using Priderel.Presentation.PresentationData;
 using ModestTree;
 using Skyless.Assets.Code.Skyless.Game.Data;
 using Skyless.Assets.Code.Skyless.Game.Weapons;
-using Skyless.Assets.Code.Skyless.UI.Formatting;
 using UnityEngine;
 using UnityEngine.UI;
 

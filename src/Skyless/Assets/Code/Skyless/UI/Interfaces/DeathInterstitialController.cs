@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using Skyless.Assets.Code.Skyless.Audio.Interfaces;
 using Skyless.Assets.Code.Skyless.Game.Handlers;

@@ -3,7 +3,7 @@ namespace Skyless.Assets.Code.Skyless.UI.Tooltips
     using System;
     using System.Collections.Generic;
     using Candlelight.UI;
-    using Priderel.Presentation.PresentationData;
+    using global::Priderel.Presentation.PresentationData;
     using Game.Services;
     using Interfaces;
     using Presenters.Generic;

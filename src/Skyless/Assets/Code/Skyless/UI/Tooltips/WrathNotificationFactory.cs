@@ -1,4 +1,3 @@
-using Skyless.Assets.Code.Skyless.Game.Infrastructure;
 using Skyless.Assets.Code.Skyless.UI.Presenters.Generic;
 using UnityEngine;
 using Zenject;

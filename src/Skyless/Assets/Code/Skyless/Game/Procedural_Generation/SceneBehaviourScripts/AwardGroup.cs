@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Skyless.Assets.Code.Skyless.Game.Data;
+using Skyless.Assets.Code.Skyless.Game.Interfaces;
 using Skyless.Assets.Code.Skyless.Utilities.Randomisation;
 using Sirenix.OdinInspector;
 using UnityEngine;

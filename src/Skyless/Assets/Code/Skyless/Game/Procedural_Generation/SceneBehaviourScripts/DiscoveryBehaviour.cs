@@ -9,9 +9,6 @@ namespace Skyless.Assets.Code.Skyless.Game.Procedural_Generation.SceneBehaviourS
     using global::Skyless.Assets.Code.Skyless.Audio.Monobehaviors;
     using global::Skyless.Assets.Code.Skyless.Game.Data;
     using global::Skyless.Assets.Code.Skyless.Game.Config;
-    using global::Skyless.Assets.Code.Skyless.Game.Data.Game_Data;
-    using global::Skyless.Assets.Code.Skyless.Game.Game_Data;
-    using global::Skyless.Assets.Code.Skyless.Game.Game_Data.Interfaces;
     using global::Skyless.Assets.Code.Skyless.Game.Helpers;
     using global::Skyless.Assets.Code.Skyless.Game.Services;
     using global::Skyless.Assets.Code.Skyless.UI.Enums;

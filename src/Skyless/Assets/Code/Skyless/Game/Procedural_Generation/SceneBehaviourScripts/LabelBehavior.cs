@@ -1,6 +1,5 @@
 using DG.Tweening;
 
-using Priderel.Core.Service;
 
 using Skyless.Assets.Code.Skyless.Audio.Interfaces;
 using Skyless.Assets.Code.Skyless.Game.Helpers;

@@ -1,4 +1,3 @@
-using Skyless.Assets.Code.Skyless.Extensions;
 using Skyless.Assets.Code.Skyless.Game.Procedural_Generation.Classes;
 using Skyless.Assets.Code.Skyless.Procgen;
 using Skyless.Assets.Code.Skyless.Game.Services;

@@ -7,7 +7,6 @@ using Skyless.Assets.Code.Skyless.UI.Presenters.HUD;
 using ModestTree;
 using Skyless.Assets.Code.Skyless.Game.BehaviourScripts;
 using Skyless.Assets.Code.Skyless.Game.Services;
-using Skyless.Assets.Code.Skyless.Game.Settings;
 using UnityEngine;
 using UnityEngine.UI;
 using UniRx;

@@ -29,8 +29,8 @@ namespace Skyless.Assets.Code.Skyless.UI.Presenters.CharProgression
 
         public GameObject DummyObj;
 
-        public Skyless.Assets.Code.Skyless.UI.Utility_Scripts.ScrollbarIncrementer RightScrollArrow;
-        public Skyless.Assets.Code.Skyless.UI.Utility_Scripts.ScrollbarIncrementer LeftScrollArrow;
+        public global::Skyless.Assets.Code.Skyless.UI.Utility_Scripts.ScrollbarIncrementer RightScrollArrow;
+        public global::Skyless.Assets.Code.Skyless.UI.Utility_Scripts.ScrollbarIncrementer LeftScrollArrow;
 
         public GameObject IronObj;
         public GameObject MirrorsObj;
@@ -179,9 +179,9 @@ namespace Skyless.Assets.Code.Skyless.UI.Presenters.CharProgression
 
             _presenters = presenters;
 
-            Debug.Log("viewport width: " + viewportWidth + " Cellsize: " + GridLayout.cellSize.x + " Spacing: " + GridLayout.spacing.x);
+            UnityEngine.Debug.Log("viewport width: " + viewportWidth + " Cellsize: " + GridLayout.cellSize.x + " Spacing: " + GridLayout.spacing.x);
 
-            Debug.Log("Number can fit: " + _canFit);
+            UnityEngine.Debug.Log("Number can fit: " + _canFit);
 
             // The first index of the second page.
             _rightIndex = _canFit;
@@ -195,7 +195,7 @@ namespace Skyless.Assets.Code.Skyless.UI.Presenters.CharProgression
                 spacesLeft = 0;
             }
 
-            Debug.Log("spacesLeft: " + spacesLeft + " can fit: " + _canFit + " presenters: " + _presenters.Count);
+            UnityEngine.Debug.Log("spacesLeft: " + spacesLeft + " can fit: " + _canFit + " presenters: " + _presenters.Count);
 
             // Gamepad auto-scrolling is only enabled when the facets overflow one page.
             if (_canFit < _presenters.Count)

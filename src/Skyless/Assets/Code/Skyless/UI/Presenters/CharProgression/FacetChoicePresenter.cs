@@ -2,11 +2,9 @@ using System;
 using Candlelight.UI;
 using Priderel.Core;
 using Priderel.Presentation.PresentationData;
-using Priderel.Utilities;
 using Skyless.Assets.Code.Skyless.Game.Services;
 using Skyless.Assets.Code.Skyless.UI.BaseClasses;
 using Skyless.Assets.Code.Skyless.UI.Interfaces;
-using Skyless.Assets.Code.Skyless.UI.Services;
 using Skyless.Assets.Code.Skyless.Utilities;
 using TMPro;
 using UniRx;
@@ -14,7 +12,6 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Zenject;
-using FaderView = Skyless.Assets.Code.Skyless.UI.BaseClasses.FaderView;
 
 namespace Skyless.Assets.Code.Skyless.UI.Presenters.CharProgression
 {

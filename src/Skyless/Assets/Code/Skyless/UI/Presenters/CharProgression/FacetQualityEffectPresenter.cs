@@ -1,6 +1,5 @@
 using Skyless.Assets.Code.Skyless.UI.BaseClasses;
 using Skyless.Assets.Code.Skyless.UI.Interfaces;
-using Skyless.Assets.Code.Skyless.UI.Services;
 using Skyless.Assets.Code.Skyless.Utilities;
 using UnityEngine;
 using UnityEngine.UI;

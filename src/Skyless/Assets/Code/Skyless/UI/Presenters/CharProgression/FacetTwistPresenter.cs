@@ -13,7 +13,6 @@ using Skyless.Assets.Code.Skyless.UI.Interfaces;
 using Skyless.Assets.Code.Skyless.UI.Presenters.Storylets;
 using Skyless.Assets.Code.Skyless.Utilities;
 using Sirenix.OdinInspector;
-using Skyless.Assets.Code.Skyless.UI.Services;
 
 namespace Skyless.Assets.Code.Skyless.UI.Presenters.CharProgression
 {

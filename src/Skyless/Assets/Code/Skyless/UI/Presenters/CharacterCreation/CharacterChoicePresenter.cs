@@ -4,14 +4,12 @@ using Candlelight.UI;
 using Priderel.Presentation.PresentationData;
 using ModestTree;
 using Rewired;
-using Skyless.Assets.Code.Skyless.DataDependencies;
 using Skyless.Assets.Code.Skyless.Game.BehaviourScripts;
 using Skyless.Assets.Code.Skyless.UI.BaseClasses;
 using Skyless.Assets.Code.Skyless.UI.Presenters.HUD;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using Assets.Code.Skyless.UI.Animations.MicroAnimations;
 using Sirenix.OdinInspector;
 
 namespace Skyless.Assets.Code.Skyless.UI.Presenters.CharacterCreation

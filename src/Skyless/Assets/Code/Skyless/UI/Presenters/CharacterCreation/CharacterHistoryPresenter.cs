@@ -6,7 +6,6 @@ using Skyless.Assets.Code.Skyless.Game.Handlers;
 using Skyless.Assets.Code.Skyless.UI.BaseClasses;
 using Skyless.Assets.Code.Skyless.UI.Interfaces;
 using Skyless.Assets.Code.Skyless.UI.Providers;
-using Skyless.Assets.Code.Skyless.UI.Views.CharacterCreation;
 using Skyless.Assets.Code.Skyless.Utilities;
 using Skyless.Assets.Code.Skyless.Utilities.Randomisation;
 using UnityEngine;

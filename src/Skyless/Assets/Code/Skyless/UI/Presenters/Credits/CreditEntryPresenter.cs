@@ -1,6 +1,5 @@
 using Candlelight.UI;
 using Skyless.Assets.Code.Skyless.UI.BaseClasses;
-using Skyless.Assets.Code.Skyless.UI.Services;
 using System;
 using UnityEngine;
 

@@ -1,6 +1,5 @@
 using Skyless.Assets.Code.Skyless.Game.Services;
 using Skyless.Assets.Code.Skyless.UI.BaseClasses;
-using Skyless.Assets.Code.Skyless.UI.Services;
 using System;
 using System.Collections;
 

@@ -3,7 +3,6 @@ using Skyless.Assets.Code.Skyless.UI.BaseClasses;
 using UnityEngine.UI;
 using UnityEngine;
 using Priderel.Interfaces.Enums;
-using Priderel.Enums;
 using Skyless.Assets.Code.Skyless.Utilities;
 namespace Skyless.Assets.Code.Skyless.UI.Presenters.Generic
 {

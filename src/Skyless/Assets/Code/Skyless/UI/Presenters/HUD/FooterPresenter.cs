@@ -1,7 +1,6 @@
 using Skyless.Assets.Code.Skyless.Game;
 using Skyless.Assets.Code.Skyless.Game.PlayerInput;
 using Skyless.Assets.Code.Skyless.UI.BaseClasses;
-using Skyless.Assets.Code.Skyless.UI.Controllers.HUD;
 using UnityEngine;
 using UnityEngine.UI;
 using Zenject;

@@ -1,6 +1,5 @@
 using System;
 using Skyless.Assets.Code.Skyless.UI.BaseClasses;
-using Skyless.Assets.Code.Skyless.UI.Controller;
 using Priderel.Core;
 using UniRx;
 using UnityEngine;

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using Skyless.Assets.Code.Skyless.UI.BaseClasses;
 using Skyless.Assets.Code.Skyless.UI.Interfaces;
-using Skyless.Assets.Code.Skyless.UI.Presenters.Modal;
-using Skyless.Assets.Code.Skyless.Utilities.UIUtilites;
 using Candlelight.UI;
 using UniRx;
 using UnityEngine;

@@ -2,7 +2,6 @@ using System;
 using Zenject;
 using Skyless.Assets.Code.Skyless.UI.BaseClasses;
 using Skyless.Assets.Code.Skyless.Game.Handlers;
-using Skyless.Assets.Code.Skyless.Utilities.UIUtilites;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -6,7 +6,6 @@ using Skyless.Assets.Code.Skyless.Game.BehaviourScripts;
 using Skyless.Assets.Code.Skyless.Game.Player;
 using Skyless.Assets.Code.Skyless.Game.Services;
 using Skyless.Assets.Code.Skyless.UI.BaseClasses;
-using Skyless.Assets.Code.Skyless.UI.Services;
 using Skyless.Assets.Code.Skyless.UI.Utility_Scripts;
 using UnityEngine;
 using UnityEngine.UI;
@@ -107,7 +106,7 @@ namespace Skyless.Assets.Code.Skyless.UI.Presenters.HUD
                 // compare before overwriting the field.
                 if (value < _fuel)
                 {
-                    brq.Play(brq.SFXList.UseSupplies);
+                    Sound.Play(Sound.SFXList.UseSupplies);
                 }
                 _fuel = value;
                 FuelValueText.text = value.ToString();
@@ -123,7 +122,7 @@ namespace Skyless.Assets.Code.Skyless.UI.Presenters.HUD
                 // before the field is overwritten.
                 if (value < _supplies)
                 {
-                    brq.Play(brq.SFXList.UseSupplies);
+                    Sound.Play(Sound.SFXList.UseSupplies);
                 }
                 _supplies = value;
                 SuppliesValueText.text = value.ToString();

@@ -2,7 +2,6 @@ using Candlelight.UI;
 using Skyless.Assets.Code.Skyless.Game.BehaviourScripts;
 using Skyless.Assets.Code.Skyless.Game.Data;
 using Skyless.Assets.Code.Skyless.UI.BaseClasses;
-using Skyless.Assets.Code.Skyless.UI.BaseClasses.Services;
 using Skyless.Assets.Code.Skyless.UI.Presenters.HUD;
 using Skyless.Assets.Code.Skyless.Utilities;
 using System;
@@ -22,7 +21,7 @@ namespace Skyless.Assets.Code.Skyless.UI.Presenters.Hold
         public Image Frame;
         public Button MoveItem;
         private IEquipment _equipment;
-        private Priderel.Presentation.PresentationData.PossessionPresentation _qualityPresentation;
+        private global::Priderel.Presentation.PresentationData.PossessionPresentation _qualityPresentation;
         Color color;
         const string DEFAULT_FRAME_COLOUR = "#DFD2B4FF";
         const string INELIGIBLE_FRAME_COLOUR = "#AE2F3DFF";
@@ -46,7 +45,7 @@ namespace Skyless.Assets.Code.Skyless.UI.Presenters.Hold
             
         }
 
-        public void Init(IEquipment equipment, Priderel.Presentation.PresentationData.PossessionPresentation quality, bool ineligibleEquipment)
+        public void Init(IEquipment equipment, global::Priderel.Presentation.PresentationData.PossessionPresentation quality, bool ineligibleEquipment)
         {
             _equipment = equipment;
             Icon.sprite = ImageHelper.GetIcon(quality.ImageName, IconSize.Small);

@@ -1,19 +1,16 @@
 using Priderel.Core;
 using Priderel.Interfaces.Enums;
-using Priderel.Interfaces.Services;
 using Priderel.Presentation.Interfaces;
 using Priderel.Presentation.Services;
 using Skyless.Assets.Code.Skyless.Game.BehaviourScripts;
 using Skyless.Assets.Code.Skyless.Game.Services;
 using Skyless.Assets.Code.Skyless.UI.BaseClasses;
-using Skyless.Assets.Code.Skyless.UI.Factories.Hold;
 using Skyless.Assets.Code.Skyless.UI.Interfaces;
 using Skyless.Assets.Code.Skyless.Utilities;
 using Skyless.Game.Data;
+using Skyless.Assets.Code.Skyless.Game.Data;
 using System;
-using Skyless.Assets.Code.Skyless.Game.Engine.Helpers;
 using Skyless.Assets.Code.Skyless.Game;
-using Skyless.RollPopup;
 using UnityEngine;
 using UnityEngine.UI;
 using Zenject;
@@ -93,16 +90,16 @@ namespace Skyless.Assets.Code.Skyless.UI.Presenters.Hold
             GlowScript.Init(false);
         }
 
-		private string GetTooltip(Enums.Category category)
+		private string GetTooltip(global::Priderel.Interfaces.Enums.Category category)
 		{
 			switch (category)
 			{
-				case Enums.Category.Bridge: return "Bridge slot";
-				case Enums.Category.Plating: return "Plating slot";
-				case Enums.Category.Auxiliary: return "Auxiliary slot";
-				case Enums.Category.SmallWeapon: return "Small Armament slot";
-				case Enums.Category.LargeWeapon: return "Large Armament slot";
-				case Enums.Category.Scout: return "Scout slot";
+				case global::Priderel.Interfaces.Enums.Category.Bridge: return "Bridge slot";
+				case global::Priderel.Interfaces.Enums.Category.Plating: return "Plating slot";
+				case global::Priderel.Interfaces.Enums.Category.Auxiliary: return "Auxiliary slot";
+				case global::Priderel.Interfaces.Enums.Category.SmallWeapon: return "Small Armament slot";
+				case global::Priderel.Interfaces.Enums.Category.LargeWeapon: return "Large Armament slot";
+				case global::Priderel.Interfaces.Enums.Category.Scout: return "Scout slot";
 				// Unknown categories bind an empty tooltip rather than throwing.
 				default: return String.Empty;
 			}
@@ -133,23 +130,23 @@ namespace Skyless.Assets.Code.Skyless.UI.Presenters.Hold
             EquipmentCanvas.blocksRaycasts = false;
         }
 
-        void SetupIcon(Enums.Category cat)
+        void SetupIcon(global::Priderel.Interfaces.Enums.Category cat)
         {
             switch (cat)
             {
-                case Enums.Category.Bridge:
+                case global::Priderel.Interfaces.Enums.Category.Bridge:
                     Icon.sprite = Bridge;
                     break;
-                case Enums.Category.Plating:
+                case global::Priderel.Interfaces.Enums.Category.Plating:
                     Icon.sprite = Plating;
                     break;
-                case Enums.Category.Auxiliary:
+                case global::Priderel.Interfaces.Enums.Category.Auxiliary:
                     Icon.sprite = Aux;
                     break;
-                case Enums.Category.SmallWeapon:
+                case global::Priderel.Interfaces.Enums.Category.SmallWeapon:
                     Icon.sprite = WeaponSmall;
                     break;
-                case Enums.Category.LargeWeapon:
+                case global::Priderel.Interfaces.Enums.Category.LargeWeapon:
                     Icon.sprite = WeaponLarge;
                     break;
             }

@@ -1,7 +1,6 @@
 using Candlelight.UI;
 using DG.Tweening;
 using Priderel.Presentation.PresentationData;
-using Skyless.Assets.Code.Skyless.MapMover.Services;
 using Skyless.Assets.Code.Skyless.Game.Handlers;
 using Skyless.Assets.Code.Skyless.Game.PlayerInput;
 using Skyless.Assets.Code.Skyless.UI.BaseClasses;
@@ -13,7 +12,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using Zenject;
 using Skyless.Assets.Code.Skyless.Game;
-using Priderel.Core.Stats;
 using Skyless.Assets.Code.Skyless.Game.Data;
 using ScrollRect = UnityEngine.UI.ScrollRect;
 
@@ -160,7 +158,7 @@ namespace Skyless.Assets.Code.Skyless.UI.Presenters.Hold
         /// </summary>
         public void SetOccupiedHold(int current, int max)
         {
-			Debug.Log("Current: " + current + " Max: " + max);
+			UnityEngine.Debug.Log("Current: " + current + " Max: " + max);
 
 			CurrentMaxHold = max;
 	        NumberOfHoldItems = current;

@@ -5,8 +5,6 @@ using System.Collections.Generic;
 using Candlelight.UI;
 using Priderel.Core;
 using Skyless.Assets.Code.Skyless.UI.BaseClasses;
-using Skyless.Assets.Code.Skyless.UI.Presenters.Generic.Details;
-using Skyless.Assets.Code.Skyless.UI.Services;
 using Skyless.Assets.Code.Skyless.Utilities;
 using UniRx;
 using UnityEngine;

@@ -3,7 +3,6 @@
 using Candlelight.UI;
 using Priderel.Presentation.PresentationData;
 using Skyless.Assets.Code.Skyless.UI.BaseClasses;
-using Skyless.Assets.Code.Skyless.UI.Presenters.Generic.Details;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -7,7 +7,6 @@ using Priderel.Presentation.Interfaces;
 using Priderel.Presentation.PresentationData;
 using Skyless.Assets.Code.Skyless.Game.BehaviourScripts;
 using Skyless.Assets.Code.Skyless.UI.BaseClasses;
-using Skyless.Assets.Code.Skyless.UI.Presenters.Generic.Details;
 using Skyless.Assets.Code.Skyless.Utilities;
 using UniRx;
 using UnityEngine;

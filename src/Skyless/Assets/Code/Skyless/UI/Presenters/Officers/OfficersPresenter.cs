@@ -1,11 +1,7 @@
 #region
 
-using Skyless.Assets.Code.Skyless.UI.Animation;
 using Skyless.Assets.Code.Skyless.UI.BaseClasses;
 using Skyless.Assets.Code.Skyless.UI.Interfaces;
-using Skyless.Assets.Code.Skyless.UI.Presenters.Generic.Categories;
-using Skyless.Assets.Code.Skyless.UI.Services;
-using Skyless.Assets.Code.Skyless.UI.Utilities;
 using Skyless.Assets.Code.Skyless.Utilities;
 using UnityEngine;
 

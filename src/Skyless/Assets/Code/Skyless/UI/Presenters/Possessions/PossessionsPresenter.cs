@@ -3,12 +3,8 @@
 using Candlelight.UI;
 using Priderel.Core;
 using Skyless.Assets.Code.Skyless.Game.BehaviourScripts;
-using Skyless.Assets.Code.Skyless.UI.Animation;
 using Skyless.Assets.Code.Skyless.UI.BaseClasses;
 using Skyless.Assets.Code.Skyless.UI.Interfaces;
-using Skyless.Assets.Code.Skyless.UI.Presenters.Generic.Categories;
-using Skyless.Assets.Code.Skyless.UI.Services;
-using Skyless.Assets.Code.Skyless.UI.Utilities;
 using UniRx;
 using UnityEngine;
 using UnityEngine.EventSystems;

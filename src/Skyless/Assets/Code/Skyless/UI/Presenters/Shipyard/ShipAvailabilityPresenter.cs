@@ -1,17 +1,17 @@
 namespace Skyless.Assets.Code.Skyless.UI.Presenters.Shipyard
 {
     using System;
-    using Skyless.Assets.Code.Skyless.Game.BehaviourScripts;
+    using global::Skyless.Assets.Code.Skyless.Game.BehaviourScripts;
 
     using UnityEngine;
     using UnityEngine.UI;
 
     using Candlelight.UI;
 
-    using Priderel.Core;
+    using global::Priderel.Core;
 
-    using Skyless.Assets.Code.Skyless.UI.BaseClasses;
-    using Skyless.Assets.Code.Skyless.UI.Presenters.Hold;
+    using global::Skyless.Assets.Code.Skyless.UI.BaseClasses;
+    using global::Skyless.Assets.Code.Skyless.UI.Presenters.Hold;
 
     using UnityEngine.EventSystems;
 

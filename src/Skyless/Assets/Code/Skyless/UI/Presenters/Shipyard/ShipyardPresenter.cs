@@ -4,7 +4,6 @@ using Skyless.Assets.Code.Skyless.Game.PlayerInput;
 using Skyless.Assets.Code.Skyless.Game.Services;
 using Skyless.Assets.Code.Skyless.UI.BaseClasses;
 using Skyless.Assets.Code.Skyless.UI.Presenters.HUD;
-using Skyless.Assets.Code.Skyless.UI.Presenters.Shop;
 using Skyless.Assets.Code.Unity.Extensions.UI;
 using Sirenix.Utilities;
 using System;

@@ -10,7 +10,7 @@ namespace Skyless.Assets.Code.Skyless.UI.Presenters.Shops
     /// </summary>
     public interface IAvailabilityPresenter : IPresenter
     {
-        void Initialize(Availability availability, bool buy, Action onClick, Action increaseItem, Action decreaseItem, int playerOwnsQuantity, int playersInitialWealth, bool buttonInteractable);
+        void Initialize(Availability availability, bool buy, Action onClick, Action increaseItem, Action decreaseItem, int playerOwnsQuantity, int playersInitialWealth, bool buttonInteractable = true);
 
         /// <summary>
         /// Used for bargains and prospects, which come with a cost, a sell price and a quality

@@ -33,10 +33,10 @@ namespace Skyless.Assets.Code.Skyless.UI.Presenters.Storylets
             // Any level other than medium or hard, including unknown ones, shows green.
             switch (challenge.ChallengeLevel)
             {
-                case Priderel.Presentation.Enums.ChallengeGroup.medium:
+                case global::Priderel.Presentation.Enums.ChallengeGroup.medium:
                     DiceIcon.color = UIColors.ChallengeOrange;
                     break;
-                case Priderel.Presentation.Enums.ChallengeGroup.hard:
+                case global::Priderel.Presentation.Enums.ChallengeGroup.hard:
                     DiceIcon.color = UIColors.ChallengeRed;
                     break;
                 default:

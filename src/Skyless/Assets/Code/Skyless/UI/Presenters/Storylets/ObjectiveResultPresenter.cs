@@ -8,7 +8,6 @@ using Skyless.Assets.Code.Skyless.UI.BaseClasses;
 using Skyless.Assets.Code.Skyless.UI.Colors;
 using Skyless.Assets.Code.Skyless.UI.Interfaces;
 using Skyless.Assets.Code.Skyless.UI.Presenters.Generic;
-using Skyless.Assets.Code.Skyless.UI.Widgets;
 using Skyless.Assets.Code.Skyless.Utilities;
 using TMPro;
 using UnityEngine;

@@ -1,0 +1,278 @@
+using System.Collections;
+using System.Linq;
+using Priderel.Core;
+using Rewired;
+using Skyless.Assets.Code.Skyless.Art.Managers;
+using Skyless.Assets.Code.Skyless.Audio.Monobehaviors;
+using Skyless.Assets.Code.Skyless.Game.Config;
+using Skyless.Assets.Code.Skyless.Game.Enums;
+using Skyless.Assets.Code.Skyless.Game.Player;
+using Skyless.Assets.Code.Skyless.Game.PlayerInput;
+using Skyless.Assets.Code.Skyless.Game.Procedural_Generation.Interfaces;
+using Skyless.Assets.Code.Skyless.Game.Procedural_Generation.SceneBehaviourScripts;
+using Skyless.Assets.Code.Skyless.Game.Services;
+using UnityEngine;
+using Zenject;
+
+/// <summary>
+/// The player's ship: it carries the equipped locomotive (whose handling it takes over), flies
+/// by player 0's Vertical and Horizontal axes while undocked, docks and warps.
+/// </summary>
+public class PlayerController : Actor
+{
+    private const float SlowShare = 0.05f;
+    private const float MediumShare = 0.4f;
+    private const float FastShare = 0.75f;
+    private const float NotificationStagger = 0.5f;
+
+    [Inject]
+    public ICharacterService _characterService;
+
+    [Inject]
+    private IConfiguration _config;
+
+    [Inject]
+    private IOnScreenMessageService _messageService;
+
+    [Inject]
+    private IWorldDataRepository _worldDataRepository;
+
+    [Inject]
+    private IWorldGenerator _worldGenerator;
+
+    public Transform PrefabContainer;
+    public GameObject Headlight;
+
+    [HideInInspector]
+    public string WarpPortName;
+
+    private LocomotiveProperties _locomotive;
+    private PlayerAnimationManager _animationManager;
+    private bool _lightsOn = true;
+
+    public Transform Trans => transform;
+
+    public DockingState DockingState { get; private set; }
+
+    public bool LightsOn
+    {
+        get { return _lightsOn; }
+        set
+        {
+            _lightsOn = value;
+            if (Headlight != null)
+            {
+                Headlight.SetActive(value);
+            }
+        }
+    }
+
+    /// <summary>
+    /// Speed as a share of MaxSpeed: under 5% is None, then Slow, Medium from 40%, Fast from 75%.
+    /// </summary>
+    public PlayerMomentum CurrentMomentum
+    {
+        get
+        {
+            if (ActorRb == null || MaxSpeed <= 0)
+            {
+                return PlayerMomentum.None;
+            }
+            var share = ActorRb.velocity.magnitude / MaxSpeed;
+            if (share >= FastShare) return PlayerMomentum.Fast;
+            if (share >= MediumShare) return PlayerMomentum.Medium;
+            if (share >= SlowShare) return PlayerMomentum.Slow;
+            return PlayerMomentum.None;
+        }
+    }
+
+    /// <summary>
+    /// True while an agent that is after the player is within the configured combat distance.
+    /// </summary>
+    public bool InCombat
+    {
+        get
+        {
+            return FindObjectsOfType<AgentController>().Any(x => x.CurrentPassion == gameObject
+                && Vector2.Distance(x.transform.position, transform.position) <= _config.InCombatCheckDistance);
+        }
+    }
+
+    /// <summary>
+    /// Mounts the locomotive under the prefab container and takes over its handling.
+    /// </summary>
+    public void AddLocomotive(LocomotiveProperties locomotive)
+    {
+        _locomotive = locomotive;
+        locomotive.Trans.SetParent(PrefabContainer != null ? PrefabContainer : transform, false);
+        ForwardThrust = locomotive.ForwardThrust;
+        BackwardThrust = locomotive.BackwardThrust;
+        AngularThrust = locomotive.AngularThrust;
+        MaxSpeed = locomotive.MaxSpeed;
+        Mass = locomotive.Mass;
+        _animationManager = locomotive.GetComponentInChildren<PlayerAnimationManager>();
+        if (ActorRb != null)
+        {
+            ActorRb.mass = Mass;
+        }
+    }
+
+    /// <summary>
+    /// Keeps the weapons on the locomotive's mounts after it has been swapped.
+    /// </summary>
+    public void EnsureWeaponsStayEquippedWhenChangingLocomotives()
+    {
+        if (_locomotive == null)
+        {
+            return;
+        }
+        if (PrimaryWeapon != null && _locomotive.PrimaryMount != null)
+        {
+            PrimaryWeapon.transform.SetParent(_locomotive.PrimaryMount, false);
+        }
+        if (SecondaryWeapon != null && _locomotive.SecondaryMount != null)
+        {
+            SecondaryWeapon.transform.SetParent(_locomotive.SecondaryMount, false);
+        }
+    }
+
+    public void EnablePlayer(Vector3 position)
+    {
+        transform.position = position;
+        gameObject.SetActive(true);
+        Setup();
+        DockingState = DockingState.Undocked;
+    }
+
+    public void ResetPlayer()
+    {
+        Dying = false;
+        SteeringOverride(0, 0);
+        if (ActorRb != null)
+        {
+            ActorRb.velocity = Vector2.zero;
+            ActorRb.angularVelocity = 0;
+        }
+        DockingState = DockingState.Undocked;
+    }
+
+    /// <summary>
+    /// Moves the ship to the loaded port named WarpPortName; false when no such port is loaded.
+    /// </summary>
+    public bool TryToWarp()
+    {
+        var port = FindObjectsOfType<PortBehaviour>().FirstOrDefault(x => x.LandmarkName == WarpPortName);
+        if (port == null)
+        {
+            return false;
+        }
+        transform.position = port.transform.position;
+        if (ActorRb != null)
+        {
+            ActorRb.velocity = Vector2.zero;
+        }
+        return true;
+    }
+
+    /// <summary>
+    /// Takes the ship to the centre of the named region, loading that region first.
+    /// </summary>
+    public void Warp(string regionName)
+    {
+        var regionData = _worldDataRepository.GetAllRegions().FirstOrDefault(x => x.Name == regionName);
+        if (regionData == null)
+        {
+            Debug.LogWarning("No region named " + regionName);
+            return;
+        }
+        var world = _characterService.CurrentCharacter.GeneratedWorld;
+        var region = world.Regions.FirstOrDefault(x => x.Id == regionData.Id);
+        if (region == null)
+        {
+            return;
+        }
+        world.CurrentRegionId = region.Id;
+        world.CurrentSegmentPosition = region.Segments[0][0].Position;
+        _worldGenerator.LoadRegion(region, null, () => EnablePlayer(regionData.Position));
+    }
+
+    public void PrepareToDock(PortBehaviour dock)
+    {
+        DockingState = DockingState.Docking;
+        SteeringOverride(0, 0);
+        if (dock.DockAnimation != null)
+        {
+            dock.DockAnimation.SetTrigger("Dock");
+        }
+        if (dock.DockingAudio != null)
+        {
+            dock.DockingAudio.PlayRandom();
+        }
+    }
+
+    public void PrepareToDockAtDiscovery(Animator dockAnimator, RandomClip dockAudio, GameObject dock)
+    {
+        DockingState = DockingState.Docking;
+        SteeringOverride(0, 0);
+        dockAnimator.SetTrigger("Dock");
+        dockAudio.PlayRandom();
+        transform.position = new Vector3(dock.transform.position.x, dock.transform.position.y, transform.position.z);
+    }
+
+    public void SetAsUndocked()
+    {
+        DockingState = DockingState.Undocked;
+    }
+
+    /// <summary>
+    /// Shows the change of a quality over the ship; the index staggers several in a row.
+    /// </summary>
+    public void ShowQualityNotification(Quality quality, int amount, int index)
+    {
+        StartCoroutine(Notify((amount >= 0 ? "+" : string.Empty) + amount + " " + quality.Name, index * NotificationStagger));
+    }
+
+    protected override void Update()
+    {
+        base.Update();
+        if (!_actorReady || DockingState == DockingState.Docked || DockingState == DockingState.Docking || _gameState.TimeStopped)
+        {
+            SteeringOverride(0, 0);
+            return;
+        }
+        var input = ReInput.players.GetPlayer(0);
+        var vertical = input.GetAxis((int)ControlOption.Vertical);
+        _targetSpeed = vertical * (vertical >= 0 ? ForwardThrust : BackwardThrust);
+        _angularThruster = input.GetAxis((int)ControlOption.Horizontal);
+        _leftLateralOn = input.GetButton((int)ControlOption.LateralThrustLeft);
+        _rightLateralOn = input.GetButton((int)ControlOption.LateralThrustRight);
+    }
+
+    private void FixedUpdate()
+    {
+        if (_actorReady && ActorRb != null && !Dying)
+        {
+            PhysicsUpdate(Time.fixedDeltaTime);
+        }
+    }
+
+    protected override void UpdateAudioAndAnimation()
+    {
+        if (_animationManager == null)
+        {
+            return;
+        }
+        _animationManager.Turn = _angularThruster;
+        _animationManager.Acceleration = _targetSpeed;
+        _animationManager.Thrust = (_rightLateralOn ? 1 : 0) - (_leftLateralOn ? 1 : 0);
+    }
+
+    private IEnumerator Notify(string text, float delay)
+    {
+        if (delay > 0)
+        {
+            yield return new WaitForSeconds(delay);
+        }
+        _messageService.Display(text, true);
+    }
+}

@@ -1,0 +1,13 @@
+using System.Collections.Generic;
+
+namespace Priderel.Core.DataInterfaces
+{
+    /// <summary>
+    /// The personae of the content, by id; Get returns null for an unknown id.
+    /// </summary>
+    public interface IPersonaRepository
+    {
+        Persona Get(int id);
+        IList<Persona> GetAll();
+    }
+}

@@ -1,0 +1,81 @@
+using System;
+using System.Collections.Generic;
+using Skyless.Assets.Code.Skyless.AI;
+using Skyless.Assets.Code.Skyless.Game.Procedural_Generation.Classes;
+using Skyless.Assets.Code.Skyless.Game.Spawning;
+using Skyless.Assets.Code.Skyless.Procgen;
+using UnityEngine;
+using Zenject;
+
+namespace Skyless.Assets.Code.Skyless.Game.Procedural_Generation.SceneBehaviourScripts
+{
+    /// <summary>
+    /// The root of a loaded segment scene: its node graph and node zones, the data it was loaded
+    /// for, and the SkylessScene that placed it.
+    /// </summary>
+    public class SceneBehaviour : MonoBehaviour
+    {
+        [Inject]
+        private IAgentService _agentService;
+
+        public SceneData ScenesData;
+        public Vector2 StartPosition;
+        public NodeGraph NodeGraph;
+        public List<NodeZone> NodeZones = new List<NodeZone>();
+
+        public SkylessScene SkylessScene { get; private set; }
+
+        public IDisposable Timer { get; set; }
+
+        private void Awake()
+        {
+            if (NodeGraph == null)
+            {
+                NodeGraph = GetComponentInChildren<NodeGraph>(true);
+            }
+            if (NodeZones.Count == 0)
+            {
+                NodeZones.AddRange(GetComponentsInChildren<NodeZone>(true));
+            }
+        }
+
+        /// <summary>
+        /// Takes over the scene placed in a segment; each landmark gets an instance id made of the
+        /// scene's name and its own, which saves (a docked port id) refer to.
+        /// </summary>
+        public void SceneDataHandover(SkylessScene skylessScene)
+        {
+            SkylessScene = skylessScene;
+            foreach (var landmark in GetComponentsInChildren<LandmarkBehaviour>(true))
+            {
+                landmark.InstanceId = skylessScene.Name + "/" + landmark.LandmarkName;
+            }
+        }
+
+        /// <summary>
+        /// Despawns the scene's agents, stops its timer and unloads the engine scene it lives in.
+        /// </summary>
+        public void UnloadScene()
+        {
+            _agentService.DespawnScene(this);
+            if (Timer != null)
+            {
+                Timer.Dispose();
+                Timer = null;
+            }
+            if (SkylessScene != null && SkylessScene.ScriptInstance == this)
+            {
+                SkylessScene.AssignScriptInstance(null);
+            }
+            var scene = gameObject.scene;
+            if (scene.IsValid() && scene.isLoaded)
+            {
+                UnityEngine.SceneManagement.SceneManager.UnloadSceneAsync(scene);
+            }
+            else
+            {
+                Destroy(gameObject);
+            }
+        }
+    }
+}

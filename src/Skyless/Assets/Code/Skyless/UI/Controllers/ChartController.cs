@@ -1,0 +1,195 @@
+using System.Collections.Generic;
+using System.Linq;
+using Skyless.Assets.Code.Skyless.Game.Handlers;
+using Skyless.Assets.Code.Skyless.Game.Procedural_Generation.Classes;
+using Skyless.Assets.Code.Skyless.Game.Procedural_Generation.SceneBehaviourScripts;
+using Skyless.Assets.Code.Skyless.Game.Services;
+using Skyless.Assets.Code.Skyless.UI.BaseClasses;
+using Skyless.Assets.Code.Skyless.UI.Interfaces;
+using Skyless.Assets.Code.Skyless.UI.Presenters.Chart;
+using UnityEngine;
+
+namespace Skyless.Assets.Code.Skyless.UI.Controllers
+{
+    /// <summary>
+    /// The chart: the landmarks the character has found (scouted ones are kept once each, by id), the
+    /// landmarks scouted for a while only, and the chart screen, which pauses the game while it is open.
+    /// </summary>
+    public class ChartController : Controller, IChartController
+    {
+        private readonly IPresenterFactory<IChartPresenter> _chartFactory;
+        private readonly IGameState _gameState;
+        private readonly IRuntimeInputHandler _runtimeInputHandler;
+        private readonly Dictionary<LandmarkBehaviour, ChartLandmarkObject> _transient =
+            new Dictionary<LandmarkBehaviour, ChartLandmarkObject>();
+        private IChartPresenter _chartPresenter;
+        private IFooterController _footer;
+        private bool _lastScoutAccurate;
+        private ChartLandmarkObject _pressed;
+
+        public ChartController(IPresenterFactory<IChartPresenter> chartFactory, IGameState gameState,
+            IRuntimeInputHandler runtimeInputHandler)
+        {
+            _chartFactory = chartFactory;
+            _gameState = gameState;
+            _runtimeInputHandler = runtimeInputHandler;
+            LandmarksFound = new List<LandmarkData>();
+        }
+
+        public List<LandmarkData> LandmarksFound { get; set; }
+
+        public bool LastScoutAccurate
+        {
+            get { return _lastScoutAccurate; }
+        }
+
+        public IFooterController Footer
+        {
+            get { return _footer; }
+        }
+
+        public void Initialise()
+        {
+            if (LandmarksFound == null)
+            {
+                LandmarksFound = new List<LandmarkData>();
+            }
+            foreach (var landmark in _transient.Keys.ToList())
+            {
+                ScoutClearTransient(landmark);
+            }
+        }
+
+        public void SetFooter(IFooterController footerController)
+        {
+            _footer = footerController;
+        }
+
+        public void ToggleChart()
+        {
+            if (_chartPresenter != null)
+            {
+                CloseChart();
+                return;
+            }
+            if (_gameState.InJettisonModal.Value || _gameState.InPauseMenu.Value)
+            {
+                return;
+            }
+            _chartPresenter = _chartFactory.Create(Director.Chart, string.Empty);
+            _chartPresenter.CloseButton.onClick.AddListener(CloseChart);
+            _gameState.InChart = true;
+            _gameState.GamePaused.SetValueAndForceNotify(true);
+            _runtimeInputHandler.SetBackAction(CloseChart);
+            _runtimeInputHandler.SetFirstSelected(_chartPresenter.CloseButton.gameObject);
+        }
+
+        public void ScoutDiscover(List<LandmarkData> landmarks, bool accurate)
+        {
+            _lastScoutAccurate = accurate;
+            foreach (var landmark in landmarks)
+            {
+                if (!LandmarksFound.Any(x => x.ID == landmark.ID))
+                {
+                    LandmarksFound.Add(landmark);
+                }
+            }
+            RedrawAllFog();
+        }
+
+        /// <summary>
+        /// Marks up to addLimit landmarks not yet marked; each gets a chart object under the chart layer.
+        /// </summary>
+        public void ScoutDiscoverTransient(List<LandmarkBehaviour> transientLandmarks, int addLimit, bool accurate)
+        {
+            _lastScoutAccurate = accurate;
+            var added = 0;
+            foreach (var landmark in transientLandmarks)
+            {
+                if (added >= addLimit)
+                {
+                    break;
+                }
+                if (landmark == null || _transient.ContainsKey(landmark))
+                {
+                    continue;
+                }
+                var marker = new GameObject("Transient " + landmark.name);
+                marker.SetActive(false);
+                marker.transform.SetParent(Director.Chart, false);
+                _transient.Add(landmark, marker.AddComponent<ChartLandmarkObject>());
+                added++;
+            }
+        }
+
+        public void ScoutClearTransient(LandmarkBehaviour landmarkBehaviour)
+        {
+            ChartLandmarkObject marker;
+            if (landmarkBehaviour != null && _transient.TryGetValue(landmarkBehaviour, out marker))
+            {
+                _transient.Remove(landmarkBehaviour);
+                if (marker != null)
+                {
+                    Object.Destroy(marker.gameObject);
+                }
+            }
+        }
+
+        public ChartLandmarkObject GetTransientLandmark(LandmarkBehaviour landmark)
+        {
+            ChartLandmarkObject marker;
+            return landmark != null && _transient.TryGetValue(landmark, out marker) ? marker : null;
+        }
+
+        /// <summary>
+        /// One marker is pressed at a time: pressing another hides the tooltip of the one before.
+        /// </summary>
+        public void ObjectPressed(ChartLandmarkObject pressed)
+        {
+            if (_pressed != null && _pressed != pressed)
+            {
+                _pressed.Unpressed();
+            }
+            _pressed = pressed;
+        }
+
+        public Transform GetUiRoot()
+        {
+            return Director.Chart;
+        }
+
+        /// <summary>
+        /// An open chart is drawn again from what is found now.
+        /// </summary>
+        public void RedrawAllFog()
+        {
+            if (_chartPresenter != null)
+            {
+                CloseChart();
+                ToggleChart();
+            }
+        }
+
+        private void CloseChart()
+        {
+            if (_chartPresenter == null)
+            {
+                return;
+            }
+            if (_pressed != null)
+            {
+                _pressed.Unpressed();
+                _pressed = null;
+            }
+            _chartPresenter.Destroy();
+            _chartPresenter = null;
+            _gameState.InChart = false;
+            _gameState.RecentlyInChart = true;
+            if (Director.PanelsEmpty())
+            {
+                _gameState.GamePaused.SetValueAndForceNotify(false);
+            }
+            _runtimeInputHandler.ClearBackAction();
+        }
+    }
+}

@@ -1,0 +1,19 @@
+using System;
+using System.Collections.Generic;
+using Candlelight.UI;
+using Skyless.Assets.Code.Skyless.UI.AvatarGeneration;
+using Skyless.Assets.Code.Skyless.UI.Interfaces;
+using UnityEngine;
+
+namespace Skyless.Assets.Code.Skyless.UI.Presenters.CharacterCreation
+{
+    public interface ICharacterFacePresenter : IPresenter
+    {
+        GameObject FeaturesContainer { get; }
+        void SetButton(Action onClick);
+        void Random();
+        void RandomNameAndTitle();
+        void UpdateName();
+        void Init( AvatarPieceData hair, AvatarPieceData hat, AvatarPieceData brow, AvatarPieceData nose, AvatarPieceData chin, AvatarPieceData outfit, Action<HyperText> updateName, Dictionary<string, int> titles, ICharacterCreationPresenter characterPres);
+    }
+}

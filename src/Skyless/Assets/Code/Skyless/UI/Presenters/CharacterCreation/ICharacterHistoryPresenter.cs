@@ -1,0 +1,15 @@
+using System;
+using Priderel.Presentation.PresentationData;
+using Skyless.Assets.Code.Skyless.UI.Interfaces;
+using UnityEngine;
+
+namespace Skyless.Assets.Code.Skyless.UI.Presenters.CharacterCreation
+{
+    public interface ICharacterHistoryPresenter : IPresenter
+    {
+        void Initialise(EventPresentation branchPresentation, Action<ICharacterChoicePresenter, BranchPresentation, int> onChooseBranch, string title, string description, ICharacterCreationPresenter creationPres, string panelDesc);
+        void Random();
+        void UpdateTitleAndDescription(string title, string description);
+        void SetSelectedTwist(ICharacterChoicePresenter choicePres);
+    }
+}

@@ -1,0 +1,17 @@
+using Skyless.Assets.Code.Skyless.Game.Data;
+using Skyless.Assets.Code.Skyless.UI.Interfaces;
+using UnityEngine;
+
+namespace Skyless.Assets.Code.Skyless.UI.Presenters.CharacterCreation
+{
+    public interface INewGamePresenter : IPresenter
+    {
+        GameObject ContainerObject { get; }
+        GameObject FooterObject { get; }
+        GameObject SaveExample { get; }
+        GameObject LegacyButtonContainer { get; }
+        GameObject MercifulButtonContainer { get; }
+        void Initialise(string title, string legacyTitle, string mercifulTitle, string dividerText);
+        void SetupSaveObject(SaveFileSnippet snippet, Texture2D avatarImage);
+    }
+}

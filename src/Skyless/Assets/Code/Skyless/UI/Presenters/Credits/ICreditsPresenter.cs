@@ -1,0 +1,17 @@
+using System;
+using Skyless.Assets.Code.Skyless.UI.Interfaces;
+using UnityEngine;
+
+namespace Skyless.Assets.Code.Skyless.UI.Presenters.Credits
+{
+    public interface ICreditsPresenter : IPresenter
+    {
+        RectTransform Container { get; }
+        bool CanAdd { get; set; }
+        bool ShouldSpeedup { get; set; }
+        void FadeAndDestroy(Action callback);
+        void CallOnDestroy();
+        void CallOnFadeIn();
+        void Init(Action addBlock);
+    }
+}

@@ -1,0 +1,11 @@
+using Skyless.Assets.Code.Skyless.UI.Interfaces;
+using UnityEngine;
+
+namespace Skyless.Assets.Code.Skyless.UI.Presenters.Debug
+{
+    public interface IDebugDateAdjuster : IPresenter
+    {
+        int GetLevelWanted();
+        void Initialize();
+    }
+}

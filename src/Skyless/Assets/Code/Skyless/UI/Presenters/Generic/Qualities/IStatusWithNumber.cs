@@ -1,0 +1,12 @@
+using Priderel.Presentation.PresentationData;
+using Skyless.Assets.Code.Skyless.UI.Interfaces;
+using UnityEngine.UI;
+
+namespace Skyless.Assets.Code.Skyless.UI.Presenters.Generic.Qualities
+{
+    public interface IStatusWithNumber : IPresenter
+    {
+        Button IconButton { get; set; }
+        void Setup(PossessionPresentation presentation);
+    }
+}

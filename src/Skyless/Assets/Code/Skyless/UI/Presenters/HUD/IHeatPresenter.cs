@@ -1,0 +1,13 @@
+using Skyless.Assets.Code.Skyless.UI.Interfaces;
+
+namespace Skyless.Assets.Code.Skyless.UI.Presenters.HUD
+{
+    public interface IHeatPresenter : IPresenter
+    {
+        void Init();
+        void Overheated();
+        void Cooled();
+        void HideHeatUiObject();
+        void ShowHeatUiObject();
+    }
+}

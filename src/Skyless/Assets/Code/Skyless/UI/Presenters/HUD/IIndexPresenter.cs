@@ -1,0 +1,12 @@
+using System;
+using Skyless.Assets.Code.Skyless.UI.Interfaces;
+
+namespace Skyless.Assets.Code.Skyless.UI.Presenters.HUD
+{
+    public interface IIndexPresenter : IPresenter
+    {
+        void SetTitle(string title);
+        void UpdateScroll();
+        IIndexItemPresenter AddItem(int order, string text, Action action, bool hidden);
+    }
+}

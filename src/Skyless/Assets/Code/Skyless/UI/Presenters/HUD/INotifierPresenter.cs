@@ -1,0 +1,15 @@
+using System;
+using Skyless.Assets.Code.Skyless.UI.Interfaces;
+
+namespace Skyless.Assets.Code.Skyless.UI.Presenters.HUD
+{
+    public interface INotifierPresenter : IPresenter
+    {
+        void HideNotifierUIObject();
+        void ShowNotifierUIObject();
+        void UpdateNumber(int count);
+        void Show();
+        void Hide();
+        void SetOnClick(Action action);
+    }
+}

@@ -1,0 +1,60 @@
+using System;
+using Candlelight.UI;
+using Skyless.Assets.Code.Skyless.UI.BaseClasses;
+using UniRx;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+namespace Skyless.Assets.Code.Skyless.UI.Presenters.TitleScreen
+{
+    /// <summary>
+    /// A labelled menu button used by every menu, list and alert.
+    /// </summary>
+    public class MenuButtonPresenter : Presenter, IMenuButtonPresenter
+    {
+        public Button Button;
+        public HyperText Text;
+
+        Button IMenuButtonPresenter.Button
+        {
+            get { return Button; }
+            set { Button = value; }
+        }
+
+        public IObservable<Unit> WhenClickButton => Button.OnClickAsObservable();
+
+        public string ButtonText
+        {
+            get { return Text.text; }
+            set { Text.text = value; }
+        }
+
+        public bool CurrentlySelected
+        {
+            get { return EventSystem.current != null && EventSystem.current.currentSelectedGameObject == Button.gameObject; }
+        }
+
+        /// <summary>
+        /// The label is the button's own text.
+        /// </summary>
+        private void Awake()
+        {
+            Text.transform.SetParent(Button.transform, false);
+        }
+
+        public override string PrefabPath => "Prefabs/UI/Views/Generic/MenuButton";
+
+        /// <summary>
+        /// Takes the button out of the menu; SetButtonInteractable only greys it.
+        /// </summary>
+        public void DeactivateButton()
+        {
+            gameObject.SetActive(false);
+        }
+
+        public void SetButtonInteractable(bool interactable)
+        {
+            Button.interactable = interactable;
+        }
+    }
+}

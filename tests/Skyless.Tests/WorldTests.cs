@@ -1,0 +1,166 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using Skyless.Assets.Code.Skyless.Audio.Interfaces;
+using Skyless.Assets.Code.Skyless.Audio.Pools;
+using Skyless.Assets.Code.Skyless.Audio.Services;
+using Skyless.Assets.Code.Skyless.Game.Config;
+using Skyless.Assets.Code.Skyless.Game.Procedural_Generation;
+using Skyless.Assets.Code.Skyless.Game.Procedural_Generation.Classes;
+using Skyless.Assets.Code.Skyless.Game.Procedural_Generation.Helpers;
+using Skyless.Assets.Code.Skyless.Game.Services;
+using Skyless.Assets.Code.Skyless.Utilities.Randomisation;
+using UnityEngine;
+using Xunit;
+using Zenject;
+
+namespace Skyless.Tests
+{
+    public class WorldTests
+    {
+        private static WorldDataRepository Repository()
+        {
+            var configuration = ScriptableObject.CreateInstance<Configuration>();
+            configuration.BaseGameRegions = new[] { Resources.Load<RegionData>("World/Regions/Reach") };
+            return new WorldDataRepository(configuration);
+        }
+
+        private static WorldGenerator Generator(WorldDataRepository repository, int seed)
+        {
+            return new WorldGenerator(repository, null, new RandomUtility(new System.Random(seed)), null, null, null, null, null, null, null);
+        }
+
+        private static string[] SceneNames(GeneratedWorld world)
+        {
+            return world.GetCurrentRegion().SegmentList().Select(x => x.SkylessScene == null ? "-" : x.SkylessScene.Name).ToArray();
+        }
+
+        [Fact]
+        public void NewWorldFromASeedFillsEverySegmentWithADistinctSceneAndItsLandmarks()
+        {
+            var repository = Repository();
+            var world = Generator(repository, 7).GenerateNewWorld();
+            Generator(repository, 7).GenerateRegion(world.GetCurrentRegion());
+
+            var region = world.GetCurrentRegion();
+            Assert.Equal("reach", region.Id);
+            Assert.Equal(new[] { 1, 3, 5 }, region.Segments.Select(x => x.Count).ToArray());
+            Assert.True(world.GetCurrentSegment().Discovered);
+            Assert.Equal("Reach Centre", world.GetCurrentSegment().SkylessScene.Name);
+
+            var names = SceneNames(world);
+            Assert.DoesNotContain("-", names);
+            Assert.Equal(names.Length, names.Distinct().Count());
+            Assert.All(region.Segments[1], x => Assert.StartsWith("Reach Inner", x.SkylessScene.Name));
+            Assert.All(region.Segments[2], x => Assert.StartsWith("Reach Outer", x.SkylessScene.Name));
+            Assert.Contains(repository.GetScene(world.GetCurrentSegment().SkylessScene).Landmarks, x => x.Type == LandmarkType.Port && x.MajorPort);
+
+            var again = Generator(repository, 7).GenerateNewWorld();
+            Generator(repository, 7).GenerateRegion(again.GetCurrentRegion());
+            Assert.Equal(names, SceneNames(again));
+        }
+
+        [Fact]
+        public void RegeneratingKeepsDiscoveredSegmentsAndRerollsTheRest()
+        {
+            var repository = Repository();
+            var world = Generator(repository, 1).GenerateNewWorld();
+            var region = world.GetCurrentRegion();
+            Generator(repository, 1).GenerateRegion(region);
+            var kept = region.Segments[2][3];
+            kept.Discovered = true;
+            var keptName = kept.SkylessScene.Name;
+
+            var rolls = Enumerable.Range(2, 6).Select(seed =>
+            {
+                Generator(repository, seed).GenerateRegion(region);
+                Assert.Equal(keptName, kept.SkylessScene.Name);
+                return string.Join(",", SceneNames(world));
+            }).ToList();
+            Assert.True(rolls.Distinct().Count() > 1);
+        }
+
+        [Fact]
+        public void PositionsMapToSegmentsClockwiseFromNorthAndNeighboursTouch()
+        {
+            var reach = Repository().GetAllRegions()[0];
+
+            Assert.Equal(new SegmentPosition(0, 0), RegionLocationHelper.GetOccupiedSegment(new Vector2(100, 100), reach));
+            Assert.Equal(new SegmentPosition(1, 0), RegionLocationHelper.GetOccupiedSegment(new Vector2(0, 10000), reach));
+            Assert.Equal(new SegmentPosition(1, 1), RegionLocationHelper.GetOccupiedSegment(new Vector2(9000, -5000), reach));
+            Assert.Equal(new SegmentPosition(2, 4), RegionLocationHelper.GetOccupiedSegment(new Vector2(-20000, 8000), reach));
+            Assert.Equal(new SegmentPosition(2, 0), RegionLocationHelper.GetOccupiedSegment(new Vector2(0, 90000), reach));
+
+            var neighbours = RegionLocationHelper.GetNeighbours(new SegmentPosition(1, 0), reach).ToList();
+            Assert.Contains(new SegmentPosition(0, 0), neighbours);
+            Assert.Contains(new SegmentPosition(1, 1), neighbours);
+            Assert.Contains(new SegmentPosition(1, 2), neighbours);
+            Assert.Contains(new SegmentPosition(2, 0), neighbours);
+            Assert.DoesNotContain(new SegmentPosition(2, 2), neighbours);
+
+            var near = RegionLocationHelper.GetOccupiedSegments(new Vector2(0, 6300), reach, 500).ToList();
+            Assert.Contains(new SegmentPosition(0, 0), near);
+            Assert.Contains(new SegmentPosition(1, 0), near);
+        }
+
+        [Fact]
+        public void ASavedWorldReadsBackWithItsLinksAndPosition()
+        {
+            var repository = Repository();
+            var world = Generator(repository, 3).GenerateNewWorld();
+            Generator(repository, 3).GenerateRegion(world.GetCurrentRegion());
+            world.UpdateCharacterPosition(world.GetCurrentRegion().Segments[1][2]);
+
+            var read = JsonUtility.FromJson<GeneratedWorld>(JsonUtility.ToJson(world));
+            Generator(repository, 3).ValidateWorldData(read);
+
+            var segment = read.GetCurrentSegment();
+            Assert.Equal(new SegmentPosition(1, 2), segment.Position);
+            Assert.True(segment.Discovered);
+            Assert.Same(read.GetCurrentRegion(), segment.ParentRegion);
+            Assert.Same(segment, segment.SkylessScene.ParentSegment);
+            Assert.Equal(SceneNames(world), SceneNames(read));
+        }
+
+        [Fact]
+        public void SoundEffectsPlayOnPooledSourcesThatReturnWhenDone()
+        {
+            var container = new DiContainer();
+            container.BindMemoryPool<AudioSource, SFXSourcePool>().FromNewComponentOnNewGameObject();
+            container.Bind<IPreferencesService>().FromInstance(DispatchProxy.Create<IPreferencesService, Defaults>());
+            var go = new GameObject("SFX");
+            try
+            {
+                var sfx = go.AddComponent<SFXService>();
+                container.Inject(sfx);
+                var pool = container.Resolve<SFXSourcePool>();
+
+                sfx.Play(sfx.SFXList.ShopPurchase);
+                sfx.Play((SoundDefinition)null);
+                var source = go.GetComponentsInChildren<AudioSource>().Single();
+                Assert.True(source.isPlaying);
+                Assert.Equal("ShopPurchase", source.clip.name);
+                Assert.Equal(1, pool.NumActive);
+
+                for (var i = 0; i < 20; i++)
+                {
+                    EngineLoop.Frame(0.1f);
+                }
+                Assert.False(source.isPlaying);
+                Assert.Equal(0, pool.NumActive);
+            }
+            finally
+            {
+                UnityEngine.Object.DestroyImmediate(go);
+            }
+        }
+
+        public class Defaults : DispatchProxy
+        {
+            protected override object Invoke(MethodInfo targetMethod, object[] args)
+            {
+                return targetMethod.ReturnType.IsValueType && targetMethod.ReturnType != typeof(void) ? Activator.CreateInstance(targetMethod.ReturnType) : null;
+            }
+        }
+    }
+}
