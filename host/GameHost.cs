@@ -129,7 +129,7 @@ namespace Skyless.Host
         {
             var target = Find(what, g => g.GetComponent<Selectable>() != null || g.GetComponent<UnityEngine.EventSystems.IPointerClickHandler>() != null);
             if (target == null) { output.WriteLine("nothing to click: " + what); return; }
-            output.WriteLine(UIStandIn.Click(target) ? "clicked " + PathOf(target) : "not clickable now: " + PathOf(target));
+            output.WriteLine(UIStandIn.Click(target, () => EngineLoop.Frame(FrameTime)) ? "clicked " + PathOf(target) : "not clickable now: " + PathOf(target));
         }
 
         void Type(string arg)

@@ -76,6 +76,8 @@ namespace Skyless.Host
         static void WorldScene(SceneData data)
         {
             var root = Inactive(data.SceneName);
+            // the scene's sound source: its ports' docking clips (RandomClip) play through copies of it
+            root.AddComponent<AudioSource>();
             root.AddComponent<SceneBehaviour>();
             root.AddComponent<NodeGraph>();
             root.AddComponent<BSPTree>();

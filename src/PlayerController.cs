@@ -1,3 +1,4 @@
+using System;
 using System.Collections;
 using System.Linq;
 using Priderel.Core;
@@ -11,6 +12,7 @@ using Skyless.Assets.Code.Skyless.Game.PlayerInput;
 using Skyless.Assets.Code.Skyless.Game.Procedural_Generation.Interfaces;
 using Skyless.Assets.Code.Skyless.Game.Procedural_Generation.SceneBehaviourScripts;
 using Skyless.Assets.Code.Skyless.Game.Services;
+using UniRx;
 using UnityEngine;
 using Zenject;
 
@@ -96,6 +98,16 @@ public class PlayerController : Actor
             return FindObjectsOfType<AgentController>().Any(x => x.CurrentPassion == gameObject
                 && Vector2.Distance(x.transform.position, transform.position) <= _config.InCombatCheckDistance);
         }
+    }
+
+    /// <summary>
+    /// The ship is made by the project's factory and need not sit in a scene that the return to
+    /// the title screen unloads: like the discoveries, it goes itself then.
+    /// </summary>
+    protected override void Start()
+    {
+        base.Start();
+        _gameState.ReturningToTitleScreen.Where(x => x).Take(1).Subscribe(x => Destroy(gameObject)).AddTo(this);
     }
 
     /// <summary>

@@ -45,9 +45,10 @@ namespace UnityEngine.UI
         /// <summary>
         /// A left click on the object, as the pointer input module sends it: enter, down (which selects a selectable), up, click.
         /// Returns false if the object is inactive, behind a canvas group that blocks no rays, has no click handler, or its
-        /// selectable (button, toggle...) is not interactable.
+        /// selectable (button, toggle...) is not interactable. <paramref name="whileHeld"/> runs between down and up, as a
+        /// player's click spans frames (the host runs a frame there).
         /// </summary>
-        public static bool Click(GameObject go)
+        public static bool Click(GameObject go, System.Action whileHeld = null)
         {
             if (!Reachable(go)) return false;
             var clickTarget = ExecuteEvents.GetEventHandler<IPointerClickHandler>(go);
@@ -64,6 +65,7 @@ namespace UnityEngine.UI
             if (ExecuteEvents.GetEventHandler<ISelectHandler>(go) != es.currentSelectedGameObject) es.SetSelectedGameObject(null, data);
             var down = ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.pointerDownHandler);
             data.pointerPress = down ?? clickTarget;
+            whileHeld?.Invoke();
             ExecuteEvents.Execute(data.pointerPress, data, ExecuteEvents.pointerUpHandler);
             ExecuteEvents.Execute(clickTarget, data, ExecuteEvents.pointerClickHandler);
             return true;

@@ -23,6 +23,11 @@ namespace UnityEngine
                 {
                     var type = field.FieldType;
                     if (field.GetValue(c) is Object existing && existing) continue;
+                    // the engine's serializer never leaves a serialized list or array null: unassigned, it is empty
+                    if (field.GetValue(c) == null && type.IsArray && type.GetArrayRank() == 1)
+                        field.SetValue(c, Array.CreateInstance(type.GetElementType(), 0));
+                    else if (field.GetValue(c) == null && type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
+                        field.SetValue(c, Activator.CreateInstance(type));
                     if (type == typeof(GameObject))
                         field.SetValue(c, Child(c, field.Name).gameObject);
                     else if (type == typeof(Transform) || type == typeof(RectTransform))

@@ -9,6 +9,7 @@ using Priderel.Presentation.Services;
 using Skyless.Assets.Code.Priderel.Data;
 using Skyless.Assets.Code.Skyless.Game.Config;
 using Skyless.Assets.Code.Skyless.Game.Data;
+using Skyless.Assets.Code.Skyless.Game.Procedural_Generation;
 using Skyless.Assets.Code.Skyless.Game.Services;
 using Skyless.Assets.Code.Skyless.Installers;
 using Skyless.Game.Data;
@@ -58,7 +59,8 @@ namespace Skyless.Tests
             _characterService = new CharacterService(_container.Resolve<ICharacterRepository>(), _qualities,
                 _container.Resolve<ISettingRepository>(), _container.Resolve<IAreaRepository>(), _wellKnown, _observable,
                 new StoryFormatter(_qualities), _config, new EquipmentService(_library, _observable), _library,
-                new ShipSlots(), _updateHandler);
+                new ShipSlots(), _updateHandler, new WorldGenerator(new WorldDataRepository(_config), null,
+                    new Skyless.Assets.Code.Skyless.Utilities.Randomisation.RandomUtility(), null, _config, null, null, null, null, null));
             _characterService.CreateCharacter("Tester");
         }
 

@@ -1,5 +1,9 @@
 using System.IO;
+using System.Linq;
+using Skyless.Assets.Code.Skyless.Game.Player;
 using Skyless.Host;
+using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -21,6 +25,63 @@ namespace Skyless.Tests
             Assert.Contains("nothing to click: Nowhere", output.ToString());
             host.Execute("quit");
             Assert.True(host.Quit);
+        }
+
+        [Fact]
+        public void NewGameStartsTheWorldAndContinueLoadsTheSavedCaptain()
+        {
+            var output = new StringWriter();
+            var data = Path.Combine(Path.GetTempPath(), "skyless-startgame-" + System.Guid.NewGuid().ToString("N"));
+            var host = new GameHost(output, data);
+            try
+            {
+                host.Start();
+                host.Execute("wait 2");
+                host.Execute("click 新游戏");
+                host.Execute("wait 1");
+                host.Execute("click 仁慈战役");
+                host.Execute("wait 1");
+                // the creation stages: a random captain, then on to the game
+                for (int i = 0; i < 6 && Object.FindObjectOfType<PlayerController>() == null; i++)
+                {
+                    host.Execute("click RandomButton");
+                    host.Execute("click NextButton");
+                }
+                host.Execute("wait 1");
+
+                var player = Object.FindObjectOfType<PlayerController>();
+                Assert.NotNull(player);
+                Assert.NotNull(player.GetComponentInChildren<LocomotiveProperties>());
+                Assert.False(SceneManager.GetSceneByName("Title Screen").isLoaded);
+                Assert.True(SceneManager.GetSceneByName("Reach Centre").isLoaded);
+                Assert.Single(Directory.GetFiles(data, "character.major.json", SearchOption.AllDirectories));
+                var start = player.transform.position;
+                host.Execute("axis Vertical 1");
+                host.Execute("axis Vertical 0");
+                Assert.True(player.transform.position.y > start.y);
+                output.GetStringBuilder().Clear();
+                host.Execute("screen");
+                Assert.Contains("SurvivalHUD(Clone)", output.ToString());
+                Assert.Contains("Footer(Clone)/MenuButton", output.ToString());
+
+                host.Execute("press Pause");
+                host.Execute("click 返回到标题界面");
+                host.Execute("click 是");
+                host.Execute("wait 1");
+                Assert.True(SceneManager.GetSceneByName("Title Screen").isLoaded);
+                Assert.Null(Object.FindObjectOfType<PlayerController>());
+                host.Execute("click 继续");
+                host.Execute("wait 2");
+                Assert.NotNull(Object.FindObjectOfType<PlayerController>());
+                Assert.DoesNotContain("Exception", output.ToString());
+            }
+            finally
+            {
+                SceneManager.Scenes["(empty)"] = () => { };
+                SceneManager.LoadScene("(empty)");
+                Object.DestroyImmediate(Zenject.ProjectContext.Instance.transform.root.gameObject);
+                if (Directory.Exists(data)) Directory.Delete(data, true);
+            }
         }
     }
 }

@@ -38,6 +38,11 @@ namespace Skyless.Assets.Code.Skyless.Game.Config
         public const int GrantedRabbit = 30;
 
         /// <summary>
+        /// The locomotive every new captain starts with, equipped as the current locomotive.
+        /// </summary>
+        public const int StartingLocomotive = 40;
+
+        /// <summary>
         /// The officer slots (the qualities officers are equipped into).
         /// </summary>
         public static readonly int[] Officers = { 31, 32, 33, 34 };

@@ -14,6 +14,7 @@ using Skyless.Assets.Code.Skyless.Game.Config;
 using Skyless.Assets.Code.Skyless.Game.Data;
 using Skyless.Assets.Code.Skyless.Game.Helpers;
 using Skyless.Assets.Code.Skyless.Game.Procedural_Generation.Classes;
+using Skyless.Assets.Code.Skyless.Game.Procedural_Generation.Interfaces;
 using Skyless.Game.Data;
 using UnityEngine;
 
@@ -39,6 +40,7 @@ namespace Skyless.Assets.Code.Skyless.Game.Services
         private readonly IEquipmentService _equipmentService;
         private readonly IEquipmentLibrary _equipmentLibrary;
         private readonly IPlayerShipService _playerShipService;
+        private readonly IWorldGenerator _worldGenerator;
 
         private SkylessCharacter _currentCharacter;
 
@@ -47,7 +49,7 @@ namespace Skyless.Assets.Code.Skyless.Game.Services
             IWellKnownQualityProvider wellKnownQualityProvider, ICharacterObservable characterObservable,
             IStoryFormatter storyFormatter, IConfiguration config, IEquipmentService equipmentService,
             IEquipmentLibrary equipmentLibrary, IPlayerShipService playerShipService,
-            ICharacterUpdateHandler characterUpdateHandler)
+            ICharacterUpdateHandler characterUpdateHandler, IWorldGenerator worldGenerator)
         {
             _characterRepository = characterRepository;
             _qualityRepository = qualityRepository;
@@ -60,6 +62,7 @@ namespace Skyless.Assets.Code.Skyless.Game.Services
             _equipmentService = equipmentService;
             _equipmentLibrary = equipmentLibrary;
             _playerShipService = playerShipService;
+            _worldGenerator = worldGenerator;
             // Both need the character service, which needs them: they are given it here.
             _equipmentService.Initialise(this);
             characterUpdateHandler.Initialise(this, equipmentService);
@@ -107,11 +110,18 @@ namespace Skyless.Assets.Code.Skyless.Game.Services
                 FirstCaptain = true,
                 LineageFolderName = MakeLineageFolderName(characterName),
                 Status = CharacterStatus.Active,
-                GeneratedWorld = new GeneratedWorld(),
+                GeneratedWorld = _worldGenerator.GenerateNewWorld(),
                 Setting = _settingRepository.Get(_config.HighWildernessSettingId),
                 CurrentArea = _areaRepository.Get(_config.HighWildernessAreaId)
             };
             SetCurrentCharacter(character);
+            // The starting locomotive, so that the new captain has one to fly (CreateLocomotive).
+            var locomotive = _qualityRepository.Get(WellKnownQualityIds.StartingLocomotive);
+            if (locomotive != null)
+            {
+                character.AcquireQualityAtExplicitLevel(locomotive, 1);
+                character.EquipThing(locomotive);
+            }
             return character;
         }
 
@@ -195,6 +205,12 @@ namespace Skyless.Assets.Code.Skyless.Game.Services
                     continue;
                 character.BankedItems.Remove(banked.Key);
                 character.BankedItems[quality] = banked.Value;
+            }
+            // A save whose world was dropped (ICharacterRepository.RegenerateWorld) gets a new one.
+            if (character.GeneratedWorld == null || character.GeneratedWorld.GetCurrentRegion() == null)
+            {
+                character.GeneratedWorld = _worldGenerator.GenerateNewWorld();
+                character.CurrentSkylessScene = null;
             }
             if (character.Setting != null)
                 character.Setting = _settingRepository.Get(character.Setting.Id) ?? character.Setting;

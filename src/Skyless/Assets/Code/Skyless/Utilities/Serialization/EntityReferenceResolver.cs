@@ -34,6 +34,19 @@ namespace Skyless.Assets.Code.Skyless.Utilities.Serialization
             return ReferenceTypes.Any(x => x.IsAssignableFrom(type));
         }
 
+        /// <summary>
+        /// The engine's value types (vectors, colours) are saved as their fields, as the engine
+        /// saves them; their worked-out properties (normalized, magnitude) are left out.
+        /// </summary>
+        protected override List<MemberInfo> GetSerializableMembers(Type objectType)
+        {
+            if (objectType.IsValueType && objectType.Namespace == "UnityEngine")
+            {
+                return objectType.GetFields(BindingFlags.Public | BindingFlags.Instance).Cast<MemberInfo>().ToList();
+            }
+            return base.GetSerializableMembers(objectType);
+        }
+
         protected override JsonProperty CreateProperty(MemberInfo member, MemberSerialization memberSerialization)
         {
             var property = base.CreateProperty(member, memberSerialization);

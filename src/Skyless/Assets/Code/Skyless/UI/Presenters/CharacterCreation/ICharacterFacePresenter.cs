@@ -10,6 +10,11 @@ namespace Skyless.Assets.Code.Skyless.UI.Presenters.CharacterCreation
     public interface ICharacterFacePresenter : IPresenter
     {
         GameObject FeaturesContainer { get; }
+        string CharacterName { get; }
+        /// <summary>
+        /// The level of the title shown, null when it is not one of the titles given to Init.
+        /// </summary>
+        int? TitleLevel { get; }
         void SetButton(Action onClick);
         void Random();
         void RandomNameAndTitle();

@@ -9,6 +9,10 @@ namespace Skyless.Assets.Code.Skyless.UI.Presenters.CharacterCreation
     {
         void Initialise(EventPresentation branchPresentation, Action<ICharacterChoicePresenter, BranchPresentation, int> onChooseBranch, string title, string description, ICharacterCreationPresenter creationPres, string panelDesc);
         void Random();
+        /// <summary>
+        /// Null until a branch is chosen (or drawn by Random).
+        /// </summary>
+        int? BranchId { get; }
         void UpdateTitleAndDescription(string title, string description);
         void SetSelectedTwist(ICharacterChoicePresenter choicePres);
     }
