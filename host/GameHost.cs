@@ -41,6 +41,16 @@ namespace Skyless.Host
             EngineLoop.Run(SettleTime, FrameTime);
         }
 
+        /// <summary>Ends the run: the project context and every scene's objects go, as when the player quits.</summary>
+        public void Stop()
+        {
+            foreach (var root in UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.parent == null))
+                UnityEngine.Object.DestroyImmediate(root.gameObject);
+            SceneManager.Scenes[Scenes.NoScene] = () => { };
+            SceneManager.LoadScene(Scenes.NoScene);
+            Quit = true;
+        }
+
         /// <summary>Carries out one typed command (see README) and runs the frames that follow it.</summary>
         public void Execute(string line)
         {

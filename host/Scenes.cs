@@ -17,6 +17,8 @@ namespace Skyless.Host
     {
         /// <summary>The world's scene definitions (the game's SceneData assets) that the host builds scenes from.</summary>
         public const string WorldScenesPath = "World/Scenes";
+        /// <summary>What is loaded once the run has ended.</summary>
+        public const string NoScene = "(none)";
         /// <summary>The port trigger's size, from the port's own outline (PortBehaviour.OnDrawGizmos).</summary>
         static readonly Vector2 PortSize = new Vector2(70f, 120f);
 

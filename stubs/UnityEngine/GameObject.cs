@@ -178,6 +178,7 @@ namespace UnityEngine
                 if (c.destroyed) continue;
                 var cc = (Component)c.MemberwiseCloneObject();
                 cc.ResetForClone();
+                FreshUnserializedFields(cc);
                 copy.AttachComponent(cc);
                 map[c] = cc;
             }
@@ -188,6 +189,24 @@ namespace UnityEngine
             }
             copy.MakeLive();
             return copy;
+        }
+
+        /// <summary>
+        /// The engine copies only what it serializes: a copy of one of the game's components gets its fields that are not
+        /// serialized (private, readonly, [NonSerialized]) as a new instance has them, not the original's (a subject, a list).
+        /// </summary>
+        static void FreshUnserializedFields(Component clone)
+        {
+            var type = clone.GetType();
+            if (type.Assembly == typeof(GameObject).Assembly || type.GetConstructor(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic, null, Type.EmptyTypes, null) == null) return;
+            var serialized = new HashSet<System.Reflection.FieldInfo>(SerializedFields.Of(type));
+            object fresh = null;
+            foreach (var field in SerializedFields.AllFields(type))
+            {
+                if (serialized.Contains(field) || field.DeclaringType.Assembly == typeof(GameObject).Assembly) continue;
+                if (fresh == null) fresh = Activator.CreateInstance(type, true);
+                field.SetValue(clone, field.GetValue(fresh));
+            }
         }
 
         /// <summary>Brings an asset copy into the scene being built (life cycle not yet run).</summary>

@@ -47,7 +47,10 @@ namespace Skyless.Tests
                     host.Execute("click RandomButton");
                     host.Execute("click NextButton");
                 }
-                host.Execute("wait 1");
+                host.Execute("wait 2");
+                // the voyage's opening storylet, if the content starts with one: its first branch, then close
+                host.Execute("click BranchPresenter(Clone)/Button");
+                host.Execute("click Panel-Full(Clone)/CloseButton");
 
                 var player = Object.FindObjectOfType<PlayerController>();
                 Assert.NotNull(player);
@@ -77,6 +80,7 @@ namespace Skyless.Tests
             }
             finally
             {
+                Time.timeScale = 1f;
                 SceneManager.Scenes["(empty)"] = () => { };
                 SceneManager.LoadScene("(empty)");
                 Object.DestroyImmediate(Zenject.ProjectContext.Instance.transform.root.gameObject);

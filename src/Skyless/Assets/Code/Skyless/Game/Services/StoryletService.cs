@@ -210,13 +210,14 @@ namespace Skyless.Assets.Code.Skyless.Game.Services
         }
 
         /// <summary>
-        /// Leaves a storylet before any choice was made in it.
+        /// Leaves a storylet before any choice was made in it; a storylet the character must play
+        /// cannot be left.
         /// </summary>
         public Result GoBackFromStorylet()
         {
             if (Character.AtEvent == null)
                 return Result.Failure("You are not in a storylet.");
-            if (!Character.AtEvent.IsRootEvent)
+            if (!Character.AtEvent.IsRootEvent || Character.AtEvent.Urgency == Urgency.Must)
                 return Result.Failure("You must see this through.");
             Character.AtEvent = null;
             return Result.Success();

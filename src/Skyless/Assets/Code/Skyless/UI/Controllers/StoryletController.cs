@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Priderel.Interfaces.PresentationInterfaces;
 using Priderel.Presentation.PresentationData;
+using Priderel.Presentation.PresentationData.ResultMessages;
 using Skyless.Assets.Code.Skyless.Game.Handlers;
 using Skyless.Assets.Code.Skyless.Game.Services;
 using Skyless.Assets.Code.Skyless.UI.BaseClasses;
@@ -28,6 +29,7 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers
         private readonly IGameState _gameState;
         private readonly IRuntimeInputHandler _runtimeInputHandler;
         private readonly IStoryletTwistController _twistController;
+        private readonly IExoticEffectService _exoticEffectService;
         private readonly IPresenterFactory<INotifierPresenter> _notifierFactory;
         private readonly IPresenterFactory<IScrollPanelPresenter> _panelFactory;
         private readonly IPresenterFactory<IEventPreviewPresenter> _previewFactory;
@@ -38,10 +40,12 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers
         private INotifierPresenter _notifier;
         private IScrollPanelPresenter _panel;
         private GameObject _indexButton;
+        private bool _choosing;
 
         public StoryletController(IStoryletService storyletService, ICharacterService characterService,
             IGameState gameState, IRuntimeInputHandler runtimeInputHandler, IUIRedrawService redrawService,
-            IStoryletTwistController twistController, IPresenterFactory<INotifierPresenter> notifierFactory,
+            IStoryletTwistController twistController, IExoticEffectService exoticEffectService,
+            IPresenterFactory<INotifierPresenter> notifierFactory,
             IPresenterFactory<IScrollPanelPresenter> panelFactory, IPresenterFactory<IEventPreviewPresenter> previewFactory,
             IPresenterFactory<IStoryletInPresenter> inFactory, IPresenterFactory<IBranchPresenter> branchFactory,
             IPresenterFactory<IStoryletEndPresenter> endFactory)
@@ -51,6 +55,7 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers
             _gameState = gameState;
             _runtimeInputHandler = runtimeInputHandler;
             _twistController = twistController;
+            _exoticEffectService = exoticEffectService;
             _notifierFactory = notifierFactory;
             _panelFactory = panelFactory;
             _previewFactory = previewFactory;
@@ -179,6 +184,9 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers
             ShowEvent(forced.Content, PanelOrder.Primary);
         }
 
+        /// <summary>
+        /// Leaves the storylet; an end of the game or a way home its result set in motion follows.
+        /// </summary>
         public void EndStorylets()
         {
             _storyletService.EndEvent();
@@ -188,6 +196,16 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers
             if (_indexButton != null)
             {
                 _runtimeInputHandler.SetFirstSelected(_indexButton);
+            }
+            var gameEnd = _exoticEffectService.ReturnGameEndEffect();
+            if (gameEnd != null)
+            {
+                gameEnd.Invoke();
+            }
+            var goHome = _exoticEffectService.ReturnReturnAction();
+            if (goHome != null)
+            {
+                goHome.Invoke();
             }
         }
 
@@ -283,14 +301,39 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers
             }, true, false);
         }
 
+        /// <summary>
+        /// A branch with a challenge first plays the roll on the branch (success or failure), then the result is
+        /// shown; the other branches cannot be chosen meanwhile.
+        /// </summary>
         private void ChooseBranch(int branchId)
         {
+            if (_choosing)
+            {
+                return;
+            }
             var chosen = _storyletService.TryGoToBranch(branchId);
             if (!chosen.IsSuccess)
             {
                 Alerter.Basic("Storylet", chosen.Message);
                 return;
             }
+            var branch = _content.OfType<IBranchPresenter>().FirstOrDefault(x => x.ReturnBranch() == branchId) as MonoBehaviour;
+            if (branch == null || !chosen.Content.OfType<DifficultyResultPresentation>().Any())
+            {
+                ShowChosenBranch(branchId, chosen.Content);
+                return;
+            }
+            _choosing = true;
+            _content.OfType<IBranchPresenter>().ToList().ForEach(x => x.Button.interactable = false);
+            branch.StartCoroutine(((IBranchPresenter)branch).ShowChallengeResult(chosen.Content, chosen.IsCompromisedSuccess, () =>
+            {
+                _choosing = false;
+                ShowChosenBranch(branchId, chosen.Content);
+            }));
+        }
+
+        private void ShowChosenBranch(int branchId, IEnumerable<IResultPresentation> messages)
+        {
             if (_storyletService.AtEventHasTwists())
             {
                 var order = _panel.CurrentLocation;
@@ -304,11 +347,16 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers
             if (result.IsSuccess)
             {
                 _storyletService.EnteredResultEvent();
+                var reached = _characterService.CurrentCharacter.AtEvent;
+                if (reached != null && !string.IsNullOrEmpty(reached.ExoticEffects))
+                {
+                    _exoticEffectService.ProcessExoticEffectsString(reached.ExoticEffects, this);
+                }
                 ShowResult(result.Content.Key, result.Content.Value);
             }
             else
             {
-                ShowResult(null, chosen.Content);
+                ShowResult(null, messages);
             }
         }
 
@@ -320,11 +368,19 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers
                 Action onClose = EndStorylets;
                 if (_storyletService.AtEventLinksDirectly())
                 {
-                    var linked = _storyletService.ReturnLinkedEventPresentation();
-                    if (linked.IsSuccess)
+                    // The one branch that leads on is taken when the player goes on, not before.
+                    onClose = () =>
                     {
-                        onClose = () => ShowEvent(linked.Content, order);
-                    }
+                        var linked = _storyletService.ReturnLinkedEventPresentation();
+                        if (linked.IsSuccess)
+                        {
+                            ShowEvent(linked.Content, order);
+                        }
+                        else
+                        {
+                            EndStorylets();
+                        }
+                    };
                 }
                 OpenPanel(order, resultEvent != null ? resultEvent.Name : "Result", onClose);
                 var end = _endFactory.Create(_panel.GetContent(), string.Empty);
@@ -382,6 +438,7 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers
         {
             _content.ForEach(x => x.Destroy());
             _content.Clear();
+            _choosing = false;
         }
     }
 }

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using Candlelight.UI;
 using Priderel.Presentation.PresentationData;
+using Skyless.Assets.Code.Skyless.Game.Services;
 using Skyless.Assets.Code.Skyless.UI.BaseClasses;
 using Skyless.Assets.Code.Skyless.UI.Interfaces;
 using UnityEngine;
@@ -11,12 +12,17 @@ namespace Skyless.Assets.Code.Skyless.UI.Presenters.Storylets
 {
     /// <summary>
     /// A twist in a storylet: its branches are laid out, then all but the one that came to pass are
-    /// removed and Continue is shown.
+    /// removed and Continue is shown. Continue goes on to the event the twist's result links to, or ends the
+    /// storylet.
     /// </summary>
     public class StoryletTwistPresenter : Presenter, IStoryletTwistPresenter
     {
         [Inject]
         private IPresenterFactory<IBranchPresenter> _branchFactory;
+        [Inject]
+        private IStoryletService _storyletService;
+        [Inject]
+        private IStoryletController _storyletController;
 
         public HyperText Title;
         public HyperText Description;
@@ -32,6 +38,7 @@ namespace Skyless.Assets.Code.Skyless.UI.Presenters.Storylets
             Title.text = eventPresentation.Name;
             Description.text = eventPresentation.Description;
             ContinueButton.gameObject.SetActive(false);
+            ContinueButton.SetOnClick(Continue);
         }
 
         public IBranchPresenter CreateBranch(BranchPresentation item)
@@ -63,6 +70,20 @@ namespace Skyless.Assets.Code.Skyless.UI.Presenters.Storylets
         public void UnhideContinueButton()
         {
             ContinueButton.gameObject.SetActive(true);
+        }
+
+        private void Continue()
+        {
+            Destroy();
+            _storyletService.EndTwistResultEventAndGoToLinked();
+            if (_storyletService.CheckAtEventEligibility().IsSuccess)
+            {
+                _storyletController.InStorylets();
+            }
+            else
+            {
+                _storyletController.EndStorylets();
+            }
         }
     }
 }
