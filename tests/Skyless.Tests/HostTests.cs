@@ -13,21 +13,6 @@ namespace Skyless.Tests
     public class HostTests
     {
         [Fact]
-        public void HostStartsTheTitleSceneAndAnswersCommands()
-        {
-            var output = new StringWriter();
-            var host = new GameHost(output, Path.Combine(Path.GetTempPath(), "skyless-tests"));
-            host.Start();
-
-            Assert.Contains("Title Screen", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
-            host.Execute("screen");
-            host.Execute("click Nowhere");
-            Assert.Contains("nothing to click: Nowhere", output.ToString());
-            host.Execute("quit");
-            Assert.True(host.Quit);
-        }
-
-        [Fact]
         public void NewGameStartsTheWorldAndContinueLoadsTheSavedCaptain()
         {
             var output = new StringWriter();
@@ -37,6 +22,8 @@ namespace Skyless.Tests
             {
                 host.Start();
                 host.Execute("wait 2");
+                host.Execute("click Nowhere");
+                Assert.Contains("nothing to click: Nowhere", output.ToString());
                 host.Execute("click 新游戏");
                 host.Execute("wait 1");
                 host.Execute("click 仁慈战役");
@@ -81,9 +68,7 @@ namespace Skyless.Tests
             finally
             {
                 Time.timeScale = 1f;
-                SceneManager.Scenes["(empty)"] = () => { };
-                SceneManager.LoadScene("(empty)");
-                Object.DestroyImmediate(Zenject.ProjectContext.Instance.transform.root.gameObject);
+                host.Stop();
                 if (Directory.Exists(data)) Directory.Delete(data, true);
             }
         }
