@@ -4,7 +4,9 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using Skyless.Assets.Code.Skyless.Game.Config;
 using Skyless.Assets.Code.Skyless.Game.PlayerInput;
+using Skyless.Assets.Code.Skyless.Installers;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -28,6 +30,8 @@ namespace Skyless.Host
             Debug.Sink = (type, message) => output.WriteLine((type == LogType.Log ? "" : type + ": ") + message);
             Application.persistentDataPath = dataFolder ?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".skyless");
             Resources.Root = Path.Combine(AppContext.BaseDirectory, "Resources");
+            // the player's version, as a build's settings give it: the game's configured version
+            Application.version = Resources.Load<Configuration>(GameInstaller.ConfigurationPath).GameVersion;
             Application.QuitRequested += () => Quit = true;
             foreach (ControlOption action in Enum.GetValues(typeof(ControlOption)))
                 Rewired.ReInput.Feed.DefineAction((int)action, action.ToString());

@@ -21,6 +21,8 @@ namespace Skyless.Host
         public const string NoScene = "(none)";
         /// <summary>The port trigger's size, from the port's own outline (PortBehaviour.OnDrawGizmos).</summary>
         static readonly Vector2 PortSize = new Vector2(70f, 120f);
+        /// <summary>The clip a port plays as the ship docks.</summary>
+        const string DockingClipPath = "Audio/SFX/Docking";
 
         /// <summary>
         /// The project context, which outlives scene loads: the project's installers and the UI director with its
@@ -97,6 +99,10 @@ namespace Skyless.Host
                     port.SettingId = landmark.SettingId;
                     port.IsMajorPort = landmark.MajorPort;
                     port.ExportQualityId = landmark.ExportQualityId;
+                    port.ListofAreas = landmark.Areas ?? new List<int>();
+                    port.BazaarItemTags = landmark.BazaarItemTags ?? string.Empty;
+                    // the docking sound the port's RandomClip picks from
+                    port.DockingAudio.Clips = new[] { Resources.Load<AudioClip>(DockingClipPath) };
                     var trigger = child.AddComponent<BoxCollider2D>();
                     trigger.size = PortSize;
                     trigger.isTrigger = true;

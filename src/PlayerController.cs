@@ -7,6 +7,7 @@ using Skyless.Assets.Code.Skyless.Art.Managers;
 using Skyless.Assets.Code.Skyless.Audio.Monobehaviors;
 using Skyless.Assets.Code.Skyless.Game.Config;
 using Skyless.Assets.Code.Skyless.Game.Enums;
+using Skyless.Assets.Code.Skyless.Game.Helpers;
 using Skyless.Assets.Code.Skyless.Game.Player;
 using Skyless.Assets.Code.Skyless.Game.PlayerInput;
 using Skyless.Assets.Code.Skyless.Game.Procedural_Generation.Interfaces;
@@ -102,10 +103,12 @@ public class PlayerController : Actor
 
     /// <summary>
     /// The ship is made by the project's factory and need not sit in a scene that the return to
-    /// the title screen unloads: like the discoveries, it goes itself then.
+    /// the title screen unloads: like the discoveries, it goes itself then. It carries the Player
+    /// tag that ports, discoveries and projectiles look for on its collider.
     /// </summary>
     protected override void Start()
     {
+        gameObject.tag = TagName.Player.ToString();
         base.Start();
         _gameState.ReturningToTitleScreen.Where(x => x).Take(1).Subscribe(x => Destroy(gameObject)).AddTo(this);
     }
@@ -208,10 +211,15 @@ public class PlayerController : Actor
         _worldGenerator.LoadRegion(region, null, () => EnablePlayer(regionData.Position));
     }
 
+    /// <summary>
+    /// The ship is brought to rest in the port and lies docked there; thrust takes it out again,
+    /// and leaving the port's trigger undocks it.
+    /// </summary>
     public void PrepareToDock(PortBehaviour dock)
     {
         DockingState = DockingState.Docking;
         SteeringOverride(0, 0);
+        Stop();
         if (dock.DockAnimation != null)
         {
             dock.DockAnimation.SetTrigger("Dock");
@@ -220,6 +228,7 @@ public class PlayerController : Actor
         {
             dock.DockingAudio.PlayRandom();
         }
+        DockingState = DockingState.Docked;
     }
 
     public void PrepareToDockAtDiscovery(Animator dockAnimator, RandomClip dockAudio, GameObject dock)
@@ -229,6 +238,17 @@ public class PlayerController : Actor
         dockAnimator.SetTrigger("Dock");
         dockAudio.PlayRandom();
         transform.position = new Vector3(dock.transform.position.x, dock.transform.position.y, transform.position.z);
+        Stop();
+        DockingState = DockingState.Docked;
+    }
+
+    private void Stop()
+    {
+        if (ActorRb != null)
+        {
+            ActorRb.velocity = Vector2.zero;
+            ActorRb.angularVelocity = 0;
+        }
     }
 
     public void SetAsUndocked()
@@ -247,7 +267,7 @@ public class PlayerController : Actor
     protected override void Update()
     {
         base.Update();
-        if (!_actorReady || DockingState == DockingState.Docked || DockingState == DockingState.Docking || _gameState.TimeStopped)
+        if (!_actorReady || DockingState == DockingState.Docking || _gameState.TimeStopped)
         {
             SteeringOverride(0, 0);
             return;

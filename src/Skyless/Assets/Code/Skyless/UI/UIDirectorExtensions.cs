@@ -16,11 +16,12 @@ namespace Skyless.Assets.Code.Skyless.UI
         }
 
         /// <summary>
-        /// A panel with a full (not minor) secondary panel beside it.
+        /// A panel with its own minor secondary panel (its artwork) beside it: a panel whose
+        /// HasSecondary is true, whose minor secondary the director drops when it clears the panel.
         /// </summary>
         public static void SetPanels(this IUIDirector director, IPanelPresenter primary, IPanelPresenter secondary)
         {
-            director.SetPanels(primary, secondary, false);
+            director.SetPanels(primary, secondary, true);
         }
     }
 }

@@ -121,6 +121,10 @@ namespace Skyless.Assets.Code.Skyless.Game.Services
             {
                 character.AcquireQualityAtExplicitLevel(locomotive, 1);
                 character.EquipThing(locomotive);
+                // A new captain sets out with the hull whole: as LocomotiveService's train limits
+                // do for a locomotive taken on later, hull starts at the maximum it gives.
+                character.AcquireQualityAtExplicitLevel(_wellKnownQualityProvider.Hull(),
+                    character.GetEffectiveQualityLevel(_wellKnownQualityProvider.MaxHull()));
             }
             return character;
         }

@@ -1,10 +1,13 @@
 using System.Collections.Generic;
 using System.Linq;
+using Skyless.Assets.Code.Skyless.Game.Config;
 using Skyless.Assets.Code.Skyless.Game.Handlers;
 using Skyless.Assets.Code.Skyless.Game.Procedural_Generation.Classes;
+using Skyless.Assets.Code.Skyless.Game.Procedural_Generation.Interfaces;
 using Skyless.Assets.Code.Skyless.Game.Procedural_Generation.SceneBehaviourScripts;
 using Skyless.Assets.Code.Skyless.Game.Services;
 using Skyless.Assets.Code.Skyless.UI.BaseClasses;
+using Skyless.Assets.Code.Skyless.UI.Chart;
 using Skyless.Assets.Code.Skyless.UI.Interfaces;
 using Skyless.Assets.Code.Skyless.UI.Presenters.Chart;
 using UnityEngine;
@@ -14,12 +17,18 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers
     /// <summary>
     /// The chart: the landmarks the character has found (scouted ones are kept once each, by id), the
     /// landmarks scouted for a while only, and the chart screen, which pauses the game while it is open.
+    /// The screen draws one region of the generated world at a time: each scene of a discovered segment
+    /// with all its landmarks, and of the other segments only the landmarks a scout found.
     /// </summary>
     public class ChartController : Controller, IChartController
     {
         private readonly IPresenterFactory<IChartPresenter> _chartFactory;
         private readonly IGameState _gameState;
         private readonly IRuntimeInputHandler _runtimeInputHandler;
+        private readonly ICharacterService _characterService;
+        private readonly IWorldDataRepository _worldDataRepository;
+        private readonly IPresenterFactory<IScenePresenter> _sceneFactory;
+        private readonly ChartLandmarkFactory _landmarkFactory;
         private readonly Dictionary<LandmarkBehaviour, ChartLandmarkObject> _transient =
             new Dictionary<LandmarkBehaviour, ChartLandmarkObject>();
         private IChartPresenter _chartPresenter;
@@ -28,11 +37,17 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers
         private ChartLandmarkObject _pressed;
 
         public ChartController(IPresenterFactory<IChartPresenter> chartFactory, IGameState gameState,
-            IRuntimeInputHandler runtimeInputHandler)
+            IRuntimeInputHandler runtimeInputHandler, ICharacterService characterService,
+            IWorldDataRepository worldDataRepository, IPresenterFactory<IScenePresenter> sceneFactory,
+            ChartLandmarkFactory landmarkFactory)
         {
             _chartFactory = chartFactory;
             _gameState = gameState;
             _runtimeInputHandler = runtimeInputHandler;
+            _characterService = characterService;
+            _worldDataRepository = worldDataRepository;
+            _sceneFactory = sceneFactory;
+            _landmarkFactory = landmarkFactory;
             LandmarksFound = new List<LandmarkData>();
         }
 
@@ -82,6 +97,84 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers
             _gameState.GamePaused.SetValueAndForceNotify(true);
             _runtimeInputHandler.SetBackAction(CloseChart);
             _runtimeInputHandler.SetFirstSelected(_chartPresenter.CloseButton.gameObject);
+            _chartPresenter.Show(DrawRegion);
+            _chartPresenter.SetRegion(CurrentRegionIndex(), false);
+            var player = Object.FindObjectOfType<PlayerController>();
+            if (player != null)
+            {
+                _chartPresenter.SetPlayerPosition(player.transform.position, player.transform.eulerAngles.z);
+            }
+        }
+
+        /// <summary>
+        /// The index in the configuration's regions of the region the character is in (0 when unknown).
+        /// </summary>
+        private int CurrentRegionIndex()
+        {
+            var world = _characterService.CurrentCharacter == null ? null : _characterService.CurrentCharacter.GeneratedWorld;
+            var regions = _worldDataRepository.GetAllRegions();
+            for (var i = 0; world != null && i < regions.Length; i++)
+            {
+                if (regions[i] != null && regions[i].Id == world.CurrentRegionId)
+                {
+                    return i;
+                }
+            }
+            return 0;
+        }
+
+        /// <summary>
+        /// Draws the region at that index of the configuration afresh under the chart's scene root.
+        /// </summary>
+        private void DrawRegion(int regionIndex, bool cameraTween)
+        {
+            var root = _chartPresenter.GetSceneRoot();
+            foreach (Transform child in root.Cast<Transform>().ToList())
+            {
+                Object.Destroy(child.gameObject);
+            }
+            var regions = _worldDataRepository.GetAllRegions();
+            var world = _characterService.CurrentCharacter == null ? null : _characterService.CurrentCharacter.GeneratedWorld;
+            if (world == null || regionIndex < 0 || regionIndex >= regions.Length)
+            {
+                return;
+            }
+            var regionData = regions[regionIndex];
+            var region = world.Regions.FirstOrDefault(x => x.Id == regionData.Id);
+            if (region == null)
+            {
+                return;
+            }
+            var rings = GeographyConstants.GetRegionDimentions(region.WorldRegion).Rings;
+            var discovered = Object.FindObjectsOfType<LandmarkBehaviour>()
+                .Where(x => x.IsDiscovered.Value).Select(x => x.InstanceId).ToList();
+            foreach (var segment in region.SegmentList().Where(x => x.SkylessScene != null))
+            {
+                var sceneData = _worldDataRepository.GetScene(segment.SkylessScene);
+                var position = segment.SkylessScene.Position + regionData.Position;
+                var ring = segment.Position.Ring;
+                if (segment.Discovered)
+                {
+                    var radius = ring == 0 ? rings[0].Radius : rings[ring].Radius - rings[ring - 1].Radius;
+                    _sceneFactory.Create(root, string.Empty).Initialize(segment.SkylessScene.Name, radius, position);
+                }
+                if (sceneData == null)
+                {
+                    continue;
+                }
+                foreach (var data in sceneData.Landmarks)
+                {
+                    var scouted = LandmarksFound.Any(x => x.ID == data.ID);
+                    if (!segment.Discovered && !scouted)
+                    {
+                        continue;
+                    }
+                    var landmark = new Landmark(data) { IsDiscovered = discovered.Contains(data.ID), IsAccuratelyScouted = scouted && _lastScoutAccurate };
+                    var marker = _landmarkFactory.Create(root).GetComponent<ChartLandmarkObject>();
+                    marker.transform.localPosition = position + data.Position;
+                    marker.SetupSceneObject(landmark, data, _chartPresenter.ChartCameraScript, this, landmark.IsAccuratelyScouted, landmark.IsDark);
+                }
+            }
         }
 
         public void ScoutDiscover(List<LandmarkData> landmarks, bool accurate)
@@ -181,6 +274,7 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers
                 _pressed.Unpressed();
                 _pressed = null;
             }
+            _chartPresenter.Hide();
             _chartPresenter.Destroy();
             _chartPresenter = null;
             _gameState.InChart = false;

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using Skyless.Assets.Code.Skyless.Game.Procedural_Generation.SceneBehaviourScripts;
 using UnityEngine;
 
@@ -22,5 +23,9 @@ namespace Skyless.Assets.Code.Skyless.Game.Procedural_Generation.Classes
         public int ExportQualityId;
         public int SettingId;
         public bool MajorPort;
+        /// <summary>A port's areas (PortBehaviour.ListofAreas): the first is where docking puts the captain.</summary>
+        public List<int> Areas = new List<int>();
+        /// <summary>A port's comma separated bazaar item tags (PortBehaviour.BazaarItemTags).</summary>
+        public string BazaarItemTags = string.Empty;
     }
 }
