@@ -114,11 +114,14 @@ public class PlayerController : Actor
     }
 
     /// <summary>
-    /// Mounts the locomotive under the prefab container and takes over its handling.
+    /// Mounts the locomotive under the prefab container and takes over its handling. The model
+    /// carries the ship's collider with the Player tag, so a swapped model leaves and enters the
+    /// port's trigger again, which ends the change of locomotive there.
     /// </summary>
     public void AddLocomotive(LocomotiveProperties locomotive)
     {
         _locomotive = locomotive;
+        locomotive.gameObject.tag = TagName.Player.ToString();
         locomotive.Trans.SetParent(PrefabContainer != null ? PrefabContainer : transform, false);
         ForwardThrust = locomotive.ForwardThrust;
         BackwardThrust = locomotive.BackwardThrust;

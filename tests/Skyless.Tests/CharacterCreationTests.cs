@@ -15,64 +15,38 @@ using Zenject;
 
 namespace Skyless.Tests
 {
-    public class CharacterCreationTests : IDisposable
+    public class CharacterCreationTests : InstalledGame
     {
         private const string InitGame = "Init Game";
-        private readonly GameObject _installers = new GameObject("Installers");
-        private readonly DiContainer _container = new DiContainer();
-        private readonly string _previousDataPath = Application.persistentDataPath;
-        private readonly string _dataPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "creation-tests-" + Guid.NewGuid().ToString("N"));
         private readonly Action _previousInitGame;
         private int _initGameLoads;
 
         public CharacterCreationTests()
         {
-            Application.persistentDataPath = _dataPath;
             SceneManager.Scenes.TryGetValue(InitGame, out _previousInitGame);
             SceneManager.Scenes[InitGame] = () => _initGameLoads++;
-            var installers = new MonoInstaller[]
-            {
-                _installers.AddComponent<DataInstaller>(), _installers.AddComponent<GameInstaller>(),
-                _installers.AddComponent<WorldInstaller>(), _installers.AddComponent<ViewsInstaller>(), _installers.AddComponent<ControllersInstaller>()
-            };
-            foreach (var installer in installers)
-            {
-                _container.Inject(installer);
-                installer.InstallBindings();
-            }
-            _container.Resolve<Skyless.Assets.Code.Priderel.Data.IRepositoryManager>().Initialise();
         }
 
-        public void Dispose()
+        public override void Dispose()
         {
             SceneManager.Scenes[InitGame] = _previousInitGame ?? (() => { });
             SceneManager.Scenes["Empty"] = () => { };
             SceneManager.LoadScene("Empty");
             EngineLoop.Frame(0.02f);
-            var director = _container.Resolve<IUIDirector>() as UIDirector;
-            if (director != null)
-            {
-                UnityEngine.Object.DestroyImmediate(director.gameObject);
-            }
-            UnityEngine.Object.DestroyImmediate(_installers);
-            Application.persistentDataPath = _previousDataPath;
-            if (System.IO.Directory.Exists(_dataPath))
-            {
-                System.IO.Directory.Delete(_dataPath, true);
-            }
+            base.Dispose();
         }
 
         private void Choose(string label)
         {
-            _container.Resolve<IUIDirector>().Creation.GetComponentsInChildren<Button>()
+            Container.Resolve<IUIDirector>().Creation.GetComponentsInChildren<Button>()
                 .First(b => b.GetComponentsInChildren<HyperText>().Any(t => t.text == label)).onClick.Invoke();
         }
 
         [Fact]
         public void StagesMakeTheNamedCaptainWithTheChosenHistoryAndAmbitionAndStartTheGame()
         {
-            var creation = _container.Resolve<CharacterCreationController>();
-            creation.Initialise(null, _container.Resolve<ITitleScreenController>(), false);
+            var creation = Container.Resolve<CharacterCreationController>();
+            creation.Initialise(null, Container.Resolve<ITitleScreenController>(), false);
 
             creation.Next();
             Assert.Equal(CharacterCreationStage.Making, creation.Stage);
@@ -93,7 +67,7 @@ namespace Skyless.Tests
                 EngineLoop.Frame(0.02f);
             }
 
-            var captain = _container.Resolve<ICharacterService>().CurrentCharacter;
+            var captain = Container.Resolve<ICharacterService>().CurrentCharacter;
             Assert.Equal(title + " Ada", captain.Name);
             Assert.Equal(1, captain.GetUnmodifiedQualityLevel(61));
             Assert.Equal(0, captain.GetUnmodifiedQualityLevel(60));

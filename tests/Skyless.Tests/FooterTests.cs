@@ -17,19 +17,7 @@ namespace Skyless.Tests
             try
             {
                 host.Start();
-                host.Execute("wait 2");
-                host.Execute("click 新游戏");
-                host.Execute("wait 1");
-                host.Execute("click 仁慈战役");
-                host.Execute("wait 1");
-                for (int i = 0; i < 6 && Object.FindObjectOfType<PlayerController>() == null; i++)
-                {
-                    host.Execute("click RandomButton");
-                    host.Execute("click NextButton");
-                }
-                host.Execute("wait 2");
-                host.Execute("click BranchPresenter(Clone)/Button");
-                host.Execute("click Panel-Full(Clone)/CloseButton");
+                Voyage.Begin(host);
 
                 foreach (var button in new[] { "PossessionsButton", "ProfileButton", "JournalButton", "OfficersButton", "HoldButton" })
                 {

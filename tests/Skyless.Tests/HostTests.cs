@@ -21,23 +21,9 @@ namespace Skyless.Tests
             try
             {
                 host.Start();
-                host.Execute("wait 2");
                 host.Execute("click Nowhere");
                 Assert.Contains("nothing to click: Nowhere", output.ToString());
-                host.Execute("click 新游戏");
-                host.Execute("wait 1");
-                host.Execute("click 仁慈战役");
-                host.Execute("wait 1");
-                // the creation stages: a random captain, then on to the game
-                for (int i = 0; i < 6 && Object.FindObjectOfType<PlayerController>() == null; i++)
-                {
-                    host.Execute("click RandomButton");
-                    host.Execute("click NextButton");
-                }
-                host.Execute("wait 2");
-                // the voyage's opening storylet, if the content starts with one: its first branch, then close
-                host.Execute("click BranchPresenter(Clone)/Button");
-                host.Execute("click Panel-Full(Clone)/CloseButton");
+                Voyage.Begin(host);
 
                 var player = Object.FindObjectOfType<PlayerController>();
                 Assert.NotNull(player);

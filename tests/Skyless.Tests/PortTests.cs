@@ -1,5 +1,6 @@
 using System.IO;
 using Priderel.Core.Provider;
+using Skyless.Assets.Code.Skyless.Game.Player;
 using Skyless.Assets.Code.Skyless.Game.Services;
 using Skyless.Host;
 using UnityEngine;
@@ -12,7 +13,8 @@ namespace Skyless.Tests
     {
         /// <summary>
         /// A new captain starts at sea with a whole hull, flies into Home Port and docks (the port index lists its
-        /// area and shops), buys fuel in the Chandlery, and flies out again to undock.
+        /// area and shops), buys fuel in the Chandlery, trades the locomotive for another in the Shipyard, returns
+        /// to the title and continues the game saved in port (placed there, docked), and flies out again to undock.
         /// </summary>
         [Fact]
         public void FlyingIntoThePortDocksAndTheChandlerySellsFuel()
@@ -23,11 +25,7 @@ namespace Skyless.Tests
             try
             {
                 host.Start();
-                foreach (var command in new[] { "wait 3", "click 新游戏", "wait 1", "click 仁慈战役", "wait 1", "click RandomButton",
-                             "click NextButton", "wait 2", "click BranchPresenter(Clone)/Button", "click Panel-Full(Clone)/CloseButton" })
-                {
-                    host.Execute(command);
-                }
+                Voyage.Begin(host);
                 var container = ProjectContext.Instance.Container;
                 var character = container.Resolve<ICharacterService>().CurrentCharacter;
                 var qualities = container.Resolve<IWellKnownQualityProvider>();
@@ -55,6 +53,40 @@ namespace Skyless.Tests
                 Assert.Equal(15, character.GetEffectiveQualityLevel(qualities.Sovereigns()));
                 Assert.Equal(11, character.GetEffectiveQualityLevel(qualities.Fuel()));
                 host.Execute("click Shop(Clone)/CloseButton");
+
+                // the Shipyard trades the Ramshackle Locomotive (40, worth 150) for the Clanking Hauler (41, 900)
+                character.AcquireQualityAtExplicitLevel(qualities.Sovereigns(), 800);
+                var oldLoco = Object.FindObjectOfType<PlayerController>().GetComponentInChildren<LocomotiveProperties>();
+                host.Execute("click Shipyard");
+                host.Execute("click TradeButton");
+                host.Execute("type RenameLocomotive(Clone)/Input Brass Mule");
+                host.Execute("click Confirm");
+                var characterService = container.Resolve<ICharacterService>();
+                Assert.Equal(41, characterService.GetEquippedQuality(qualities.CurrentLocomotive()).QualityId);
+                Assert.Equal(50, character.GetEffectiveQualityLevel(qualities.Sovereigns()));
+                Assert.True(oldLoco == null);
+                Assert.False(gameState.ChangingLocomotives);
+                Assert.Equal(41, Object.FindObjectOfType<PlayerController>().GetComponentInChildren<LocomotiveProperties>().QualityId);
+                output.GetStringBuilder().Clear();
+                host.Execute("screen");
+                Assert.Contains("HoldValueText: text \"0/40\"", output.ToString());
+                host.Execute("click Panel-Full(Clone)/CloseButton");
+
+                // the trade saved the game in port: Continue places the ship at Home Port, docked, with the index open
+                host.Execute("press Pause");
+                host.Execute("click 返回到标题界面");
+                host.Execute("click 是");
+                host.Execute("wait 1");
+                host.Execute("click 继续");
+                host.Execute("wait 3");
+                character = characterService.CurrentCharacter;
+                Assert.False(character.PlayerAwaitingPlacement);
+                Assert.True(gameState.IsDocked.Value);
+                Assert.Equal(41, Object.FindObjectOfType<PlayerController>().GetComponentInChildren<LocomotiveProperties>().QualityId);
+                output.GetStringBuilder().Clear();
+                host.Execute("screen");
+                Assert.Contains("Index(Clone)/Title: text \"Home Port\"", output.ToString());
+                Assert.Contains("Footer(Clone)/MenuButton", output.ToString());
 
                 host.Execute("axis Vertical 1");
                 host.Execute("wait 2");

@@ -16,54 +16,18 @@ namespace Skyless.Tests
     /// <summary>
     /// A storylet played through the storylet controller as the installers join it.
     /// </summary>
-    public class StoryletTests : IDisposable
+    public class StoryletTests : InstalledGame
     {
-        private readonly GameObject _installers = new GameObject("Installers");
-        private readonly DiContainer _container = new DiContainer();
-        private readonly string _previousDataPath = Application.persistentDataPath;
-        private readonly string _dataPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "storylet-tests-" + Guid.NewGuid().ToString("N"));
-
-        public StoryletTests()
-        {
-            Application.persistentDataPath = _dataPath;
-            var installers = new MonoInstaller[]
-            {
-                _installers.AddComponent<DataInstaller>(), _installers.AddComponent<GameInstaller>(),
-                _installers.AddComponent<WorldInstaller>(), _installers.AddComponent<ViewsInstaller>(), _installers.AddComponent<ControllersInstaller>()
-            };
-            foreach (var installer in installers)
-            {
-                _container.Inject(installer);
-                installer.InstallBindings();
-            }
-            _container.Resolve<Skyless.Assets.Code.Priderel.Data.IRepositoryManager>().Initialise();
-        }
-
-        public void Dispose()
-        {
-            var director = _container.Resolve<IUIDirector>() as UIDirector;
-            if (director != null)
-            {
-                UnityEngine.Object.DestroyImmediate(director.gameObject);
-            }
-            UnityEngine.Object.DestroyImmediate(_installers);
-            Application.persistentDataPath = _previousDataPath;
-            if (System.IO.Directory.Exists(_dataPath))
-            {
-                System.IO.Directory.Delete(_dataPath, true);
-            }
-        }
-
         [Fact]
         public void ChallengeBranchRollsThenShowsItsFailureEventAndChangesTheCharacter()
         {
-            var characters = _container.Resolve<ICharacterService>();
+            var characters = Container.Resolve<ICharacterService>();
             characters.SetCurrentCharacter(characters.CreateCharacter("Clerk", false));
             var character = characters.CurrentCharacter;
-            character.Setting = _container.Resolve<ISettingRepository>().Get(2);
-            character.MoveToArea(_container.Resolve<IAreaRepository>().Get(2));
-            var terror = _container.Resolve<IWellKnownQualityProvider>().Terror();
-            var storylets = _container.Resolve<StoryletController>();
+            character.Setting = Container.Resolve<ISettingRepository>().Get(2);
+            character.MoveToArea(Container.Resolve<IAreaRepository>().Get(2));
+            var terror = Container.Resolve<IWellKnownQualityProvider>().Terror();
+            var storylets = Container.Resolve<StoryletController>();
             storylets.InitController();
 
             storylets.GoToIn(100);

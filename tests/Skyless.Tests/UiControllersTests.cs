@@ -19,49 +19,8 @@ using Zenject;
 
 namespace Skyless.Tests
 {
-    public class UiControllersTests : IDisposable
+    public class UiControllersTests : InstalledGame
     {
-        private readonly GameObject _installers = new GameObject("Installers");
-        private readonly DiContainer _container = new DiContainer();
-        private readonly string _previousDataPath = Application.persistentDataPath;
-        private readonly string _dataPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "ui-controllers-tests-" + Guid.NewGuid().ToString("N"));
-
-        public UiControllersTests()
-        {
-            Application.persistentDataPath = _dataPath;
-            var installers = new MonoInstaller[]
-            {
-                _installers.AddComponent<DataInstaller>(), _installers.AddComponent<GameInstaller>(),
-                _installers.AddComponent<WorldInstaller>(), _installers.AddComponent<ViewsInstaller>(), _installers.AddComponent<ControllersInstaller>()
-            };
-            foreach (var installer in installers)
-            {
-                _container.Inject(installer);
-                installer.InstallBindings();
-            }
-            _container.Resolve<Skyless.Assets.Code.Priderel.Data.IRepositoryManager>().Initialise();
-        }
-
-        public void Dispose()
-        {
-            var director = _container.Resolve<IUIDirector>() as UIDirector;
-            if (director != null)
-            {
-                UnityEngine.Object.DestroyImmediate(director.gameObject);
-            }
-            UnityEngine.Object.DestroyImmediate(_installers);
-            Application.persistentDataPath = _previousDataPath;
-            if (System.IO.Directory.Exists(_dataPath))
-            {
-                System.IO.Directory.Delete(_dataPath, true);
-            }
-        }
-
-        private T Get<T>()
-        {
-            return _container.Resolve<T>();
-        }
-
         [Fact]
         public void BankToggleOpensTheBankWithTheBankedItemsAndClosesIt()
         {

@@ -10,8 +10,10 @@ using UniRx;
 namespace Skyless.Assets.Code.Skyless.UI.Controllers
 {
     /// <summary>
-    /// The survival HUD (fuel, supplies, condition, terror, hull, crew) and the heat gauge. The values follow
-    /// the character's qualities; the fuel and supply gauges and the overheat state are followed each frame.
+    /// The survival HUD (fuel, supplies, condition, terror, hull, crew, hold) and the heat gauge. The values
+    /// follow the character's qualities; the fuel and supply gauges and the overheat state are followed each
+    /// frame. The hold is the occupied hold over the maximum hold (the equipped locomotive's enhancement
+    /// included), drawn again on any change of the character's qualities or equipment.
     /// </summary>
     public class HUDController : Controller, IHUDController
     {
@@ -61,6 +63,7 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers
             {
                 _disposables.Add(_characterObservable.ObserveQualityChange(quality, x => Refresh()));
             }
+            _disposables.Add(_characterObservable.WhenQualityLevelChange.Subscribe(x => RefreshHold()));
             _disposables.Add(_gameState.IsDocked.Subscribe(x => Refresh()));
             _disposables.Add(Observable.EveryUpdate().Subscribe(x => FollowGauges()));
             _disposables.Add(_gameState.ReturningToTitleScreen.Where(x => x).Subscribe(x => Clear()));
@@ -106,7 +109,17 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers
                 _gameState.IsDocked.Value,
                 Level(_wellKnownQualityProvider.Hull()), Level(_wellKnownQualityProvider.MaxHull()),
                 Level(_wellKnownQualityProvider.Crew()), Level(_wellKnownQualityProvider.Quarters()));
-            _survivalPresenter.UpdateHold();
+            RefreshHold();
+        }
+
+        private void RefreshHold()
+        {
+            if (_survivalPresenter == null || _characterService.CurrentCharacter == null)
+            {
+                return;
+            }
+            _survivalPresenter.Hold = Level(_wellKnownQualityProvider.MaxHold());
+            _survivalPresenter.OccupiedHold = Level(_wellKnownQualityProvider.OccupiedHold());
         }
 
         private void FollowGauges()

@@ -2,8 +2,10 @@ using System;
 using System.Collections.Generic;
 using Skyless.Assets.Code.Skyless.AI;
 using Skyless.Assets.Code.Skyless.Game.Procedural_Generation.Classes;
+using Skyless.Assets.Code.Skyless.Game.Services;
 using Skyless.Assets.Code.Skyless.Game.Spawning;
 using Skyless.Assets.Code.Skyless.Procgen;
+using Skyless.Assets.Code.Skyless.UI.Interfaces;
 using UnityEngine;
 using Zenject;
 
@@ -17,6 +19,14 @@ namespace Skyless.Assets.Code.Skyless.Game.Procedural_Generation.SceneBehaviourS
     {
         [Inject]
         private IAgentService _agentService;
+        [Inject]
+        private ICharacterService _characterService;
+        [Inject]
+        private ILocomotiveService _locomotiveService;
+        [Inject]
+        private IChartController _chartController;
+        [Inject]
+        private IFooterController _footerController;
 
         public SceneData ScenesData;
         public Vector2 StartPosition;
@@ -36,6 +46,34 @@ namespace Skyless.Assets.Code.Skyless.Game.Procedural_Generation.SceneBehaviourS
             if (NodeZones.Count == 0)
             {
                 NodeZones.AddRange(GetComponentsInChildren<NodeZone>(true));
+            }
+            PlacePlayerAtSavedPort();
+        }
+
+        /// <summary>
+        /// A game saved in port starts docked with the player awaiting placement (InitGame): once
+        /// the scene holding the saved port is in, the locomotive is made at that port, whose
+        /// trigger docks it, and the rest of the start the undocked branch does is run.
+        /// </summary>
+        private void PlacePlayerAtSavedPort()
+        {
+            if (_characterService == null || _characterService.CurrentCharacter == null
+                || !_characterService.CurrentCharacter.PlayerAwaitingPlacement)
+            {
+                return;
+            }
+            var portId = _characterService.CurrentCharacter.GeneratedWorld.CurrentPortId;
+            foreach (var port in GetComponentsInChildren<PortBehaviour>(true))
+            {
+                if (port.InstanceId != portId)
+                {
+                    continue;
+                }
+                _locomotiveService.CreateLocomotive(port.transform.position, port.transform.eulerAngles.z);
+                _chartController.Initialise();
+                _footerController.DisplayFooter();
+                _characterService.CurrentCharacter.PlayerAwaitingPlacement = false;
+                return;
             }
         }
 

@@ -6,6 +6,8 @@ namespace Skyless.Assets.Code.Skyless.UI.Presenters.HUD
 {
     public interface ISurvivalHudPresenter : IPresenter
     {
+        int Hold { get; set; }
+        int OccupiedHold { get; set; }
         void UpdateFuelPercentage(float percentage);
         void UpdateSuppliesPercentage(float percentage);
         void UpdateTerrorPercentage(int terrorLevel);

@@ -45,11 +45,12 @@ namespace Skyless.Assets.Code.Skyless.UI.Presenters.TitleScreen
         public override string PrefabPath => "Prefabs/UI/Views/Generic/MenuButton";
 
         /// <summary>
-        /// Takes the button out of the menu; SetButtonInteractable only greys it.
+        /// The button stays in the menu but cannot be used until SetButtonInteractable(true) (the
+        /// locomotive naming modal's confirm starts so and is enabled once a name is typed).
         /// </summary>
         public void DeactivateButton()
         {
-            gameObject.SetActive(false);
+            Button.interactable = false;
         }
 
         public void SetButtonInteractable(bool interactable)
