@@ -38,6 +38,7 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers
         private readonly IPresenterFactory<IStoryletEndPresenter> _endFactory;
         private readonly List<IPresenter> _content = new List<IPresenter>();
         private INotifierPresenter _notifier;
+        private IDisposable _returnToTitle;
         private IScrollPanelPresenter _panel;
         private GameObject _indexButton;
         private bool _choosing;
@@ -92,6 +93,21 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers
             _notifier = _notifierFactory.Create(Director.Notifications, string.Empty);
             _notifier.SetOnClick(AvailableStorylets);
             UpdateStoryletNotifierNumber();
+            if (_returnToTitle != null)
+            {
+                _returnToTitle.Dispose();
+            }
+            // As the footer and the HUDs do, the notifier goes when the player returns to the title screen.
+            _returnToTitle = _gameState.ReturningToTitleScreen.Where(x => x).Subscribe(y => ClearNotifier());
+        }
+
+        private void ClearNotifier()
+        {
+            if (_notifier != null)
+            {
+                _notifier.Destroy();
+                _notifier = null;
+            }
         }
 
         public void UpdateStoryletNotifierNumber()
