@@ -38,18 +38,5 @@ namespace Vectrosity
         public static void SetCamera3D(Camera camera) { camera3D = camera; }
 
         public void Draw3D() { if (active) drawCount++; }
-
-        /// <summary>Replaces the points with a closed circle of <paramref name="segments"/> segments in the XY plane.</summary>
-        public void MakeCircle(Vector3 origin, float radius, int segments)
-        {
-            points3.Clear();
-            for (int i = 0; i <= segments; i++)
-            {
-                float a = 2f * Mathf.PI * i / segments;
-                points3.Add(origin + new Vector3(Mathf.Cos(a) * radius, Mathf.Sin(a) * radius, 0f));
-            }
-        }
-
-        public static void Destroy(ref VectorLine line) { line = null; }
     }
 }
