@@ -31,7 +31,8 @@ namespace UnityEngine
             Time.Advance(deltaTime);
             FrameCount++;
             foreach (var b in Live()) if (!b.started && Runs(b)) { b.started = true; LifeCycle.Call(b, "Start"); }
-            foreach (var b in Live()) if (b.started && Runs(b)) LifeCycle.Call(b, "FixedUpdate");
+            // as in the engine, no fixed step (FixedUpdate, physics) runs while time is stopped (timeScale 0)
+            if (Time.timeScale > 0) foreach (var b in Live()) if (b.started && Runs(b)) LifeCycle.Call(b, "FixedUpdate");
             foreach (var b in Live()) if (b.started && Runs(b)) LifeCycle.Call(b, "Update");
             foreach (var mb in Live().OfType<MonoBehaviour>())
                 foreach (var c in mb.coroutines.ToArray()) if (!c.Done && c.Ready(false)) c.Step();

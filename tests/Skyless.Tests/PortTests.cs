@@ -65,12 +65,13 @@ namespace Skyless.Tests
                 Assert.Equal(41, characterService.GetEquippedQuality(qualities.CurrentLocomotive()).QualityId);
                 Assert.Equal(50, character.GetEffectiveQualityLevel(qualities.Sovereigns()));
                 Assert.True(oldLoco == null);
-                Assert.False(gameState.ChangingLocomotives);
                 Assert.Equal(41, Object.FindObjectOfType<PlayerController>().GetComponentInChildren<LocomotiveProperties>().QualityId);
                 output.GetStringBuilder().Clear();
                 host.Execute("screen");
                 Assert.Contains("HoldValueText: text \"0/40\"", output.ToString());
                 host.Execute("click Panel-Full(Clone)/CloseButton");
+                // time runs again: the new model is in the port's trigger, which ends the change of locomotive
+                Assert.False(gameState.ChangingLocomotives);
 
                 // the trade saved the game in port: Continue places the ship at Home Port, docked, with the index open
                 host.Execute("press Pause");

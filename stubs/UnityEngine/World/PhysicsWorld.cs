@@ -20,6 +20,7 @@ namespace UnityEngine
             hooked = true;
             EngineLoop.OnUpdate += dt =>
             {
+                if (Time.timeScale <= 0) return;
                 try { Step(dt); }
                 catch (Exception e) { Debug.LogException(e); }
             };
