@@ -209,9 +209,13 @@ public class PlayerController : Actor
         {
             return;
         }
-        world.CurrentRegionId = region.Id;
-        world.CurrentSegmentPosition = region.Segments[0][0].Position;
-        _worldGenerator.LoadRegion(region, null, () => EnablePlayer(regionData.Position));
+        // the captain is in the region's centre once the ship is there (the world manager reads the region with the
+        // ship's position); the centre is found, and shown on the chart, as a segment flown into is
+        _worldGenerator.LoadRegion(region, null, () =>
+        {
+            world.UpdateCharacterPosition(region.Segments[0][0]);
+            EnablePlayer(regionData.Position);
+        });
     }
 
     /// <summary>

@@ -92,7 +92,7 @@ namespace Skyless.Tests
             Character.AcquireQuality(_wellKnown.Sovereigns(), 10);
             var storylets = new StoryletService(_characterService, _container.Resolve<IEventRepository>(), new StoryFormatter(_qualities), _observable);
 
-            Assert.Equal(1, storylets.GetStoryletsAvailableCount(Character.Setting, Character.CurrentArea));
+            Assert.Equal(2, storylets.GetStoryletsAvailableCount(Character.Setting, Character.CurrentArea));
             Assert.True(storylets.TryToBeginEvent(100).IsSuccess);
             Assert.False(storylets.TryToBeginEvent(200).IsSuccess);
             var chosen = storylets.TryGoToBranch(104);

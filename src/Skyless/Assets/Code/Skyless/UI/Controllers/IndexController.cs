@@ -121,6 +121,12 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers
         /// <inheritdoc />
         public void DisplayIndex(PortBehaviour dock)
         {
+            // A port reached straight from another (a storylet's move to another region) takes the
+            // place of the index still shown.
+            if (_indexPresenter != null && !_indexPresenter.Equals(null))
+            {
+                this.DisposePresenter();
+            }
             // An empty BazaarTitle falls back to the landmark name plus " Bazaar".
             var bazaarTitle = dock.BazaarTitle == string.Empty ? dock.LandmarkName + " Bazaar" : dock.BazaarTitle;
             this._bazaarController.SetBazaarText(bazaarTitle, dock.BazaarCopyText);
