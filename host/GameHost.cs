@@ -28,7 +28,8 @@ namespace Skyless.Host
         {
             this.output = output;
             Debug.Sink = (type, message) => output.WriteLine((type == LogType.Log ? "" : type + ": ") + message);
-            Application.persistentDataPath = dataFolder ?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".skyless");
+            // no folder given: the engine's own default ($SKYLESS_DATA, else ~/.skyless)
+            Application.persistentDataPath = dataFolder ?? Application.persistentDataPath;
             Resources.Root = Path.Combine(AppContext.BaseDirectory, "Resources");
             // the player's version, as a build's settings give it: the game's configured version
             Application.version = Resources.Load<Configuration>(GameInstaller.ConfigurationPath).GameVersion;
@@ -70,13 +71,14 @@ namespace Skyless.Host
                     case "wait": EngineLoop.Run(float.Parse(arg, CultureInfo.InvariantCulture), FrameTime); return;
                     case "click": Click(arg); break;
                     case "type": Type(arg); break;
+                    case "set": Set(arg); break;
                     case "key": Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), arg, true)); break;
                     case "press": Rewired.ReInput.Feed.Press(0, arg); break;
                     case "axis":
                         var parts = arg.Split(' ');
                         Rewired.ReInput.Feed.SetAxis(0, parts[0], float.Parse(parts[1], CultureInfo.InvariantCulture));
                         break;
-                    default: output.WriteLine("unknown command: " + words[0] + " (screen, click, type, key, press, axis, wait, quit)"); return;
+                    default: output.WriteLine("unknown command: " + words[0] + " (screen, click, type, set, key, press, axis, wait, quit)"); return;
                 }
                 EngineLoop.Run(SettleTime, FrameTime);
             }
@@ -122,14 +124,28 @@ namespace Skyless.Host
             if (shown == 0) output.WriteLine("(nothing on screen)");
         }
 
-        /// <summary>The active object that the player means by a name, a path (or its end) or a shown label.</summary>
+        /// <summary>
+        /// The active object that the player means by a name, a path (or its end) or a shown label; "#n" at the end
+        /// names the n-th of the objects so meant, in tree order.
+        /// </summary>
         static GameObject Find(string what, Func<GameObject, bool> candidate)
         {
+            int n = 1, hash = what.LastIndexOf('#');
+            if (hash > 0 && int.TryParse(what.Substring(hash + 1), NumberStyles.None, CultureInfo.InvariantCulture, out var nth) && nth > 0)
+            {
+                n = nth;
+                what = what.Substring(0, hash);
+            }
             var all = ActiveObjects().Where(candidate).ToList();
-            return all.FirstOrDefault(g => PathOf(g) == what)
-                   ?? all.FirstOrDefault(g => PathOf(g).EndsWith("/" + what, StringComparison.Ordinal))
-                   ?? all.FirstOrDefault(g => string.Equals(g.name, what, StringComparison.OrdinalIgnoreCase))
-                   ?? all.FirstOrDefault(g => Label(g).Any(l => string.Equals(l, what, StringComparison.OrdinalIgnoreCase)));
+            var meant = new Func<GameObject, bool>[]
+            {
+                g => PathOf(g) == what,
+                g => PathOf(g).EndsWith("/" + what, StringComparison.Ordinal),
+                g => string.Equals(g.name, what, StringComparison.OrdinalIgnoreCase),
+                g => Label(g).Any(l => string.Equals(l, what, StringComparison.OrdinalIgnoreCase)),
+            };
+            var matches = meant.Select(m => all.Where(m).ToList()).FirstOrDefault(m => m.Count > 0);
+            return matches?.ElementAtOrDefault(n - 1);
         }
 
         static IEnumerable<string> Label(GameObject go)
@@ -149,8 +165,9 @@ namespace Skyless.Host
         void Type(string arg)
         {
             // the field's name may hold spaces: take the longest leading words that name a field
+            // no text after the field's name: the field is emptied
             var words = arg.Split(' ');
-            for (int n = words.Length - 1; n >= 1; n--)
+            for (int n = words.Length; n >= 1 && arg.Length > 0; n--)
             {
                 var field = Find(string.Join(" ", words.Take(n)), g => g.GetComponent<InputField>() != null);
                 if (field == null) continue;
@@ -159,6 +176,32 @@ namespace Skyless.Host
                 return;
             }
             output.WriteLine("no input field: " + arg);
+        }
+
+        /// <summary>Moves a slider to a value, or picks a dropdown's item by its text or number; its onValueChanged fires as at a player's change.</summary>
+        void Set(string arg)
+        {
+            var words = arg.Split(' ');
+            for (int n = words.Length - 1; n >= 1; n--)
+            {
+                var control = Find(string.Join(" ", words.Take(n)), g => g.GetComponent<Slider>() != null || g.GetComponent<Dropdown>() != null);
+                if (control == null) continue;
+                var value = string.Join(" ", words.Skip(n));
+                var slider = control.GetComponent<Slider>();
+                var dropdown = control.GetComponent<Dropdown>();
+                var selectable = slider != null ? (Selectable)slider : dropdown;
+                if (!selectable.IsActive() || !selectable.IsInteractable()) { output.WriteLine("not changeable now: " + PathOf(control)); return; }
+                if (slider != null)
+                    slider.value = float.Parse(value, CultureInfo.InvariantCulture);
+                else
+                {
+                    var item = dropdown.options.FindIndex(o => string.Equals(o.text, value, StringComparison.OrdinalIgnoreCase));
+                    dropdown.value = item >= 0 ? item : int.Parse(value, CultureInfo.InvariantCulture);
+                }
+                output.WriteLine("set " + PathOf(control) + ": " + UIStandIn.Describe(control));
+                return;
+            }
+            output.WriteLine("no slider or dropdown: " + arg);
         }
     }
 }

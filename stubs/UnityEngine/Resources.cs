@@ -1,4 +1,5 @@
-// Stand-in for the Unity engine (UnityEngine.Resources): loads assets by path from a Resources folder on disk.
+// Stand-in for the Unity engine (UnityEngine.Resources): loads assets by path from a Resources folder on disk
+// (text assets, ScriptableObjects from JSON, .prefab views, .mixer audio mixers, blank placeholders for the rest).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -56,6 +57,12 @@ namespace UnityEngine
                 so.name = name;
                 JsonUtility.Populate(File.ReadAllText(file), so);
                 return so;
+            }
+            if (type == typeof(Audio.AudioMixer) && FindFile(path, ".mixer") is string mixer)
+            {
+                // a mixer asset in its plainest form: the paths of its groups, one a line
+                var groups = File.ReadAllLines(mixer).Select(l => l.Trim()).Where(l => l.Length > 0 && !l.StartsWith("#"));
+                return new Audio.AudioMixer(groups) { name = name };
             }
             if (type.IsAbstract || type.ContainsGenericParameters) return null;
             // Art, sound and the like: a blank placeholder named after its path.

@@ -1,4 +1,5 @@
-// Stand-in for the Unity engine (Screen, Resolution, QualitySettings): display settings kept as state.
+// Stand-in for the Unity engine (Screen, Resolution, QualitySettings): display settings, kept in the player preferences
+// (under the engine's own keys) as the engine keeps them between runs.
 using System;
 using System.Linq;
 
@@ -21,9 +22,11 @@ namespace UnityEngine
             new Resolution { width = 1920, height = 1080, refreshRate = 60 },
         };
 
-        public static int width { get; private set; } = 1920;
-        public static int height { get; private set; } = 1080;
-        public static bool fullScreen { get; set; } = true;
+        const string WidthKey = "Screenmanager Resolution Width", HeightKey = "Screenmanager Resolution Height", FullScreenKey = "Screenmanager Is Fullscreen mode";
+
+        public static int width => PlayerPrefs.GetInt(WidthKey, 1920);
+        public static int height => PlayerPrefs.GetInt(HeightKey, 1080);
+        public static bool fullScreen { get => PlayerPrefs.GetInt(FullScreenKey, 1) == 1; set => PlayerPrefs.SetInt(FullScreenKey, value ? 1 : 0); }
 
         /// <summary>The resolutions the (imaginary) display offers; the host may set others.</summary>
         public static Resolution[] resolutions
@@ -37,18 +40,18 @@ namespace UnityEngine
         public static void SetResolution(int newWidth, int newHeight, bool fullscreen)
         {
             if (newWidth <= 0 || newHeight <= 0) return;
-            width = newWidth;
-            height = newHeight;
+            PlayerPrefs.SetInt(WidthKey, newWidth);
+            PlayerPrefs.SetInt(HeightKey, newHeight);
             fullScreen = fullscreen;
         }
     }
 
     public static class QualitySettings
     {
-        static int level = 3;
+        const string LevelKey = "UnityGraphicsQuality";
         public static string[] names { get; set; } = { "Very Low", "Low", "Medium", "High", "Very High", "Ultra" };
-        public static int GetQualityLevel() { return level; }
+        public static int GetQualityLevel() { return PlayerPrefs.GetInt(LevelKey, 3); }
         public static void SetQualityLevel(int index) { SetQualityLevel(index, true); }
-        public static void SetQualityLevel(int index, bool applyExpensiveChanges) { level = Math.Max(0, Math.Min(index, names.Length - 1)); }
+        public static void SetQualityLevel(int index, bool applyExpensiveChanges) { PlayerPrefs.SetInt(LevelKey, Math.Max(0, Math.Min(index, names.Length - 1))); }
     }
 }

@@ -427,7 +427,8 @@ namespace Zenject
             bool wasActive = prefabObject.activeSelf;
             GameObject copy;
             prefabObject.SetActive(false);
-            try { copy = Object.Instantiate(prefabObject, parent, false); }
+            // with no parent given, the copy goes under the container's default parent (the project context's), as in Zenject
+            try { copy = Object.Instantiate(prefabObject, parent ?? DefaultParent, false); }
             finally { prefabObject.SetActive(wasActive); }
 
             var target = copy.GetComponent(type) ?? copy.GetComponentsInChildren(type, true).FirstOrDefault();

@@ -58,5 +58,44 @@ namespace Skyless.Tests
                 if (Directory.Exists(data)) Directory.Delete(data, true);
             }
         }
+
+        /// <summary>
+        /// A captain docks at Home Port (which saves) and the program ends; started again on the same data folder,
+        /// Continue puts the ship in that port, docked, with no exception while the world loads.
+        /// </summary>
+        [Fact]
+        public void ContinueAfterARestartPutsTheCaptainBackInPort()
+        {
+            var output = new StringWriter();
+            var data = Path.Combine(Path.GetTempPath(), "skyless-restart-" + System.Guid.NewGuid().ToString("N"));
+            var host = new GameHost(output, data);
+            try
+            {
+                host.Start();
+                Voyage.Begin(host);
+                host.Execute("axis Vertical 1");
+                host.Execute("wait 1");
+                host.Execute("axis Vertical 0");
+                host.Execute("wait 2");
+                host.Stop();
+
+                host = new GameHost(output, data);
+                host.Start();
+                output.GetStringBuilder().Clear();
+                host.Execute("wait 2");
+                host.Execute("click 继续");
+                host.Execute("wait 3");
+                host.Execute("screen");
+                Assert.Contains("Index(Clone)/Title: text \"Home Port\"", output.ToString());
+                Assert.NotNull(Object.FindObjectOfType<PlayerController>());
+                Assert.DoesNotContain("Exception", output.ToString());
+            }
+            finally
+            {
+                Time.timeScale = 1f;
+                host.Stop();
+                if (Directory.Exists(data)) Directory.Delete(data, true);
+            }
+        }
     }
 }

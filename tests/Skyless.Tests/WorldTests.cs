@@ -142,10 +142,7 @@ namespace Skyless.Tests
                 Assert.Equal("ShopPurchase", source.clip.name);
                 Assert.Equal(1, pool.NumActive);
 
-                for (var i = 0; i < 20; i++)
-                {
-                    EngineLoop.Frame(0.1f);
-                }
+                EngineLoop.Run(source.clip.length / source.pitch + 1f, 0.1f);
                 Assert.False(source.isPlaying);
                 Assert.Equal(0, pool.NumActive);
             }

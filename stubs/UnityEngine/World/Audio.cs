@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine: audio sources play their clips silently in time; a playing source stops when its
-// clip's length has elapsed unless it loops. Clips have a settable placeholder length.
+// clip's length has elapsed unless it loops. Clips have a settable placeholder length. A mixer keeps its groups
+// (read from its asset, see Resources) and its exposed parameters.
 using System;
 using System.Collections.Generic;
 using UnityEngine.Audio;
@@ -8,8 +9,11 @@ namespace UnityEngine
 {
     public partial class AudioClip
     {
-        /// <summary>Placeholder length in seconds (a blank clip has no sound to measure).</summary>
-        public float length { get; set; } = 1f;
+        /// <summary>
+        /// Placeholder length in seconds (a blank clip has no sound to measure): two minutes, as a track can last, so that
+        /// code watching a track's end (its last hundredth, say) sees it between frames.
+        /// </summary>
+        public float length { get; set; } = 120f;
     }
 
     public enum AudioRolloffMode { Logarithmic = 0, Linear = 1, Custom = 2 }
@@ -89,6 +93,8 @@ namespace UnityEngine.Audio
     public partial class AudioMixerGroup : Object
     {
         public AudioMixer audioMixer { get; internal set; }
+        /// <summary>The group's path from the Master ("Master/Music").</summary>
+        internal string path;
     }
 
     public partial class AudioMixerSnapshot : Object
@@ -116,7 +122,14 @@ namespace UnityEngine.Audio
 
         public AudioMixer()
         {
-            groups.Add(new AudioMixerGroup { name = "Master", audioMixer = this });
+            groups.Add(new AudioMixerGroup { name = "Master", path = "Master", audioMixer = this });
+        }
+
+        /// <summary>A mixer asset: the Master and the groups under it, by their paths ("Master/Music"...).</summary>
+        internal AudioMixer(IEnumerable<string> groupPaths) : this()
+        {
+            foreach (var p in groupPaths)
+                if (p != "Master") groups.Add(new AudioMixerGroup { name = p.Substring(p.LastIndexOf('/') + 1), path = p, audioMixer = this });
         }
 
         public bool SetFloat(string name, float value) { parameters[name] = value; return true; }
@@ -127,7 +140,7 @@ namespace UnityEngine.Audio
         {
             var found = new List<AudioMixerGroup>();
             foreach (var g in groups)
-                if (g.name.IndexOf(subPath ?? "", StringComparison.OrdinalIgnoreCase) >= 0) found.Add(g);
+                if (g.path.IndexOf(subPath ?? "", StringComparison.OrdinalIgnoreCase) >= 0) found.Add(g);
             return found.ToArray();
         }
 

@@ -1,3 +1,4 @@
+using Skyless.Assets.Code.Skyless.Audio.Helpers;
 using Skyless.Assets.Code.Skyless.Audio.Interfaces;
 using Skyless.Assets.Code.Skyless.Audio.Pools;
 using Skyless.Assets.Code.Skyless.Audio.ScriptableObjects;
@@ -38,13 +39,13 @@ namespace Skyless.Assets.Code.Skyless.Installers
 
             Container.BindMemoryPool<AudioSource, SFXSourcePool>().FromNewComponentOnNewGameObject().UnderTransformGroup("SFX Sources");
             Container.BindMemoryPool<AudioSource, MusicSourcePool>().FromNewComponentOnNewGameObject().UnderTransformGroup("Music Sources");
-            Container.Bind<ISFXService>().To<SFXService>().FromNewComponentOnNewGameObject().AsSingle();
+            Container.Bind<ISFXService>().FromMethod(x => CreateSFXService(x.Container)).AsSingle();
             Container.Bind<IMusicService>().FromMethod(x => CreateMusicService(x.Container)).AsSingle();
         }
 
         /// <summary>
         /// The music service reads its queue asset (Audio/MusicQueue) from its first frame on, so
-        /// the asset is set before the service wakes; it lives across scene loads.
+        /// the asset and the game's mixer are set before the service wakes; it lives across scene loads.
         /// </summary>
         private static IMusicService CreateMusicService(DiContainer container)
         {
@@ -53,9 +54,26 @@ namespace Skyless.Assets.Code.Skyless.Installers
             Object.DontDestroyOnLoad(go);
             var music = go.AddComponent<MusicService>();
             music.Queue = Resources.Load<MusicQueue>(MusicQueuePath);
+            music.Mixer = AudioHelper.Mixer;
             container.Inject(music);
             go.SetActive(true);
             return music;
+        }
+
+        /// <summary>
+        /// The sound effects' service, on the game's mixer (the one asset the music plays through too); it lives across
+        /// scene loads.
+        /// </summary>
+        private static ISFXService CreateSFXService(DiContainer container)
+        {
+            var go = new GameObject("SFXService");
+            go.SetActive(false);
+            Object.DontDestroyOnLoad(go);
+            var sfx = go.AddComponent<SFXService>();
+            sfx.Mixer = AudioHelper.Mixer;
+            container.Inject(sfx);
+            go.SetActive(true);
+            return sfx;
         }
     }
 }

@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using Skyless.Assets.Code.Skyless.Audio.Enums;
 using Skyless.Assets.Code.Skyless.Audio.Helpers;
 using Skyless.Assets.Code.Skyless.Audio.Interfaces;
@@ -22,6 +23,8 @@ namespace Skyless.Assets.Code.Skyless.Audio.Services
         public const string SnapshotListPath = "Audio/SnapshotList";
         public const string SfxVolume = "SFXVolume";
         public const string EnvironmentVolume = "EnvironmentVolume";
+        public const string SfxGroup = "SFX";
+        public const string EnvironmentGroup = "Environment";
         public const float SnapshotTransitionTime = 0.5f;
 
         [Inject] private SFXSourcePool _pool;
@@ -47,8 +50,8 @@ namespace Skyless.Assets.Code.Skyless.Audio.Services
         {
             if (_atmosphere == null)
             {
-                _atmosphere = NewSource("Atmosphere", true);
-                _select = NewSource("Select", false);
+                _atmosphere = NewSource("Atmosphere", true, EnvironmentGroup);
+                _select = NewSource("Select", false, SfxGroup);
             }
             SetVolume(_preferencesService.SFXVol);
             CurrentMixer.SetFloat(EnvironmentVolume, AudioHelper.LinearToDecibel(_preferencesService.EnviromentVol));
@@ -189,13 +192,17 @@ namespace Skyless.Assets.Code.Skyless.Audio.Services
             _playing.Add(source);
         }
 
-        private AudioSource NewSource(string sourceName, bool loop)
+        /// <summary>
+        /// A source of its own on the mixer's group of that name (the environment volume sets the atmosphere's).
+        /// </summary>
+        private AudioSource NewSource(string sourceName, bool loop, string group)
         {
             var go = new GameObject(sourceName);
             go.transform.SetParent(transform, false);
             var source = go.AddComponent<AudioSource>();
             source.playOnAwake = false;
             source.loop = loop;
+            source.outputAudioMixerGroup = CurrentMixer.FindMatchingGroups(group).FirstOrDefault();
             source.ConnectMixerIfNotConnected();
             return source;
         }

@@ -143,6 +143,9 @@ namespace Skyless.Assets.Code.Skyless.Game.Procedural_Generation
             {
                 _gameState.IsDocked.Value = true;
                 _characterService.CurrentCharacter.PlayerAwaitingPlacement = true;
+                // The player awaiting placement exists from the start, as the camera follows it
+                // from the first frame; the saved port's scene places it there (SceneBehaviour).
+                _locomotiveService.CreateLocomotive(_config.PlayerStartLocation, 0);
             }
             else
             {

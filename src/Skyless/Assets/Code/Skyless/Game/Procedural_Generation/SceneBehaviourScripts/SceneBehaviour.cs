@@ -52,7 +52,7 @@ namespace Skyless.Assets.Code.Skyless.Game.Procedural_Generation.SceneBehaviourS
 
         /// <summary>
         /// A game saved in port starts docked with the player awaiting placement (InitGame): once
-        /// the scene holding the saved port is in, the locomotive is made at that port, whose
+        /// the scene holding the saved port is in, the locomotive is placed at that port, whose
         /// trigger docks it, and the rest of the start the undocked branch does is run.
         /// </summary>
         private void PlacePlayerAtSavedPort()
@@ -69,7 +69,10 @@ namespace Skyless.Assets.Code.Skyless.Game.Procedural_Generation.SceneBehaviourS
                 {
                     continue;
                 }
-                _locomotiveService.CreateLocomotive(port.transform.position, port.transform.eulerAngles.z);
+                var player = _locomotiveService.PlayerActor;
+                player.EnablePlayer(port.transform.position);
+                var rotation = player.transform.eulerAngles;
+                player.transform.eulerAngles = new Vector3(rotation.x, rotation.y, port.transform.eulerAngles.z);
                 _chartController.Initialise();
                 _footerController.DisplayFooter();
                 _characterService.CurrentCharacter.PlayerAwaitingPlacement = false;
