@@ -40,9 +40,20 @@ namespace Skyless.Host
             Scenes.Register();
         }
 
-        public void Start()
+        /// <summary>
+        /// Loads the first scene; or, playing the editor's part (Application.isEditor), the named world scene opened on
+        /// its own.
+        /// </summary>
+        public void Start(string scene = null)
         {
-            SceneManager.LoadScene(FirstScene);
+            if (scene != null && !Scenes.OpenOnItsOwn(scene))
+            {
+                output.WriteLine("no world scene named " + scene);
+                Quit = true;
+                return;
+            }
+            Application.isEditor = scene != null;
+            SceneManager.LoadScene(scene ?? FirstScene);
             EngineLoop.Run(SettleTime, FrameTime);
         }
 
@@ -53,6 +64,7 @@ namespace Skyless.Host
                 UnityEngine.Object.DestroyImmediate(root.gameObject);
             SceneManager.Scenes[Scenes.NoScene] = () => { };
             SceneManager.LoadScene(Scenes.NoScene);
+            Application.isEditor = false;
             Quit = true;
         }
 

@@ -8,12 +8,15 @@ namespace Skyless.Host
     {
         public static int Main(string[] args)
         {
-            string data = null;
+            string data = null, scene = null;
             for (int i = 0; i < args.Length; i++)
+            {
                 if (args[i] == "--data" && i + 1 < args.Length) data = args[++i];
+                else if (args[i] == "--scene" && i + 1 < args.Length) scene = args[++i];
+            }
 
             var host = new GameHost(Console.Out, data);
-            host.Start();
+            host.Start(scene);
             string line;
             while (!host.Quit && (line = Console.ReadLine()) != null)
             {

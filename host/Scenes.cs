@@ -1,5 +1,6 @@
 // The host's scene list: each scene the game loads by name, as the root objects the code needs there.
 using System.Collections.Generic;
+using System.Linq;
 using Skyless.Assets.Code;
 using Skyless.Assets.Code.Skyless.AI;
 using Skyless.Assets.Code.Skyless.Game.Procedural_Generation;
@@ -76,13 +77,31 @@ namespace Skyless.Host
             new GameObject("SceneContext").AddComponent<SceneContext>();
         }
 
+        /// <summary>
+        /// Makes the world scene of that name open on its own, as the editor plays a scene opened in it: its scene
+        /// context injects it and its root is active from the start, with no scene loader to place it. False if no
+        /// world scene has that name.
+        /// </summary>
+        public static bool OpenOnItsOwn(string sceneName)
+        {
+            var data = Resources.LoadAll<SceneData>(WorldScenesPath).FirstOrDefault(d => d.SceneName == sceneName);
+            if (data == null) return false;
+            SceneManager.Scenes[sceneName] = () =>
+            {
+                Context();
+                WorldScene(data).SetActive(true);
+            };
+            return true;
+        }
+
         /// <summary>A segment's scene: its root waits inactive until the scene loader has injected and placed it.</summary>
-        static void WorldScene(SceneData data)
+        static GameObject WorldScene(SceneData data)
         {
             var root = Inactive(data.SceneName);
             // the scene's sound source: its ports' docking clips (RandomClip) play through copies of it
             root.AddComponent<AudioSource>();
-            root.AddComponent<SceneBehaviour>();
+            // the scene's own data, as its SceneBehaviour holds it in the scene
+            root.AddComponent<SceneBehaviour>().ScenesData = data;
             root.AddComponent<NodeGraph>();
             root.AddComponent<BSPTree>();
             foreach (var landmark in data.Landmarks ?? new List<LandmarkData>())
@@ -114,6 +133,7 @@ namespace Skyless.Host
                     label.LandmarkDescription = landmark.Description;
                 }
             }
+            return root;
         }
 
         static GameObject Inactive(string name)

@@ -78,6 +78,9 @@ public class MetaNodeGraph : MonoBehaviour
             _worldDataRepository.GetRegion( currentRegion ) );
         foreach ( var neighbour in positions )
         {
+            // A playtest's world holds the one segment (PlaytestService): its neighbours are not there.
+            if ( neighbour.Ring >= currentRegion.Segments.Count || neighbour.Index >= currentRegion.Segments[neighbour.Ring].Count )
+                continue;
             var otherScene = currentRegion.Segments[neighbour.Ring][neighbour.Index].SkylessScene.ScriptInstance;
             if ( otherScene != null && otherScene.NodeGraph != null )
             {

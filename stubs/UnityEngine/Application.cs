@@ -40,7 +40,8 @@ namespace UnityEngine
         }
 
         public static string dataPath => AppContext.BaseDirectory.TrimEnd('/', '\\');
-        public static bool isEditor => false;
+        /// <summary>False for a player; the host sets it for a run that plays the editor's part (a scene opened on its own).</summary>
+        public static bool isEditor { get; set; }
         public static bool isPlaying => true;
         public static string version { get; set; } = "1.0";
         public static int targetFrameRate { get; set; } = -1;

@@ -60,6 +60,43 @@ namespace Skyless.Tests
         }
 
         /// <summary>
+        /// A world scene opened on its own, as the editor plays it, boots a playtest: the test captain with 110
+        /// sovereigns and the Key of Dreams, the HUD and footer, a ship that flies, and the chart of the one segment.
+        /// </summary>
+        [Fact]
+        public void AWorldSceneOpenedOnItsOwnIsPlaytestedWithATestCaptain()
+        {
+            var output = new StringWriter();
+            var data = Path.Combine(Path.GetTempPath(), "skyless-playtest-" + System.Guid.NewGuid().ToString("N"));
+            var host = new GameHost(output, data);
+            try
+            {
+                host.Start("Reach Inner 1");
+                var player = Object.FindObjectOfType<PlayerController>();
+                var start = player.transform.position;
+                host.Execute("axis Vertical 1");
+                host.Execute("axis Vertical 0");
+                Assert.True(player.transform.position.y > start.y);
+                host.Execute("click PossessionsButton");
+                host.Execute("click QualityPreview(Clone)/Button");
+                host.Execute("screen");
+                host.Execute("press UICancel");
+                host.Execute("click ChartButton");
+                host.Execute("screen");
+                Assert.Contains("SurvivalHUD(Clone)", output.ToString());
+                Assert.Contains("Currency: text \"金镑: 110\"", output.ToString());
+                Assert.Contains("Title: text \"Key of Dreams 1\"", output.ToString());
+                Assert.Contains("SceneRoot/Scene(Clone)/Text: text \"Reach Inner 1\"", output.ToString());
+                Assert.DoesNotContain("Exception", output.ToString());
+            }
+            finally
+            {
+                host.Stop();
+                if (Directory.Exists(data)) Directory.Delete(data, true);
+            }
+        }
+
+        /// <summary>
         /// A captain docks at Home Port (which saves) and the program ends; started again on the same data folder,
         /// Continue puts the ship in that port, docked, with no exception while the world loads.
         /// </summary>

@@ -247,7 +247,7 @@ namespace Skyless.Assets.Code.Skyless.Game.Services
             var skylessScene = segment.SkylessScene;
             // Region id comes from the scene's Region enum used as an index into all regions, so
             // enum order must match repository order.
-            scene.SkylessScene.ParentSegment.ParentRegion.Id = _worldDataRepository.GetAllRegions()[(int)scene.ScenesData.Region].Id;
+            skylessScene.ParentSegment.ParentRegion.Id = _worldDataRepository.GetAllRegions()[(int)scene.ScenesData.Region].Id;
             skylessScene.AssignScriptInstance(scene);
 
             scene.SceneDataHandover(skylessScene);

@@ -27,6 +27,8 @@ namespace Skyless.Assets.Code.Skyless.Game.Procedural_Generation.SceneBehaviourS
         private IChartController _chartController;
         [Inject]
         private IFooterController _footerController;
+        [Inject]
+        private IPlaytestService _playtestService;
 
         public SceneData ScenesData;
         public Vector2 StartPosition;
@@ -48,6 +50,17 @@ namespace Skyless.Assets.Code.Skyless.Game.Procedural_Generation.SceneBehaviourS
                 NodeZones.AddRange(GetComponentsInChildren<NodeZone>(true));
             }
             PlacePlayerAtSavedPort();
+        }
+
+        /// <summary>
+        /// A scene opened on its own in the editor (no game around it) boots itself for playtesting.
+        /// </summary>
+        private void Start()
+        {
+            if (_playtestService.Playtesting())
+            {
+                _playtestService.InitialisePlaytesting(this);
+            }
         }
 
         /// <summary>
