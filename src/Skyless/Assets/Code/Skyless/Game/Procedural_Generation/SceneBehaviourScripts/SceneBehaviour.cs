@@ -27,6 +27,8 @@ namespace Skyless.Assets.Code.Skyless.Game.Procedural_Generation.SceneBehaviourS
         private IChartController _chartController;
         [Inject]
         private IFooterController _footerController;
+        [Inject]
+        private IPlaytestService _playtestService;
 
         public SceneData ScenesData;
         public Vector2 StartPosition;
@@ -51,8 +53,19 @@ namespace Skyless.Assets.Code.Skyless.Game.Procedural_Generation.SceneBehaviourS
         }
 
         /// <summary>
+        /// A scene opened on its own in the editor (no game around it) boots itself for playtesting.
+        /// </summary>
+        private void Start()
+        {
+            if (_playtestService.Playtesting())
+            {
+                _playtestService.InitialisePlaytesting(this);
+            }
+        }
+
+        /// <summary>
         /// A game saved in port starts docked with the player awaiting placement (InitGame): once
-        /// the scene holding the saved port is in, the locomotive is made at that port, whose
+        /// the scene holding the saved port is in, the locomotive is placed at that port, whose
         /// trigger docks it, and the rest of the start the undocked branch does is run.
         /// </summary>
         private void PlacePlayerAtSavedPort()
@@ -69,7 +82,10 @@ namespace Skyless.Assets.Code.Skyless.Game.Procedural_Generation.SceneBehaviourS
                 {
                     continue;
                 }
-                _locomotiveService.CreateLocomotive(port.transform.position, port.transform.eulerAngles.z);
+                var player = _locomotiveService.PlayerActor;
+                player.EnablePlayer(port.transform.position);
+                var rotation = player.transform.eulerAngles;
+                player.transform.eulerAngles = new Vector3(rotation.x, rotation.y, port.transform.eulerAngles.z);
                 _chartController.Initialise();
                 _footerController.DisplayFooter();
                 _characterService.CurrentCharacter.PlayerAwaitingPlacement = false;
