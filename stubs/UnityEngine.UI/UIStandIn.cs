@@ -141,6 +141,7 @@ namespace UnityEngine.UI
                     var links = h.GetLinks();
                     return "text " + Quote(h.PlainText) + (links.Count == 0 ? "" : " links: " + string.Join(", ", links.Select(l => l.Name)));
                 case Text t: return "text " + Quote(t.text);
+                case Image i when i.sprite != null: return "[image " + i.sprite.name + "]";
                 case TMPro.TMP_Text t: return "text " + Quote(t.text);
                 case Button b: return "[button" + Off(b) + "]";
                 case Toggle t: return "[toggle " + (t.isOn ? "on" : "off") + Off(t) + "]";

@@ -48,7 +48,6 @@ namespace Skyless.Tests
 
                 character.AcquireQualityAtExplicitLevel(qualities.Sovereigns(), 20);
                 host.Execute("click Chandlery");
-                host.Execute("click MoreButton");
                 host.Execute("click Availability(Clone)/Button");
                 Assert.Equal(15, character.GetEffectiveQualityLevel(qualities.Sovereigns()));
                 Assert.Equal(11, character.GetEffectiveQualityLevel(qualities.Fuel()));
@@ -69,7 +68,7 @@ namespace Skyless.Tests
                 Assert.Equal(41, Object.FindObjectOfType<PlayerController>().GetComponentInChildren<LocomotiveProperties>().QualityId);
                 output.GetStringBuilder().Clear();
                 host.Execute("screen");
-                Assert.Contains("HoldValueText: text \"0/40\"", output.ToString());
+                Assert.Contains("HoldValueText: text \"16/40\"", output.ToString());
                 host.Execute("click Panel-Full(Clone)/CloseButton");
 
                 // the trade saved the game in port: Continue places the ship at Home Port, docked, with the index open

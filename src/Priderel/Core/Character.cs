@@ -144,18 +144,21 @@ namespace Priderel.Core
         /// </summary>
         int GetLevelModifier(int qualityId)
         {
-            return EquippedItems()
-                .Where(x => x.AssociatedQuality.Enhancements != null)
-                .SelectMany(x => x.AssociatedQuality.Enhancements)
+            return EquippedQualities()
+                .Where(x => x.Enhancements != null)
+                .SelectMany(x => x.Enhancements)
                 .Where(e => e.AssociatedQuality != null && e.AssociatedQuality.Id == qualityId)
                 .Sum(e => e.Level);
         }
 
-        IEnumerable<CharacterQPossession> EquippedItems()
+        /// <summary>
+        /// The qualities of every equipped item.
+        /// </summary>
+        protected virtual IEnumerable<Quality> EquippedQualities()
         {
             return QualitiesPossessedList
                 .Where(x => x.EquippedPossession != null && x.EquippedPossession.AssociatedQuality != null && x.EquippedPossession.Level > 0)
-                .Select(x => x.EquippedPossession);
+                .Select(x => x.EquippedPossession.AssociatedQuality);
         }
 
         #endregion

@@ -19,6 +19,7 @@ namespace Priderel.Interfaces.Enums
         Plating,
         Auxiliary,
         Bridge,
-        Scout
+        Scout,
+        Facet
     }
 }

@@ -109,6 +109,17 @@ namespace Skyless.Game.Data
             IneligibleThings = AvailableSlots
                 .Where(x => x.EquippedItem != null && !x.EquippedItem.OpenFor(this))
                 .ToList();
+            UpdateLevelModifiers();
+        }
+
+        /// <summary>
+        /// What is fitted in the current locomotive's slots counts as equipped too.
+        /// </summary>
+        protected override IEnumerable<Quality> EquippedQualities()
+        {
+            return base.EquippedQualities().Concat(AvailableSlots
+                .Where(x => x.EquippedItem != null && x.EquippedItem.AssociatedQuality != null)
+                .Select(x => x.EquippedItem.AssociatedQuality));
         }
 
         [OnSerializing]

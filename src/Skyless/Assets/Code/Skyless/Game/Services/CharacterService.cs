@@ -262,7 +262,7 @@ namespace Skyless.Assets.Code.Skyless.Game.Services
             var possession = _currentCharacter.GetPossession(quality);
             if (possession != null)
                 return Present(possession);
-            return Present(new BaseQPossession { AssociatedQuality = quality });
+            return Present(new BaseQPossession { AssociatedQuality = quality, EffectiveLevelModifier = _currentCharacter.GetEffectiveQualityLevel(quality) });
         }
 
         public List<PossessionPresentation> GetPossessionsForCategories(params Category[] categories)
@@ -292,11 +292,11 @@ namespace Skyless.Assets.Code.Skyless.Game.Services
         }
 
         /// <summary>
-        /// The facets chosen in character creation: the character's basic abilities.
+        /// The facets the captain has chosen on the character progression screen.
         /// </summary>
         public List<PossessionPresentation> GetCharacterFacets()
         {
-            return GetPossessionsForCategories(Category.BasicAbility);
+            return GetPossessionsForCategories(Category.Facet);
         }
 
         /// <summary>

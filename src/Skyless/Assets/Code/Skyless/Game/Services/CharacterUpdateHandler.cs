@@ -94,6 +94,7 @@ namespace Skyless.Assets.Code.Skyless.Game.Services
                 return;
 
             _characterService.CurrentCharacter.UpdateEquipList();
+            UpdateOccupiedHold();
         }
 
         public void QualityLevelChange(CharacterQPossession characterQPossession)
@@ -104,6 +105,20 @@ namespace Skyless.Assets.Code.Skyless.Game.Services
             _characterService.CurrentCharacter.FuelEfficiency = CalculateFuelEfficiency();
             _characterService.CurrentCharacter.SupplyConsumption =
                 _characterService.CurrentCharacter.GetEffectiveQualityLevel(_wellKnownQualityProvider.SupplyConsumption());
+            UpdateOccupiedHold();
+        }
+
+        /// <summary>
+        /// The hold holds a place for each unit of goods and each piece of equipment not fitted.
+        /// </summary>
+        private void UpdateOccupiedHold()
+        {
+            var character = _characterService.CurrentCharacter;
+            var occupied = character.QualitiesPossessedList
+                               .Where(x => x.AssociatedQuality != null && x.AssociatedQuality.Category == global::Priderel.Interfaces.Enums.Category.Goods)
+                               .Sum(x => x.Level)
+                           + _equipmentService.GetUnslottedEquipment(character).Count();
+            character.AcquireQualityAtExplicitLevel(_wellKnownQualityProvider.OccupiedHold(), occupied);
         }
 
         private float CalculateFuelEfficiency()

@@ -16,7 +16,7 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers
 {
     /// <summary>
     /// The officers panel: every officer the character has, slot by slot. Clicking an officer on duty opens
-    /// that officer's storylet beside the panel.
+    /// that officer's storylet beside the panel; clicking one off duty puts them on duty in their post.
     /// </summary>
     public class OfficersController : Controller, IOfficersController
     {
@@ -24,6 +24,7 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers
         private readonly IPresenterFactory<IOfficersPresenter> _officersFactory;
         private readonly IPresenterFactory<IThingPossessionPresenter> _officerFactory;
         private readonly ICharacterService _characterService;
+        private readonly CharacterObservable _characterObservable;
         private readonly IWellKnownQualityProvider _wellKnownQualityProvider;
         private readonly IGameState _gameState;
         private readonly IRuntimeInputHandler _runtimeInputHandler;
@@ -41,8 +42,9 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers
             IPresenterFactory<IOfficersPresenter> officersFactory,
             IPresenterFactory<IThingPossessionPresenter> officerFactory, ICharacterService characterService,
             IWellKnownQualityProvider wellKnownQualityProvider, IGameState gameState,
-            IRuntimeInputHandler runtimeInputHandler, IUIRedrawService redrawService)
+            IRuntimeInputHandler runtimeInputHandler, IUIRedrawService redrawService, CharacterObservable characterObservable)
         {
+            _characterObservable = characterObservable;
             _scrollPanelFactory = scrollPanelFactory;
             _officersFactory = officersFactory;
             _officerFactory = officerFactory;
@@ -103,11 +105,16 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers
                 foreach (var officer in _characterService.GetPossessionsForSlot(slot))
                 {
                     var presenter = _officerFactory.Create(officers.Container, string.Empty);
-                    presenter.Init(officer, false, false);
+                    presenter.Init(officer, true, false);
                     var storyId = officer.UsableStoryId;
+                    var officerId = officer.Id;
                     if (officer.EquipmentStatus == EquipmentStatus.Equipped && storyId > 0)
                     {
                         presenter.SetButton(() => OpenStorylet(storyId));
+                    }
+                    else if (officer.EquipmentStatus == EquipmentStatus.Equippable)
+                    {
+                        presenter.SetButton(() => PutOnDuty(officerId));
                     }
                     _officers.Add(presenter);
                 }
@@ -116,6 +123,14 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers
             {
                 _runtimeInputHandler.SetFirstSelected(_officers[0].Button.gameObject);
             }
+        }
+
+        private void PutOnDuty(int officerId)
+        {
+            var officer = _characterService.CurrentCharacter.GetPossession(officerId).AssociatedQuality;
+            _characterService.CurrentCharacter.EquipThing(officer);
+            _characterObservable.EquipThing(officer);
+            RedrawOfficersIfOpen();
         }
 
         private void OpenStorylet(int storyId)
