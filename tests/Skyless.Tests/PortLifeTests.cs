@@ -122,7 +122,6 @@ namespace Skyless.Tests
                 Assert.Equal(sovereigns + 200, character.GetEffectiveQualityLevel(qualities.Sovereigns()));
                 Assert.Equal(2, character.GetUnmodifiedQualityLevel(200));
 
-                host.Execute("click 返回");
                 host.Execute("wait 1");
                 var bargain = character.PlayerBargains.Single(x => x.Setting.Id == 30);
                 var offered = character.GetUnmodifiedQualityLevel(bargain.Bargain.Offer);
