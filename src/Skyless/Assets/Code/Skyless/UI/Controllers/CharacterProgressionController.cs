@@ -14,6 +14,7 @@ using Skyless.Assets.Code.Skyless.UI.Interfaces;
 using Skyless.Assets.Code.Skyless.UI.Presenters.CharProgression;
 using Skyless.Assets.Code.Skyless.UI.Providers;
 using UniRx;
+using UnityEngine;
 
 namespace Skyless.Assets.Code.Skyless.UI.Controllers
 {
@@ -42,7 +43,6 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers
         private readonly IPresenterFactory<IFacetQualityEffectPresenter> _facetEffectFactory;
         private readonly CompositeDisposable _disposables = new CompositeDisposable();
         private readonly CompositeDisposable _choiceDisposables = new CompositeDisposable();
-        private readonly List<IPresenter> _facetPresenters = new List<IPresenter>();
         private ICharacterProgressionPresenter _presenter;
         private IFacetChoicePresenter _choice;
         private IFooterController _footer;
@@ -123,8 +123,8 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers
         /// </summary>
         private void DisplayFacets()
         {
-            _facetPresenters.ForEach(x => x.Destroy());
-            _facetPresenters.Clear();
+            _presenter.DestroyFacetObjects(_presenter.ChosenFacetsContent.Cast<Transform>()
+                .Concat(_presenter.AvailableFacetContent.Cast<Transform>()).Select(x => x.gameObject).ToList());
             var character = _characterService.CurrentCharacter;
             var level = Stat(_wellKnownQualityProvider.Level());
             var chosen = _characterService.GetCharacterFacets();
@@ -139,7 +139,6 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers
                 {
                     slot.Init(i, i <= level);
                 }
-                _facetPresenters.Add(slot);
             }
 
             var available = new List<IAvailableFacetPresenter>();
@@ -157,7 +156,6 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers
                     available.Add(presenter);
                 }
             }
-            _facetPresenters.AddRange(available.Cast<IPresenter>());
             _presenter.StorePresenters(available);
         }
 
@@ -245,7 +243,6 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers
             }
             _disposables.Clear();
             CloseFacetChoice();
-            _facetPresenters.Clear();
             _presenter.Destroy();
             _presenter = null;
             _gameState.InCharacterProgression.Value = false;
