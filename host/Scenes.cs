@@ -21,6 +21,10 @@ namespace Skyless.Host
         public const string NoScene = "(none)";
         /// <summary>The port trigger's size, from the port's own outline (PortBehaviour.OnDrawGizmos).</summary>
         static readonly Vector2 PortSize = new Vector2(70f, 120f);
+        /// <summary>The area of a label's name, which the ship flies through to read it.</summary>
+        static readonly Vector2 LabelSize = new Vector2(1200f, 300f);
+        /// <summary>How close the ship comes to a discovery or a spectacle to find it.</summary>
+        const float DiscoveryRadius = 250f;
         /// <summary>The clip a port plays as the ship docks.</summary>
         const string DockingClipPath = "Audio/SFX/Docking";
 
@@ -82,7 +86,7 @@ namespace Skyless.Host
             var root = Inactive(data.SceneName);
             // the scene's sound source: its ports' docking clips (RandomClip) play through copies of it
             root.AddComponent<AudioSource>();
-            root.AddComponent<SceneBehaviour>();
+            var scene = root.AddComponent<SceneBehaviour>();
             root.AddComponent<NodeGraph>();
             root.AddComponent<BSPTree>();
             foreach (var landmark in data.Landmarks ?? new List<LandmarkData>())
@@ -112,8 +116,56 @@ namespace Skyless.Host
                     var label = child.AddComponent<LabelBehavior>();
                     label.LandmarkName = landmark.Name;
                     label.LandmarkDescription = landmark.Description;
+                    label.LType = landmark.LabelType;
+                    label.textMesh.text = landmark.Label;
+                    Trigger(child).size = LabelSize;
+                }
+                else if (landmark.Type == LandmarkType.Discovery)
+                {
+                    Discovery(child, landmark, scene);
+                }
+                else if (landmark.Type == LandmarkType.Spectacle)
+                {
+                    var spectacle = child.AddComponent<SpectacleBehaviour>();
+                    spectacle.LandmarkName = landmark.Name;
+                    spectacle.LandmarkDescription = landmark.Description;
+                    spectacle.IconType = landmark.IconType;
+                    Circle(child);
                 }
             }
+        }
+
+        /// <summary>
+        /// A discovery the ship flies to: its storylet, and no harvest animation (its effects follow the interaction at
+        /// once); it belongs to the scene it lies in.
+        /// </summary>
+        static void Discovery(GameObject child, LandmarkData landmark, SceneBehaviour scene)
+        {
+            var discovery = child.AddComponent<DiscoveryBehaviour>();
+            discovery.LandmarkName = landmark.Name;
+            discovery.LandmarkDescription = landmark.Description;
+            discovery.IconType = landmark.IconType;
+            discovery.StoryletId = landmark.StoryletId;
+            discovery.InteractVerb = string.Empty;
+            Object.DestroyImmediate(discovery.AnimationManager.gameObject);
+            discovery.AnimationManager = null;
+            Object.DestroyImmediate(discovery.SceneBehaviour.gameObject);
+            discovery.SceneBehaviour = scene;
+            Circle(child);
+        }
+
+        static BoxCollider2D Trigger(GameObject child)
+        {
+            var trigger = child.AddComponent<BoxCollider2D>();
+            trigger.isTrigger = true;
+            return trigger;
+        }
+
+        static void Circle(GameObject child)
+        {
+            var trigger = child.AddComponent<CircleCollider2D>();
+            trigger.radius = DiscoveryRadius;
+            trigger.isTrigger = true;
         }
 
         static GameObject Inactive(string name)

@@ -6,6 +6,7 @@ using Rewired;
 using Skyless.Assets.Code.Skyless.Art.Managers;
 using Skyless.Assets.Code.Skyless.Audio.Monobehaviors;
 using Skyless.Assets.Code.Skyless.Game.Config;
+using Skyless.Assets.Code.Skyless.Game.Data;
 using Skyless.Assets.Code.Skyless.Game.Enums;
 using Skyless.Assets.Code.Skyless.Game.Helpers;
 using Skyless.Assets.Code.Skyless.Game.Player;
@@ -13,13 +14,16 @@ using Skyless.Assets.Code.Skyless.Game.PlayerInput;
 using Skyless.Assets.Code.Skyless.Game.Procedural_Generation.Interfaces;
 using Skyless.Assets.Code.Skyless.Game.Procedural_Generation.SceneBehaviourScripts;
 using Skyless.Assets.Code.Skyless.Game.Services;
+using Skyless.Assets.Code.Skyless.UI.Interfaces;
 using UniRx;
 using UnityEngine;
 using Zenject;
 
 /// <summary>
 /// The player's ship: it carries the equipped locomotive (whose handling it takes over), flies
-/// by player 0's Vertical and Horizontal axes while undocked, docks and warps.
+/// by player 0's Vertical and Horizontal axes while undocked, docks and warps. Under way it burns
+/// fuel and its crew's terror grows in the dark; its keys toggle the headlight, launch the scout,
+/// interact with the discovery in range and open the chart.
 /// </summary>
 public class PlayerController : Actor
 {
@@ -27,6 +31,11 @@ public class PlayerController : Actor
     private const float MediumShare = 0.4f;
     private const float FastShare = 0.75f;
     private const float NotificationStagger = 0.5f;
+    /// <summary>
+    /// Out of port the sky is dark: the terror state the handler starts from, before it adds to it
+    /// for a crew that does not fill the quarters and for a dark headlight.
+    /// </summary>
+    private const int DarkTerrorState = 1;
 
     [Inject]
     public ICharacterService _characterService;
@@ -42,6 +51,18 @@ public class PlayerController : Actor
 
     [Inject]
     private IWorldGenerator _worldGenerator;
+
+    [Inject]
+    private ICharacterUpdateHandler _characterUpdateHandler;
+
+    [Inject]
+    private IAvailableDiscoveries _availableDiscoveries;
+
+    [Inject]
+    private IScoutService _scoutService;
+
+    [Inject]
+    private IChartController _chartController;
 
     public Transform PrefabContainer;
     public GameObject Headlight;
@@ -63,6 +84,7 @@ public class PlayerController : Actor
         set
         {
             _lightsOn = value;
+            _gameState.PlayerHeadlightOff = !value;
             if (Headlight != null)
             {
                 Headlight.SetActive(value);
@@ -109,6 +131,7 @@ public class PlayerController : Actor
     protected override void Start()
     {
         gameObject.tag = TagName.Player.ToString();
+        _gameState.PlayerHeadlightOff = !_lightsOn;
         base.Start();
         _gameState.ReturningToTitleScreen.Where(x => x).Take(1).Subscribe(x => Destroy(gameObject)).AddTo(this);
     }
@@ -270,12 +293,39 @@ public class PlayerController : Actor
     protected override void Update()
     {
         base.Update();
+        var input = ReInput.players.GetPlayer(0);
+        // The chart and the interaction answer their keys while time stands still too: the chart
+        // closes on its key, and the interaction hears the key's release after a storylet opened.
+        if (input.GetButtonDown((int)ControlOption.Chart) && !_gameState.CannotChangeStorylet.Value)
+        {
+            _chartController.ToggleChart();
+        }
+        if (input.GetButtonDown((int)ControlOption.Interact) && _availableDiscoveries.CanInteract(false))
+        {
+            _availableDiscoveries.InteractWith();
+        }
+        if (input.GetButtonUp((int)ControlOption.Interact))
+        {
+            _availableDiscoveries.CanInteract(true);
+        }
         if (!_actorReady || DockingState == DockingState.Docking || _gameState.TimeStopped)
         {
             SteeringOverride(0, 0);
             return;
         }
-        var input = ReInput.players.GetPlayer(0);
+        if (input.GetButtonDown((int)ControlOption.LightToggle))
+        {
+            LightsOn = !LightsOn;
+        }
+        if (input.GetButtonDown((int)ControlOption.Scout))
+        {
+            _scoutService.LaunchScout();
+        }
+        if (CurrentMomentum != PlayerMomentum.None)
+        {
+            _characterUpdateHandler.FuelReduction(Time.deltaTime);
+        }
+        _characterUpdateHandler.TerrorIncrease(Time.deltaTime, DarkTerrorState, LightsOn);
         var vertical = input.GetAxis((int)ControlOption.Vertical);
         _targetSpeed = vertical * (vertical >= 0 ? ForwardThrust : BackwardThrust);
         _angularThruster = input.GetAxis((int)ControlOption.Horizontal);

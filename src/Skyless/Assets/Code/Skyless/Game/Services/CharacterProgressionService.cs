@@ -1,14 +1,15 @@
 using System.Linq;
 using Priderel.Core.Provider;
 using Skyless.Assets.Code.Skyless.Game.Config;
+using Skyless.Assets.Code.Skyless.Game.Procedural_Generation.Interfaces;
 
 namespace Skyless.Assets.Code.Skyless.Game.Services
 {
     /// <summary>
     /// Counts the captain's experience against the level table: each entry is reached at its
     /// TotalExpRequired and takes ExpRequired more to pass. Reaching a level raises the Level
-    /// quality to its stature. Charting a region earns a share of what the next level takes: a
-    /// fifth for a major label, a twentieth for a minor one.
+    /// quality to its stature. Charting a region's label earns what the region gives for a major
+    /// or a minor label.
     /// </summary>
     public class CharacterProgressionService : ICharacterProgressionService
     {
@@ -16,10 +17,13 @@ namespace Skyless.Assets.Code.Skyless.Game.Services
         private readonly ILevelProgression _levelProgression;
         private readonly IWellKnownQualityProvider _wellKnownQualityProvider;
         private readonly CharacterObservable _characterObservable;
+        private readonly IWorldDataRepository _worldDataRepository;
 
         public CharacterProgressionService(ICharacterService characterService, ILevelProgression levelProgression,
-            IWellKnownQualityProvider wellKnownQualityProvider, CharacterObservable characterObservable)
+            IWellKnownQualityProvider wellKnownQualityProvider, CharacterObservable characterObservable,
+            IWorldDataRepository worldDataRepository)
         {
+            _worldDataRepository = worldDataRepository;
             _characterService = characterService;
             _levelProgression = levelProgression;
             _wellKnownQualityProvider = wellKnownQualityProvider;
@@ -86,8 +90,8 @@ namespace Skyless.Assets.Code.Skyless.Game.Services
 
         public int ReturnExpForRegion(bool majorLabel)
         {
-            var share = ExpRequiredForNextLevel() / (majorLabel ? 5 : 20);
-            return share < 1 ? 1 : share;
+            var region = _characterService.CurrentCharacter.GeneratedWorld.GetCurrentRegion();
+            return majorLabel ? _worldDataRepository.ReturnMajorLabelExpForRegion(region) : _worldDataRepository.ReturnMinorLabelExpForRegion(region);
         }
     }
 }

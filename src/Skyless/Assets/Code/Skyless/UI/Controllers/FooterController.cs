@@ -36,6 +36,8 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers
 		private readonly IGamepadNavService _gamepadNavService;
 		private readonly IRuntimeInputHandler _runtimeInputHandler;
 		private readonly IPlayerInput _playerInput;
+		private readonly IScoutService _scoutService;
+		private readonly ICharacterProgressionService _characterProgressionService;
 		private IFooterPresenter _footerPresenter;
 		private List<IDisposable> _disposables = new List<IDisposable>();
 		
@@ -57,8 +59,12 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers
 			IUIRedrawService redrawService, 
 			IGamepadNavService gamepadNavService, 
 			IRuntimeInputHandler runtimeInputHandler,
-			IPlayerInput playerInput)
+			IPlayerInput playerInput,
+			IScoutService scoutService,
+			ICharacterProgressionService characterProgressionService)
 		{
+			_scoutService = scoutService;
+			_characterProgressionService = characterProgressionService;
 			_footerPresenterFactory = footerPresenterFactory;
 			_pauseMenuController = pauseMenuController;
 			_holdController = holdController;
@@ -157,8 +163,12 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers
 			{
 				_chartController.ToggleChart();
 			});
-			// The chart button has no hotkey subscription here.
+			// The chart button has no hotkey subscription here: the ship answers the chart's key.
 			SetupTriggerBind(_footerPresenter.ChartButton);
+
+			// The scout's key is the ship's too.
+			_footerPresenter.ScoutButton.SetOnClick(_scoutService.LaunchScout);
+			SetupTriggerBind(_footerPresenter.ScoutButton);
 			
 			_footerPresenter.OfficersButton.SetOnClick(() =>
 			{
@@ -199,6 +209,9 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers
 			// The hold button is handed to the input handler as the bottom focus target.
 			_runtimeInputHandler.SetBottomObj(_footerPresenter.HoldButton.gameObject);
 			_footerPresenter.SetupTooltips();
+			// The XP bar shows the way through the current level.
+			UpdateXPBar();
+			_disposables.Add(_characterObservable.WhenCurrentExpChange.Subscribe(x => UpdateXPBar()));
 			// Added to _disposables so the engine-warning listener is dropped along with the rest.
 			_disposables.Add(_characterObservable.ObserveQualityChange(_wellKnownQualityProvider.EngineProblems(), EngineProblems));
 		}
@@ -221,6 +234,12 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers
 				_footerPresenter.EngineProblemsAnimator.Play("EngineNormal");
 				_gameState.HeatBarHalved.SetValueAndForceNotify(false);
 			}
+		}
+
+		private void UpdateXPBar()
+		{
+			var required = _characterProgressionService.ExpRequiredForNextLevel();
+			_footerPresenter.XPBar.value = required == 0 ? 1f : (float)_characterProgressionService.ProgressThroughCurrLevel() / required;
 		}
 
 		public void DisplayProgressionAfterLegacy()

@@ -20,6 +20,8 @@ namespace Skyless.Assets.Code.Skyless.Game.Procedural_Generation.Classes
         public LabelBehavior.LabelType LabelType;
         public string Label;
         public Vector2 Position;
+        /// <summary>A discovery's storylet (DiscoveryBehaviour.StoryletId); -1 for none.</summary>
+        public int StoryletId = -1;
         public int ExportQualityId;
         public int SettingId;
         public bool MajorPort;

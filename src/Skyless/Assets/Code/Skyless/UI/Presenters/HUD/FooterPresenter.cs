@@ -57,6 +57,11 @@ namespace Skyless.Assets.Code.Skyless.UI.Presenters.HUD
 			Tooltip.Bind(MenuButton.gameObject, "选项");
 		}
 
+		Slider IFooterPresenter.XPBar
+		{
+			get { return XPBar; }
+		}
+
 		Button IFooterPresenter.HoldButton
 		{
 			get { return HoldButton; }

@@ -6,6 +6,7 @@ namespace Skyless.Assets.Code.Skyless.UI.Presenters.HUD
 {
     public interface IFooterPresenter : IPresenter
     {
+        Slider XPBar { get; }
         Button HoldButton { get; }
         Button PossessionsButton { get; }
         Button ProfileButton { get; }

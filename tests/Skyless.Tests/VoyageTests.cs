@@ -1,0 +1,94 @@
+using System.IO;
+using System.Linq;
+using Priderel.Core.Provider;
+using Skyless.Assets.Code.Skyless.Game.Data;
+using Skyless.Assets.Code.Skyless.Game.Procedural_Generation.SceneBehaviourScripts;
+using Skyless.Assets.Code.Skyless.Game.Services;
+using Skyless.Host;
+using UnityEngine;
+using Xunit;
+using Zenject;
+
+namespace Skyless.Tests
+{
+    public class VoyageTests
+    {
+        /// <summary>
+        /// A new captain flies north out of the Reach's centre: fuel and supplies burn and the HUD follows, terror
+        /// grows in the dark and faster with the headlight off, The Reach's label and the inner scene's label give
+        /// their region's experience (the XP bar and the avatar's tooltip show it), and the wreck on the way is
+        /// found and opens its storylet on Interact.
+        /// </summary>
+        [Fact]
+        public void FlyingNorthBurnsFuelAndSuppliesFeedsTerrorEarnsLabelsAndFindsTheWreck()
+        {
+            var output = new StringWriter();
+            var data = Path.Combine(Path.GetTempPath(), "skyless-voyage-" + System.Guid.NewGuid().ToString("N"));
+            var host = new GameHost(output, data);
+            try
+            {
+                host.Start();
+                Voyage.Begin(host);
+                var container = ProjectContext.Instance.Container;
+                var character = container.Resolve<ICharacterService>().CurrentCharacter;
+                var qualities = container.Resolve<IWellKnownQualityProvider>();
+                var player = Object.FindObjectOfType<PlayerController>();
+                var landmarks = Object.FindObjectsOfType<LandmarkBehaviour>();
+                Assert.Equal(landmarks.Length, landmarks.Select(x => x.transform.position).Distinct().Count());
+                Assert.Equal(new Vector2(0, 3000), (Vector2)landmarks.Single(x => x.LandmarkName == "The Reach").transform.position);
+
+                host.Execute("axis Vertical 1");
+                host.Execute("wait 10");
+                int terror = character.GetEffectiveQualityLevel(qualities.Terror());
+                host.Execute("wait 20");
+                int litGain = character.GetEffectiveQualityLevel(qualities.Terror()) - terror;
+                host.Execute("press LightToggle");
+                Assert.False(player.Headlight.activeSelf);
+                Assert.True(container.Resolve<IGameState>().PlayerHeadlightOff);
+                terror = character.GetEffectiveQualityLevel(qualities.Terror());
+                host.Execute("wait 20");
+                Assert.True(litGain > 0 && character.GetEffectiveQualityLevel(qualities.Terror()) - terror > litGain);
+                Assert.Equal(2, character.GetEffectiveQualityLevel(qualities.Level()));
+
+                // the wreck of the inner scene ahead: the prompt shows in its reach, and Interact opens its storylet
+                var discoveries = container.Resolve<IAvailableDiscoveries>();
+                for (int i = 0; i < 600 && discoveries.Discoveries.Count == 0; i++) host.Execute("wait 0.1");
+                var screen = Screen(host, output);
+                Assert.InRange(character.GetEffectiveQualityLevel(qualities.Fuel()), 7, 9);
+                Assert.InRange(character.GetEffectiveQualityLevel(qualities.Supplies()), 3, 4);
+                Assert.Contains("FuelValueText: text \"" + character.GetEffectiveQualityLevel(qualities.Fuel()) + "\"", screen);
+                Assert.Contains("SuppliesValueText: text \"" + character.GetEffectiveQualityLevel(qualities.Supplies()) + "\"", screen);
+                host.Execute("press Interact");
+                screen = Screen(host, output);
+                Assert.Contains("StoryletIn(Clone)/Title: text \"Wreckage in the Dark\"", screen);
+                Assert.DoesNotContain("Interact [", screen);
+                host.Execute("click BranchPresenter(Clone)/Button");
+                host.Execute("click Panel-Full(Clone)/CloseButton");
+
+                // the inner scene's minor label further on: the XP bar and the avatar's tooltip show the way to level 3
+                for (int i = 0; i < 60 && character.Experience == 100; i++) host.Execute("wait 1");
+                Assert.Equal(125, character.Experience);
+                host.Execute("axis Vertical 0");
+                host.Execute("click CharProgAvatarButton");
+                screen = Screen(host, output);
+                Assert.Contains("XPBar: [slider 0.125 in 0..1]", screen);
+                Assert.Contains("Level: 2\\nExperience: 25/200", screen);
+                Assert.DoesNotContain("Exception", output.ToString());
+            }
+            finally
+            {
+                Time.timeScale = 1f;
+                host.Stop();
+                if (Directory.Exists(data)) Directory.Delete(data, true);
+            }
+        }
+
+        /// <summary>What the host's screen command shows now.</summary>
+        private static string Screen(GameHost host, StringWriter output)
+        {
+            var start = output.GetStringBuilder().Length;
+            host.Execute("screen");
+            return output.ToString().Substring(start);
+        }
+    }
+}
