@@ -14,7 +14,13 @@ namespace UnityEngine
         static int nextId;
         readonly int id = ++nextId;
         internal bool destroyed;
-        public string name { get; set; }
+        string objectName;
+        /// <summary>An object's name; a component's is its GameObject's, as in the engine.</summary>
+        public string name
+        {
+            get { return this is Component c && !ReferenceEquals(c.gameObject, null) ? c.gameObject.name : objectName; }
+            set { if (this is Component c && !ReferenceEquals(c.gameObject, null)) c.gameObject.name = value; else objectName = value; }
+        }
         public HideFlags hideFlags { get; set; }
 
         public int GetInstanceID() { return id; }

@@ -4,6 +4,7 @@ using Priderel.Core.Provider;
 using Skyless.Assets.Code.Skyless.Game.Data;
 using Skyless.Assets.Code.Skyless.Game.Procedural_Generation.SceneBehaviourScripts;
 using Skyless.Assets.Code.Skyless.Game.Services;
+using Skyless.Assets.Code.Skyless.UI.Interfaces;
 using Skyless.Host;
 using UnityEngine;
 using Xunit;
@@ -73,6 +74,54 @@ namespace Skyless.Tests
                 screen = Screen(host, output);
                 Assert.Contains("XPBar: [slider 0.125 in 0..1]", screen);
                 Assert.Contains("Level: 2\\nExperience: 25/200", screen);
+                Assert.DoesNotContain("Exception", output.ToString());
+            }
+            finally
+            {
+                Time.timeScale = 1f;
+                host.Stop();
+                if (Directory.Exists(data)) Directory.Delete(data, true);
+            }
+        }
+
+        /// <summary>
+        /// The chart opens on its key, where a port's marker shows its tooltip when pressed, and closes on it again. The
+        /// scout the first voyage brings, fitted in the hold, is launched on its key north of the centre: it costs
+        /// supplies and charts the nearest landmark of the segments ahead (the inner scene's wreck), which the chart
+        /// button counts until the chart, opened again, shows it.
+        /// </summary>
+        [Fact]
+        public void TheChartKeyShowsAPortsTooltipAndTheScoutChartsTheWreckAhead()
+        {
+            var output = new StringWriter();
+            var data = Path.Combine(Path.GetTempPath(), "skyless-scout-" + System.Guid.NewGuid().ToString("N"));
+            var host = new GameHost(output, data);
+            try
+            {
+                host.Start();
+                Voyage.Begin(host);
+                var character = ProjectContext.Instance.Container.Resolve<ICharacterService>().CurrentCharacter;
+                host.Execute("press Chart");
+                Assert.NotNull(GameObject.Find("ChartWindow(Clone)"));
+                host.Execute("click Home Port");
+                Assert.Contains("Tooltip(Clone)/Panel/Body: text \"A harbour of brass and lamplight.\"", Screen(host, output));
+                host.Execute("press Chart");
+                Assert.Null(GameObject.Find("ChartWindow(Clone)"));
+
+                host.Execute("click HoldButton");
+                host.Execute("click EquipmentPresenter(Clone)/MoveItem");
+                host.Execute("click Scout/EquipmentSlotPresenter(Clone)/Button");
+                host.Execute("click Panel-Full(Clone)/CloseButton");
+                host.Execute("axis Vertical 1");
+                host.Execute("wait 35");
+                var supply = character.PercentageThroughSupply;
+                host.Execute("press Scout");
+                Assert.True(supply - character.PercentageThroughSupply >= 0.2f);
+                Assert.Equal("Wreck", ProjectContext.Instance.Container.Resolve<IChartController>().LandmarksFound.Single().Name);
+                Assert.Contains("ChartButton/Label: text \"1\"", Screen(host, output));
+                host.Execute("press Chart");
+                Assert.Contains(Object.FindObjectsOfType<ChartLandmarkObject>(), x => x.name == "Wreck");
+                Assert.DoesNotContain("ChartButton/Label", Screen(host, output));
                 Assert.DoesNotContain("Exception", output.ToString());
             }
             finally

@@ -91,6 +91,10 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers
             {
                 return;
             }
+            if (_footer != null)
+            {
+                _footer.ChartNotificationSet(0);
+            }
             _chartPresenter = _chartFactory.Create(Director.Chart, string.Empty);
             _chartPresenter.CloseButton.onClick.AddListener(CloseChart);
             _gameState.InChart = true;
@@ -171,7 +175,8 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers
                     }
                     var landmark = new Landmark(data) { IsDiscovered = discovered.Contains(data.ID), IsAccuratelyScouted = scouted && _lastScoutAccurate };
                     var marker = _landmarkFactory.Create(root).GetComponent<ChartLandmarkObject>();
-                    marker.transform.localPosition = position + data.Position;
+                    // the scene is turned to its segment's bearing, as the world's loader turns it
+                    marker.transform.localPosition = position + (Vector2)(Quaternion.Euler(0, 0, -segment.GetRotation()) * data.Position);
                     marker.SetupSceneObject(landmark, data, _chartPresenter.ChartCameraScript, this, landmark.IsAccuratelyScouted, landmark.IsDark);
                 }
             }
@@ -180,12 +185,19 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers
         public void ScoutDiscover(List<LandmarkData> landmarks, bool accurate)
         {
             _lastScoutAccurate = accurate;
+            var added = 0;
             foreach (var landmark in landmarks)
             {
                 if (!LandmarksFound.Any(x => x.ID == landmark.ID))
                 {
                     LandmarksFound.Add(landmark);
+                    added++;
                 }
+            }
+            // the chart button counts what is new on the chart until the chart is opened
+            if (_footer != null)
+            {
+                _footer.ChartNotificationAdd(added);
             }
             RedrawAllFog();
         }
