@@ -5,6 +5,7 @@ using Skyless.Assets.Code.Skyless.AI;
 using Skyless.Assets.Code.Skyless.Game.Procedural_Generation;
 using Skyless.Assets.Code.Skyless.Game.Procedural_Generation.Classes;
 using Skyless.Assets.Code.Skyless.Game.Procedural_Generation.SceneBehaviourScripts;
+using Skyless.Assets.Code.Skyless.Game.Tutorial;
 using Skyless.Assets.Code.Skyless.Installers;
 using Skyless.Assets.Code.Skyless.UI;
 using UnityEngine;
@@ -25,6 +26,8 @@ namespace Skyless.Host
         static readonly Vector2 LabelSize = new Vector2(1200f, 300f);
         /// <summary>How close the ship comes to a discovery or a spectacle to find it.</summary>
         const float DiscoveryRadius = 250f;
+        /// <summary>The area of a tutorial prompt's text, which the ship flies through to read it.</summary>
+        static readonly Vector2 TutorialSize = new Vector2(800f, 200f);
         /// <summary>The clip a port plays as the ship docks.</summary>
         const string DockingClipPath = "Audio/SFX/Docking";
 
@@ -132,6 +135,16 @@ namespace Skyless.Host
                     spectacle.IconType = landmark.IconType;
                     Circle(child);
                 }
+            }
+            foreach (var prompt in data.Tutorials ?? new List<TutorialPromptData>())
+            {
+                var child = new GameObject("Tutorial " + prompt.TutorialId);
+                child.transform.SetParent(root.transform, false);
+                child.transform.localPosition = prompt.Position;
+                var tutorial = child.AddComponent<TutorialBehaviour>();
+                tutorial.TutorialId = prompt.TutorialId;
+                tutorial.Text.text = prompt.Text;
+                Trigger(child).size = TutorialSize;
             }
         }
 

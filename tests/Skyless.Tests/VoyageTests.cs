@@ -132,6 +132,44 @@ namespace Skyless.Tests
             }
         }
 
+        /// <summary>
+        /// The Reach's centre shows its tutorial prompts; the movement prompt, flown through, is read, and after a
+        /// restart over the same data folder a new captain is not shown it again, while the scouting prompt, not yet
+        /// read, still shows.
+        /// </summary>
+        [Fact]
+        public void ATutorialPromptReadIsNotShownAgainAfterARestart()
+        {
+            var output = new StringWriter();
+            var data = Path.Combine(Path.GetTempPath(), "skyless-tutorial-" + System.Guid.NewGuid().ToString("N"));
+            var host = new GameHost(output, data);
+            try
+            {
+                host.Start();
+                Voyage.Begin(host);
+                Assert.Contains("Reach Centre/Tutorial 1/Text: text \"前进:", Screen(host, output));
+                host.Execute("axis Vertical 1");
+                host.Execute("wait 1");
+                host.Execute("axis Vertical 0");
+                host.Stop();
+                Assert.Single(Directory.GetFiles(data, "TutorialState.json", SearchOption.AllDirectories));
+
+                host = new GameHost(output, data);
+                host.Start();
+                Voyage.Begin(host);
+                var screen = Screen(host, output);
+                Assert.DoesNotContain("Tutorial 1/Text", screen);
+                Assert.Contains("Reach Centre/Tutorial 3/Text: text \"按", screen);
+                Assert.DoesNotContain("Exception", output.ToString());
+            }
+            finally
+            {
+                Time.timeScale = 1f;
+                host.Stop();
+                if (Directory.Exists(data)) Directory.Delete(data, true);
+            }
+        }
+
         /// <summary>What the host's screen command shows now.</summary>
         private static string Screen(GameHost host, StringWriter output)
         {

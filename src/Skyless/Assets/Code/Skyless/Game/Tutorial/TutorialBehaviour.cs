@@ -25,6 +25,9 @@ namespace Skyless.Assets.Code.Skyless.Game.Tutorial
 
         private void Awake()
         {
+            // A prompt already read is not shown again.
+            if (!_tutorialService.ShouldDisplayTutorial(TutorialId))
+                gameObject.SetActive(false);
         }
 
         private void Start()

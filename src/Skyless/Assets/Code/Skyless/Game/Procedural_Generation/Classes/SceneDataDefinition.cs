@@ -6,7 +6,7 @@ namespace Skyless.Assets.Code.Skyless.Game.Procedural_Generation.Classes
 {
     /// <summary>
     /// Definition of one scene that can fill a segment: the engine scene to load, its sound, the
-    /// messages shown on entering it, and the landmarks it holds for the chart.
+    /// messages shown on entering it, the landmarks it holds for the chart, and its tutorial prompts.
     /// </summary>
     [CreateAssetMenu(fileName = "SceneData", menuName = "Skyless Objects/Scenes/New Scene", order = 1)]
     public class SceneData : ScriptableObject
@@ -18,5 +18,6 @@ namespace Skyless.Assets.Code.Skyless.Game.Procedural_Generation.Classes
         public float AmbienceVolumeDb;
         public List<string> EntranceMessages = new List<string>();
         public List<LandmarkData> Landmarks = new List<LandmarkData>();
+        public List<TutorialPromptData> Tutorials = new List<TutorialPromptData>();
     }
 }
