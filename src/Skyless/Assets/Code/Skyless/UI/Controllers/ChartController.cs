@@ -91,10 +91,7 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers
             {
                 return;
             }
-            if (_footer != null)
-            {
-                _footer.ChartNotificationSet(0);
-            }
+            _footer.ChartNotificationSet(0);
             _chartPresenter = _chartFactory.Create(Director.Chart, string.Empty);
             _chartPresenter.CloseButton.onClick.AddListener(CloseChart);
             _gameState.InChart = true;
@@ -195,10 +192,7 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers
                 }
             }
             // the chart button counts what is new on the chart until the chart is opened
-            if (_footer != null)
-            {
-                _footer.ChartNotificationAdd(added);
-            }
+            _footer.ChartNotificationAdd(added);
             RedrawAllFog();
         }
 
