@@ -37,7 +37,7 @@ namespace Skyless.Tests
                 Assert.Equal(2, character.BankedItems.Values.Sum());
                 host.Execute("click BankGrid/SlotPresenter(Clone)/Container/ThingPresentor(Clone)/MoveItem");
                 Assert.Equal(1, character.BankedItems.Values.Sum());
-                Assert.Equal(14, character.GetEffectiveQualityLevel(qualities.OccupiedHold()));
+                Assert.Equal(15, character.GetEffectiveQualityLevel(qualities.OccupiedHold()));
                 host.Execute("click Bank(Clone)/CloseButton");
 
                 Storylet(host, "The Harbourmaster's Office");
@@ -77,7 +77,7 @@ namespace Skyless.Tests
 
         /// <summary>
         /// The hold counts the goods bought and the prompt for an over-full hold throws two overboard; the
-        /// prospect accepted at Home Port is delivered at Orchard Halt, the minor port north of it, where a
+        /// prospect accepted at Home Port is delivered at Orchard Halt, the minor port south of it, where a
         /// bargain is bought.
         /// </summary>
         [Fact]
@@ -98,15 +98,15 @@ namespace Skyless.Tests
                 for (var i = 0; i < 6; i++) host.Execute("click MoreButton");
                 host.Execute("click Availability(Clone)/Button");
                 host.Execute("click Shop(Clone)/CloseButton");
-                Assert.Contains("HoldValueText: text \"22/20\"", Screen(host, output));
-                Assert.Contains("JettisonUI(Clone)/HoldText: text \"Hold: 22/20\"", output.ToString());
+                Assert.Contains("HoldValueText: text \"23/20\"", Screen(host, output));
+                Assert.Contains("JettisonUI(Clone)/HoldText: text \"Hold: 23/20\"", output.ToString());
                 host.Execute("click JettisonUI(Clone)/Hold/ThingPresentor(Clone)/MoveItem");
                 host.Execute("click JettisonUI(Clone)/Hold/ThingPresentor(Clone)/MoveItem");
                 host.Execute("click ConfirmJettisonButton");
-                Assert.Contains("HoldValueText: text \"20/20\"", Screen(host, output));
+                Assert.Contains("HoldValueText: text \"21/20\"", Screen(host, output));
                 Assert.Equal(8, character.GetEffectiveQualityLevel(qualities.Fuel()));
 
-                host.Execute("axis Vertical 1");
+                host.Execute("axis Vertical -1");
                 host.Execute("wait 1");
                 host.Execute("axis Vertical 0");
                 host.Execute("wait 30");

@@ -67,7 +67,7 @@ namespace Skyless.Tests
                 Assert.Equal(41, Object.FindObjectOfType<PlayerController>().GetComponentInChildren<LocomotiveProperties>().QualityId);
                 output.GetStringBuilder().Clear();
                 host.Execute("screen");
-                Assert.Contains("HoldValueText: text \"16/40\"", output.ToString());
+                Assert.Contains("HoldValueText: text \"17/40\"", output.ToString());
                 host.Execute("click Panel-Full(Clone)/CloseButton");
                 // time runs again: the new model is in the port's trigger, which ends the change of locomotive
                 Assert.False(gameState.ChangingLocomotives);
