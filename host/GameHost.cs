@@ -70,13 +70,14 @@ namespace Skyless.Host
                     case "wait": EngineLoop.Run(float.Parse(arg, CultureInfo.InvariantCulture), FrameTime); return;
                     case "click": Click(arg); break;
                     case "type": Type(arg); break;
+                    case "hover": Hover(arg); break;
                     case "key": Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), arg, true)); break;
                     case "press": Rewired.ReInput.Feed.Press(0, arg); break;
                     case "axis":
                         var parts = arg.Split(' ');
                         Rewired.ReInput.Feed.SetAxis(0, parts[0], float.Parse(parts[1], CultureInfo.InvariantCulture));
                         break;
-                    default: output.WriteLine("unknown command: " + words[0] + " (screen, click, type, key, press, axis, wait, quit)"); return;
+                    default: output.WriteLine("unknown command: " + words[0] + " (screen, click, type, hover, key, press, axis, wait, quit)"); return;
                 }
                 EngineLoop.Run(SettleTime, FrameTime);
             }
@@ -144,6 +145,17 @@ namespace Skyless.Host
             var target = Find(what, g => g.GetComponent<Selectable>() != null || g.GetComponent<UnityEngine.EventSystems.IPointerClickHandler>() != null);
             if (target == null) { output.WriteLine("nothing to click: " + what); return; }
             output.WriteLine(UIStandIn.Click(target, () => EngineLoop.Frame(FrameTime)) ? "clicked " + PathOf(target) : "not clickable now: " + PathOf(target));
+        }
+
+        /// <summary>Moves the pointer (off what it was on) onto the object and keeps it there, as a player does to read a tooltip.</summary>
+        void Hover(string what)
+        {
+            var target = Find(what, g => true);
+            if (target == null) { output.WriteLine("nothing to hover: " + what); return; }
+            UIStandIn.PointerExit();
+            UIStandIn.PointerEnter(target);
+            EngineLoop.Run(SettleTime, FrameTime);
+            output.WriteLine("hovering " + PathOf(target));
         }
 
         void Type(string arg)

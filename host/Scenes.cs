@@ -5,7 +5,9 @@ using Skyless.Assets.Code.Skyless.AI;
 using Skyless.Assets.Code.Skyless.Game.Procedural_Generation;
 using Skyless.Assets.Code.Skyless.Game.Procedural_Generation.Classes;
 using Skyless.Assets.Code.Skyless.Game.Procedural_Generation.SceneBehaviourScripts;
+using Skyless.Assets.Code.Skyless.Game.Spawning;
 using Skyless.Assets.Code.Skyless.Installers;
+using Skyless.Assets.Code.Skyless.Procgen;
 using Skyless.Assets.Code.Skyless.UI;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -82,8 +84,10 @@ namespace Skyless.Host
             var root = Inactive(data.SceneName);
             // the scene's sound source: its ports' docking clips (RandomClip) play through copies of it
             root.AddComponent<AudioSource>();
-            root.AddComponent<SceneBehaviour>();
-            root.AddComponent<NodeGraph>();
+            var scene = root.AddComponent<SceneBehaviour>();
+            // the scene's node graph is the root's, where its node zones find it
+            Object.DestroyImmediate(scene.NodeGraph.gameObject);
+            scene.NodeGraph = root.AddComponent<NodeGraph>();
             root.AddComponent<BSPTree>();
             foreach (var landmark in data.Landmarks ?? new List<LandmarkData>())
             {
@@ -113,6 +117,20 @@ namespace Skyless.Host
                     label.LandmarkName = landmark.Name;
                     label.LandmarkDescription = landmark.Description;
                 }
+            }
+            NodeZones(root, data);
+        }
+
+        /// <summary>The scene's node zones, each with the agent spawner that fills its path nodes.</summary>
+        static void NodeZones(GameObject root, SceneData data)
+        {
+            foreach (var zoneData in data.NodeZones ?? new List<NodeZoneData>())
+            {
+                var zone = new GameObject("NodeZone");
+                zone.transform.SetParent(root.transform, false);
+                zone.transform.localPosition = zoneData.Position;
+                zone.AddComponent<NodeZone>().Radius = zoneData.Radius;
+                zone.AddComponent<NodeZoneAgentSpawn>().SpawnGroups = zoneData.SpawnGroups;
             }
         }
 

@@ -1,11 +1,19 @@
+using System;
+using System.Linq;
 using Skyless.Assets.Code.Skyless.AI;
 using Skyless.Assets.Code.Skyless.Art.Managers;
+using Skyless.Assets.Code.Skyless.Game.Config;
+using Skyless.Assets.Code.Skyless.Game.Helpers;
+using Skyless.Assets.Code.Skyless.Game.Services;
 using Skyless.Assets.Code.Skyless.Game.Spawning;
+using UniRx;
 using UnityEngine;
+using Zenject;
 
 /// <summary>
 /// A spawned agent: it keeps its hull, flies toward its passion (the object it is angriest with)
-/// or back home, and rams what it means to melee.
+/// or back home, and rams what it means to melee. A predator takes against the player who comes
+/// within the configured aggro range.
 /// </summary>
 public class AgentController : Actor, IAgentContext
 {
@@ -18,6 +26,12 @@ public class AgentController : Actor, IAgentContext
     private AgentBehaviour _agentBehaviour;
     private WrathBehaviour _wrath;
     private AgentAnimationManager _animationManager;
+
+    [Inject]
+    private ILocomotiveService _player;
+
+    [Inject]
+    private IConfiguration _config;
 
     public float CurrentHull { get; private set; }
 
@@ -43,7 +57,13 @@ public class AgentController : Actor, IAgentContext
     {
         CurrentHull = MaxHull;
         _animationManager = GetComponentInChildren<AgentAnimationManager>();
+        // An agent is on the Agent layer, which the player's shots look for, and aims at the player.
+        gameObject.tag = TagName.Agent.ToString();
+        gameObject.layer = LayerMask.NameToLayer(TagName.Agent.ToString());
+        TargetLayer = TagName.Player.ToString();
         base.Start();
+        // As the player's ship does, it goes when the game returns to the title screen.
+        _gameState.ReturningToTitleScreen.Where(x => x).Take(1).Subscribe(x => Remove()).AddTo(this);
     }
 
     public void StoreAgentBehaviourReference(AgentBehaviour agentBehaviour)
@@ -63,6 +83,12 @@ public class AgentController : Actor, IAgentContext
     protected override void Update()
     {
         base.Update();
+        if (_gameState.TimeStopped)
+        {
+            SteeringOverride(0, 0);
+            return;
+        }
+        Prey();
         var passion = CurrentPassion;
         var target = passion != null ? passion.transform.position : homePoint;
         var toTarget = (Vector2)(target - transform.position);
@@ -75,6 +101,19 @@ public class AgentController : Actor, IAgentContext
         }
         var angle = Vector2.SignedAngle(transform.up, toTarget);
         SteeringOverride(-angle, ForwardThrust);
+    }
+
+    /// <summary>
+    /// A predator's wrath against the player within the aggro range reaches the combat threshold.
+    /// </summary>
+    private void Prey()
+    {
+        var player = _player.PlayerTransform;
+        if (player != null && AITags.Contains(ActorTag.Predator)
+            && Vector2.Distance(player.position, transform.position) <= _config.CombatAggroRange)
+        {
+            GetWrathBehaviour().AddWrath(player.gameObject, _config.CombatTheshold, _config.CombatTheshold);
+        }
     }
 
     private void FixedUpdate()
@@ -92,12 +131,14 @@ public class AgentController : Actor, IAgentContext
     {
         base.ReceivedDamage(damage, force, firingActor);
         CurrentHull = Mathf.Max(0, CurrentHull - damage);
+        Debug.Log(name + " hit for " + damage + ", hull " + CurrentHull + "/" + MaxHull);
         if (firingActor != null && firingActor != this)
         {
             GetWrathBehaviour().AddWrath(firingActor.gameObject, damage, float.MaxValue);
         }
         if (CurrentHull <= 0 && !Dying)
         {
+            Debug.Log(name + " destroyed");
             Dying = true;
             Remove();
         }

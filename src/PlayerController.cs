@@ -2,10 +2,12 @@ using System;
 using System.Collections;
 using System.Linq;
 using Priderel.Core;
+using Priderel.Core.Provider;
 using Rewired;
 using Skyless.Assets.Code.Skyless.Art.Managers;
 using Skyless.Assets.Code.Skyless.Audio.Monobehaviors;
 using Skyless.Assets.Code.Skyless.Game.Config;
+using Skyless.Assets.Code.Skyless.Game.Data;
 using Skyless.Assets.Code.Skyless.Game.Enums;
 using Skyless.Assets.Code.Skyless.Game.Helpers;
 using Skyless.Assets.Code.Skyless.Game.Player;
@@ -13,13 +15,16 @@ using Skyless.Assets.Code.Skyless.Game.PlayerInput;
 using Skyless.Assets.Code.Skyless.Game.Procedural_Generation.Interfaces;
 using Skyless.Assets.Code.Skyless.Game.Procedural_Generation.SceneBehaviourScripts;
 using Skyless.Assets.Code.Skyless.Game.Services;
+using Skyless.Assets.Code.Skyless.Game.Weapons;
+using Skyless.Assets.Code.Skyless.UI.Interfaces;
 using UniRx;
 using UnityEngine;
 using Zenject;
 
 /// <summary>
 /// The player's ship: it carries the equipped locomotive (whose handling it takes over), flies
-/// by player 0's Vertical and Horizontal axes while undocked, docks and warps.
+/// by player 0's Vertical and Horizontal axes while undocked, fires the weapons fitted to its
+/// slots with Fire1 and Fire2, takes hits off the hull, docks and warps.
 /// </summary>
 public class PlayerController : Actor
 {
@@ -42,6 +47,21 @@ public class PlayerController : Actor
 
     [Inject]
     private IWorldGenerator _worldGenerator;
+
+    [Inject]
+    private ICharacterObservable _characterObservable;
+
+    [Inject]
+    private ICharacterUpdateHandler _heat;
+
+    [Inject]
+    private IWellKnownQualityProvider _wellKnownQualityProvider;
+
+    [Inject]
+    private IStoryletController _storyletController;
+
+    [Inject]
+    private DiContainer _container;
 
     public Transform PrefabContainer;
     public GameObject Headlight;
@@ -111,6 +131,66 @@ public class PlayerController : Actor
         gameObject.tag = TagName.Player.ToString();
         base.Start();
         _gameState.ReturningToTitleScreen.Where(x => x).Take(1).Subscribe(x => Destroy(gameObject)).AddTo(this);
+        StartCombat();
+    }
+
+    /// <summary>
+    /// The ship's shots are aimed at agents. The weapons fitted are mounted, and mounted again when
+    /// the fittings change; a hull that is gone wrecks the ship.
+    /// </summary>
+    private void StartCombat()
+    {
+        TargetLayer = TagName.Agent.ToString();
+        MountWeapons();
+        _characterObservable.WhenEquipmentChange.Subscribe(x => MountWeapons()).AddTo(this);
+        _characterObservable.WhenHullChange.Where(x => x <= 0).Subscribe(x => Wreck()).AddTo(this);
+    }
+
+    /// <summary>
+    /// The first weapon fitted to a weapon slot of each rank is mounted on the locomotive's mount
+    /// of that rank: the primary fires with Fire1, the secondary with Fire2.
+    /// </summary>
+    private void MountWeapons()
+    {
+        PrimaryWeapon = Mount(PrimaryWeapon, SlotType.Primary, _locomotive == null ? null : _locomotive.PrimaryMount);
+        SecondaryWeapon = Mount(SecondaryWeapon, SlotType.Secondary, _locomotive == null ? null : _locomotive.SecondaryMount);
+    }
+
+    private Armament Mount(Armament mounted, SlotType rank, Transform mount)
+    {
+        var fitted = _characterService.GetArmament(rank) as Armament;
+        if (mounted != null && fitted != null && mounted.QualityId == fitted.QualityId)
+        {
+            return mounted;
+        }
+        if (mounted != null)
+        {
+            Destroy(mounted.gameObject);
+        }
+        return fitted == null ? null : _container.InstantiatePrefabForComponent<Armament>(fitted.gameObject, mount != null ? mount : transform);
+    }
+
+    /// <summary>
+    /// A hit (a shot, a blast, a ram, an aura) pushes the ship and takes its damage off the hull.
+    /// </summary>
+    public override void ReceivedDamage(int damage, Vector2 force, Actor firingActor = null)
+    {
+        base.ReceivedDamage(damage, force, firingActor);
+        _characterService.CurrentCharacter.AcquireQuality(_wellKnownQualityProvider.Hull(), -damage);
+    }
+
+    /// <summary>
+    /// The hull is gone: the ship flies no more, and the storylet that must follow is brought up.
+    /// </summary>
+    private void Wreck()
+    {
+        if (Dying)
+        {
+            return;
+        }
+        Dying = true;
+        SteeringOverride(0, 0);
+        _storyletController.StoryletCheck();
     }
 
     /// <summary>
@@ -133,6 +213,7 @@ public class PlayerController : Actor
         {
             ActorRb.mass = Mass;
         }
+        EnsureWeaponsStayEquippedWhenChangingLocomotives();
     }
 
     /// <summary>
@@ -281,6 +362,29 @@ public class PlayerController : Actor
         _angularThruster = input.GetAxis((int)ControlOption.Horizontal);
         _leftLateralOn = input.GetButton((int)ControlOption.LateralThrustLeft);
         _rightLateralOn = input.GetButton((int)ControlOption.LateralThrustRight);
+        UpdateCombat(input);
+    }
+
+    /// <summary>
+    /// Fire1 and Fire2 fire the mounted weapons while undocked; an overheat runs its course.
+    /// </summary>
+    private void UpdateCombat(Rewired.Player input)
+    {
+        if (DockingState == DockingState.Undocked && !Dying)
+        {
+            if (input.GetButton((int)ControlOption.Fire1) && PrimaryWeapon != null)
+            {
+                FireWeapon(true);
+            }
+            if (input.GetButton((int)ControlOption.Fire2) && SecondaryWeapon != null)
+            {
+                FireWeapon(false);
+            }
+        }
+        if (_heat.IsPlayerOverheated() || _heat.IsPlayerRecovering())
+        {
+            _heat.OverheatStateUpdate(Time.deltaTime);
+        }
     }
 
     private void FixedUpdate()

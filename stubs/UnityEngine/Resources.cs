@@ -88,12 +88,53 @@ namespace UnityEngine
             {
                 var line = raw.Trim();
                 if (line.Length == 0 || line.StartsWith("#") || line.StartsWith("//")) continue;
-                var type = FindComponentType(line);
-                if (type == null) { Debug.LogError("Prefab '" + path + "': no component type '" + line + "'"); continue; }
+                var words = line.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
+                var type = FindComponentType(words[0]);
+                if (type == null) { Debug.LogError("Prefab '" + path + "': no component type '" + words[0] + "'"); continue; }
                 if (type == typeof(Transform) || type == typeof(RectTransform)) continue;
-                go.AddComponent(type);
+                var component = go.AddComponent(type);
+                foreach (var assignment in words.Skip(1)) SetValue(go, component, assignment, path);
             }
             return go;
+        }
+
+        /// <summary>
+        /// A value the prefab gives its component after the type, "name=value": a number, word or comma separated list for a field
+        /// or property; for a reference, the type of a component on the root (the root's own, as a prefab wires its Rigidbody2D), a
+        /// Resources path, or null (none). A reference given so takes the place of the blank child made for it.
+        /// </summary>
+        static void SetValue(GameObject root, Component component, string assignment, string path)
+        {
+            int eq = assignment.IndexOf('=');
+            var name = eq > 0 ? assignment.Substring(0, eq) : assignment;
+            var field = SerializedFields.AllFields(component.GetType()).FirstOrDefault(f => f.Name == name);
+            var property = field == null ? component.GetType().GetProperty(name) : null;
+            var type = field != null ? field.FieldType : property != null && property.CanWrite ? property.PropertyType : null;
+            if (eq <= 0 || type == null) { Debug.LogError("Prefab '" + path + "': " + component.GetType().Name + " has no value '" + assignment + "'"); return; }
+            var old = (field != null ? field.GetValue(component) : property.GetValue(component)) as Object;
+            var value = Parse(root, type, assignment.Substring(eq + 1));
+            if (field != null) field.SetValue(component, value); else property.SetValue(component, value);
+            var blank = old as GameObject ?? (old as Component)?.gameObject;
+            if (blank != null && blank != root && blank.transform.parent == root.transform && blank.name == name) Object.DestroyImmediate(blank);
+        }
+
+        static object Parse(GameObject root, Type type, string text)
+        {
+            if (type.IsArray)
+            {
+                var items = text.Split(',');
+                var array = Array.CreateInstance(type.GetElementType(), items.Length);
+                for (int i = 0; i < items.Length; i++) array.SetValue(Parse(root, type.GetElementType(), items[i]), i);
+                return array;
+            }
+            if (typeof(Object).IsAssignableFrom(type))
+            {
+                if (text == "null") return null;
+                var own = FindComponentType(text);
+                return own != null && type.IsAssignableFrom(own) ? root.GetComponent(own) : Load(text, type);
+            }
+            if (type.IsEnum) return Enum.Parse(type, text, true);
+            return Convert.ChangeType(text, type, System.Globalization.CultureInfo.InvariantCulture);
         }
 
         /// <summary>Finds a component type by full or short name in every loaded assembly.</summary>

@@ -60,7 +60,7 @@ namespace Skyless.Tests
                 _container.Resolve<ISettingRepository>(), _container.Resolve<IAreaRepository>(), _wellKnown, _observable,
                 new StoryFormatter(_qualities), _config, new EquipmentService(_library, _observable), _library,
                 new ShipSlots(), _updateHandler, new WorldGenerator(new WorldDataRepository(_config), null,
-                    new Skyless.Assets.Code.Skyless.Utilities.Randomisation.RandomUtility(), null, _config, null, null, null, null, null));
+                    new Skyless.Assets.Code.Skyless.Utilities.Randomisation.RandomUtility(), null, _config, null, null, null, null, null), new PlayerShipLibrary());
             _characterService.CreateCharacter("Tester");
         }
 

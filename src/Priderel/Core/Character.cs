@@ -89,6 +89,10 @@ namespace Priderel.Core
             return q == null ? null : QualitiesPossessedList.FirstOrDefault(x => Equals(x.AssociatedQuality, q));
         }
 
+        /// <summary>
+        /// Every quality the character possesses, and those only its equipped items give (at level
+        /// 0 with what the items add).
+        /// </summary>
         public virtual Dictionary<Quality, CharacterQPossession> QualitiesPossessedDictionary()
         {
             var dictionary = new Dictionary<Quality, CharacterQPossession>();
@@ -96,6 +100,12 @@ namespace Priderel.Core
             {
                 if (possession.AssociatedQuality != null && !dictionary.ContainsKey(possession.AssociatedQuality))
                     dictionary.Add(possession.AssociatedQuality, possession);
+            }
+            foreach (var given in EquippedItems().Where(x => x.AssociatedQuality.Enhancements != null)
+                .SelectMany(x => x.AssociatedQuality.Enhancements).Select(x => x.AssociatedQuality))
+            {
+                if (given != null && !dictionary.ContainsKey(given))
+                    dictionary.Add(given, new CharacterQPossession { AssociatedQuality = given, EffectiveLevelModifier = GetLevelModifier(given.Id) });
             }
             return dictionary;
         }

@@ -4,7 +4,8 @@ namespace Skyless.Assets.Code.Skyless.Game.Player
 {
     /// <summary>
     /// A locomotive model (a prefab under Prefabs/Player/Locomotives): the quality that stands
-    /// for it, its handling, how many slots of each kind it has, and its weapon mounts.
+    /// for it, its handling, how many slots of each kind it has, the weapons it carries and its
+    /// weapon mounts.
     /// </summary>
     public class LocomotiveProperties : MonoBehaviour
     {
@@ -23,6 +24,11 @@ namespace Skyless.Assets.Code.Skyless.Game.Player
         public int SmallWeapon;
         public int LargeWeapon;
         public int Scout;
+
+        /// <summary>
+        /// The qualities of the weapons the locomotive comes with (a first captain's starting weapons).
+        /// </summary>
+        public int[] Weapons;
 
         public Transform PrimaryMount;
         public Transform SecondaryMount;

@@ -40,6 +40,7 @@ namespace Skyless.Assets.Code.Skyless.Game.Services
         private readonly IEquipmentService _equipmentService;
         private readonly IEquipmentLibrary _equipmentLibrary;
         private readonly IPlayerShipService _playerShipService;
+        private readonly IPlayerShipLibrary _playerShipLibrary;
         private readonly IWorldGenerator _worldGenerator;
 
         private SkylessCharacter _currentCharacter;
@@ -49,7 +50,7 @@ namespace Skyless.Assets.Code.Skyless.Game.Services
             IWellKnownQualityProvider wellKnownQualityProvider, ICharacterObservable characterObservable,
             IStoryFormatter storyFormatter, IConfiguration config, IEquipmentService equipmentService,
             IEquipmentLibrary equipmentLibrary, IPlayerShipService playerShipService,
-            ICharacterUpdateHandler characterUpdateHandler, IWorldGenerator worldGenerator)
+            ICharacterUpdateHandler characterUpdateHandler, IWorldGenerator worldGenerator, IPlayerShipLibrary playerShipLibrary)
         {
             _characterRepository = characterRepository;
             _qualityRepository = qualityRepository;
@@ -62,6 +63,7 @@ namespace Skyless.Assets.Code.Skyless.Game.Services
             _equipmentService = equipmentService;
             _equipmentLibrary = equipmentLibrary;
             _playerShipService = playerShipService;
+            _playerShipLibrary = playerShipLibrary;
             _worldGenerator = worldGenerator;
             // Both need the character service, which needs them: they are given it here.
             _equipmentService.Initialise(this);
@@ -343,11 +345,20 @@ namespace Skyless.Assets.Code.Skyless.Game.Services
         }
 
         /// <summary>
-        /// Fits the character's unfitted weapons into its empty weapon slots.
+        /// Gives the character the weapons its locomotive carries (the ship list's Weapons) that it
+        /// does not have, then fits its unfitted weapons into its empty weapon slots.
         /// </summary>
         public void AssignStartingWeapons()
         {
             EnsureCorrectSlotsAreActive();
+            var locomotive = GetEquippedQuality(_wellKnownQualityProvider.CurrentLocomotive());
+            var ship = locomotive == null ? null : _playerShipLibrary.PlayerShips.FirstOrDefault(x => x.QualityId == locomotive.QualityId);
+            foreach (var carried in (ship == null ? new int[0] : ship.Weapons).GroupBy(x => x))
+            {
+                var weapon = _qualityRepository.Get(carried.Key);
+                if (weapon != null && _currentCharacter.GetUnmodifiedQualityLevel(weapon) < carried.Count())
+                    _currentCharacter.AcquireQualityAtExplicitLevel(weapon, carried.Count());
+            }
             foreach (var slot in _currentCharacter.AvailableSlots.Where(x => x.IsForWeapon() && x.EquippedItem == null))
             {
                 var weapon = _equipmentService.GetUnslottedEquipment(_currentCharacter)

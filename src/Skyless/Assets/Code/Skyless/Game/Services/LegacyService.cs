@@ -14,10 +14,11 @@ using Skyless.Game.Data;
 namespace Skyless.Assets.Code.Skyless.Game.Services
 {
     /// <summary>
-    /// Makes the successor of a captain whose story ended. The successor keeps the lineage, its
-    /// chart (as of the last major save), the locomotive and its fittings (a defeated captain
-    /// loses one fitting), the bank's holdings, half of each affiliation quality, half the
-    /// captain's sovereigns, and the experience the level table grants on death.
+    /// Makes the successor of a captain whose story ended, with what the legacy screen shows them
+    /// inherit: the lineage, its chart (as of the last major save), the locomotive, whole, and its
+    /// fittings (a defeated captain loses one fitting), the bank's holdings, the captain's
+    /// sovereigns, their affiliation qualities, their heirlooms, and the experience the level table
+    /// grants on death.
     /// </summary>
     public class LegacyService : ILegacyService
     {
@@ -27,6 +28,11 @@ namespace Skyless.Assets.Code.Skyless.Game.Services
         private readonly ICharacterProgressionService _progressionService;
         private readonly IRandomUtility _randomUtility;
         private int _moneyInherited;
+
+        /// <summary>
+        /// The tag of the qualities handed down as heirlooms (as the legacy screen spells it).
+        /// </summary>
+        private const string Heirloom = "Hierloom";
 
         public LegacyService(IWellKnownQualityProvider wellKnownQualityProvider, IQualityRepository qualityRepository,
             IStoryFormatter storyFormatter, ICharacterProgressionService progressionService, IRandomUtility randomUtility)
@@ -59,6 +65,9 @@ namespace Skyless.Assets.Code.Skyless.Game.Services
             {
                 heir.AcquireQualityAtExplicitLevel(locomotiveSlot.EquippedPossession.AssociatedQuality, 1);
                 heir.EquipThing(locomotiveSlot.EquippedPossession.AssociatedQuality);
+                // As a new captain does, the successor sets out with the hull whole.
+                heir.AcquireQualityAtExplicitLevel(_wellKnownQualityProvider.Hull(),
+                    heir.GetEffectiveQualityLevel(_wellKnownQualityProvider.MaxHull()));
             }
             foreach (var slot in oldCharacter.Slots)
             {
@@ -70,7 +79,10 @@ namespace Skyless.Assets.Code.Skyless.Game.Services
             foreach (var banked in oldCharacter.BankedItems)
                 heir.BankedItems[banked.Key] = banked.Value;
 
-            _moneyInherited = oldCharacter.GetUnmodifiedQualityLevel(_wellKnownQualityProvider.Sovereigns()) / 2;
+            foreach (var heirloom in oldCharacter.QualitiesPossessedList.Where(x => x.AssociatedQuality != null && x.AssociatedQuality.Tag == Heirloom))
+                heir.AcquireQualityAtExplicitLevel(heirloom.AssociatedQuality, heirloom.Level);
+
+            _moneyInherited = oldCharacter.GetUnmodifiedQualityLevel(_wellKnownQualityProvider.Sovereigns());
             if (_moneyInherited > 0)
                 heir.AcquireQualityAtExplicitLevel(_wellKnownQualityProvider.Sovereigns(), _moneyInherited);
 
@@ -102,7 +114,7 @@ namespace Skyless.Assets.Code.Skyless.Game.Services
         }
 
         /// <summary>
-        /// The successor gets half (rounded down) of each of the affiliation's qualities.
+        /// The successor gets each of the affiliation's qualities the captain had.
         /// </summary>
         public List<PossessionPresentation> CalculateInheritanceForAff(SkylessCharacter oldCharacter, AffiliationQualities affiliationQualities)
         {
@@ -110,7 +122,7 @@ namespace Skyless.Assets.Code.Skyless.Game.Services
             foreach (var id in affiliationQualities.Qualities)
             {
                 var quality = _qualityRepository.Get(id);
-                var level = oldCharacter.GetUnmodifiedQualityLevel(id) / 2;
+                var level = oldCharacter.GetUnmodifiedQualityLevel(id);
                 if (quality == null || level <= 0)
                     continue;
                 LegacyCharacter.AcquireQualityAtExplicitLevel(quality, level);
@@ -121,8 +133,7 @@ namespace Skyless.Assets.Code.Skyless.Game.Services
 
         public string CalculateMoneyInherited(SkylessCharacter oldCharacter)
         {
-            var sovereigns = _wellKnownQualityProvider.Sovereigns();
-            return _moneyInherited + " " + (sovereigns == null ? "Sovereigns" : sovereigns.Name);
+            return _moneyInherited + " " + _wellKnownQualityProvider.Sovereigns().Name;
         }
 
         public string CalculateExpEarned(SkylessCharacter oldCharacter)

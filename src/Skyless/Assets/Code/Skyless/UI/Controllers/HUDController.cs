@@ -1,6 +1,7 @@
 using System;
 using Priderel.Core;
 using Priderel.Core.Provider;
+using Skyless.Assets.Code.Skyless.Game.Config;
 using Skyless.Assets.Code.Skyless.Game.Services;
 using Skyless.Assets.Code.Skyless.UI.BaseClasses;
 using Skyless.Assets.Code.Skyless.UI.Interfaces;
@@ -11,8 +12,8 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers
 {
     /// <summary>
     /// The survival HUD (fuel, supplies, condition, terror, hull, crew, hold) and the heat gauge. The values
-    /// follow the character's qualities; the fuel and supply gauges and the overheat state are followed each
-    /// frame. The hold is the occupied hold over the maximum hold (the equipped locomotive's enhancement
+    /// follow the character's qualities, and the gauge the character's heat out of the configured maximum; the
+    /// fuel and supply gauges and the overheat state are followed each frame. The hold is the occupied hold over the maximum hold (the equipped locomotive's enhancement
     /// included), drawn again on any change of the character's qualities or equipment.
     /// </summary>
     public class HUDController : Controller, IHUDController
@@ -24,6 +25,7 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers
         private readonly ICharacterUpdateHandler _characterUpdateHandler;
         private readonly IWellKnownQualityProvider _wellKnownQualityProvider;
         private readonly IGameState _gameState;
+        private readonly IConfiguration _config;
         private readonly CompositeDisposable _disposables = new CompositeDisposable();
         private ISurvivalHudPresenter _survivalPresenter;
         private IHeatPresenter _heatPresenter;
@@ -32,7 +34,7 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers
         public HUDController(IPresenterFactory<ISurvivalHudPresenter> survivalFactory,
             IPresenterFactory<IHeatPresenter> heatFactory, ICharacterService characterService,
             ICharacterObservable characterObservable, ICharacterUpdateHandler characterUpdateHandler,
-            IWellKnownQualityProvider wellKnownQualityProvider, IGameState gameState)
+            IWellKnownQualityProvider wellKnownQualityProvider, IGameState gameState, IConfiguration config)
         {
             _survivalFactory = survivalFactory;
             _heatFactory = heatFactory;
@@ -41,6 +43,7 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers
             _characterUpdateHandler = characterUpdateHandler;
             _wellKnownQualityProvider = wellKnownQualityProvider;
             _gameState = gameState;
+            _config = config;
         }
 
         public void DisplayHUD()
@@ -49,6 +52,8 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers
             _survivalPresenter = _survivalFactory.Create(Director.HUD, string.Empty);
             _heatPresenter = _heatFactory.Create(Director.HUD, string.Empty);
             _heatPresenter.Init();
+            _heatPresenter.MaxHeat = _config.MaxHeat;
+            _heatPresenter.Heat = _characterService.CurrentCharacter == null ? 0 : _characterService.CurrentCharacter.Heat;
             _overheated = false;
             Refresh();
 
@@ -64,6 +69,7 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers
                 _disposables.Add(_characterObservable.ObserveQualityChange(quality, x => Refresh()));
             }
             _disposables.Add(_characterObservable.WhenQualityLevelChange.Subscribe(x => RefreshHold()));
+            _disposables.Add(_characterObservable.WhenHeatChange.Subscribe(x => _heatPresenter.Heat = x));
             _disposables.Add(_gameState.IsDocked.Subscribe(x => Refresh()));
             _disposables.Add(Observable.EveryUpdate().Subscribe(x => FollowGauges()));
             _disposables.Add(_gameState.ReturningToTitleScreen.Where(x => x).Subscribe(x => Clear()));

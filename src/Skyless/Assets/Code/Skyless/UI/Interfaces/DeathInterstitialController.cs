@@ -190,6 +190,8 @@ namespace Skyless.Assets.Code.Skyless.UI.Interfaces
 			{
 				_legacyScreenController.CreationScene(false);
 			}
+			// As the other two ways out of the death screen do, this one leaves it.
+			_gameState.InDeathScreen = false;
 		}
 
 		private void ReturnToTitleScreen()

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Skyless.Assets.Code.Skyless.AI;
 using Skyless.Assets.Code.Skyless.Game.Procedural_Generation.Enums;
 using UnityEngine;
 
@@ -6,7 +7,8 @@ namespace Skyless.Assets.Code.Skyless.Game.Procedural_Generation.Classes
 {
     /// <summary>
     /// Definition of one scene that can fill a segment: the engine scene to load, its sound, the
-    /// messages shown on entering it, and the landmarks it holds for the chart.
+    /// messages shown on entering it, the landmarks it holds for the chart, and its path nodes and
+    /// the zones among them where agents are spawned.
     /// </summary>
     [CreateAssetMenu(fileName = "SceneData", menuName = "Skyless Objects/Scenes/New Scene", order = 1)]
     public class SceneData : ScriptableObject
@@ -18,5 +20,8 @@ namespace Skyless.Assets.Code.Skyless.Game.Procedural_Generation.Classes
         public float AmbienceVolumeDb;
         public List<string> EntranceMessages = new List<string>();
         public List<LandmarkData> Landmarks = new List<LandmarkData>();
+        /// <summary>The path nodes of the scene's node graph, at positions relative to the scene.</summary>
+        public List<PathNode> Nodes = new List<PathNode>();
+        public List<NodeZoneData> NodeZones = new List<NodeZoneData>();
     }
 }

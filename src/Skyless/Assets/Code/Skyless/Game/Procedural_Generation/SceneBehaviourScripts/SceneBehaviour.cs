@@ -47,7 +47,29 @@ namespace Skyless.Assets.Code.Skyless.Game.Procedural_Generation.SceneBehaviourS
             {
                 NodeZones.AddRange(GetComponentsInChildren<NodeZone>(true));
             }
+            PlaceNodes();
             PlacePlayerAtSavedPort();
+        }
+
+        /// <summary>
+        /// The node graph takes the path nodes of the scene's data, placed where the scene was put.
+        /// </summary>
+        private void PlaceNodes()
+        {
+            if (NodeGraph == null || ScenesData == null || NodeGraph.Nodes.Count > 0)
+            {
+                return;
+            }
+            foreach (var node in ScenesData.Nodes)
+            {
+                NodeGraph.Nodes.Add(new PathNode
+                {
+                    Index = NodeGraph.Nodes.Count,
+                    ConnectedNodes = node.ConnectedNodes,
+                    Position = transform.TransformPoint(node.Position),
+                    Parent = NodeGraph
+                });
+            }
         }
 
         /// <summary>

@@ -4,6 +4,8 @@ namespace Skyless.Assets.Code.Skyless.UI.Presenters.HUD
 {
     public interface IHeatPresenter : IPresenter
     {
+        int Heat { get; set; }
+        int MaxHeat { get; set; }
         void Init();
         void Overheated();
         void Cooled();
