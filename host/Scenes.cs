@@ -7,7 +7,9 @@ using Skyless.Assets.Code.Skyless.Game.Procedural_Generation;
 using Skyless.Assets.Code.Skyless.Game.Procedural_Generation.Classes;
 using Skyless.Assets.Code.Skyless.Game.Procedural_Generation.SceneBehaviourScripts;
 using Skyless.Assets.Code.Skyless.Game.Tutorial;
+using Skyless.Assets.Code.Skyless.Game.Spawning;
 using Skyless.Assets.Code.Skyless.Installers;
+using Skyless.Assets.Code.Skyless.Procgen;
 using Skyless.Assets.Code.Skyless.UI;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -110,7 +112,9 @@ namespace Skyless.Host
             // the scene's own data, as its SceneBehaviour holds it in the scene
             var scene = root.AddComponent<SceneBehaviour>();
             scene.ScenesData = data;
-            root.AddComponent<NodeGraph>();
+            // the scene's node graph is the root's, where its node zones find it
+            Object.DestroyImmediate(scene.NodeGraph.gameObject);
+            scene.NodeGraph = root.AddComponent<NodeGraph>();
             root.AddComponent<BSPTree>();
             foreach (var landmark in data.Landmarks ?? new List<LandmarkData>())
             {
@@ -166,6 +170,7 @@ namespace Skyless.Host
                 tutorial.Text.text = prompt.Text;
                 Trigger(child).size = TutorialSize;
             }
+            NodeZones(root, data);
             return root;
         }
 
@@ -200,6 +205,19 @@ namespace Skyless.Host
             var trigger = child.AddComponent<CircleCollider2D>();
             trigger.radius = DiscoveryRadius;
             trigger.isTrigger = true;
+        }
+
+        /// <summary>The scene's node zones, each with the agent spawner that fills its path nodes.</summary>
+        static void NodeZones(GameObject root, SceneData data)
+        {
+            foreach (var zoneData in data.NodeZones ?? new List<NodeZoneData>())
+            {
+                var zone = new GameObject("NodeZone");
+                zone.transform.SetParent(root.transform, false);
+                zone.transform.localPosition = zoneData.Position;
+                zone.AddComponent<NodeZone>().Radius = zoneData.Radius;
+                zone.AddComponent<NodeZoneAgentSpawn>().SpawnGroups = zoneData.SpawnGroups;
+            }
         }
 
         static GameObject Inactive(string name)
