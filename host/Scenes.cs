@@ -67,9 +67,7 @@ namespace Skyless.Host
             SceneManager.Scenes["Init Game"] = () =>
             {
                 Context();
-                var camera = new GameObject("Main Camera") { tag = "MainCamera" };
-                camera.AddComponent<Camera>();
-                camera.AddComponent<PlayerCamera>();
+                MainCamera();
                 new GameObject("Init Game").AddComponent<InitGame>();
             };
             foreach (var asset in Resources.LoadAll<SceneData>(WorldScenesPath))
@@ -98,6 +96,8 @@ namespace Skyless.Host
             SceneManager.Scenes[sceneName] = () =>
             {
                 Context();
+                // the camera that follows the ship, which the game keeps in "Init Game"
+                MainCamera();
                 WorldScene(data).SetActive(true);
             };
             return true;
@@ -218,6 +218,13 @@ namespace Skyless.Host
                 zone.AddComponent<NodeZone>().Radius = zoneData.Radius;
                 zone.AddComponent<NodeZoneAgentSpawn>().SpawnGroups = zoneData.SpawnGroups;
             }
+        }
+
+        static void MainCamera()
+        {
+            var camera = new GameObject("Main Camera") { tag = "MainCamera" };
+            camera.AddComponent<Camera>();
+            camera.AddComponent<PlayerCamera>();
         }
 
         static GameObject Inactive(string name)

@@ -76,7 +76,7 @@ namespace Skyless.Tests
             WaitFor(() => character.OverheatState == OverheatState.Overheat);
             _host.Execute("axis Fire1 0");
             Assert.True(marauder == null);
-            Assert.Contains("Tooltip(Clone)/Body: text \"100%\"", Screen("HeatBar(Clone)/TooltipObj"));
+            Assert.Contains("Tooltip(Clone)/Panel/Body: text \"100%\"", Screen("HeatBar(Clone)/TooltipObj"));
             // a shot fired while overheated costs hull and ends the overheat
             var hull = Get<Priderel.Core.Provider.IWellKnownQualityProvider>().Hull();
             var before = character.GetEffectiveQualityLevel(hull);
@@ -85,7 +85,7 @@ namespace Skyless.Tests
             Assert.Equal(OverheatState.Recover, character.OverheatState);
             _host.Execute("wait 6");
             Assert.Equal(OverheatState.Normal, character.OverheatState);
-            Assert.Contains("Tooltip(Clone)/Body: text \"0%\"", Screen("HeatBar(Clone)/TooltipObj"));
+            Assert.Contains("Tooltip(Clone)/Panel/Body: text \"0%\"", Screen("HeatBar(Clone)/TooltipObj"));
             Assert.DoesNotContain("Exception", _output.ToString());
         }
 
@@ -99,7 +99,7 @@ namespace Skyless.Tests
         {
             var hull = Get<Priderel.Core.Provider.IWellKnownQualityProvider>().Hull();
             WaitFor(() => Get<ICharacterService>().CurrentCharacter.GetEffectiveQualityLevel(hull) == 30);
-            Assert.Contains("Tooltip(Clone)/Body: text \"30/40\"", Screen("HullTooltipObj"));
+            Assert.Contains("Tooltip(Clone)/Panel/Body: text \"30/40\"", Screen("HullTooltipObj"));
             Wreck();
             _host.Execute("click Pass on a legacy to a new captain");
             _host.Execute("wait 2");
@@ -115,7 +115,7 @@ namespace Skyless.Tests
                 _host.Execute("click NextButton");
             }
             _host.Execute("wait 2");
-            Assert.Contains("Tooltip(Clone)/Body: text \"40/40\"", Screen("HullTooltipObj"));
+            Assert.Contains("Tooltip(Clone)/Panel/Body: text \"40/40\"", Screen("HullTooltipObj"));
             _host.Execute("press Pause");
             Assert.Contains("GenericMenu(Clone)/Title: text \"主菜单\"", Screen());
             Assert.DoesNotContain("Exception", _output.ToString());
@@ -131,7 +131,7 @@ namespace Skyless.Tests
             _host.Execute("click Resume from last autosave");
             _host.Execute("wait 3");
             Assert.False(UnityEngine.Object.FindObjectOfType<PlayerController>().Dying);
-            Assert.Contains("Tooltip(Clone)/Body: text \"40/40\"", Screen("HullTooltipObj"));
+            Assert.Contains("Tooltip(Clone)/Panel/Body: text \"40/40\"", Screen("HullTooltipObj"));
             Assert.DoesNotContain("Exception", _output.ToString());
         }
     }

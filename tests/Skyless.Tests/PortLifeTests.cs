@@ -54,15 +54,17 @@ namespace Skyless.Tests
                 host.Execute("click FirstOfficerBtn");
                 Assert.Contains("Title: text \"Mister Quint's Counsel\"", Screen(host, output));
                 host.Execute("click Panel-Full(Clone)/CloseButton");
+                // back to the storylets of the port area the captain is in
+                host.Execute("click Panel-Full(Clone)/CloseButton");
 
+                // the Deck Gun the locomotive carries, taken off its slot and fitted again
                 var iron = character.GetEffectiveQualityLevel(qualities.Iron());
-                host.Execute("click Chandlery");
-                ClickBeside("Deck Gun", "Button");
-                host.Execute("click Shop(Clone)/CloseButton");
                 host.Execute("click HoldButton");
-                host.Execute("click EquipmentPresenter(Clone)/MoveItem");
+                host.Execute("click Weapon1/EquipmentSlotPresenter(Clone)/EquipmentContainer/EquipmentPresenter(Clone)/MoveItem");
+                Assert.Equal(iron - 1, character.GetEffectiveQualityLevel(qualities.Iron()));
+                host.Execute("click HoldGrid/SlotPresenter(Clone)/Container/EquipmentPresenter(Clone)/MoveItem");
                 host.Execute("click Weapon1/EquipmentSlotPresenter(Clone)/Button");
-                Assert.Equal(iron + 1, character.GetEffectiveQualityLevel(qualities.Iron()));
+                Assert.Equal(iron, character.GetEffectiveQualityLevel(qualities.Iron()));
                 host.Execute("click HoldButton");
 
                 host.Execute("click CharProgArrowButton");
@@ -70,14 +72,14 @@ namespace Skyless.Tests
                 host.Execute("click FacetTwistPresenter(Clone)/Button");
                 Assert.Equal(1, character.GetEffectiveQualityLevel(qualities.LevelSpend()));
                 Assert.Equal(1, character.GetUnmodifiedQualityLevel(204));
-                Assert.True(character.GetEffectiveQualityLevel(qualities.Iron()) > iron + 1);
+                Assert.True(character.GetEffectiveQualityLevel(qualities.Iron()) > iron);
                 Assert.DoesNotContain("AvailableFacet(Clone)", Screen(host, output));
             });
         }
 
         /// <summary>
         /// The hold counts the goods bought and the prompt for an over-full hold throws two overboard; the
-        /// prospect accepted at Home Port is delivered at Orchard Halt, the minor port south of it, where a
+        /// prospect accepted at Home Port is delivered at Orchard Halt, the minor port north of it, where a
         /// bargain is bought.
         /// </summary>
         [Fact]
@@ -100,13 +102,12 @@ namespace Skyless.Tests
                 host.Execute("click Shop(Clone)/CloseButton");
                 Assert.Contains("HoldValueText: text \"23/20\"", Screen(host, output));
                 Assert.Contains("JettisonUI(Clone)/HoldText: text \"Hold: 23/20\"", output.ToString());
-                host.Execute("click JettisonUI(Clone)/Hold/ThingPresentor(Clone)/MoveItem");
-                host.Execute("click JettisonUI(Clone)/Hold/ThingPresentor(Clone)/MoveItem");
+                for (var i = 0; i < 3; i++) host.Execute("click JettisonUI(Clone)/Hold/ThingPresentor(Clone)/MoveItem");
                 host.Execute("click ConfirmJettisonButton");
-                Assert.Contains("HoldValueText: text \"21/20\"", Screen(host, output));
-                Assert.Equal(8, character.GetEffectiveQualityLevel(qualities.Fuel()));
+                Assert.Contains("HoldValueText: text \"20/20\"", Screen(host, output));
+                Assert.Equal(7, character.GetEffectiveQualityLevel(qualities.Fuel()));
 
-                host.Execute("axis Vertical -1");
+                host.Execute("axis Vertical 1");
                 host.Execute("wait 1");
                 host.Execute("axis Vertical 0");
                 host.Execute("wait 30");

@@ -109,7 +109,7 @@ namespace Skyless.Tests
                 Assert.Null(GameObject.Find("ChartWindow(Clone)"));
 
                 host.Execute("click HoldButton");
-                host.Execute("click EquipmentPresenter(Clone)/MoveItem");
+                host.Execute("click HoldGrid/SlotPresenter(Clone)/Container/EquipmentPresenter(Clone)/MoveItem");
                 host.Execute("click Scout/EquipmentSlotPresenter(Clone)/Button");
                 host.Execute("click Panel-Full(Clone)/CloseButton");
                 host.Execute("axis Vertical 1");
