@@ -1,55 +1,47 @@
-using System.IO;
-using Skyless.Assets.Code.Skyless.Game.Player;
-using Skyless.Host;
 using UnityEngine;
 using Xunit;
 
 namespace Skyless.Tests
 {
-    public class FooterTests
+    public class FooterTests : HostSession
     {
+        /// <summary>
+        /// Each footer panel opens on its button with the new captain's state (the journal and officers, empty
+        /// until the port's errand and mate, are read in PortLifeTests) and closes on it again, on its close button
+        /// or on UICancel; so do the chart, drawing the scene the captain is in, and the progression panel.
+        /// </summary>
         [Fact]
         public void EachFooterPanelOpensWithTheCaptainsStateAndClosesAgain()
         {
-            var output = new StringWriter();
-            var data = Path.Combine(Path.GetTempPath(), "skyless-footer-" + System.Guid.NewGuid().ToString("N"));
-            var host = new GameHost(output, data);
-            try
+            Begin();
+            foreach (var panel in new[]
             {
-                host.Start();
-                Voyage.Begin(host);
-
-                foreach (var button in new[] { "PossessionsButton", "ProfileButton", "JournalButton", "OfficersButton", "HoldButton" })
-                {
-                    host.Execute("click " + button);
-                    Assert.NotNull(GameObject.Find("Panel-Full(Clone)"));
-                    host.Execute("click " + button);
-                    Assert.Null(GameObject.Find("Panel-Full(Clone)"));
-                }
-                host.Execute("click ProfileButton");
-                host.Execute("click Panel-Full(Clone)/CloseButton");
-                host.Execute("click JournalButton");
-                host.Execute("press UICancel");
+                "PossessionsButton|Currency: text \"金镑: " + Level(Qualities.Sovereigns()) + "\"",
+                "ProfileButton|Profile(Clone)/Name: text \"" + Character.Name + "\"",
+                "ProfileButton|Iron/Number: text \"" + Level(Qualities.Iron()) + " (+1)\"",
+                "JournalButton|Panel-Full(Clone)/Title: text \"Journal\"",
+                "OfficersButton|Panel-Full(Clone)/Title: text \"Officers\"",
+                "HoldButton|Hold(Clone)/HoldBarText: text \"Hold: " + Level(Qualities.OccupiedHold()) + "/20\"",
+            })
+            {
+                var parts = panel.Split('|');
+                Run("click " + parts[0]);
+                Assert.Contains(parts[1], Screen());
+                Run("click " + parts[0]);
                 Assert.Null(GameObject.Find("Panel-Full(Clone)"));
-
-                // the chart draws the generated world: the scene the captain is in and its landmarks
-                host.Execute("click ChartButton");
-                Assert.NotEmpty(Object.FindObjectsOfType<ChartLandmarkObject>());
-                host.Execute("press UICancel");
-                Assert.Null(GameObject.Find("ChartWindow(Clone)"));
-
-                host.Execute("click CharProgArrowButton");
-                Assert.NotNull(GameObject.Find("CharacterProgressionPanel(Clone)"));
-                host.Execute("press UICancel");
-                Assert.Null(GameObject.Find("CharacterProgressionPanel(Clone)"));
-                Assert.DoesNotContain("Exception", output.ToString());
             }
-            finally
-            {
-                Time.timeScale = 1f;
-                host.Stop();
-                if (Directory.Exists(data)) Directory.Delete(data, true);
-            }
+            Run("click ProfileButton", "click Panel-Full(Clone)/CloseButton", "click JournalButton", "press UICancel");
+            Assert.Null(GameObject.Find("Panel-Full(Clone)"));
+
+            Run("click ChartButton");
+            Assert.Contains("SceneRoot/Scene(Clone)/Text: text \"Reach Centre\"", Screen());
+            Run("press UICancel");
+            Assert.Null(GameObject.Find("ChartWindow(Clone)"));
+
+            Run("click CharProgArrowButton");
+            Assert.NotNull(GameObject.Find("CharacterProgressionPanel(Clone)"));
+            Run("press UICancel");
+            Assert.Null(GameObject.Find("CharacterProgressionPanel(Clone)"));
         }
     }
 }

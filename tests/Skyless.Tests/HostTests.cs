@@ -1,8 +1,4 @@
 using System.IO;
-using System.Linq;
-using Skyless.Assets.Code.Skyless.Game.Player;
-using Skyless.Host;
-using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
@@ -10,53 +6,40 @@ using Xunit;
 
 namespace Skyless.Tests
 {
-    public class HostTests
+    public class HostTests : HostSession
     {
+        /// <summary>
+        /// A new game takes the title's place with the Reach's centre and saves the captain at once. Docked at Home
+        /// Port, the captain opens an account; in the pause menu, "no" to the return to the title keeps the game and
+        /// the menu, and Quit saves in port and ends the program: started again, Continue puts the ship there,
+        /// with the account.
+        /// </summary>
         [Fact]
-        public void NewGameStartsTheWorldAndContinueLoadsTheSavedCaptain()
+        public void PauseMenusNoKeepsTheGameAndQuitSavesInPort()
         {
-            var output = new StringWriter();
-            var data = Path.Combine(Path.GetTempPath(), "skyless-startgame-" + System.Guid.NewGuid().ToString("N"));
-            var host = new GameHost(output, data);
-            try
-            {
-                host.Start();
-                host.Execute("click Nowhere");
-                Assert.Contains("nothing to click: Nowhere", output.ToString());
-                Voyage.Begin(host);
+            Begin();
+            Run("click Nowhere");
+            Assert.Contains("nothing to click: Nowhere", Output.ToString());
+            Assert.False(SceneManager.GetSceneByName("Title Screen").isLoaded);
+            Assert.True(SceneManager.GetSceneByName("Reach Centre").isLoaded);
+            Assert.Single(Directory.GetFiles(Data, "character.major.json", SearchOption.AllDirectories));
 
-                var player = Object.FindObjectOfType<PlayerController>();
-                Assert.NotNull(player);
-                Assert.NotNull(player.GetComponentInChildren<LocomotiveProperties>());
-                Assert.False(SceneManager.GetSceneByName("Title Screen").isLoaded);
-                Assert.True(SceneManager.GetSceneByName("Reach Centre").isLoaded);
-                Assert.Single(Directory.GetFiles(data, "character.major.json", SearchOption.AllDirectories));
-                var start = player.transform.position;
-                host.Execute("axis Vertical 1");
-                host.Execute("axis Vertical 0");
-                Assert.True(player.transform.position.y > start.y);
-                output.GetStringBuilder().Clear();
-                host.Execute("screen");
-                Assert.Contains("SurvivalHUD(Clone)", output.ToString());
-                Assert.Contains("Footer(Clone)/MenuButton", output.ToString());
+            Dock();
+            Storylet("Hallidges Counting House");
+            Run("press Pause", "click 返回到标题界面", "click 否");
+            var screen = Screen();
+            Assert.Contains("GenericMenu(Clone)/Title: text \"主菜单\"", screen);
+            Assert.DoesNotContain("Title: text \"返回标题界面\"", screen);
+            Assert.True(SceneManager.GetSceneByName("Reach Centre").isLoaded);
+            Run("click 退出", "wait 4");
+            Assert.True(Host.Quit);
 
-                host.Execute("press Pause");
-                host.Execute("click 返回到标题界面");
-                host.Execute("click 是");
-                host.Execute("wait 1");
-                Assert.True(SceneManager.GetSceneByName("Title Screen").isLoaded);
-                Assert.Null(Object.FindObjectOfType<PlayerController>());
-                host.Execute("click 继续");
-                host.Execute("wait 2");
-                Assert.NotNull(Object.FindObjectOfType<PlayerController>());
-                Assert.DoesNotContain("Exception", output.ToString());
-            }
-            finally
-            {
-                Time.timeScale = 1f;
-                host.Stop();
-                if (Directory.Exists(data)) Directory.Delete(data, true);
-            }
+            Quit();
+            Host.Start();
+            Run("wait 2", "click 继续", "wait 3");
+            screen = Screen();
+            Assert.Contains("Index(Clone)/Title: text \"Home Port\"", screen);
+            Assert.Contains("text \"Bank\"", screen);
         }
 
         /// <summary>
@@ -66,73 +49,16 @@ namespace Skyless.Tests
         [Fact]
         public void AWorldSceneOpenedOnItsOwnIsPlaytestedWithATestCaptain()
         {
-            var output = new StringWriter();
-            var data = Path.Combine(Path.GetTempPath(), "skyless-playtest-" + System.Guid.NewGuid().ToString("N"));
-            var host = new GameHost(output, data);
-            try
-            {
-                host.Start("Reach Inner 1");
-                var player = Object.FindObjectOfType<PlayerController>();
-                var start = player.transform.position;
-                host.Execute("axis Vertical 1");
-                host.Execute("axis Vertical 0");
-                Assert.True(player.transform.position.y > start.y);
-                host.Execute("click PossessionsButton");
-                host.Execute("click QualityPreview(Clone)/Button");
-                host.Execute("screen");
-                host.Execute("press UICancel");
-                host.Execute("click ChartButton");
-                host.Execute("screen");
-                Assert.Contains("SurvivalHUD(Clone)", output.ToString());
-                Assert.Contains("Currency: text \"金镑: 110\"", output.ToString());
-                Assert.Contains("Title: text \"Key of Dreams 1\"", output.ToString());
-                Assert.Contains("SceneRoot/Scene(Clone)/Text: text \"Reach Inner 1\"", output.ToString());
-                Assert.DoesNotContain("Exception", output.ToString());
-            }
-            finally
-            {
-                host.Stop();
-                if (Directory.Exists(data)) Directory.Delete(data, true);
-            }
-        }
-
-        /// <summary>
-        /// A captain docks at Home Port (which saves) and the program ends; started again on the same data folder,
-        /// Continue puts the ship in that port, docked, with no exception while the world loads.
-        /// </summary>
-        [Fact]
-        public void ContinueAfterARestartPutsTheCaptainBackInPort()
-        {
-            var output = new StringWriter();
-            var data = Path.Combine(Path.GetTempPath(), "skyless-restart-" + System.Guid.NewGuid().ToString("N"));
-            var host = new GameHost(output, data);
-            try
-            {
-                host.Start();
-                Voyage.Begin(host);
-                host.Execute("axis Vertical 1");
-                host.Execute("wait 1");
-                host.Execute("axis Vertical 0");
-                host.Execute("wait 2");
-                host.Stop();
-
-                host = new GameHost(output, data);
-                host.Start();
-                output.GetStringBuilder().Clear();
-                host.Execute("wait 2");
-                host.Execute("click 继续");
-                host.Execute("wait 3");
-                host.Execute("screen");
-                Assert.Contains("Index(Clone)/Title: text \"Home Port\"", output.ToString());
-                Assert.NotNull(Object.FindObjectOfType<PlayerController>());
-                Assert.DoesNotContain("Exception", output.ToString());
-            }
-            finally
-            {
-                Time.timeScale = 1f;
-                host.Stop();
-                if (Directory.Exists(data)) Directory.Delete(data, true);
-            }
+            Host.Start("Reach Inner 1");
+            var player = UnityEngine.Object.FindObjectOfType<PlayerController>();
+            var start = player.transform.position;
+            Run("axis Vertical 1", "axis Vertical 0");
+            Assert.True(player.transform.position.y > start.y);
+            Run("click PossessionsButton", "click QualityPreview(Clone)/Button", "screen", "press UICancel", "click ChartButton", "screen");
+            Assert.Contains("SurvivalHUD(Clone)", Output.ToString());
+            Assert.Contains("Currency: text \"金镑: 110\"", Output.ToString());
+            Assert.Contains("Title: text \"Key of Dreams 1\"", Output.ToString());
+            Assert.Contains("SceneRoot/Scene(Clone)/Text: text \"Reach Inner 1\"", Output.ToString());
         }
     }
 }

@@ -1,15 +1,12 @@
-using System.IO;
-using Priderel.Core.Provider;
 using Skyless.Assets.Code.Skyless.Game.Player;
 using Skyless.Assets.Code.Skyless.Game.Services;
-using Skyless.Host;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
-using Zenject;
 
 namespace Skyless.Tests
 {
-    public class PortTests
+    public class PortTests : HostSession
     {
         /// <summary>
         /// A new captain starts at sea with a whole hull, flies into Home Port and docks (the port index lists its
@@ -19,88 +16,53 @@ namespace Skyless.Tests
         [Fact]
         public void FlyingIntoThePortDocksAndTheChandlerySellsFuel()
         {
-            var output = new StringWriter();
-            var data = Path.Combine(Path.GetTempPath(), "skyless-port-" + System.Guid.NewGuid().ToString("N"));
-            var host = new GameHost(output, data);
-            try
-            {
-                host.Start();
-                Voyage.Begin(host);
-                var container = ProjectContext.Instance.Container;
-                var character = container.Resolve<ICharacterService>().CurrentCharacter;
-                var qualities = container.Resolve<IWellKnownQualityProvider>();
-                var gameState = container.Resolve<IGameState>();
-                Assert.Equal(40, character.GetEffectiveQualityLevel(qualities.Hull()));
-                Assert.False(gameState.IsDocked.Value);
+            Begin();
+            var gameState = Get<IGameState>();
+            Assert.Equal(40, Level(Qualities.Hull()));
+            Assert.False(gameState.IsDocked.Value);
 
-                host.Execute("axis Vertical 1");
-                host.Execute("wait 1");
-                host.Execute("axis Vertical 0");
-                host.Execute("wait 2");
-                Assert.True(gameState.IsDocked.Value);
-                Assert.Equal(2, character.Setting.Id);
-                Assert.Equal(2, character.CurrentArea.Id);
-                output.GetStringBuilder().Clear();
-                host.Execute("screen");
-                Assert.Contains("Index(Clone)/Title: text \"Home Port\"", output.ToString());
-                Assert.Contains("text \"Brass Harbour Docks\"", output.ToString());
-                Assert.Contains("text \"Wine Merchant\"", output.ToString());
+            Dock();
+            Assert.True(gameState.IsDocked.Value);
+            Assert.Equal(2, Character.Setting.Id);
+            Assert.Equal(2, Character.CurrentArea.Id);
+            var screen = Screen();
+            Assert.Contains("Index(Clone)/Title: text \"Home Port\"", screen);
+            Assert.Contains("text \"Brass Harbour Docks\"", screen);
+            Assert.Contains("text \"Wine Merchant\"", screen);
 
-                character.AcquireQualityAtExplicitLevel(qualities.Sovereigns(), 20);
-                host.Execute("click Chandlery");
-                host.Execute("click Availability(Clone)/Button");
-                Assert.Equal(15, character.GetEffectiveQualityLevel(qualities.Sovereigns()));
-                Assert.Equal(11, character.GetEffectiveQualityLevel(qualities.Fuel()));
-                host.Execute("click Shop(Clone)/CloseButton");
+            Character.AcquireQualityAtExplicitLevel(Qualities.Sovereigns(), 20);
+            Run("click Chandlery", "click Availability(Clone)/Button");
+            Assert.Equal(15, Level(Qualities.Sovereigns()));
+            Assert.Equal(11, Level(Qualities.Fuel()));
+            Run("click Shop(Clone)/CloseButton");
 
-                // the Shipyard trades the Ramshackle Locomotive (40, worth 150) for the Clanking Hauler (41, 900)
-                character.AcquireQualityAtExplicitLevel(qualities.Sovereigns(), 800);
-                var oldLoco = Object.FindObjectOfType<PlayerController>().GetComponentInChildren<LocomotiveProperties>();
-                host.Execute("click Shipyard");
-                host.Execute("click TradeButton");
-                host.Execute("type RenameLocomotive(Clone)/Input Brass Mule");
-                host.Execute("click Confirm");
-                var characterService = container.Resolve<ICharacterService>();
-                Assert.Equal(41, characterService.GetEquippedQuality(qualities.CurrentLocomotive()).QualityId);
-                Assert.Equal(50, character.GetEffectiveQualityLevel(qualities.Sovereigns()));
-                Assert.True(oldLoco == null);
-                Assert.Equal(41, Object.FindObjectOfType<PlayerController>().GetComponentInChildren<LocomotiveProperties>().QualityId);
-                output.GetStringBuilder().Clear();
-                host.Execute("screen");
-                Assert.Contains("HoldValueText: text \"17/40\"", output.ToString());
-                host.Execute("click Panel-Full(Clone)/CloseButton");
-                // time runs again: the new model is in the port's trigger, which ends the change of locomotive
-                Assert.False(gameState.ChangingLocomotives);
+            // the Shipyard trades the Ramshackle Locomotive (40, worth 150) for the Clanking Hauler (41, 900)
+            Character.AcquireQualityAtExplicitLevel(Qualities.Sovereigns(), 800);
+            var oldLoco = Object.FindObjectOfType<PlayerController>().GetComponentInChildren<LocomotiveProperties>();
+            Run("click Shipyard", "click TradeButton", "type RenameLocomotive(Clone)/Input Brass Mule", "click Confirm");
+            Assert.Equal(41, Get<ICharacterService>().GetEquippedQuality(Qualities.CurrentLocomotive()).QualityId);
+            Assert.Equal(50, Level(Qualities.Sovereigns()));
+            Assert.True(oldLoco == null);
+            Assert.Equal(41, Object.FindObjectOfType<PlayerController>().GetComponentInChildren<LocomotiveProperties>().QualityId);
+            Assert.Contains("HoldValueText: text \"17/40\"", Screen());
+            Run("click Panel-Full(Clone)/CloseButton");
+            // time runs again: the new model is in the port's trigger, which ends the change of locomotive
+            Assert.False(gameState.ChangingLocomotives);
 
-                // the trade saved the game in port: Continue places the ship at Home Port, docked, with the index open
-                host.Execute("press Pause");
-                host.Execute("click 返回到标题界面");
-                host.Execute("click 是");
-                host.Execute("wait 1");
-                host.Execute("click 继续");
-                host.Execute("wait 3");
-                character = characterService.CurrentCharacter;
-                Assert.False(character.PlayerAwaitingPlacement);
-                Assert.True(gameState.IsDocked.Value);
-                Assert.Equal(41, Object.FindObjectOfType<PlayerController>().GetComponentInChildren<LocomotiveProperties>().QualityId);
-                output.GetStringBuilder().Clear();
-                host.Execute("screen");
-                Assert.Contains("Index(Clone)/Title: text \"Home Port\"", output.ToString());
-                Assert.Contains("Footer(Clone)/MenuButton", output.ToString());
+            // the trade saved the game in port: Continue places the ship at Home Port, docked, with the index open
+            Run("press Pause", "click 返回到标题界面", "click 是", "wait 1");
+            Assert.True(SceneManager.GetSceneByName("Title Screen").isLoaded);
+            Run("click 继续", "wait 3");
+            Assert.False(Character.PlayerAwaitingPlacement);
+            Assert.True(gameState.IsDocked.Value);
+            Assert.Equal(41, Object.FindObjectOfType<PlayerController>().GetComponentInChildren<LocomotiveProperties>().QualityId);
+            screen = Screen();
+            Assert.Contains("Index(Clone)/Title: text \"Home Port\"", screen);
+            Assert.Contains("Footer(Clone)/MenuButton", screen);
 
-                host.Execute("axis Vertical 1");
-                host.Execute("wait 2");
-                host.Execute("axis Vertical 0");
-                Assert.False(gameState.IsDocked.Value);
-                Assert.Equal(1, character.Setting.Id);
-                Assert.DoesNotContain("Exception", output.ToString());
-            }
-            finally
-            {
-                Time.timeScale = 1f;
-                host.Stop();
-                if (Directory.Exists(data)) Directory.Delete(data, true);
-            }
+            Run("axis Vertical 1", "wait 2", "axis Vertical 0");
+            Assert.False(gameState.IsDocked.Value);
+            Assert.Equal(1, Character.Setting.Id);
         }
     }
 }

@@ -1,61 +1,38 @@
-using System;
 using System.IO;
 using System.Linq;
 using Skyless.Assets.Code.Priderel.Data;
 using Skyless.Assets.Code.Skyless.Audio.Interfaces;
 using Skyless.Assets.Code.Skyless.Game.Services;
 using Skyless.Assets.Code.Skyless.UI.Presenters.TitleScreen;
-using Skyless.Host;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
-using Zenject;
 
 namespace Skyless.Tests
 {
-    public class TitleMenuTests : IDisposable
+    public class TitleMenuTests : HostSession
     {
-        private readonly string _previousDataPath = Application.persistentDataPath;
-        private readonly string _dataPath = Path.Combine(Path.GetTempPath(), "title-menu-tests-" + Guid.NewGuid().ToString("N"));
-        private readonly StringWriter _output = new StringWriter();
-        private GameHost _host;
-
-        public void Dispose()
-        {
-            _host.Stop();
-            Application.persistentDataPath = _previousDataPath;
-            Directory.Delete(_dataPath, true);
-        }
-
         private static Button TitleButton(string label)
         {
-            return UnityEngine.Object.FindObjectsOfType<Button>().First(b => b.gameObject.activeInHierarchy
+            return Object.FindObjectsOfType<Button>().First(b => b.gameObject.activeInHierarchy
                 && b.GetComponentsInChildren<Candlelight.UI.HyperText>().Any(t => t.text == label));
         }
 
         [Fact]
         public void MusicVolumeSetInTheOptionsMenuReachesTheMixerAndIsKept()
         {
-            var host = _host = new GameHost(_output, _dataPath);
-            host.Start();
-            host.Execute("wait 5");
+            Host.Start();
+            Run("wait 5");
             // No captain saved yet: Continue and Load are greyed out.
             Assert.False(TitleButton("继续").IsInteractable());
             Assert.False(TitleButton("载入游戏").IsInteractable());
 
-            host.Execute("click 选项");
-            host.Execute("click 声音");
-            host.Execute("set SliderField(Clone)/Slider 0.2");
-            host.Execute("set SliderField(Clone)/Slider#3 0.5");
-            host.Execute("click 返回");
-            host.Execute("click 返回");
-
-            var container = ProjectContext.Instance.Container;
-            Assert.Equal(0.2f, container.Resolve<IPreferencesService>().MusicVol);
-            Assert.Equal(0.2f, container.Resolve<IMusicService>().CurrentVolume(), 3);
+            Run("click 选项", "click 声音", "set SliderField(Clone)/Slider 0.2", "set SliderField(Clone)/Slider#3 0.5", "click 返回", "click 返回");
+            Assert.Equal(0.2f, Get<IPreferencesService>().MusicVol);
+            Assert.Equal(0.2f, Get<IMusicService>().CurrentVolume(), 3);
             // the volumes are set on the mixer whose groups the music and the atmosphere play through
-            var sources = UnityEngine.Object.FindObjectsOfType<AudioSource>();
+            var sources = Object.FindObjectsOfType<AudioSource>();
             var musicGroup = sources.Single(a => a.transform.parent != null && a.transform.parent.name == "Music Sources").outputAudioMixerGroup;
             var atmosphereGroup = sources.Single(a => a.name == "Atmosphere").outputAudioMixerGroup;
             Assert.Equal("Music", musicGroup.name);
@@ -63,81 +40,81 @@ namespace Skyless.Tests
             Assert.True(atmosphereGroup.audioMixer.GetFloat("EnvironmentVolume", out var environmentDb));
             Assert.Equal(0.5f, Skyless.Assets.Code.Skyless.Audio.Helpers.AudioHelper.DecibelToLinear(environmentDb), 3);
             Assert.Same(musicGroup.audioMixer, atmosphereGroup.audioMixer);
-            Assert.Contains("\"MusicVol\": 0.2", File.ReadAllText(Path.Combine(_dataPath, "PlayerPrefs.json")));
+            Assert.Contains("\"MusicVol\": 0.2", File.ReadAllText(Path.Combine(Data, "PlayerPrefs.json")));
             Assert.True(TitleButton("选项").IsInteractable());
-            Assert.DoesNotContain("Exception", _output.ToString());
         }
 
         [Fact]
         public void GraphicsPreferencesChosenInTheOptionsMenuAreBackAfterARestart()
         {
-            var host = _host = new GameHost(_output, _dataPath);
-            host.Start();
-            host.Execute("wait 2");
-            host.Execute("click 选项");
-            host.Execute("click 图像");
-            host.Execute("set DropdownField(Clone)/Dropdown Low");
-            host.Execute("set DropdownField(Clone)/Dropdown#2 1600x900");
-            host.Stop();
+            Host.Start();
+            Run("wait 2", "click 选项", "click 图像", "set DropdownField(Clone)/Dropdown Low", "set DropdownField(Clone)/Dropdown#2 1600x900");
+            Quit();
             // the engine keeps them in its player preferences, which outlive the program
-            Assert.Contains("\"UnityGraphicsQuality\": 1", File.ReadAllText(Path.Combine(_dataPath, "PlayerPrefs.json")));
+            Assert.Contains("\"UnityGraphicsQuality\": 1", File.ReadAllText(Path.Combine(Data, "PlayerPrefs.json")));
 
-            host = _host = new GameHost(_output, _dataPath);
-            host.Start();
-            host.Execute("wait 2");
-            host.Execute("click 选项");
-            host.Execute("click 图像");
-            _output.GetStringBuilder().Clear();
-            host.Execute("screen");
-            Assert.Contains("[dropdown 1 of Very Low|Low|", _output.ToString());
-            Assert.Contains("[dropdown 1 of 1280x720|1600x900|1920x1080]", _output.ToString());
+            Host.Start();
+            Run("wait 2", "click 选项", "click 图像");
+            var screen = Screen();
+            Assert.Contains("[dropdown 1 of Very Low|Low|", screen);
+            Assert.Contains("[dropdown 1 of 1280x720|1600x900|1920x1080]", screen);
         }
 
         [Fact]
         public void LoadGameLoadsTheCaptainChosenOfTwo()
         {
-            var host = _host = new GameHost(_output, _dataPath);
-            var container = ProjectContext.Instance.Container;
-            container.Resolve<IRepositoryManager>().Initialise();
-            var characters = container.Resolve<ICharacterService>();
+            Get<IRepositoryManager>().Initialise();
+            var characters = Get<ICharacterService>();
             characters.CreateNewSave("Vane", false);
             characters.CreateNewSave("Wren", false);
             characters.SetCurrentCharacter(null);
-            host.Start();
-            host.Execute("wait 2");
-            host.Execute("click 载入游戏");
-            var second = UnityEngine.Object.FindObjectsOfType<SaveGamePresenter>()[1].CaptainsName.text;
-            host.Execute("click 载入#2");
-            host.Execute("wait 3");
+            Host.Start();
+            Run("wait 2", "click 载入游戏");
+            var second = Object.FindObjectsOfType<SaveGamePresenter>()[1].CaptainsName.text;
+            Run("click 载入#2", "wait 3");
 
             Assert.StartsWith(characters.CurrentCharacter.Name, second);
             Assert.True(SceneManager.GetSceneByName("Init Game").isLoaded);
-            Assert.DoesNotContain("Exception", _output.ToString());
         }
 
         [Fact]
         public void LoadGameListsTheSavedCaptainAndDeletingTheLastGreysOutContinueAndLoad()
         {
-            var host = _host = new GameHost(_output, _dataPath);
-            var container = ProjectContext.Instance.Container;
-            container.Resolve<IRepositoryManager>().Initialise();
-            var characters = container.Resolve<ICharacterService>();
+            Get<IRepositoryManager>().Initialise();
+            var characters = Get<ICharacterService>();
             characters.SetCurrentCharacter(characters.CreateCharacter("Vane", false));
             characters.Save(true);
-            host.Start();
-            host.Execute("wait 5");
+            Host.Start();
+            Run("wait 5");
             Assert.True(TitleButton("继续").IsInteractable());
 
-            host.Execute("click 载入游戏");
-            var slot = Assert.Single(UnityEngine.Object.FindObjectsOfType<SaveGamePresenter>());
+            Run("click 载入游戏");
+            var slot = Assert.Single(Object.FindObjectsOfType<SaveGamePresenter>());
             Assert.Equal("Vane(仁慈模式)", slot.CaptainsName.text);
-            host.Execute("click 删除");
-            host.Execute("click 返回游戏");
+            Run("click 删除", "click 返回游戏");
 
             Assert.False(TitleButton("继续").IsInteractable());
             Assert.False(TitleButton("载入游戏").IsInteractable());
-            Assert.Empty(Directory.GetDirectories(Path.Combine(_dataPath, "characterrepository")));
-            Assert.DoesNotContain("Exception", _output.ToString());
+            Assert.Empty(Directory.GetDirectories(Path.Combine(Data, "characterrepository")));
+        }
+
+        /// <summary>The credits roll entry after entry and end on their own, back to the title; UICancel ends them at once.</summary>
+        [Fact]
+        public void TheCreditsRollToTheirEndOrUntilCancelled()
+        {
+            Host.Start();
+            Run("wait 2", "click 示例汉化组", "wait 2");
+            var screen = Screen();
+            Assert.Contains("CreditEntry(Clone)/TitleText: text \"Made to run outside the engine\"", screen);
+            Assert.Contains("CreditEntry(Clone)/NameText: text \"Engine, text, input, tweening and store stand-ins\"", screen);
+            Assert.DoesNotContain("text \"新游戏\"", screen);
+            Run("wait 40");
+            Assert.Contains("text \"新游戏\"", Screen());
+
+            Run("click 示例汉化组", "press UICancel");
+            screen = Screen();
+            Assert.DoesNotContain("Credits-panel(Clone)", screen);
+            Assert.Contains("text \"新游戏\"", screen);
         }
     }
 }

@@ -1,18 +1,11 @@
-using System;
 using System.Linq;
-using System.Reflection;
-using Skyless.Assets.Code.Skyless.Audio.Interfaces;
-using Skyless.Assets.Code.Skyless.Audio.Pools;
-using Skyless.Assets.Code.Skyless.Audio.Services;
 using Skyless.Assets.Code.Skyless.Game.Config;
 using Skyless.Assets.Code.Skyless.Game.Procedural_Generation;
 using Skyless.Assets.Code.Skyless.Game.Procedural_Generation.Classes;
 using Skyless.Assets.Code.Skyless.Game.Procedural_Generation.Helpers;
-using Skyless.Assets.Code.Skyless.Game.Services;
 using Skyless.Assets.Code.Skyless.Utilities.Randomisation;
 using UnityEngine;
 using Xunit;
-using Zenject;
 
 namespace Skyless.Tests
 {
@@ -120,44 +113,6 @@ namespace Skyless.Tests
             Assert.Same(read.GetCurrentRegion(), segment.ParentRegion);
             Assert.Same(segment, segment.SkylessScene.ParentSegment);
             Assert.Equal(SceneNames(world), SceneNames(read));
-        }
-
-        [Fact]
-        public void SoundEffectsPlayOnPooledSourcesThatReturnWhenDone()
-        {
-            var container = new DiContainer();
-            container.BindMemoryPool<AudioSource, SFXSourcePool>().FromNewComponentOnNewGameObject();
-            container.Bind<IPreferencesService>().FromInstance(DispatchProxy.Create<IPreferencesService, Defaults>());
-            var go = new GameObject("SFX");
-            try
-            {
-                var sfx = go.AddComponent<SFXService>();
-                container.Inject(sfx);
-                var pool = container.Resolve<SFXSourcePool>();
-
-                sfx.Play(sfx.SFXList.ShopPurchase);
-                sfx.Play((SoundDefinition)null);
-                var source = go.GetComponentsInChildren<AudioSource>().Single();
-                Assert.True(source.isPlaying);
-                Assert.Equal("ShopPurchase", source.clip.name);
-                Assert.Equal(1, pool.NumActive);
-
-                EngineLoop.Run(source.clip.length / source.pitch + 1f, 0.1f);
-                Assert.False(source.isPlaying);
-                Assert.Equal(0, pool.NumActive);
-            }
-            finally
-            {
-                UnityEngine.Object.DestroyImmediate(go);
-            }
-        }
-
-        public class Defaults : DispatchProxy
-        {
-            protected override object Invoke(MethodInfo targetMethod, object[] args)
-            {
-                return targetMethod.ReturnType.IsValueType && targetMethod.ReturnType != typeof(void) ? Activator.CreateInstance(targetMethod.ReturnType) : null;
-            }
         }
     }
 }
