@@ -1,9 +1,7 @@
-// Stand-in for Candlelight HyperText (Candlelight.UI): a UI text whose <a name="..."> links can be clicked; nothing is drawn.
-using System;
+// Stand-in for Candlelight HyperText (Candlelight.UI): a UI text with <a name="..."> links; nothing is drawn.
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
 using UnityEngine;
-using UnityEngine.Events;
 using UnityEngine.UI;
 
 namespace Candlelight.UI
@@ -14,7 +12,7 @@ namespace Candlelight.UI
         public int FontSize = 14;
     }
 
-    /// <summary>Nothing is drawn, so a pointer cannot hit a link: the host clicks one by name with <see cref="ClickLink"/>.</summary>
+    /// <summary>Nothing is drawn: the host's screen lists the text's links by name.</summary>
     public class HyperText : Text
     {
         /// <summary>A link in the text: its name (the a tag's name attribute) and its visible text.</summary>
@@ -27,14 +25,8 @@ namespace Candlelight.UI
             public override string ToString() { return Name + " (\"" + Text + "\")"; }
         }
 
-        [Serializable] public class HyperlinkEvent : UnityEvent<HyperText, LinkInfo> { }
-
         static readonly Regex LinkTag = new Regex("<a\\s+name\\s*=\\s*\"(?<name>[^\"]*)\"[^>]*>(?<text>.*?)</a>", RegexOptions.Singleline);
         static readonly Regex AnyTag = new Regex("<[^>]*>");
-
-        HyperlinkEvent clicked = new HyperlinkEvent();
-
-        public HyperlinkEvent ClickedLink => clicked;
 
         /// <summary>The text with its markup tags removed, as it would read on screen.</summary>
         public string PlainText => AnyTag.Replace(m_Text, "");
@@ -47,23 +39,6 @@ namespace Candlelight.UI
             return result;
         }
 
-        /// <summary>Clicks the link with that name (or visible text): fires ClickedLink; false if there is none.</summary>
-        public bool ClickLink(string nameOrText)
-        {
-            if (!IsActive()) return false;
-            foreach (var link in GetLinks())
-            {
-                if (link.Name != nameOrText && link.Text != nameOrText) continue;
-                clicked.Invoke(this, link);
-                return true;
-            }
-            return false;
-        }
-
-        public override float preferredWidth
-        {
-            get { float w = 0; foreach (var line in PlainText.Split('\n')) w = Mathf.Max(w, line.Length * fontSize * 0.5f); return w; }
-        }
         public override string ToString() { return name + " (HyperText: \"" + m_Text + "\")"; }
     }
 }

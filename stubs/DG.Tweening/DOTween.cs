@@ -48,24 +48,6 @@ namespace DG.Tweening
 
         public static Sequence Sequence() { return new Sequence(); }
 
-        /// <summary>Kills every tween whose target is <paramref name="targetOrId"/>; returns how many.</summary>
-        public static int Kill(object targetOrId, bool complete = false)
-        {
-            int n = 0;
-            foreach (var t in tweens.ToArray())
-                if (t.active && t.parent == null && Equals(t.target, targetOrId)) { t.DoKill(complete); n++; }
-            return n;
-        }
-
-        public static int KillAll(bool complete = false)
-        {
-            int n = 0;
-            foreach (var t in tweens.ToArray())
-                if (t.active && t.parent == null) { t.DoKill(complete); n++; }
-            tweens.Clear();
-            return n;
-        }
-
         internal static Color LerpColor(Color a, Color b, float t)
         {
             return new Color(a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t, a.a + (b.a - a.a) * t);

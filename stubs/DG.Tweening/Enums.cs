@@ -3,8 +3,6 @@ namespace DG.Tweening
 {
     public enum Ease { Unset, Linear, InSine, OutSine, InOutSine, InQuad, OutQuad, InOutQuad, InCubic, OutCubic, InOutCubic }
 
-    public enum LoopType { Restart, Yoyo, Incremental }
-
     public enum UpdateType { Normal, Late, Fixed }
 
     public delegate T DOGetter<out T>();

@@ -6,21 +6,16 @@ namespace DG.Tweening
 {
     public abstract class Tween
     {
-        internal float delay;
-        internal int loops = 1;
-        internal LoopType loopType;
         internal Ease ease;
         internal bool independentUpdate;
-        internal bool autoKill = true;
         internal object target;
-        internal TweenCallback onStart, onUpdate, onComplete, onKill;
+        internal TweenCallback onComplete;
         internal Sequence parent;
 
         internal bool active = true;
         internal bool playing = true;
         internal bool started;
         internal bool complete;
-        internal float delayElapsed;
         internal float elapsed;
         internal float nestedPosition = -1f;
         readonly int createdFrame;
@@ -32,15 +27,10 @@ namespace DG.Tweening
             DOTween.Add(this);
         }
 
-        /// <summary>Length of one loop, without the delay.</summary>
         internal abstract float Duration { get; }
         internal abstract void Startup();
-        /// <summary>Shows the state at <paramref name="eased"/> (0..1) of loop number <paramref name="loop"/>.</summary>
-        internal abstract void Render(int loop, float eased);
-
-        bool Infinite => loops < 0 && parent == null;
-        int LoopCount => loops < 0 ? 1 : Math.Max(1, loops);
-        internal float FullDuration => delay + Duration * LoopCount;
+        /// <summary>Shows the state at <paramref name="eased"/> (0..1).</summary>
+        internal abstract void Render(float eased);
 
         /// <summary>One frame of a tween that is not nested in a sequence.</summary>
         internal void Tick(float dt)
@@ -48,68 +38,47 @@ namespace DG.Tweening
             if (!active || !playing || complete || parent != null) return;
             if (EngineLoop.FrameCount == createdFrame) return;
             if (target is UnityEngine.Object o && o == null) { MarkKilled(); return; }
-            if (delayElapsed < delay)
-            {
-                delayElapsed += dt;
-                if (delayElapsed < delay) return;
-                dt = delayElapsed - delay;
-                delayElapsed = delay;
-            }
             Goto(elapsed + dt);
         }
 
-        /// <summary>Positions a nested tween at <paramref name="t"/> seconds of its parent's timeline, delay included.</summary>
+        /// <summary>Positions a nested tween at <paramref name="t"/> seconds of its parent's timeline.</summary>
         internal void GotoNested(float t)
         {
-            t = Mathf.Clamp(t, 0f, FullDuration);
+            t = Mathf.Clamp(t, 0f, Duration);
             if (t == nestedPosition) return;
             nestedPosition = t;
-            if (t < delay && !started) return;
-            delayElapsed = Math.Min(t, delay);
-            Goto(t - delay);
+            Goto(t);
         }
 
         internal void Goto(float t)
         {
             if (!active) return;
-            if (!started) { started = true; Startup(); onStart?.Invoke(); }
+            if (!started) { started = true; Startup(); }
             float d = Duration;
-            float total = Infinite ? float.PositiveInfinity : d * LoopCount;
-            elapsed = Math.Max(0f, Math.Min(t, total));
-            bool ended = elapsed >= total;
-            int loop;
-            float frac;
-            if (ended) { loop = LoopCount - 1; frac = 1f; }
-            else if (d <= 0f) { loop = 0; frac = 1f; }
-            else
-            {
-                loop = (int)(elapsed / d);
-                frac = (elapsed - loop * d) / d;
-            }
-            if (loopType == LoopType.Yoyo && loop % 2 == 1) frac = 1f - frac;
+            elapsed = Math.Max(0f, Math.Min(t, d));
+            bool ended = elapsed >= d;
+            float frac = ended ? 1f : elapsed / d;
             float eased = frac >= 1f ? 1f : frac <= 0f ? 0f : Easing.Evaluate(ease, frac);
-            try { Render(loop, eased); }
+            try { Render(eased); }
             catch (Exception e)
             {
                 Debug.LogWarning("DOTween: tween target failed and the tween was killed: " + e.Message);
                 MarkKilled();
                 return;
             }
-            onUpdate?.Invoke();
             bool wasComplete = complete;
             complete = ended;
             if (ended && !wasComplete)
             {
                 onComplete?.Invoke();
-                if (autoKill && parent == null) MarkKilled();
+                if (parent == null) MarkKilled();
             }
         }
 
         internal void DoComplete()
         {
-            if (!active || Infinite || parent != null) return;
-            delayElapsed = delay;
-            Goto(Duration * LoopCount);
+            if (!active || parent != null) return;
+            Goto(Duration);
         }
 
         internal void DoKill(bool completeFirst)
@@ -123,7 +92,6 @@ namespace DG.Tweening
         {
             if (!active) return;
             active = false;
-            onKill?.Invoke();
         }
     }
 
@@ -154,9 +122,8 @@ namespace DG.Tweening
         internal override float Duration => duration;
         internal override void Startup() { startValue = getter(); }
 
-        internal override void Render(int loop, float eased)
+        internal override void Render(float eased)
         {
-            if (loopType == LoopType.Incremental) { setter(lerp(startValue, endValue, loop + eased)); return; }
             setter(eased >= 1f ? endValue : eased <= 0f ? startValue : lerp(startValue, endValue, eased));
         }
     }

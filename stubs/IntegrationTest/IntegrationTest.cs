@@ -16,18 +16,10 @@ public static class IntegrationTest
 
     static readonly List<Result> results = new List<Result>();
 
-    public static IReadOnlyList<Result> Results => results;
     public static int PassCount { get; private set; }
-    public static int FailCount { get; private set; }
 
     public static void Pass() { Pass(null); }
     public static void Pass(GameObject go) { Record(Outcome.Passed, go, null); PassCount++; }
-    public static void Fail() { Fail(null, null); }
-    public static void Fail(GameObject go) { Fail(go, null); }
-    public static void Fail(GameObject go, string reason) { Record(Outcome.Failed, go, reason); FailCount++; }
-
-    /// <summary>Stand-in only: forgets every recorded outcome.</summary>
-    public static void Reset() { results.Clear(); PassCount = 0; FailCount = 0; }
 
     static void Record(Outcome outcome, GameObject go, string reason)
     {

@@ -20,8 +20,6 @@ namespace Rewired
         public string hardwareName { get; }
         public string hardwareIdentifier { get; }
         public abstract ControllerType type { get; }
-        public bool isConnected { get; internal set; } = true;
-        public bool enabled { get; set; } = true;
         public override string ToString() { return name; }
     }
 
@@ -64,8 +62,6 @@ namespace Rewired
         public IEnumerable<ActionElementMap> AllMaps => elements.ToList();
         public IEnumerable<ActionElementMap> ButtonMaps => elements.Where(e => e.elementType == ControllerElementType.Button).ToList();
         public IEnumerable<ActionElementMap> AxisMaps => elements.Where(e => e.elementType == ControllerElementType.Axis).ToList();
-        public int elementMapCount => elements.Count;
-        public bool ContainsAction(int actionId) { return elements.Any(e => e.actionId == actionId); }
 
         internal void Add(ActionElementMap element) { element.controllerMap = this; elements.Add(element); }
 
@@ -107,16 +103,13 @@ namespace Rewired
             this.axisContribution = axisContribution;
         }
 
-        public int id => elementIndex;
         public int actionId { get; }
         public ControllerElementType elementType { get; }
         public int elementIndex { get; }
-        public int elementIdentifierId => elementIndex;
         public string elementIdentifierName { get; }
         public Pole axisContribution { get; }
         public bool enabled { get; set; } = true;
         public ControllerMap controllerMap { get; internal set; }
-        public string actionDescriptiveName => ReInput.mapping.GetAction(actionId)?.descriptiveName;
 
         internal ActionElementMap Copy()
         {
@@ -132,13 +125,11 @@ namespace Rewired
         {
             this.id = id;
             this.name = name;
-            descriptiveName = name;
             this.type = type;
         }
 
         public int id { get; }
         public string name { get; }
-        public string descriptiveName { get; internal set; }
         public InputActionType type { get; }
         public override string ToString() { return name; }
     }
@@ -148,29 +139,11 @@ namespace Rewired
     {
         readonly Dictionary<(int, ControllerType, int), List<ControllerMap>> saved = new Dictionary<(int, ControllerType, int), List<ControllerMap>>();
 
-        public void SaveControllerData(int playerId, ControllerType controllerType, int controllerId)
-        {
-            var player = ReInput.players.GetPlayer(playerId);
-            if (player == null) return;
-            saved[(playerId, controllerType, controllerId)] = player.controllers.maps.GetMaps(controllerType, controllerId).Select(m => m.CopyFor(controllerId)).ToList();
-        }
-
         public void LoadControllerData(int playerId, ControllerType controllerType, int controllerId)
         {
             var player = ReInput.players.GetPlayer(playerId);
             if (player == null || !saved.TryGetValue((playerId, controllerType, controllerId), out var maps)) return;
             player.controllers.maps.SetMaps(controllerType, controllerId, maps);
-        }
-
-        public void Save()
-        {
-            foreach (var p in ReInput.players.Players)
-                foreach (var c in p.controllers.Controllers.ToList()) SaveControllerData(p.id, c.type, c.id);
-        }
-
-        public void Load()
-        {
-            foreach (var key in saved.Keys.ToList()) LoadControllerData(key.Item1, key.Item2, key.Item3);
         }
     }
 }

@@ -26,14 +26,6 @@ namespace Rewired
         }
 
         public Player player => ReInput.players.GetPlayer(playerId);
-        public string actionName => ReInput.mapping.GetAction(actionId)?.name;
-        public string actionDescriptiveName => ReInput.mapping.GetAction(actionId)?.descriptiveName;
         public float GetAxis() { return player.GetAxis(actionId); }
-        public float GetAxisRaw() { return player.GetAxisRaw(actionId); }
-        public float GetAxisPrev() { return player.GetAxisPrev(actionId); }
-        public bool GetButton() { return player.GetButton(actionId); }
-        public bool GetButtonDown() { return player.GetButtonDown(actionId); }
-        public bool GetButtonUp() { return player.GetButtonUp(actionId); }
-        public bool GetNegativeButton() { return player.GetNegativeButton(actionId); }
     }
 }

@@ -38,7 +38,6 @@ namespace Rewired
         public int id { get; }
         public string name { get; }
         public string descriptiveName { get; set; }
-        public bool isPlaying { get; set; } = true;
         public ControllerHelper controllers { get; }
 
         ActionState State(int actionId)
@@ -56,27 +55,14 @@ namespace Rewired
 
         public float GetAxis(int actionId) { return State(actionId).Value; }
         public float GetAxis(string actionName) { return GetAxis(Id(actionName)); }
-        public float GetAxisRaw(int actionId) { return GetAxis(actionId); }
-        public float GetAxisRaw(string actionName) { return GetAxis(actionName); }
-        public float GetAxisPrev(int actionId) { return State(actionId).Prev; }
-        public float GetAxisPrev(string actionName) { return GetAxisPrev(Id(actionName)); }
-        public UnityEngine.Vector2 GetAxis2D(int xAxisActionId, int yAxisActionId) { return new UnityEngine.Vector2(GetAxis(xAxisActionId), GetAxis(yAxisActionId)); }
-        public UnityEngine.Vector2 GetAxis2D(string xAxisActionName, string yAxisActionName) { return GetAxis2D(Id(xAxisActionName), Id(yAxisActionName)); }
 
         public bool GetButton(int actionId) { return GetAxis(actionId) > 0f; }
-        public bool GetButton(string actionName) { return GetButton(Id(actionName)); }
         public bool GetButtonDown(int actionId) { return GetButton(actionId) && !(State(actionId).Prev > 0f); }
         public bool GetButtonDown(string actionName) { return GetButtonDown(Id(actionName)); }
         public bool GetButtonUp(int actionId) { return !GetButton(actionId) && State(actionId).Prev > 0f; }
-        public bool GetButtonUp(string actionName) { return GetButtonUp(Id(actionName)); }
         public bool GetNegativeButton(int actionId) { return GetAxis(actionId) < 0f; }
-        public bool GetNegativeButton(string actionName) { return GetNegativeButton(Id(actionName)); }
         public bool GetNegativeButtonDown(int actionId) { return GetNegativeButton(actionId) && !(State(actionId).Prev < 0f); }
         public bool GetNegativeButtonDown(string actionName) { return GetNegativeButtonDown(Id(actionName)); }
-        public bool GetNegativeButtonUp(int actionId) { return !GetNegativeButton(actionId) && State(actionId).Prev < 0f; }
-        public bool GetNegativeButtonUp(string actionName) { return GetNegativeButtonUp(Id(actionName)); }
-        public bool GetAnyButton() { return states.Values.Any(s => s.Value > 0f); }
-        public bool GetAnyButtonDown() { return states.Keys.ToList().Any(GetButtonDown); }
 
         public void AddInputEventDelegate(Action<InputActionEventData> callback, UpdateLoopType updateLoop, InputActionEventType eventType)
         {
@@ -87,14 +73,6 @@ namespace Rewired
         {
             listeners.Add(new Listener { Callback = callback, UpdateLoop = updateLoop, EventType = eventType, ActionId = actionId });
         }
-
-        public void AddInputEventDelegate(Action<InputActionEventData> callback, UpdateLoopType updateLoop, InputActionEventType eventType, string actionName)
-        {
-            AddInputEventDelegate(callback, updateLoop, eventType, Id(actionName));
-        }
-
-        public void RemoveInputEventDelegate(Action<InputActionEventData> callback) { listeners.RemoveAll(l => l.Callback == callback); }
-        public void ClearInputEventDelegates() { listeners.Clear(); }
 
         internal void Tap(int actionId) { State(actionId).Tapped = true; }
         internal void Hold(int actionId, float value) { State(actionId).Held = value; }

@@ -22,9 +22,6 @@ namespace Rewired
             public bool hasKeyboard { get; set; }
             public bool hasMouse { get; set; }
             public IList<Joystick> Joysticks => joysticks.AsReadOnly();
-            public int joystickCount => joysticks.Count;
-            public Keyboard Keyboard => hasKeyboard ? ReInput.controllers.Keyboard : null;
-            public Mouse Mouse => hasMouse ? ReInput.controllers.Mouse : null;
             public MapHelper maps { get; }
 
             public IEnumerable<Controller> Controllers
@@ -58,11 +55,6 @@ namespace Rewired
                 maps.LoadDefaultMaps(controller);
             }
 
-            public void RemoveController(ControllerType controllerType, int controllerId)
-            {
-                RemoveController(ReInput.controllers.GetController(controllerType, controllerId));
-            }
-
             public void RemoveController(Controller controller)
             {
                 if (controller == null || !ContainsController(controller.type, controller.id)) return;
@@ -79,8 +71,6 @@ namespace Rewired
             {
                 return Controllers.Any(c => c.type == controllerType && c.id == controllerId);
             }
-
-            internal Player Player => player;
         }
 
         /// <summary>A player's controller maps (kept in memory) and the defaults that LoadDefaultMaps restores.</summary>
@@ -92,12 +82,6 @@ namespace Rewired
 
             internal MapHelper(ControllerHelper owner) { this.owner = owner; }
 
-            public IEnumerable<ControllerMap> GetAllMaps() { return maps.ToList(); }
-            public IEnumerable<ControllerMap> GetAllMaps(ControllerType controllerType) { return maps.Where(m => m.controllerType == controllerType).ToList(); }
-            public IList<ControllerMap> GetMaps(ControllerType controllerType, int controllerId)
-            {
-                return maps.Where(m => m.controllerType == controllerType && m.controllerId == controllerId).ToList();
-            }
             public IList<T> GetMaps<T>(int controllerId) where T : ControllerMap
             {
                 return maps.OfType<T>().Where(m => m.controllerId == controllerId).ToList();
@@ -131,26 +115,9 @@ namespace Rewired
                 return maps.Where(m => m.enabled || !skipDisabledMaps).SelectMany(m => m.AllMaps).Where(e => e.actionId == actionId);
             }
 
-            public IEnumerable<ActionElementMap> ElementMapsWithAction(int actionId, bool skipDisabledMaps) { return ElementMaps(actionId, skipDisabledMaps).ToList(); }
             public IEnumerable<ActionElementMap> ButtonMapsWithAction(int actionId, bool skipDisabledMaps) { return ElementMaps(actionId, skipDisabledMaps).Where(e => e.elementType == ControllerElementType.Button).ToList(); }
             public IEnumerable<ActionElementMap> AxisMapsWithAction(int actionId, bool skipDisabledMaps) { return ElementMaps(actionId, skipDisabledMaps).Where(e => e.elementType == ControllerElementType.Axis).ToList(); }
             public ActionElementMap GetFirstButtonMapWithAction(int actionId, bool skipDisabledMaps) { return ButtonMapsWithAction(actionId, skipDisabledMaps).FirstOrDefault(); }
-            public ActionElementMap GetFirstButtonMapWithAction(string actionName, bool skipDisabledMaps)
-            {
-                var a = ReInput.mapping.GetAction(actionName);
-                return a == null ? null : GetFirstButtonMapWithAction(a.id, skipDisabledMaps);
-            }
-            public ActionElementMap GetFirstAxisMapWithAction(int actionId, bool skipDisabledMaps) { return AxisMapsWithAction(actionId, skipDisabledMaps).FirstOrDefault(); }
-
-            /// <summary>Adds a binding to the default map of a controller type and to the current maps of that type.</summary>
-            internal void AddDefaultElement(ControllerType type, ActionElementMap element)
-            {
-                if (!Defaults.TryGetValue(type, out var template)) Defaults[type] = template = ControllerMap.Create(type, 0);
-                template.Add(element);
-                bool any = false;
-                foreach (var m in maps.Where(m => m.controllerType == type)) { m.Add(element.Copy()); any = true; }
-                if (!any) foreach (var c in owner.Controllers.Where(c => c.type == type).ToList()) LoadDefaultMaps(c);
-            }
         }
     }
 }

@@ -15,7 +15,6 @@ namespace Rewired
             EngineLoop.OnLateUpdate += () => { foreach (var p in players.Players) p.EndFrame(); };
         }
 
-        public static bool isReady => true;
         public static PlayerHelper players { get; } = new PlayerHelper();
         public static ControllerHelper controllers { get; } = new ControllerHelper();
         public static MappingHelper mapping { get; } = new MappingHelper();
@@ -28,10 +27,7 @@ namespace Rewired
             internal PlayerHelper() { Reset(); }
 
             public IList<Player> Players => list.AsReadOnly();
-            public IList<Player> AllPlayers => list.AsReadOnly();
-            public int playerCount => list.Count;
             public Player GetPlayer(int playerId) { return list.FirstOrDefault(p => p.id == playerId); }
-            public Player GetPlayer(string name) { return list.FirstOrDefault(p => p.name == name); }
 
             internal Player Add(int id, string name)
             {
@@ -58,9 +54,7 @@ namespace Rewired
 
             public Keyboard Keyboard { get; } = new Keyboard();
             public Mouse Mouse { get; } = new Mouse();
-            public IList<Joystick> Joysticks => joysticks.AsReadOnly();
             public int joystickCount => joysticks.Count;
-            public int controllerCount => Controllers.Count;
 
             public IList<Controller> Controllers
             {
@@ -76,10 +70,6 @@ namespace Rewired
             {
                 return Controllers.FirstOrDefault(c => c.type == controllerType && c.id == controllerId);
             }
-
-            internal void AddJoystick(Joystick j) { joysticks.Add(j); }
-            internal void RemoveJoystick(Joystick j) { joysticks.Remove(j); j.isConnected = false; }
-            internal void Reset() { joysticks.Clear(); }
         }
 
         public sealed class MappingHelper
@@ -89,7 +79,6 @@ namespace Rewired
             public IList<InputAction> Actions => actions.AsReadOnly();
             public InputAction GetAction(int actionId) { return actions.FirstOrDefault(a => a.id == actionId); }
             public InputAction GetAction(string actionName) { return actions.FirstOrDefault(a => a.name == actionName); }
-            public int GetActionId(string actionName) { return GetAction(actionName)?.id ?? -1; }
 
             internal InputAction Define(int id, string name, InputActionType type)
             {
@@ -98,8 +87,6 @@ namespace Rewired
                 actions.Add(a);
                 return a;
             }
-
-            internal void Reset() { actions.Clear(); }
         }
 
         /// <summary>
@@ -115,45 +102,8 @@ namespace Rewired
                 return mapping.Define(id, name, type);
             }
 
-            public static Player AddPlayer(int id, string name) { return players.Add(id, name); }
-
             public static void Press(int player, string action) { PlayerOf(player).Tap(ActionId(action)); }
-            public static void Press(int player, int actionId) { PlayerOf(player).Tap(actionId); }
             public static void SetAxis(int player, string action, float value) { PlayerOf(player).Hold(ActionId(action), value); }
-            public static void SetAxis(int player, int actionId, float value) { PlayerOf(player).Hold(actionId, value); }
-
-            public static Joystick AddJoystick(int id, string name, string hardwareIdentifier)
-            {
-                if (controllers.GetController(ControllerType.Joystick, id) != null) throw new ArgumentException("Rewired: joystick " + id + " exists.");
-                var j = new Joystick(id, name, hardwareIdentifier);
-                controllers.AddJoystick(j);
-                return j;
-            }
-
-            public static void RemoveJoystick(int id)
-            {
-                if (!(controllers.GetController(ControllerType.Joystick, id) is Joystick j)) return;
-                foreach (var p in players.Players) p.controllers.RemoveController(j);
-                controllers.RemoveJoystick(j);
-            }
-
-            /// <summary>Binds a controller element to an action in a player's default map for that controller type.</summary>
-            public static ActionElementMap Bind(int player, ControllerType controllerType, ControllerElementType elementType,
-                int elementIndex, string elementName, string action, Pole axisContribution = Pole.Positive)
-            {
-                var element = new ActionElementMap(ActionId(action), elementType, elementIndex, elementName, axisContribution);
-                PlayerOf(player).controllers.maps.AddDefaultElement(controllerType, element);
-                return element;
-            }
-
-            /// <summary>Forgets every action, player (player 0 comes back with keyboard and mouse), joystick and binding.</summary>
-            public static void Reset()
-            {
-                mapping.Reset();
-                controllers.Reset();
-                players.Reset();
-                userDataStore = new UserDataStore();
-            }
 
             static Player PlayerOf(int id)
             {

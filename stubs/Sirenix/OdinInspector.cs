@@ -101,7 +101,6 @@ namespace Sirenix.OdinInspector
     public class ValueDropdownList<T> : List<ValueDropdownItem<T>>
     {
         public void Add(string text, T value) { Add(new ValueDropdownItem<T>(text, value)); }
-        public void Add(T value) { Add(new ValueDropdownItem<T>(Convert.ToString(value), value)); }
     }
 
     /// <summary>A MonoBehaviour that Odin serializes; outside the editor a plain MonoBehaviour.</summary>

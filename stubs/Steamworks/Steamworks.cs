@@ -9,13 +9,9 @@ namespace Steamworks
     {
         public uint m_AppId;
         public AppId_t(uint value) { m_AppId = value; }
-        public static explicit operator AppId_t(uint value) { return new AppId_t(value); }
-        public static explicit operator uint(AppId_t that) { return that.m_AppId; }
         public bool Equals(AppId_t other) { return m_AppId == other.m_AppId; }
         public override bool Equals(object obj) { return obj is AppId_t other && Equals(other); }
         public override int GetHashCode() { return m_AppId.GetHashCode(); }
-        public static bool operator ==(AppId_t a, AppId_t b) { return a.m_AppId == b.m_AppId; }
-        public static bool operator !=(AppId_t a, AppId_t b) { return a.m_AppId != b.m_AppId; }
         public override string ToString() { return m_AppId.ToString(); }
     }
 
@@ -23,10 +19,6 @@ namespace Steamworks
     {
         /// <summary>There is no Steam client: initialising fails.</summary>
         public static bool Init() { return false; }
-        public static bool IsSteamRunning() { return false; }
-        public static bool RestartAppIfNecessary(AppId_t unOwnAppID) { return false; }
-        public static void RunCallbacks() { }
-        public static void Shutdown() { }
     }
 
     public static class SteamApps
@@ -34,7 +26,6 @@ namespace Steamworks
         static readonly HashSet<AppId_t> granted = new HashSet<AppId_t>();
 
         public static bool BIsDlcInstalled(AppId_t appID) { return granted.Contains(appID); }
-        public static bool BIsSubscribedApp(AppId_t appID) { return granted.Contains(appID); }
 
         /// <summary>Stand-in only: makes a test's DLC count as installed.</summary>
         public static void GrantDlcForTest(AppId_t appID) { granted.Add(appID); }

@@ -17,7 +17,6 @@ namespace UniRx
 
         public int Count => inner.Count;
         public bool IsReadOnly => false;
-        public bool IsDisposed => inner.IsDisposed;
         public void Add(IDisposable item) { inner.Add(item); }
         public bool Remove(IDisposable item) { return inner.Remove(item); }
         public void Clear() { inner.Clear(); }
@@ -30,17 +29,7 @@ namespace UniRx
 
     public static class Disposable
     {
-        public static readonly IDisposable Empty = Rx.Disposable.Empty;
         public static IDisposable Create(Action disposeAction) { return Rx.Disposable.Create(disposeAction); }
-    }
-
-    public sealed class SerialDisposable : IDisposable
-    {
-        readonly Rx.SerialDisposable inner = new Rx.SerialDisposable();
-        public bool IsDisposed => inner.IsDisposed;
-        /// <summary>Setting a new one disposes the previous one.</summary>
-        public IDisposable Disposable { get => inner.Disposable; set => inner.Disposable = value; }
-        public void Dispose() { inner.Dispose(); }
     }
 
     public static class DisposableExtensions

@@ -11,8 +11,6 @@ namespace UniRx
     {
         /// <summary>Runs work on the frame loop after game time (Time.time) has passed.</summary>
         public static IScheduler MainThread => FrameLoop.Scaled;
-        /// <summary>Same, but on Time.unscaledTime.</summary>
-        public static IScheduler MainThreadIgnoreTimeScale => FrameLoop.Unscaled;
     }
 
     /// <summary>A scheduler whose clock is one of the engine's times; due work runs when the frame loop reaches it.</summary>
@@ -130,7 +128,6 @@ namespace UniRx
 
         /// <summary>Calls <paramref name="onFrame"/> each frame (after Update) until the result is disposed.</summary>
         internal static IDisposable EveryUpdate(Action onFrame) { return Add(updates, onFrame); }
-        internal static IDisposable EveryLateUpdate(Action onFrame) { return Add(lateUpdates, onFrame); }
 
         static IDisposable Add(List<Action> handlers, Action onFrame)
         {

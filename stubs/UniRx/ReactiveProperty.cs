@@ -7,13 +7,10 @@ namespace UniRx
 {
     public interface IReadOnlyReactiveProperty<T> : IObservable<T>
     {
-        T Value { get; }
-        bool HasValue { get; }
     }
 
     public interface IReactiveProperty<T> : IReadOnlyReactiveProperty<T>
     {
-        new T Value { get; set; }
     }
 
     [Serializable]
@@ -35,8 +32,6 @@ namespace UniRx
                 SetValueAndForceNotify(value);
             }
         }
-
-        public bool HasValue => true;
 
         public void SetValueAndForceNotify(T value)
         {

@@ -8,7 +8,6 @@ namespace UniRx
     {
         readonly RxSubject.Subject<T> inner = new RxSubject.Subject<T>();
 
-        public bool HasObservers => inner.HasObservers;
         public void OnNext(T value) { inner.OnNext(value); }
         public void OnError(Exception error) { inner.OnError(error); }
         public void OnCompleted() { inner.OnCompleted(); }

@@ -25,11 +25,10 @@ namespace UniRx.Triggers
         protected abstract void RaiseOnCompletedOnDestroy();
     }
 
-    /// <summary>Disposes what was added to it (AddTo) and notifies when its GameObject is destroyed.</summary>
+    /// <summary>Disposes what was added to it (AddTo) when its GameObject is destroyed.</summary>
     public class ObservableDestroyTrigger : MonoBehaviour
     {
         bool awoken, calledDestroy;
-        Subject<Unit> onDestroy;
         CompositeDisposable disposeOnDestroy;
         IDisposable watch;
 
@@ -43,7 +42,6 @@ namespace UniRx.Triggers
             calledDestroy = true;
             watch?.Dispose();
             disposeOnDestroy?.Dispose();
-            if (onDestroy != null) { onDestroy.OnNext(Unit.Default); onDestroy.OnCompleted(); }
         }
 
         /// <summary>An object that never became active gets no OnDestroy, so until it wakes, watch it each frame.</summary>
@@ -59,51 +57,6 @@ namespace UniRx.Triggers
             if (calledDestroy) { disposable.Dispose(); return; }
             (disposeOnDestroy ?? (disposeOnDestroy = new CompositeDisposable())).Add(disposable);
             WatchUntilAwake();
-        }
-
-        public IObservable<Unit> OnDestroyAsObservable()
-        {
-            if (this == null || calledDestroy) return Observable.ReturnUnit();
-            WatchUntilAwake();
-            return onDestroy ?? (onDestroy = new Subject<Unit>());
-        }
-    }
-
-    public class ObservableUpdateTrigger : ObservableTriggerBase
-    {
-        Subject<Unit> update;
-
-        void Update() { update?.OnNext(Unit.Default); }
-
-        public IObservable<Unit> UpdateAsObservable() { return update ?? (update = new Subject<Unit>()); }
-
-        protected override void RaiseOnCompletedOnDestroy() { update?.OnCompleted(); }
-    }
-
-    public static class ObservableTriggerExtensions
-    {
-        public static IObservable<Unit> OnDestroyAsObservable(this GameObject gameObject)
-        {
-            if (gameObject == null) return Observable.ReturnUnit();
-            return GetOrAdd<ObservableDestroyTrigger>(gameObject).OnDestroyAsObservable();
-        }
-
-        public static IObservable<Unit> OnDestroyAsObservable(this Component component)
-        {
-            if (component == null) return Observable.ReturnUnit();
-            return component.gameObject.OnDestroyAsObservable();
-        }
-
-        public static IObservable<Unit> UpdateAsObservable(this Component component)
-        {
-            if (component == null) return Observable.Empty<Unit>();
-            return GetOrAdd<ObservableUpdateTrigger>(component.gameObject).UpdateAsObservable();
-        }
-
-        static T GetOrAdd<T>(GameObject gameObject) where T : Component
-        {
-            var c = gameObject.GetComponent<T>();
-            return c != null ? c : gameObject.AddComponent<T>();
         }
     }
 }

@@ -12,7 +12,5 @@ namespace UniRx
         public override bool Equals(object obj) { return obj is Unit; }
         public override int GetHashCode() { return 0; }
         public override string ToString() { return "()"; }
-        public static bool operator ==(Unit a, Unit b) { return true; }
-        public static bool operator !=(Unit a, Unit b) { return false; }
     }
 }

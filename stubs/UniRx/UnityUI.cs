@@ -17,16 +17,6 @@ namespace UniRx
                 return Disposable.Create(() => unityEvent.RemoveListener(call));
             });
         }
-
-        public static IObservable<T> AsObservable<T>(this UnityEvent<T> unityEvent)
-        {
-            return Rx.Create<T>(o =>
-            {
-                UnityAction<T> call = o.OnNext;
-                unityEvent.AddListener(call);
-                return Disposable.Create(() => unityEvent.RemoveListener(call));
-            });
-        }
     }
 
     public static class UnityUIComponentExtensions

@@ -11,7 +11,6 @@ namespace UnityEngine.EventSystems
         protected virtual void OnDisable() { }
         protected virtual void OnDestroy() { }
         public virtual bool IsActive() { return isActiveAndEnabled; }
-        public bool IsDestroyed() { return this == null; }
 
         /// <summary>A copy made by Instantiate gets its own events: listeners added in code are not copied, as in Unity.</summary>
         internal override void ResetForClone()
@@ -54,10 +53,7 @@ namespace UnityEngine.EventSystems
 
         public GameObject firstSelectedGameObject { get; set; }
         public bool sendNavigationEvents { get; set; } = true;
-        public bool alreadySelecting => selecting;
         public BaseInputModule currentInputModule { get; private set; }
-        /// <summary>The object the host's pointer is over (set by UIStandIn's pointer enter/exit).</summary>
-        internal GameObject PointerOver;
 
         public GameObject currentSelectedGameObject => selected != null ? selected : null;
         public GameObject lastSelectedGameObject { get; private set; }
@@ -90,9 +86,6 @@ namespace UnityEngine.EventSystems
             }
             finally { selecting = false; }
         }
-
-        public bool IsPointerOverGameObject() { return PointerOver != null && PointerOver.activeInHierarchy; }
-        public bool IsPointerOverGameObject(int pointerId) { return IsPointerOverGameObject(); }
 
         public override string ToString() { return "EventSystem (selected: " + (currentSelectedGameObject != null ? currentSelectedGameObject.name : "none") + ")"; }
     }

@@ -1,5 +1,4 @@
 // Stand-in for the Unity engine (UnityEngine.EventSystems): the event handler interfaces and event data.
-using System.Collections.Generic;
 
 namespace UnityEngine.EventSystems
 {
@@ -9,13 +8,6 @@ namespace UnityEngine.EventSystems
     public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
     public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
     public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
-    public interface IInitializePotentialDragHandler : IEventSystemHandler { void OnInitializePotentialDrag(PointerEventData eventData); }
-    public interface IBeginDragHandler : IEventSystemHandler { void OnBeginDrag(PointerEventData eventData); }
-    public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
-    public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
-    public interface IDropHandler : IEventSystemHandler { void OnDrop(PointerEventData eventData); }
-    public interface IScrollHandler : IEventSystemHandler { void OnScroll(PointerEventData eventData); }
-    public interface IUpdateSelectedHandler : IEventSystemHandler { void OnUpdateSelected(BaseEventData eventData); }
     public interface ISelectHandler : IEventSystemHandler { void OnSelect(BaseEventData eventData); }
     public interface IDeselectHandler : IEventSystemHandler { void OnDeselect(BaseEventData eventData); }
     public interface IMoveHandler : IEventSystemHandler { void OnMove(AxisEventData eventData); }
@@ -27,8 +19,6 @@ namespace UnityEngine.EventSystems
     public abstract class AbstractEventData
     {
         protected bool m_Used;
-        public virtual bool used => m_Used;
-        public virtual void Reset() { m_Used = false; }
         public virtual void Use() { m_Used = true; }
     }
 
@@ -36,7 +26,6 @@ namespace UnityEngine.EventSystems
     {
         readonly EventSystem eventSystem;
         public BaseEventData(EventSystem eventSystem) { this.eventSystem = eventSystem; }
-        public BaseInputModule currentInputModule => eventSystem != null ? eventSystem.currentInputModule : null;
         public GameObject selectedObject
         {
             get => eventSystem != null ? eventSystem.currentSelectedGameObject : null;
@@ -57,18 +46,11 @@ namespace UnityEngine.EventSystems
 
         public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
 
-        public List<GameObject> hovered = new List<GameObject>();
         public GameObject pointerEnter { get; set; }
         public GameObject lastPress { get; private set; }
-        public GameObject pointerDrag { get; set; }
         public bool eligibleForClick { get; set; }
-        public Vector2 position { get; set; }
-        public Vector2 delta { get; set; }
-        public Vector2 pressPosition { get; set; }
         public float clickTime { get; set; }
         public int clickCount { get; set; }
-        public Vector2 scrollDelta { get; set; }
-        public bool dragging { get; set; }
         public InputButton button { get; set; }
 
         GameObject press;
@@ -77,7 +59,5 @@ namespace UnityEngine.EventSystems
             get => press;
             set { if (press == value) return; lastPress = press; press = value; }
         }
-        public bool IsPointerMoving() { return delta.sqrMagnitude > 0f; }
-        public bool IsScrolling() { return scrollDelta.sqrMagnitude > 0f; }
     }
 }

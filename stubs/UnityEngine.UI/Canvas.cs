@@ -1,16 +1,9 @@
 // Stand-in for the Unity engine (UnityEngine, UI module): canvas, canvas group and renderer state, text enums. Nothing is drawn.
 namespace UnityEngine
 {
-    public enum RenderMode { ScreenSpaceOverlay = 0, ScreenSpaceCamera = 1, WorldSpace = 2 }
-    public enum FontStyle { Normal = 0, Bold = 1, Italic = 2, BoldAndItalic = 3 }
-    public enum TextAnchor { UpperLeft = 0, UpperCenter = 1, UpperRight = 2, MiddleLeft = 3, MiddleCenter = 4, MiddleRight = 5, LowerLeft = 6, LowerCenter = 7, LowerRight = 8 }
-
     public sealed class Canvas : Behaviour
     {
-        public RenderMode renderMode { get; set; }
         public float scaleFactor { get; set; } = 1f;
-        public bool overrideSorting { get; set; }
-        public int sortingOrder { get; set; }
         public static event WillRenderCanvases willRenderCanvases;
         public delegate void WillRenderCanvases();
         /// <summary>Layout is not computed, so this only tells the listeners that canvases are about to render.</summary>
@@ -43,11 +36,7 @@ namespace UnityEngine
 
     public sealed class CanvasRenderer : Component
     {
-        Color colorValue = Color.white;
         float alphaValue = 1f;
-        public void SetColor(Color color) { colorValue = color; alphaValue = color.a; }
-        public Color GetColor() { return new Color(colorValue.r, colorValue.g, colorValue.b, alphaValue); }
         public void SetAlpha(float alpha) { alphaValue = alpha; }
-        public float GetAlpha() { return alphaValue; }
     }
 }

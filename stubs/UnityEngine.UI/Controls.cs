@@ -12,25 +12,12 @@ namespace UnityEngine.UI
         [Serializable] public class ToggleEvent : UnityEvent<bool> { }
 
         bool isOnValue;
-        ToggleGroup groupValue;
         ToggleEvent changed = new ToggleEvent();
 
         public Graphic graphic { get; set; }
         public ToggleEvent onValueChanged { get => changed; set => changed = value; }
 
-        public ToggleGroup group
-        {
-            get => groupValue;
-            set
-            {
-                if (groupValue != null) groupValue.UnregisterToggle(this);
-                groupValue = value;
-                if (value != null && IsActive()) value.RegisterToggle(this);
-                if (value != null && isOnValue && IsActive()) value.NotifyToggleOn(this);
-            }
-        }
-
-        /// <summary>Setting a new value fires onValueChanged (and switches the group's other toggles off), as in Unity.</summary>
+        /// <summary>Setting a new value fires onValueChanged, as in Unity.</summary>
         public bool isOn { get => isOnValue; set => Set(value, true); }
         public void SetIsOnWithoutNotify(bool value) { Set(value, false); }
 
@@ -38,27 +25,8 @@ namespace UnityEngine.UI
         {
             if (isOnValue == value) return;
             isOnValue = value;
-            if (groupValue != null && IsActive())
-            {
-                if (isOnValue || (!groupValue.AnyTogglesOn() && !groupValue.allowSwitchOff))
-                {
-                    isOnValue = true;
-                    groupValue.NotifyToggleOn(this, notify);
-                }
-            }
             if (graphic != null) graphic.canvasRenderer.SetAlpha(isOnValue ? 1f : 0f);
             if (notify) onValueChanged.Invoke(isOnValue);
-        }
-
-        protected override void OnEnable()
-        {
-            base.OnEnable();
-            if (groupValue != null) groupValue.RegisterToggle(this);
-        }
-        protected override void OnDisable()
-        {
-            if (groupValue != null) groupValue.UnregisterToggle(this);
-            base.OnDisable();
         }
 
         void InternalToggle()
@@ -71,61 +39,24 @@ namespace UnityEngine.UI
         public override string ToString() { return name + " (Toggle " + (isOnValue ? "on" : "off") + (IsInteractable() ? "" : ", not interactable") + ")"; }
     }
 
-    public class ToggleGroup : UIBehaviour
-    {
-        readonly List<Toggle> toggles = new List<Toggle>();
-        public bool allowSwitchOff { get; set; }
-
-        public void RegisterToggle(Toggle toggle) { if (!toggles.Contains(toggle)) toggles.Add(toggle); }
-        public void UnregisterToggle(Toggle toggle) { toggles.Remove(toggle); }
-        public void NotifyToggleOn(Toggle toggle) { NotifyToggleOn(toggle, true); }
-        public void NotifyToggleOn(Toggle toggle, bool sendCallback)
-        {
-            foreach (var t in toggles.ToArray())
-            {
-                if (t == toggle) continue;
-                if (sendCallback) t.isOn = false; else t.SetIsOnWithoutNotify(false);
-            }
-        }
-        public bool AnyTogglesOn() { return toggles.Any(t => t != null && t.isOn); }
-        public IEnumerable<Toggle> ActiveToggles() { return toggles.Where(t => t != null && t.isOn); }
-        public void SetAllTogglesOff() { SetAllTogglesOff(true); }
-        public void SetAllTogglesOff(bool sendCallback)
-        {
-            bool old = allowSwitchOff;
-            allowSwitchOff = true;
-            foreach (var t in toggles.ToArray()) { if (sendCallback) t.isOn = false; else t.SetIsOnWithoutNotify(false); }
-            allowSwitchOff = old;
-        }
-    }
-
     public class Slider : Selectable
     {
         [Serializable] public class SliderEvent : UnityEvent<float> { }
 
         float minValueValue, maxValueValue = 1f, valueValue;
-        bool wholeNumbersValue;
         SliderEvent changed = new SliderEvent();
 
-        public RectTransform handleRect { get; set; }
         public SliderEvent onValueChanged { get => changed; set => changed = value; }
         public float minValue { get => minValueValue; set { minValueValue = value; Set(valueValue, true); } }
         public float maxValue { get => maxValueValue; set { maxValueValue = value; Set(valueValue, true); } }
-        public bool wholeNumbers { get => wholeNumbersValue; set { wholeNumbersValue = value; Set(valueValue, true); } }
 
-        /// <summary>Clamped to [minValue, maxValue] (rounded if wholeNumbers); a change fires onValueChanged.</summary>
-        public virtual float value { get => wholeNumbersValue ? Mathf.Round(valueValue) : valueValue; set => Set(value, true); }
-        public float normalizedValue
-        {
-            get => Mathf.Approximately(minValueValue, maxValueValue) ? 0f : Mathf.InverseLerp(minValueValue, maxValueValue, value);
-            set => this.value = Mathf.Lerp(minValueValue, maxValueValue, value);
-        }
+        /// <summary>Clamped to [minValue, maxValue]; a change fires onValueChanged.</summary>
+        public virtual float value { get => valueValue; set => Set(value, true); }
         public virtual void SetValueWithoutNotify(float input) { Set(input, false); }
 
         protected virtual void Set(float input, bool sendCallback)
         {
             float v = Mathf.Clamp(input, Mathf.Min(minValueValue, maxValueValue), Mathf.Max(minValueValue, maxValueValue));
-            if (wholeNumbersValue) v = Mathf.Round(v);
             if (valueValue == v) return;
             valueValue = v;
             if (sendCallback) onValueChanged.Invoke(v);
@@ -137,13 +68,12 @@ namespace UnityEngine.UI
     {
         [Serializable] public class ScrollEvent : UnityEvent<float> { }
 
-        float valueValue, sizeValue = 0.2f;
+        float valueValue;
         ScrollEvent changed = new ScrollEvent();
 
         public RectTransform handleRect { get; set; }
         public int numberOfSteps { get; set; }
         public ScrollEvent onValueChanged { get => changed; set => changed = value; }
-        public float size { get => sizeValue; set => sizeValue = Mathf.Clamp01(value); }
 
         /// <summary>0..1, stepped if numberOfSteps &gt; 1; a change fires onValueChanged.</summary>
         public float value { get => Stepped(valueValue); set => Set(value, true); }
@@ -159,34 +89,26 @@ namespace UnityEngine.UI
         }
     }
 
-    public class ScrollRect : UIBehaviour, IScrollHandler
+    public class ScrollRect : UIBehaviour
     {
         [Serializable] public class ScrollRectEvent : UnityEvent<Vector2> { }
 
         Vector2 position = new Vector2(0f, 1f);
         ScrollRectEvent changed = new ScrollRectEvent();
-        Scrollbar horizontalBar, verticalBar;
+        Scrollbar verticalBar;
 
         public RectTransform content { get; set; }
         public RectTransform viewport { get; set; }
-        public bool horizontal { get; set; } = true;
         public bool vertical { get; set; } = true;
-        public float scrollSensitivity { get; set; } = 1f;
-        public Vector2 velocity { get; set; }
         public ScrollRectEvent onValueChanged { get => changed; set => changed = value; }
 
-        public Scrollbar horizontalScrollbar
-        {
-            get => horizontalBar;
-            set { horizontalBar = value; if (value != null) { value.SetValueWithoutNotify(position.x); value.onValueChanged.AddListener(v => horizontalNormalizedPosition = v); } }
-        }
         public Scrollbar verticalScrollbar
         {
             get => verticalBar;
             set { verticalBar = value; if (value != null) { value.SetValueWithoutNotify(position.y); value.onValueChanged.AddListener(v => verticalNormalizedPosition = v); } }
         }
 
-        /// <summary>0..1 on each axis (y: 1 is the top); a change fires onValueChanged and moves the scrollbars.</summary>
+        /// <summary>0..1 on each axis (y: 1 is the top); a change fires onValueChanged and moves the scrollbar.</summary>
         public Vector2 normalizedPosition
         {
             get => position;
@@ -195,21 +117,12 @@ namespace UnityEngine.UI
                 var v = new Vector2(Mathf.Clamp01(value.x), Mathf.Clamp01(value.y));
                 if (v == position) return;
                 position = v;
-                if (horizontalBar != null) horizontalBar.SetValueWithoutNotify(v.x);
                 if (verticalBar != null) verticalBar.SetValueWithoutNotify(v.y);
                 onValueChanged.Invoke(v);
             }
         }
         public float horizontalNormalizedPosition { get => position.x; set => normalizedPosition = new Vector2(value, position.y); }
         public float verticalNormalizedPosition { get => position.y; set => normalizedPosition = new Vector2(position.x, value); }
-
-        public void StopMovement() { velocity = Vector2.zero; }
-        public virtual void OnScroll(PointerEventData data)
-        {
-            if (!IsActive()) return;
-            var d = data.scrollDelta * scrollSensitivity * 0.01f;
-            normalizedPosition = new Vector2(horizontal ? position.x + d.x : position.x, vertical ? position.y + d.y : position.y);
-        }
     }
 
     public class InputField : Selectable, IPointerClickHandler, ISubmitHandler
@@ -220,7 +133,6 @@ namespace UnityEngine.UI
         [Serializable] public class OnChangeEvent : UnityEvent<string> { }
 
         string textValue = string.Empty;
-        Text textComponentValue;
         SubmitEvent endEdit = new SubmitEvent();
         OnChangeEvent changed = new OnChangeEvent();
 
@@ -234,15 +146,8 @@ namespace UnityEngine.UI
         public SubmitEvent onEndEdit { get => endEdit; set => endEdit = value; }
         public OnChangeEvent onValueChanged { get => changed; set => changed = value; }
 
-        public Text textComponent
-        {
-            get => textComponentValue;
-            set { textComponentValue = value; if (value != null) value.text = textValue; }
-        }
-
         /// <summary>Cut to characterLimit (and validated by onValidateInput); a change fires onValueChanged.</summary>
         public string text { get => textValue; set => Set(value, true); }
-        public void SetTextWithoutNotify(string input) { Set(input, false); }
 
         void Set(string input, bool sendCallback)
         {
@@ -258,7 +163,6 @@ namespace UnityEngine.UI
             if (textValue == input) return;
             textValue = input;
             caretPosition = Math.Min(caretPosition, input.Length);
-            if (textComponentValue != null) textComponentValue.text = input;
             if (placeholder != null) placeholder.enabled = input.Length == 0;
             if (sendCallback) onValueChanged.Invoke(input);
         }
@@ -270,7 +174,6 @@ namespace UnityEngine.UI
             isFocused = false;
             onEndEdit.Invoke(textValue);
         }
-        public void ForceLabelUpdate() { if (textComponentValue != null) textComponentValue.text = textValue; }
 
         public override void OnSelect(BaseEventData eventData) { base.OnSelect(eventData); ActivateInputField(); }
         public override void OnDeselect(BaseEventData eventData) { DeactivateInputField(); base.OnDeselect(eventData); }
@@ -327,7 +230,6 @@ namespace UnityEngine.UI
 
         public void AddOptions(List<OptionData> options) { optionList.AddRange(options); RefreshShownValue(); }
         public void AddOptions(List<string> options) { AddOptions(options.Select(o => new OptionData(o)).ToList()); }
-        public void AddOptions(List<Sprite> options) { AddOptions(options.Select(o => new OptionData(o)).ToList()); }
         public void ClearOptions() { optionList.Clear(); valueValue = 0; RefreshShownValue(); }
 
         public void Show() { if (IsActive() && IsInteractable()) IsExpanded = true; }

@@ -13,7 +13,6 @@ namespace UnityEngine.UI
         public enum Mode { None = 0, Horizontal = 1, Vertical = 2, Automatic = 3, Explicit = 4 }
 
         public Mode mode { get; set; }
-        public bool wrapAround { get; set; }
         public Selectable selectOnUp { get; set; }
         public Selectable selectOnDown { get; set; }
         public Selectable selectOnLeft { get; set; }
@@ -52,13 +51,6 @@ namespace UnityEngine.UI
         protected override void Awake() { if (targetGraphic == null) targetGraphic = GetComponent<Graphic>(); }
         protected override void OnEnable() { if (!all.Contains(this)) all.Add(this); }
         protected override void OnDisable() { all.Remove(this); }
-
-        public virtual void Select()
-        {
-            var es = EventSystem.current;
-            if (es == null || es.alreadySelecting) return;
-            es.SetSelectedGameObject(gameObject);
-        }
 
         public Selectable FindSelectableOnUp() { return Find(navigation.selectOnUp, Vector3.up, Navigation.Mode.Vertical); }
         public Selectable FindSelectableOnDown() { return Find(navigation.selectOnDown, Vector3.down, Navigation.Mode.Vertical); }

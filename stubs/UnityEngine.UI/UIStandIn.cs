@@ -33,7 +33,6 @@ namespace UnityEngine.UI
                 if (go == null || !go.transform.IsChildOf(t.transform)) ExecuteEvents.Execute(t.gameObject, data, ExecuteEvents.pointerExitHandler);
             var old = hovered;
             hovered = go;
-            es.PointerOver = go;
             if (go == null || !Reachable(go)) return;
             data.pointerEnter = go;
             for (var t = go.transform; t != null; t = t.parent)
@@ -72,30 +71,7 @@ namespace UnityEngine.UI
         }
         public static bool Click(Component c) { return c != null && Click(c.gameObject); }
 
-        /// <summary>Selects the object and sends it a submit (the keyboard or pad's confirm); false if nothing handled it.</summary>
-        public static bool Submit(GameObject go)
-        {
-            if (go == null || !go.activeInHierarchy) return false;
-            var selectable = go.GetComponent<Selectable>();
-            if (selectable != null && !selectable.IsInteractable()) return false;
-            var es = EventSystem.current;
-            es.SetSelectedGameObject(go);
-            return ExecuteEvents.Execute(go, new BaseEventData(es), ExecuteEvents.submitHandler);
-        }
-
         public static void Select(GameObject go) { EventSystem.current.SetSelectedGameObject(go); }
-
-        /// <summary>Sends a move (arrow key or stick) to the selected object; returns the object selected afterwards.</summary>
-        public static GameObject Move(MoveDirection direction)
-        {
-            var es = EventSystem.current;
-            if (es.currentSelectedGameObject != null)
-            {
-                var v = direction == MoveDirection.Left ? Vector2.left : direction == MoveDirection.Right ? Vector2.right : direction == MoveDirection.Up ? Vector2.up : Vector2.down;
-                ExecuteEvents.Execute(es.currentSelectedGameObject, new AxisEventData(es) { moveDir = direction, moveVector = v }, ExecuteEvents.moveHandler);
-            }
-            return es.currentSelectedGameObject;
-        }
 
         /// <summary>
         /// Types into the input field on the object: selects it, sets the text (firing onValueChanged)

@@ -44,7 +44,6 @@ namespace UnityEngine
         public static bool isEditor { get; set; }
         public static bool isPlaying => true;
         public static string version { get; set; } = "1.0";
-        public static int targetFrameRate { get; set; } = -1;
 
         /// <summary>The platform the player runs on (from the OS); the host or a test may set another.</summary>
         public static RuntimePlatform platform
@@ -123,9 +122,6 @@ namespace UnityEngine
         public static void SetInt(string key, int value) { Remove(key); Data.Ints[key] = value; Save(); }
         public static void SetFloat(string key, float value) { Remove(key); Data.Floats[key] = value; Save(); }
         public static void SetString(string key, string value) { Remove(key); Data.Strings[key] = value ?? ""; Save(); }
-
-        public static void DeleteKey(string key) { Remove(key); Save(); }
-        public static void DeleteAll() { store = new Store(); Save(); }
 
         public static void Save()
         {

@@ -31,7 +31,6 @@ namespace UnityEngine
         public Vector2 pivot { get; private set; }
         public float pixelsPerUnit { get; private set; } = 100f;
 
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return Create(texture, rect, pivot, 100f); }
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit)
         {
             return new Sprite
@@ -59,13 +58,11 @@ namespace UnityEngine
         }
 
         public Shader shader { get; set; }
-        public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
         public Color GetColor(string propertyName) { return colors.TryGetValue(propertyName, out var c) ? c : default(Color); }
         public void SetColor(string propertyName, Color value) { colors[propertyName] = value; }
     }
 
     public partial class Shader : Object { }
-    public partial class Font : Object { }
     public partial class AudioClip : Object { }
     public partial class TextAsset : Object { }
     public static partial class Resources { }

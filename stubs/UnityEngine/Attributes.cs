@@ -1,10 +1,9 @@
-// Stand-in for the Unity engine: inspector and component attributes (they change nothing at run time), FormerlySerializedAs, Assertions.
+// Stand-in for the Unity engine: inspector and component attributes (they change nothing at run time), and the namespaces .Serialization and .Assertions.
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public abstract class PropertyAttribute : Attribute { public int order { get; set; } }
+    public abstract class PropertyAttribute : Attribute { }
 
     [AttributeUsage(AttributeTargets.Field | AttributeTargets.Property)]
     public class HideInInspector : Attribute { }
@@ -59,40 +58,13 @@ namespace UnityEngine
     }
 }
 
+// The two namespaces below are opened by the game's files; nothing of them is used.
 namespace UnityEngine.Serialization
 {
-    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
-    public class FormerlySerializedAsAttribute : Attribute
-    {
-        public string oldName { get; }
-        public FormerlySerializedAsAttribute(string oldName) { this.oldName = oldName; }
-    }
+    public class FormerlySerializedAsAttribute : Attribute { }
 }
 
 namespace UnityEngine.Assertions
 {
-    public class AssertionException : Exception
-    {
-        public AssertionException(string message, string userMessage) : base(userMessage == null ? message : message + "\n" + userMessage) { }
-    }
-
-    /// <summary>Checks that throw an AssertionException when they fail, as a development build does.</summary>
-    public static class Assert
-    {
-        public static void IsTrue(bool condition, string message = null) { if (!condition) Fail("Value was False", message); }
-        public static void IsFalse(bool condition, string message = null) { if (condition) Fail("Value was True", message); }
-        public static void IsNull(object value, string message = null) { if (!IsNullValue(value)) Fail("Value was not Null", message); }
-        public static void IsNotNull(object value, string message = null) { if (IsNullValue(value)) Fail("Value was Null", message); }
-        public static void AreEqual<T>(T expected, T actual, string message = null)
-        {
-            if (!EqualityComparer<T>.Default.Equals(expected, actual)) Fail("Values are not equal.\nExpected: " + expected + " == " + actual, message);
-        }
-        public static void AreNotEqual<T>(T expected, T actual, string message = null)
-        {
-            if (EqualityComparer<T>.Default.Equals(expected, actual)) Fail("Values are equal.\nExpected: " + expected + " != " + actual, message);
-        }
-
-        static bool IsNullValue(object value) { return value is Object o ? o == null : value == null; }
-        static void Fail(string message, string userMessage) { throw new AssertionException("Assertion failure. " + message, userMessage); }
-    }
+    public static class Assert { }
 }

@@ -15,18 +15,12 @@ namespace UnityEngine
         public bool CompareTag(string tag) { return gameObject.tag == tag; }
 
         public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
         public T[] GetComponents<T>() { return gameObject.GetComponents<T>(); }
-        public void GetComponents<T>(List<T> results) { gameObject.GetComponents(results); }
-        public Component[] GetComponents(Type type) { return gameObject.GetComponents(type); }
         public T GetComponentInChildren<T>() { return gameObject.GetComponentInChildren<T>(); }
         public T GetComponentInChildren<T>(bool includeInactive) { return gameObject.GetComponentInChildren<T>(includeInactive); }
         public T[] GetComponentsInChildren<T>() { return gameObject.GetComponentsInChildren<T>(); }
         public T[] GetComponentsInChildren<T>(bool includeInactive) { return gameObject.GetComponentsInChildren<T>(includeInactive); }
-        public void GetComponentsInChildren<T>(bool includeInactive, List<T> results) { gameObject.GetComponentsInChildren(includeInactive, results); }
         public T GetComponentInParent<T>() { return gameObject.GetComponentInParent<T>(); }
-        public T[] GetComponentsInParent<T>(bool includeInactive = false) { return gameObject.GetComponentsInParent<T>(includeInactive); }
-        public void SendMessage(string methodName, object value = null) { gameObject.SendMessage(methodName, value); }
 
         internal virtual void ResetForClone() { destroyed = false; }
 
@@ -96,7 +90,6 @@ namespace UnityEngine
     public partial class MonoBehaviour : Behaviour
     {
         internal readonly List<Coroutine> coroutines = new List<Coroutine>();
-        public bool useGUILayout { get; set; }
 
         internal override void ResetForClone()
         {
@@ -117,35 +110,9 @@ namespace UnityEngine
             c.Step();
             return c;
         }
-        public Coroutine StartCoroutine(string methodName)
-        {
-            var m = GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-            return StartCoroutine((IEnumerator)m.Invoke(this, null));
-        }
         public void StopCoroutine(Coroutine routine) { routine?.Stop(); }
         public void StopCoroutine(IEnumerator routine) { foreach (var c in coroutines.ToArray()) if (c.Routine == routine) c.Stop(); }
         public void StopAllCoroutines() { foreach (var c in coroutines.ToArray()) c.Stop(); }
-
-        public void Invoke(string methodName, float time) { StartCoroutine(InvokeLater(methodName, time, -1f)); }
-        public void InvokeRepeating(string methodName, float time, float repeatRate) { StartCoroutine(InvokeLater(methodName, time, repeatRate)); }
-        public void CancelInvoke() { foreach (var c in coroutines.ToArray()) if (c.InvokeName != null) c.Stop(); }
-        public void CancelInvoke(string methodName) { foreach (var c in coroutines.ToArray()) if (c.InvokeName == methodName) c.Stop(); }
-        public bool IsInvoking(string methodName) { return coroutines.Exists(c => c.InvokeName == methodName && !c.Done); }
-
-        IEnumerator InvokeLater(string methodName, float time, float repeat)
-        {
-            coroutines[coroutines.Count - 1].InvokeName = methodName;
-            yield return new WaitForSeconds(time);
-            var m = GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-            do
-            {
-                m.Invoke(this, null);
-                if (repeat < 0f) yield break;
-                yield return new WaitForSeconds(repeat);
-            } while (true);
-        }
-
-        public static void print(object message) { Debug.Log(message); }
     }
 
     /// <summary>Calls a behaviour's life-cycle messages (Awake, Start, Update...) by name, as the engine does.</summary>
@@ -160,8 +127,6 @@ namespace UnityEngine
                 m = t.GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
             return cache[(type, message)] = m;
         }
-
-        internal static bool Has(Behaviour b, string message) { return Find(b.GetType(), message) != null; }
 
         internal static void Call(Behaviour b, string message)
         {

@@ -12,9 +12,7 @@ namespace UnityEngine
         public static float deltaTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
         public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float fixedTime => time;
         public static float timeScale { get; set; } = 1f;
-        public static float timeSinceLevelLoad => time;
         public static int frameCount { get; private set; }
         /// <summary>Unscaled time of the frames run so far (frames are simulated, so "real" time advances with them).</summary>
         public static float realtimeSinceStartup => unscaledTime;
@@ -35,24 +33,12 @@ namespace UnityEngine
     {
         /// <summary>Where the log goes; the host writes it to standard output.</summary>
         public static Action<LogType, string> Sink = (type, message) => Console.Error.WriteLine("[" + type + "] " + message);
-        public static bool isDebugBuild => true;
 
         public static void Log(object message) { Sink(LogType.Log, Convert.ToString(message)); }
-        public static void Log(object message, Object context) { Log(message); }
-        public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
         public static void LogWarning(object message) { Sink(LogType.Warning, Convert.ToString(message)); }
-        public static void LogWarning(object message, Object context) { LogWarning(message); }
-        public static void LogWarningFormat(string format, params object[] args) { LogWarning(string.Format(format, args)); }
         public static void LogError(object message) { Sink(LogType.Error, Convert.ToString(message)); }
-        public static void LogError(object message, Object context) { LogError(message); }
-        public static void LogErrorFormat(string format, params object[] args) { LogError(string.Format(format, args)); }
         public static void LogException(Exception exception) { Sink(LogType.Exception, exception.ToString()); }
-        public static void LogException(Exception exception, Object context) { LogException(exception); }
-        public static void Assert(bool condition) { if (!condition) Sink(LogType.Assert, "Assertion failed"); }
-        public static void Assert(bool condition, object message) { if (!condition) Sink(LogType.Assert, Convert.ToString(message)); }
-        public static void DrawLine(Vector3 start, Vector3 end) { }
         public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration = 0f) { }
-        public static void DrawRay(Vector3 start, Vector3 dir) { }
         public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration = 0f) { }
     }
 }
@@ -70,18 +56,14 @@ namespace UnityEngine.SceneManagement
         public int buildIndex => data?.BuildIndex ?? -1;
         public bool isLoaded => data != null && data.Loaded;
         public bool IsValid() { return data != null; }
-        public int rootCount => GetRootGameObjects().Length;
         public GameObject[] GetRootGameObjects()
         {
             var d = data;
             return GameObject.Live.Where(g => g.transform.parent == null && g.sceneValue.data == d).ToArray();
         }
-        public void GetRootGameObjects(List<GameObject> roots) { roots.Clear(); roots.AddRange(GetRootGameObjects()); }
         public bool Equals(Scene o) { return data == o.data; }
         public override bool Equals(object o) { return o is Scene s && Equals(s); }
         public override int GetHashCode() { return data?.GetHashCode() ?? 0; }
-        public static bool operator ==(Scene a, Scene b) { return a.data == b.data; }
-        public static bool operator !=(Scene a, Scene b) { return a.data != b.data; }
     }
 
     internal class LoadedScene
@@ -114,7 +96,6 @@ namespace UnityEngine.SceneManagement
         }
 
         public static int sceneCount => loaded.Count;
-        public static int sceneCountInBuildSettings => Scenes.Count;
         public static Scene GetActiveScene() { var _ = SceneForNewObjects; return new Scene(active); }
         public static bool SetActiveScene(Scene scene)
         {
@@ -136,9 +117,6 @@ namespace UnityEngine.SceneManagement
 
         public static void LoadScene(string name) { LoadScene(name, LoadSceneMode.Single); }
         public static void LoadScene(string name, LoadSceneMode mode) { Load(name, mode); }
-        public static void LoadScene(int buildIndex) { LoadScene(Scenes.Keys.ElementAt(buildIndex)); }
-        public static AsyncOperation LoadSceneAsync(string name) { return LoadSceneAsync(name, LoadSceneMode.Single); }
-        public static AsyncOperation LoadSceneAsync(int buildIndex) { return LoadSceneAsync(Scenes.Keys.ElementAt(buildIndex)); }
         public static AsyncOperation LoadSceneAsync(string name, LoadSceneMode mode)
         {
             if (!Scenes.ContainsKey(name)) { NotKnown(name); return null; }
@@ -146,7 +124,6 @@ namespace UnityEngine.SceneManagement
             EngineLoop.AtEndOfFrame(() => { Load(name, mode); op.Complete(); });
             return op;
         }
-        public static AsyncOperation UnloadSceneAsync(string name) { return UnloadSceneAsync(GetSceneByName(name)); }
         public static AsyncOperation UnloadSceneAsync(Scene scene)
         {
             var op = new AsyncOperation();

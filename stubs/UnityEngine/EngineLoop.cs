@@ -77,7 +77,6 @@ namespace UnityEngine
         readonly MonoBehaviour owner;
         object waitingOn;
         int yieldFrame;
-        internal string InvokeName;
         internal IEnumerator Routine { get; }
         internal bool Done { get; private set; }
 
@@ -149,25 +148,10 @@ namespace UnityEngine
         public WaitForSecondsRealtime(float time) { until = Time.realtimeSinceStartup + time; }
         public override bool keepWaiting => Time.realtimeSinceStartup < until;
     }
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        readonly Func<bool> predicate;
-        public WaitUntil(Func<bool> predicate) { this.predicate = predicate; }
-        public override bool keepWaiting => !predicate();
-    }
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> predicate;
-        public WaitWhile(Func<bool> predicate) { this.predicate = predicate; }
-        public override bool keepWaiting => predicate();
-    }
 
     public class AsyncOperation : YieldInstruction
     {
         public bool isDone { get; internal set; }
-        public float progress => isDone ? 1f : 0f;
-        public bool allowSceneActivation { get; set; } = true;
-        public int priority { get; set; }
         Action<AsyncOperation> completedHandlers;
         /// <summary>Raised when the operation is done; a handler added after that runs at once, as in the engine.</summary>
         public event Action<AsyncOperation> completed

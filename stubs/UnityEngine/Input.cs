@@ -8,39 +8,26 @@ namespace UnityEngine
     {
         static readonly HashSet<KeyCode> held = new HashSet<KeyCode>();
         static readonly HashSet<KeyCode> down = new HashSet<KeyCode>();
-        static readonly HashSet<KeyCode> up = new HashSet<KeyCode>();
         static readonly HashSet<KeyCode> tapped = new HashSet<KeyCode>();
 
         public static Vector3 mousePosition { get; private set; }
-        public static bool anyKey => held.Count > 0;
-        public static bool anyKeyDown => down.Count > 0;
 
         public static bool GetKey(KeyCode key) { return held.Contains(key); }
         public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
-        public static bool GetKeyUp(KeyCode key) { return up.Contains(key); }
         public static bool GetMouseButton(int button) { return GetKey(MouseKey(button)); }
-        public static bool GetMouseButtonDown(int button) { return GetKeyDown(MouseKey(button)); }
-        public static bool GetMouseButtonUp(int button) { return GetKeyUp(MouseKey(button)); }
 
         // --- Fed by the host (or a test) ---
 
-        /// <summary>The key goes down now and comes up at the end of the next frame (down and held in it, up in the one after).</summary>
+        /// <summary>The key goes down now and comes up at the end of the next frame (down and held in it).</summary>
         public static void PressKey(KeyCode key) { HoldKey(key); tapped.Add(key); }
-        /// <summary>The key goes down now and stays held until <see cref="ReleaseKey"/>.</summary>
+        /// <summary>The key goes down now and stays held.</summary>
         public static void HoldKey(KeyCode key) { if (held.Add(key)) down.Add(key); }
-        public static void ReleaseKey(KeyCode key) { if (held.Remove(key)) up.Add(key); tapped.Remove(key); }
-        /// <summary>A click of mouse button 0, 1 or 2 for the next frame.</summary>
-        public static void PressMouseButton(int button) { PressKey(MouseKey(button)); }
-        public static void MoveMouse(Vector3 position) { mousePosition = position; }
-        /// <summary>Releases every key and forgets the frame's presses.</summary>
-        public static void ResetInput() { held.Clear(); down.Clear(); up.Clear(); tapped.Clear(); }
 
         /// <summary>Called by the frame loop at the very end of each frame.</summary>
         internal static void EndFrame()
         {
             down.Clear();
-            up.Clear();
-            foreach (var key in tapped.ToList()) if (held.Remove(key)) up.Add(key);
+            foreach (var key in tapped.ToList()) held.Remove(key);
             tapped.Clear();
         }
 

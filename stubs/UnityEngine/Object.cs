@@ -48,11 +48,6 @@ namespace UnityEngine
             var copy = (T)Clone(original, parent, true, position, rotation);
             return copy;
         }
-        public static Object Instantiate(Object original) { return Clone(original, null, false); }
-        public static Object Instantiate(Object original, Transform parent) { return Clone(original, parent, false); }
-        public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace) { return Clone(original, parent, instantiateInWorldSpace); }
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Clone(original, null, true, position, rotation); }
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) { return Clone(original, parent, true, position, rotation); }
 
         static Object Clone(Object original, Transform parent, bool worldSpace, Vector3? position = null, Quaternion? rotation = null)
         {
@@ -106,7 +101,6 @@ namespace UnityEngine
             EngineLoop.DestroyAtEndOfFrame(obj);
         }
         public static void DestroyImmediate(Object obj) { DestroyNow(obj); }
-        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) { DestroyNow(obj); }
 
         internal static void DestroyNow(Object obj)
         {
@@ -123,7 +117,6 @@ namespace UnityEngine
         }
 
         public static T FindObjectOfType<T>() where T : Object { return FindObjectsOfType<T>().FirstOrDefault(); }
-        public static Object FindObjectOfType(Type type) { return FindObjectsOfType(type).FirstOrDefault(); }
         public static T[] FindObjectsOfType<T>() where T : Object { return FindObjectsOfType(typeof(T)).Cast<T>().ToArray(); }
         public static Object[] FindObjectsOfType(Type type)
         {

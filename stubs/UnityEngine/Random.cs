@@ -37,15 +37,6 @@ namespace UnityEngine
             return min + (int)(Next() % (uint)(max - min));
         }
 
-        public static Vector2 insideUnitCircle
-        {
-            get
-            {
-                float angle = value * 2f * Mathf.PI, r = Mathf.Sqrt(value);
-                return new Vector2(Mathf.Cos(angle) * r, Mathf.Sin(angle) * r);
-            }
-        }
-
         public static Vector3 onUnitSphere
         {
             get

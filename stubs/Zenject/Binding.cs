@@ -5,7 +5,7 @@ using System.Linq;
 
 namespace Zenject
 {
-    internal enum Source { New, Instance, Method, ComponentInHierarchy, NewComponentOnNewGameObject, ComponentInNewPrefab, ComponentInNewPrefabResource }
+    internal enum Source { New, Instance, Method, ComponentInHierarchy, NewComponentOnNewGameObject }
     internal enum Scope { Unset, Transient, Single, Cached }
 
     /// <summary>One bind statement: which contracts it answers, what it gives and how long it keeps it.</summary>
@@ -15,20 +15,15 @@ namespace Zenject
         public readonly List<Type> Contracts = new List<Type>();
         /// <summary>The types made for the contracts; null means each contract is its own concrete type.</summary>
         public List<Type> Concretes;
-        public object Id;
         public Source Source = Source.New;
         public object Instance;
         public Func<InjectContext, object> Method;
-        public UnityEngine.Object Prefab;
-        public string ResourcePath;
         public string GroupName;
         public Scope Scope = Scope.Unset;
-        public Func<InjectContext, bool> Condition;
         public bool NonLazy;
         public readonly Dictionary<Type, object> Cached = new Dictionary<Type, object>();
-        /// <summary>For factories and pools: where their items come from, and how many a pool makes at once.</summary>
+        /// <summary>For pools: where their items come from.</summary>
         public Binding ItemSource;
-        public int InitialSize;
 
         public Binding(DiContainer owner) { Owner = owner; }
 
@@ -40,7 +35,7 @@ namespace Zenject
         }
 
         /// <summary>What distinguishes two AsSingle bindings of the same concrete type.</summary>
-        public object SourceKey => (object)Method ?? (object)Prefab ?? ResourcePath ?? (object)Source;
+        public object SourceKey => (object)Method ?? (object)Source;
 
         public override string ToString()
         {
@@ -50,7 +45,7 @@ namespace Zenject
 
     /// <summary>
     /// The fluent bind statement. For BindFactory and BindMemoryPool the From... and To calls describe the items, the
-    /// rest (scope, id, condition, NonLazy) the factory or pool itself.
+    /// rest (scope, NonLazy) the factory or pool itself.
     /// </summary>
     public class BindingBuilder<T>
     {
@@ -64,8 +59,6 @@ namespace Zenject
         }
 
         BindingBuilder<T> Set(Action a) { a(); return this; }
-
-        public BindingBuilder<T> WithId(object id) { return Set(() => binding.Id = id); }
 
         public BindingBuilder<TConcrete> To<TConcrete>() where TConcrete : T
         {
@@ -100,26 +93,11 @@ namespace Zenject
         /// <summary>The first such component in the scene of the container's context (inactive ones included).</summary>
         public BindingBuilder<T> FromComponentInHierarchy() { return Set(() => source.Source = Source.ComponentInHierarchy); }
         public BindingBuilder<T> FromNewComponentOnNewGameObject() { return Set(() => source.Source = Source.NewComponentOnNewGameObject); }
-        public BindingBuilder<T> FromComponentInNewPrefab(UnityEngine.Object prefab)
-        {
-            if (prefab == null) throw new ZenjectException("Null prefab given in FromComponentInNewPrefab for " + binding + ".");
-            return Set(() => { source.Source = Source.ComponentInNewPrefab; source.Prefab = prefab; });
-        }
-        public BindingBuilder<T> FromComponentInNewPrefabResource(string resourcePath) { return Set(() => { source.Source = Source.ComponentInNewPrefabResource; source.ResourcePath = resourcePath; }); }
         /// <summary>New game objects go under a child of the context named <paramref name="groupName"/>.</summary>
         public BindingBuilder<T> UnderTransformGroup(string groupName) { return Set(() => source.GroupName = groupName); }
-        public BindingBuilder<T> WithInitialSize(int size) { return Set(() => binding.InitialSize = size); }
 
         public BindingBuilder<T> AsSingle() { return Set(() => binding.Scope = Scope.Single); }
-        public BindingBuilder<T> AsCached() { return Set(() => binding.Scope = Scope.Cached); }
         public BindingBuilder<T> AsTransient() { return Set(() => binding.Scope = Scope.Transient); }
-
-        public BindingBuilder<T> When(Func<InjectContext, bool> condition) { return Set(() => binding.Condition = condition); }
-        public BindingBuilder<T> WhenInjectedInto<TTarget>() { return WhenInjectedInto(typeof(TTarget)); }
-        public BindingBuilder<T> WhenInjectedInto(params Type[] targets)
-        {
-            return When(c => c.ObjectType != null && targets.Any(t => t.IsAssignableFrom(c.ObjectType)));
-        }
 
         /// <summary>Made as soon as the context starts rather than when first asked for.</summary>
         public BindingBuilder<T> NonLazy() { return Set(() => binding.NonLazy = true); }

@@ -6,20 +6,6 @@ using UnityEngine;
 
 namespace Zenject
 {
-    /// <summary>A plain installer: its InstallBindings adds bind statements to Container.</summary>
-    public abstract class InstallerBase
-    {
-        [Inject] DiContainer container;
-        protected DiContainer Container => container;
-        public abstract void InstallBindings();
-    }
-
-    public abstract class Installer<TDerived> : InstallerBase where TDerived : Installer<TDerived>
-    {
-        /// <summary>Makes the installer through the container and runs it.</summary>
-        public static void Install(DiContainer container) { container.Instantiate<TDerived>().InstallBindings(); }
-    }
-
     /// <summary>An installer that sits on a game object and is listed in a context's Installers.</summary>
     public abstract class MonoInstaller : MonoBehaviour
     {
@@ -36,7 +22,6 @@ namespace Zenject
     public abstract class Context : MonoBehaviour
     {
         public List<MonoInstaller> Installers = new List<MonoInstaller>();
-        public List<InstallerBase> NormalInstallers = new List<InstallerBase>();
 
         public DiContainer Container { get; private set; }
 
@@ -53,12 +38,6 @@ namespace Zenject
         {
             Container = new DiContainer(ParentContainerForRun()) { Context = this };
             var installers = new HashSet<object>();
-            foreach (var installer in NormalInstallers.Where(i => i != null))
-            {
-                Container.Inject(installer);
-                installers.Add(installer);
-                installer.InstallBindings();
-            }
             foreach (var installer in Installers.Where(i => i != null))
             {
                 Container.Inject(installer);

@@ -46,25 +46,12 @@ namespace Zenject
         public BindingBuilder<T> Bind<T>() { return new BindingBuilder<T>(AddBinding(new[] { typeof(T) })); }
         public BindingBuilder<object> Bind(params Type[] contracts) { return new BindingBuilder<object>(AddBinding(contracts)); }
 
-        public BindingBuilder<T> BindInterfacesTo<T>() { return BindTo<T>(typeof(T).GetInterfaces()); }
         public BindingBuilder<T> BindInterfacesAndSelfTo<T>() { return BindTo<T>(typeof(T).GetInterfaces().Concat(new[] { typeof(T) })); }
         BindingBuilder<T> BindTo<T>(IEnumerable<Type> contracts)
         {
             var b = AddBinding(contracts);
             b.Concretes = new List<Type> { typeof(T) };
             return new BindingBuilder<T>(b);
-        }
-
-        public BindingBuilder<T> BindInstance<T>(T instance) { return Bind<T>().FromInstance(instance); }
-
-        /// <summary>Binds the factory type; its Create() makes <typeparamref name="TValue"/> as the From... calls say (new by default).</summary>
-        public BindingBuilder<TValue> BindFactory<TValue, TFactory>() where TFactory : Factory<TValue>
-        {
-            var b = AddBinding(new[] { typeof(TFactory) });
-            b.Scope = Scope.Cached;
-            b.ItemSource = new Binding(this);
-            b.ItemSource.Contracts.Add(typeof(TValue));
-            return new BindingBuilder<TValue>(b, b.ItemSource);
         }
 
         /// <summary>Binds the pool type; the From... calls say how the pool makes a new item.</summary>
@@ -106,11 +93,6 @@ namespace Zenject
 
         public T Resolve<T>() { return (T)Resolve(typeof(T)); }
         public object Resolve(Type type) { return Resolve(Root(type, null, false, this)); }
-        public T ResolveId<T>(object id) { return (T)Resolve(Root(typeof(T), id, false, this)); }
-        public T TryResolve<T>() where T : class { return (T)TryResolve(typeof(T)); }
-        public object TryResolve(Type type) { return Resolve(Root(type, null, true, this)); }
-        public List<T> ResolveAll<T>() { return ResolveAll(typeof(T)).Cast<T>().ToList(); }
-        public IList ResolveAll(Type type) { return ResolveAll(Root(type, null, true, this), false).ToList(); }
 
         internal object Resolve(InjectContext context)
         {
@@ -175,7 +157,7 @@ namespace Zenject
             {
                 if (!byContract.TryGetValue(key, out var list)) return;
                 foreach (var b in list)
-                    if (Equals(b.Id, ctx.Identifier) && (b.Condition == null || b.Condition(ctx)))
+                    if (ctx.Identifier == null)
                         foreach (var concrete in b.ConcretesFor(type)) result.Add((b, concrete));
             }
         }
@@ -249,20 +231,12 @@ namespace Zenject
                     case Source.NewComponentOnNewGameObject:
                         result = InstantiateComponentOnNewGameObject(concrete, b, ctx, keep);
                         break;
-                    case Source.ComponentInNewPrefab:
-                        result = InstantiatePrefabForComponent(concrete, b.Prefab, GroupParent(b), null, ctx);
-                        break;
-                    case Source.ComponentInNewPrefabResource:
-                        var prefab = Resources.Load<GameObject>(b.ResourcePath);
-                        if (prefab == null) throw new ZenjectException("Could not find prefab resource '" + b.ResourcePath + "' for " + b + Asker(ctx) + ".");
-                        result = InstantiatePrefabForComponent(concrete, prefab, GroupParent(b), null, ctx);
-                        break;
                     default:
                         result = Instantiate(concrete, null, ctx, keep);
                         break;
                 }
                 if (result != null) keep?.Invoke(result);
-                if (b.ItemSource != null && result is IItemMaker maker) maker.Setup(this, b.ItemSource, b.InitialSize);
+                if (b.ItemSource != null && result is IItemMaker maker) maker.Setup(this, b.ItemSource);
                 return result;
             }
             finally { building.RemoveAt(building.Count - 1); }
@@ -308,10 +282,6 @@ namespace Zenject
         }
 
         // ---- instantiating and injecting ----
-
-        public T Instantiate<T>() { return (T)Instantiate(typeof(T), null, null, null); }
-        public T Instantiate<T>(IEnumerable<object> extraArgs) { return (T)Instantiate(typeof(T), extraArgs, null, null); }
-        public object Instantiate(Type type) { return Instantiate(type, null, null, null); }
 
         object Instantiate(Type type, IEnumerable<object> extraArgs, InjectContext ctx, Action<object> keep)
         {
@@ -387,14 +357,6 @@ namespace Zenject
 
         // ---- game objects ----
 
-        /// <summary>Adds the component to an existing game object, then injects it (its Awake has already run if the object is active).</summary>
-        public T InstantiateComponent<T>(GameObject gameObject, IEnumerable<object> extraArgs = null) where T : Component
-        {
-            var c = gameObject.AddComponent<T>();
-            Inject(c, extraArgs);
-            return c;
-        }
-
         object InstantiateComponentOnNewGameObject(Type type, Binding b, InjectContext ctx, Action<object> keep)
         {
             var go = new GameObject(type.Name);
@@ -409,7 +371,6 @@ namespace Zenject
 
         public T InstantiatePrefabForComponent<T>(Object prefab) { return InstantiatePrefabForComponent<T>(prefab, null, null); }
         public T InstantiatePrefabForComponent<T>(Object prefab, Transform parentTransform) { return InstantiatePrefabForComponent<T>(prefab, parentTransform, null); }
-        public T InstantiatePrefabForComponent<T>(Object prefab, IEnumerable<object> extraArgs) { return InstantiatePrefabForComponent<T>(prefab, null, extraArgs); }
         public T InstantiatePrefabForComponent<T>(Object prefab, Transform parentTransform, IEnumerable<object> extraArgs)
         {
             return (T)InstantiatePrefabForComponent(typeof(T), prefab, parentTransform, extraArgs, null);
@@ -447,6 +408,6 @@ namespace Zenject
     /// <summary>A factory or pool that the container tells where its items come from.</summary>
     internal interface IItemMaker
     {
-        void Setup(DiContainer container, Binding itemSource, int initialSize);
+        void Setup(DiContainer container, Binding itemSource);
     }
 }

@@ -7,20 +7,8 @@ using Object = UnityEngine.Object;
 
 namespace Zenject
 {
-    /// <summary>A factory of <typeparamref name="TValue"/>; Create() makes one as its BindFactory statement says (new by default).</summary>
-    public class Factory<TValue> : IItemMaker
-    {
-        [Inject] DiContainer container;
-        Binding itemSource;
-
-        void IItemMaker.Setup(DiContainer c, Binding source, int initialSize) { container = c; itemSource = source; }
-
-        public virtual TValue Create()
-        {
-            if (itemSource == null) return container.Instantiate<TValue>();
-            return (TValue)container.CreateItem(itemSource, typeof(TValue));
-        }
-    }
+    /// <summary>The base of the game's factories of <typeparamref name="TValue"/>, which make their items themselves.</summary>
+    public class Factory<TValue> { }
 
     /// <summary>Copies a prefab (given, or loaded from Resources by path) through the container and returns its component.</summary>
     public class PrefabFactory<T>
@@ -45,14 +33,11 @@ namespace Zenject
         Binding itemSource;
 
         public int NumActive { get; private set; }
-        public int NumInactive => inactive.Count;
-        public int NumTotal => NumActive + NumInactive;
 
-        void IItemMaker.Setup(DiContainer c, Binding source, int initialSize)
+        void IItemMaker.Setup(DiContainer c, Binding source)
         {
             container = c;
             itemSource = source;
-            for (int i = 0; i < initialSize; i++) inactive.Push(CreateNew());
         }
 
         TValue CreateNew()

@@ -15,17 +15,6 @@ namespace UnityEngine
 
     public partial class AnimationClip : Object
     {
-        /// <summary>Placeholder length in seconds.</summary>
-        public float length { get; set; } = 1f;
-    }
-
-    public partial class RuntimeAnimatorController : Object { }
-
-    public struct AnimatorStateInfo
-    {
-        internal string name;
-        public float normalizedTime { get; internal set; }
-        public bool IsName(string stateName) { return name != null && name == stateName; }
     }
 
     public partial class Animator : Behaviour
@@ -37,23 +26,12 @@ namespace UnityEngine
         float stateTime;
 
         public float speed { get; set; } = 1f;
-        public RuntimeAnimatorController runtimeAnimatorController { get; set; }
 
         internal override void ResetForClone()
         {
             base.ResetForClone();
             values = new Dictionary<string, float>(values);
             declared = new List<(string, AnimatorControllerParameterType)>(declared);
-        }
-
-        public static int StringToHash(string name)
-        {
-            unchecked
-            {
-                int h = (int)2166136261;
-                foreach (char c in name ?? "") h = (h ^ c) * 16777619;
-                return h;
-            }
         }
 
         public AnimatorControllerParameter[] parameters => declared
@@ -71,13 +49,9 @@ namespace UnityEngine
         public void SetBool(string name, bool value) { Set(name, AnimatorControllerParameterType.Bool, value ? 1f : 0f); }
         /// <summary>A trigger stays set until it is reset, as one no transition consumes does.</summary>
         public void SetTrigger(string name) { Set(name, AnimatorControllerParameterType.Trigger, 1f); }
-        public void ResetTrigger(string name) { Set(name, AnimatorControllerParameterType.Trigger, 0f); }
-        public float GetFloat(string name) { return Get(name); }
         public int GetInteger(string name) { return (int)Get(name); }
-        public bool GetBool(string name) { return Get(name) != 0f; }
 
         public void Play(string stateName) { Play(stateName, -1, float.NegativeInfinity); }
-        public void Play(string stateName, int layer) { Play(stateName, layer, float.NegativeInfinity); }
         public void Play(string stateName, int layer, float normalizedTime)
         {
             if (stateName != state || !float.IsNegativeInfinity(normalizedTime))
@@ -92,9 +66,6 @@ namespace UnityEngine
             state = null;
             stateTime = 0f;
         }
-
-        /// <summary>The state last played (states are one second long here) and how far it has run.</summary>
-        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo { name = state, normalizedTime = stateTime }; }
 
         void Update()
         {

@@ -52,8 +52,6 @@ namespace UnityEngine
             position = 0f; playing = true; paused = false;
         }
         public void Stop() { playing = paused = false; position = 0f; oneShots.Clear(); }
-        public void Pause() { if (playing) paused = true; }
-        public void UnPause() { paused = false; }
         public void PlayOneShot(AudioClip clip) { PlayOneShot(clip, 1f); }
         public void PlayOneShot(AudioClip clip, float volumeScale)
         {

@@ -12,7 +12,6 @@ namespace UnityEngine
 
         /// <summary>Half the view's height in world units.</summary>
         public float orthographicSize { get; set; } = 5f;
-        public bool orthographic { get; set; } = true;
 
         public int pixelWidth => Screen.width;
         public int pixelHeight => Screen.height;
@@ -40,8 +39,5 @@ namespace UnityEngine
         {
             return ViewportToWorldPoint(new Vector3(position.x / pixelWidth, position.y / pixelHeight, position.z));
         }
-
-        public Vector3 ScreenToViewportPoint(Vector3 position) { return new Vector3(position.x / pixelWidth, position.y / pixelHeight, position.z); }
-        public Vector3 ViewportToScreenPoint(Vector3 position) { return new Vector3(position.x * pixelWidth, position.y * pixelHeight, position.z); }
     }
 }

@@ -16,10 +16,6 @@ namespace UnityEngine
         /// <summary>The collider's shape in world space: a circle (halfSize.x is the radius) or a rotated box.</summary>
         internal abstract Shape2D WorldShape();
 
-        public bool OverlapPoint(Vector2 point) { return WorldShape().Contains(point); }
-        public bool IsTouching(Collider2D other) { return other != null && Shape2D.Overlap(WorldShape(), other.WorldShape()); }
-        public Vector2 ClosestPoint(Vector2 position) { return WorldShape().ClosestPoint(position); }
-
         internal Vector2 WorldCenter => transform.TransformPoint(offset);
         internal float WorldAngle { get { var r = transform.right; return Mathf.Atan2(r.y, r.x) * Mathf.Rad2Deg; } }
     }
@@ -48,8 +44,6 @@ namespace UnityEngine
 
     public partial class PhysicsMaterial2D : Object
     {
-        public float friction { get; set; } = 0.4f;
-        public float bounciness { get; set; }
         public PhysicsMaterial2D() { }
         public PhysicsMaterial2D(string name) { this.name = name; }
     }
@@ -58,7 +52,6 @@ namespace UnityEngine
     public partial class Collider : Component
     {
         public bool enabled { get; set; } = true;
-        public bool isTrigger { get; set; }
     }
 
     public enum EffectorForceMode2D { Constant = 0, InverseLinear = 1, InverseSquared = 2 }

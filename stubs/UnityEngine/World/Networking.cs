@@ -31,17 +31,11 @@ namespace UnityEngine.Networking
         public void Dispose() { }
     }
 
-    public class UploadHandlerRaw : UploadHandler
-    {
-        public UploadHandlerRaw(byte[] data) { this.data = data; }
-    }
-
     public partial class UnityWebRequest : IDisposable
     {
         public enum Result { InProgress = 0, Success = 1, ConnectionError = 2, ProtocolError = 3, DataProcessingError = 4 }
 
         public const string kHttpVerbGET = "GET";
-        public const string kHttpVerbPOST = "POST";
 
         static readonly HttpClient client = new HttpClient { Timeout = System.Threading.Timeout.InfiniteTimeSpan };
         static readonly List<UnityWebRequest> inFlight = new List<UnityWebRequest>();
@@ -59,7 +53,6 @@ namespace UnityEngine.Networking
         public long responseCode { get; private set; }
         public string error { get; private set; }
         public Result result { get; private set; } = Result.InProgress;
-        public bool isDone { get; private set; }
         public bool isNetworkError => result == Result.ConnectionError;
         public bool isHttpError => result == Result.ProtocolError;
 
@@ -72,11 +65,6 @@ namespace UnityEngine.Networking
         }
 
         public static UnityWebRequest Get(string uri) { return new UnityWebRequest(uri, kHttpVerbGET, new DownloadHandlerBuffer(), null); }
-        public static UnityWebRequest Post(string uri, string postData)
-        {
-            var upload = new UploadHandlerRaw(Encoding.UTF8.GetBytes(postData ?? "")) { contentType = "application/x-www-form-urlencoded" };
-            return new UnityWebRequest(uri, kHttpVerbPOST, new DownloadHandlerBuffer(), upload);
-        }
 
         [Obsolete("Use SendWebRequest.")]
         public AsyncOperation Send() { return SendWebRequest(); }
@@ -102,13 +90,6 @@ namespace UnityEngine.Networking
             return operation;
         }
 
-        public void Abort()
-        {
-            if (isDone || operation == null) return;
-            inFlight.Remove(this);
-            Finish(Result.ConnectionError, 0, null, "Request aborted");
-        }
-
         static void CompleteFinished()
         {
             foreach (var r in inFlight.ToArray())
@@ -131,7 +112,7 @@ namespace UnityEngine.Networking
 
         void Finish(Result outcome, long code, byte[] body, string message)
         {
-            result = outcome; responseCode = code; error = message; isDone = true;
+            result = outcome; responseCode = code; error = message;
             if (downloadHandler != null)
             {
                 downloadHandler.data = body;

@@ -19,14 +19,9 @@ namespace UnityEngine
         bool loop, playOnAwake = true;
         int maxParticles = 1000;
 
-        public MainModule main => new MainModule(this);
-
-        public bool isPlaying => playing;
-        public bool isPaused => paused;
         public bool isEmitting => playing && !paused && (loop || systemTime < duration);
         public bool isStopped => !playing && !paused && deaths.Count == 0;
         public int particleCount => deaths.Count;
-        public float time => systemTime;
 
         public void Play() { Play(true); }
         public void Play(bool withChildren)
@@ -37,7 +32,6 @@ namespace UnityEngine
                 if (!ps.playing || ps.paused) { if (!ps.paused) { ps.systemTime = 0f; ps.emitted = 0f; } ps.playing = true; ps.paused = false; }
             }
         }
-        public void Stop() { Stop(true); }
         public void Stop(bool withChildren, ParticleSystemStopBehavior stopBehavior = ParticleSystemStopBehavior.StopEmitting)
         {
             foreach (var ps in Family(withChildren))
@@ -46,12 +40,6 @@ namespace UnityEngine
                 ps.playing = ps.paused = false;
                 if (stopBehavior == ParticleSystemStopBehavior.StopEmittingAndClear) ps.deaths.Clear();
             }
-        }
-        public void Pause(bool withChildren = true) { foreach (var ps in Family(withChildren)) if (ps.playing) ps.paused = true; }
-        public void Clear(bool withChildren = true) { foreach (var ps in Family(withChildren)) ps.deaths.Clear(); }
-        public void Emit(int count)
-        {
-            for (int i = 0; i < count && deaths.Count < maxParticles; i++) deaths.Add(clock + startLifetime);
         }
 
         IEnumerable<ParticleSystem> Family(bool withChildren)
@@ -83,17 +71,6 @@ namespace UnityEngine
                 while (emitted + 1f <= due) { emitted += 1f; if (deaths.Count < maxParticles) deaths.Add(clock + startLifetime); }
                 if (!loop && systemTime >= duration && deaths.Count == 0) playing = false;
             }
-        }
-
-        public struct MainModule
-        {
-            readonly ParticleSystem ps;
-            internal MainModule(ParticleSystem ps) { this.ps = ps; }
-            public float duration { get => ps.duration; set => ps.duration = value; }
-            public bool loop { get => ps.loop; set => ps.loop = value; }
-            public bool playOnAwake { get => ps.playOnAwake; set => ps.playOnAwake = value; }
-            public float startLifetime { get => ps.startLifetime; set => ps.startLifetime = value; }
-            public int maxParticles { get => ps.maxParticles; set => ps.maxParticles = value; }
         }
     }
 }

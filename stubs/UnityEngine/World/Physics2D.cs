@@ -9,20 +9,8 @@ namespace UnityEngine
     {
         public const int IgnoreRaycastLayer = 1 << 2;
         public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
-        public const int AllLayers = ~0;
 
         public static bool queriesHitTriggers { get; set; } = true;
-        public static Vector2 gravity { get; set; } = new Vector2(0f, -9.81f);
-
-        public static Collider2D OverlapPoint(Vector2 point, int layerMask = DefaultRaycastLayers, float minDepth = float.NegativeInfinity, float maxDepth = float.PositiveInfinity)
-        {
-            return Query(layerMask, minDepth, maxDepth).FirstOrDefault(c => c.WorldShape().Contains(point));
-        }
-
-        public static Collider2D OverlapCircle(Vector2 point, float radius, int layerMask = DefaultRaycastLayers, float minDepth = float.NegativeInfinity, float maxDepth = float.PositiveInfinity)
-        {
-            return OverlapCircleAll(point, radius, layerMask, minDepth, maxDepth).FirstOrDefault();
-        }
 
         public static Collider2D[] OverlapCircleAll(Vector2 point, float radius, int layerMask = DefaultRaycastLayers, float minDepth = float.NegativeInfinity, float maxDepth = float.PositiveInfinity)
         {
@@ -61,11 +49,6 @@ namespace UnityEngine
                 });
             }
             return hits.OrderBy(h => h.distance).ToArray();
-        }
-
-        public static RaycastHit2D Linecast(Vector2 start, Vector2 end, int layerMask = DefaultRaycastLayers, float minDepth = float.NegativeInfinity, float maxDepth = float.PositiveInfinity)
-        {
-            return Raycast(start, end - start, (end - start).magnitude, layerMask, minDepth, maxDepth);
         }
 
         static Collider2D[] Overlapping(Shape2D shape, int layerMask, float minDepth, float maxDepth)

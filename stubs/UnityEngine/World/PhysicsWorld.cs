@@ -90,7 +90,7 @@ namespace UnityEngine
 
         static Collision2D MakeCollision(Collider2D self, Collider2D other, Dictionary<Collider2D, Shape2D> shapes)
         {
-            var collision = new Collision2D { collider = other, otherCollider = self };
+            var collision = new Collision2D { collider = other };
             if (other == null || self == null) return collision;
             Vector2 v1 = self.attachedRigidbody?.velocity ?? Vector2.zero, v2 = other.attachedRigidbody?.velocity ?? Vector2.zero;
             collision.relativeVelocity = v2 - v1;
@@ -99,7 +99,7 @@ namespace UnityEngine
                 var point = shapes[other].ClosestPoint(shapes[self].Center);
                 collision.contacts = new[]
                 {
-                    new ContactPoint2D { point = point, normal = (shapes[self].Center - point).normalized, collider = other, otherCollider = self }
+                    new ContactPoint2D { point = point, normal = (shapes[self].Center - point).normalized, collider = other }
                 };
             }
             return collision;

@@ -26,7 +26,6 @@ namespace UnityEngine.Playables
             if (state == PlayState.Playing) return;
             state = PlayState.Playing;
         }
-        public void Pause() { state = PlayState.Paused; }
         public void Stop() { state = PlayState.Paused; time = 0d; }
 
         internal override void ResetForClone() { base.ResetForClone(); state = PlayState.Paused; time = 0d; }

@@ -7,10 +7,7 @@ namespace UnityEngine
     {
         Material instance;
 
-        public bool enabled { get; set; } = true;
-        public bool isVisible => enabled && gameObject != null && gameObject.activeInHierarchy;
         public string sortingLayerName { get; set; } = "Default";
-        public int sortingOrder { get; set; }
         public Material sharedMaterial { get; set; }
 
         /// <summary>The renderer's own copy of its shared material, made on first use as the engine does.</summary>
@@ -33,8 +30,5 @@ namespace UnityEngine
     public partial class SpriteRenderer : Renderer
     {
         public Sprite sprite { get; set; }
-        public Color color { get; set; } = Color.white;
-        public bool flipX { get; set; }
-        public bool flipY { get; set; }
     }
 }

@@ -21,7 +21,6 @@ namespace UnityEngine
         public float drag { get; set; }
         public float angularDrag { get; set; } = 0.05f;
         public RigidbodyType2D bodyType { get; set; } = RigidbodyType2D.Dynamic;
-        public bool isKinematic { get => bodyType == RigidbodyType2D.Kinematic; set => bodyType = value ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic; }
         public CollisionDetectionMode2D collisionDetectionMode { get; set; }
 
         public Vector2 position
@@ -72,26 +71,15 @@ namespace UnityEngine
     {
         public Vector2 point { get; internal set; }
         public Vector2 normal { get; internal set; }
-        public float separation { get; internal set; }
         public Collider2D collider { get; internal set; }
-        public Collider2D otherCollider { get; internal set; }
-        public Rigidbody2D rigidbody => collider == null ? null : collider.attachedRigidbody;
-        public Rigidbody2D otherRigidbody => otherCollider == null ? null : otherCollider.attachedRigidbody;
     }
 
-    /// <summary>What OnCollisionEnter2D receives: <see cref="collider"/> is the other one, <see cref="otherCollider"/> the receiver's.</summary>
+    /// <summary>What OnCollisionEnter2D receives: <see cref="collider"/> is the other one.</summary>
     public partial class Collision2D
     {
         public Collider2D collider { get; internal set; }
-        public Collider2D otherCollider { get; internal set; }
-        public Rigidbody2D rigidbody => collider == null ? null : collider.attachedRigidbody;
-        public Rigidbody2D otherRigidbody => otherCollider == null ? null : otherCollider.attachedRigidbody;
-        public GameObject gameObject => collider == null ? null : collider.gameObject;
-        public Transform transform => collider == null ? null : collider.transform;
         public Vector2 relativeVelocity { get; internal set; }
         public ContactPoint2D[] contacts { get; internal set; } = new ContactPoint2D[0];
-        public int contactCount => contacts.Length;
-        public ContactPoint2D GetContact(int index) { return contacts[index]; }
     }
 
     public partial struct RaycastHit2D
@@ -101,8 +89,5 @@ namespace UnityEngine
         public Vector2 normal { get; internal set; }
         public float distance { get; internal set; }
         public float fraction { get; internal set; }
-        public Transform transform => collider == null ? null : collider.transform;
-        public Rigidbody2D rigidbody => collider == null ? null : collider.attachedRigidbody;
-        public static implicit operator bool(RaycastHit2D hit) { return hit.collider != null; }
     }
 }

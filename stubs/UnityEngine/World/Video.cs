@@ -32,7 +32,6 @@ namespace UnityEngine.Video
             if (!isPaused) time = 0d;
             isPaused = false;
         }
-        public void Pause() { if (isPlaying) { isPlaying = false; isPaused = true; } }
         public void Stop() { isPlaying = isPaused = false; time = 0d; }
 
         internal override void ResetForClone() { base.ResetForClone(); isPlaying = isPaused = false; time = 0d; loopPointReached = null; }
