@@ -13,7 +13,6 @@ namespace Priderel.Core
     /// </summary>
     public class InvitationRecipient : Entity
     {
-        public virtual User Recipient { get; set; }
     }
 
     /// <summary>
@@ -21,6 +20,5 @@ namespace Priderel.Core
     /// </summary>
     public class FeedMessage : Entity
     {
-        public virtual string Message { get; set; }
     }
 }

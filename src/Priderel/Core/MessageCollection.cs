@@ -26,23 +26,6 @@ namespace Priderel.Core
             get { return QualitiesRequired.Select(x => x.AsQRequirement()); }
         }
 
-        public void AddQualityRequired(Quality q, int? minLevel, int? maxLevel)
-        {
-            var existing = QualitiesRequired.FirstOrDefault(x => x.QualityId == q.Id);
-            if (existing == null)
-            {
-                QualitiesRequired.Add(new EditableQualityRequirement(q.Id, minLevel, maxLevel));
-                return;
-            }
-            existing.MinLevel = EditableQualityRequirement.Denormalise(minLevel);
-            existing.MaxLevel = EditableQualityRequirement.Denormalise(maxLevel);
-        }
-
-        public void RemoveQualityRequired(Quality q)
-        {
-            QualitiesRequired.RemoveAll(x => x.QualityId == q.Id);
-        }
-
         public bool OpenFor(IPossessesQualities c)
         {
             return ((IRequiresQualities)this).QualitiesRequired.OpenFor(c);

@@ -5,10 +5,6 @@ namespace Priderel.Core
     /// </summary>
     public class NexUseLog : Entity
     {
-        public virtual Character Character { get; set; }
-        public virtual int FateUsed { get; set; }
-        public virtual int NexUsed { get; set; }
-        public virtual CurrencyUsePurpose Purpose { get; set; }
     }
 
     public enum CurrencyUsePurpose

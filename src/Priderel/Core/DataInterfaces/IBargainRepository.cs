@@ -3,11 +3,10 @@ using System.Collections.Generic;
 namespace Priderel.Core.DataInterfaces
 {
     /// <summary>
-    /// The bargains of the content, by id; Get returns null for an unknown id.
+    /// The bargains of the content.
     /// </summary>
     public interface IBargainRepository
     {
-        Bargain Get(int id);
         IList<Bargain> GetAll();
     }
 }

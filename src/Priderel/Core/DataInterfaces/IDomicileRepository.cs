@@ -1,13 +1,9 @@
-using System.Collections.Generic;
-
 namespace Priderel.Core.DataInterfaces
 {
     /// <summary>
-    /// The domiciles of the content, by id; Get returns null for an unknown id.
+    /// The domiciles of the content.
     /// </summary>
     public interface IDomicileRepository
     {
-        Domicile Get(int id);
-        IList<Domicile> GetAll();
     }
 }

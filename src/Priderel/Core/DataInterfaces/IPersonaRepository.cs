@@ -1,5 +1,3 @@
-using System.Collections.Generic;
-
 namespace Priderel.Core.DataInterfaces
 {
     /// <summary>
@@ -8,6 +6,5 @@ namespace Priderel.Core.DataInterfaces
     public interface IPersonaRepository
     {
         Persona Get(int id);
-        IList<Persona> GetAll();
     }
 }

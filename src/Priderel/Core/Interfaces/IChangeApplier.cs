@@ -16,6 +16,5 @@ namespace Priderel.Core.Interfaces
     /// </summary>
     public interface IAppliableMessage
     {
-        void ApplyChangesNoReturn(IChangeApplier changeApplier);
     }
 }

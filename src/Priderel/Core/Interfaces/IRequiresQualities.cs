@@ -9,8 +9,6 @@ namespace Priderel.Core.Interfaces
     public interface IRequiresQualities
     {
         IEnumerable<BaseQRequirement> QualitiesRequired { get; }
-        void AddQualityRequired(Quality q, int? minLevel, int? maxLevel);
-        void RemoveQualityRequired(Quality q);
         bool OpenFor(IPossessesQualities c);
     }
 }

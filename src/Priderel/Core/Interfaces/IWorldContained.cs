@@ -2,6 +2,5 @@ namespace Priderel.Core.Interfaces
 {
     public interface IWorldContained
     {
-        World World { get; }
     }
 }

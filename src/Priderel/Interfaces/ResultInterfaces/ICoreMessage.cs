@@ -11,7 +11,6 @@ namespace Priderel.Interfaces.ResultInterfaces
         string Headline { get; }
         string Image { get; }
         string ImageTooltip { get; }
-        int? RelevantQualityId { get; }
         IResultPresentation GetPresentation(IResultFormatter formatter);
     }
 
@@ -24,29 +23,20 @@ namespace Priderel.Interfaces.ResultInterfaces
         int LevelBefore { get; }
         int LevelAfter { get; }
         int LevelChange { get; }
-        int XPBefore { get; }
         int XPChange { get; }
-        int EffectiveLevelModifier { get; }
         int Priority { get; }
         bool IsNegative { get; }
         bool IsSetToExactly { get; }
         ForceCapped ForceCapped { get; }
         int Cap { get; }
-        bool ForRelationship { get; }
-        string ObjectName { get; }
-        int RelationshipLevel { get; }
     }
 
     public interface ICurrencyChangeMessage : ICoreMessage
     {
-        int CurrencyChangeAmount { get; }
-        int FateUsed { get; }
-        int NexUsed { get; }
     }
 
     public interface ILivingStoryMessage : ICoreMessage
     {
-        int LivingStoryId { get; }
     }
 
     /// <summary>

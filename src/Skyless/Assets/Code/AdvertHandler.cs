@@ -13,11 +13,6 @@ namespace Skyless.Assets.Code
 
         private string _url;
 
-        public string Url
-        {
-            get { return _url; }
-        }
-
         private void Awake()
         {
             AdvertButton.onClick.AddListener(OpenAdvert);

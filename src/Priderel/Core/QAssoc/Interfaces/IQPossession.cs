@@ -8,6 +8,5 @@ namespace Priderel.Core.QAssoc.Interfaces
     {
         int XP { get; set; }
         int EffectiveLevelModifier { get; set; }
-        int EffectiveLevel { get; }
     }
 }

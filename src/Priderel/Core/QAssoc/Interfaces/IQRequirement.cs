@@ -1,11 +1,9 @@
 namespace Priderel.Core.QAssoc.Interfaces
 {
     /// <summary>
-    /// A quality that must be held between MinLevel and MaxLevel (either bound may be unset).
+    /// A quality that must be held between a least and a greatest level.
     /// </summary>
     public interface IQRequirement : IQAssoc
     {
-        int? MinLevel { get; set; }
-        int? MaxLevel { get; set; }
     }
 }

@@ -16,8 +16,5 @@ namespace Skyless.Assets.Code.Skyless.Game.Player
             PrimaryWeaponOff,
             SecondaryWeaponOff
         }
-
-        public int MinimumHeat;
-        public ManifestEffect Effect;
     }
 }

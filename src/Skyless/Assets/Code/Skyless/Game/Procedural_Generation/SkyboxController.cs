@@ -11,8 +11,6 @@ namespace Skyless.Assets.Code.Skyless.Game.Procedural_Generation
     {
         private SkyboxSceneBehaviour _skybox;
 
-        public SkyboxSceneBehaviour Current => _skybox;
-
         public void LoadedSkybox(SkyboxSceneBehaviour skybox)
         {
             _skybox = skybox;

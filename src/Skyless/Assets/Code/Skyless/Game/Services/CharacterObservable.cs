@@ -82,6 +82,5 @@ namespace Skyless.Assets.Code.Skyless.Game.Services
         public void ActionTaken(int eventId) { _actionTaken.OnNext(eventId); }
         public void CardTaken(int eventId) { _cardTaken.OnNext(eventId); }
         public void CurrentExpChange(int experience) { _currentExpChange.OnNext(experience); }
-        public void ManifestEffectsChange(List<HeatQualitativeConsequence.ManifestEffect> effects) { _manifestEffectsChange.OnNext(effects); }
     }
 }

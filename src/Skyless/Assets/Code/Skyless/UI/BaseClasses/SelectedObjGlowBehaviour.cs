@@ -17,11 +17,6 @@ namespace Skyless.Assets.Code.Skyless.UI.BaseClasses
         private bool _initialised;
         private bool _isGlowing;
 
-        public bool IsGlowing
-        {
-            get { return _isGlowing; }
-        }
-
         /// <summary>
         /// hasRequirements picks the second colour, which marks a choice with requirements (or an
         /// item marked for jettison).

@@ -80,11 +80,6 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers
         /// </summary>
         public const int FacetEventId = 30100;
 
-        public IFooterController Footer
-        {
-            get { return _footer; }
-        }
-
         public void Toggle(IFooterController footer)
         {
             _footer = footer;

@@ -53,16 +53,6 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers
 
         public List<LandmarkData> LandmarksFound { get; set; }
 
-        public bool LastScoutAccurate
-        {
-            get { return _lastScoutAccurate; }
-        }
-
-        public IFooterController Footer
-        {
-            get { return _footer; }
-        }
-
         public void Initialise()
         {
             if (LandmarksFound == null)

@@ -3,11 +3,9 @@ using Skyless.Assets.Code.Skyless.UI.Interfaces;
 namespace Skyless.Assets.Code.Skyless.UI.Controllers
 {
     /// <summary>
-    /// The play-test screen for setting the date by hand.
+    /// The play-test controller that InitGame and PlaytestService are handed.
     /// </summary>
     public interface IDebugController : IController
     {
-        bool IsOpen { get; }
-        void Toggle();
     }
 }

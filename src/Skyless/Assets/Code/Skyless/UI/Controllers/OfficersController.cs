@@ -55,16 +55,6 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers
             redrawService.AssignOfficersController(this);
         }
 
-        public bool IsOpen
-        {
-            get { return _isOpen; }
-        }
-
-        public IList<IThingPossessionPresenter> Officers
-        {
-            get { return _officers; }
-        }
-
         public void Toggle()
         {
             if (_isOpen)

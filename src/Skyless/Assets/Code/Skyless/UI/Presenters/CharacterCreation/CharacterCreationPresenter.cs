@@ -22,7 +22,6 @@ namespace Skyless.Assets.Code.Skyless.UI.Presenters.CharacterCreation
         public Sprite DefaultIcon;
         public Sprite[] ChoiceIcons = new Sprite[0];
 
-        HyperText ICharacterCreationPresenter.PanelTitle => PanelTitle;
         HyperText ICharacterCreationPresenter.PanelDescription => PanelDescription;
         RectTransform ICharacterCreationPresenter.StageContainer => StageContainer;
         Button ICharacterCreationPresenter.RandomButton => RandomButton;

@@ -11,7 +11,6 @@ namespace Skyless.Assets.Code.Skyless.UI.Presenters.CharacterCreation
     /// </summary>
     public interface ICharacterCreationPresenter : IPresenter
     {
-        HyperText PanelTitle { get; }
         HyperText PanelDescription { get; }
         RectTransform StageContainer { get; }
         Button RandomButton { get; }

@@ -15,10 +15,8 @@ namespace Skyless.Assets.Code.Skyless.UI.Presenters.CharacterCreation
         /// The level of the title shown, null when it is not one of the titles given to Init.
         /// </summary>
         int? TitleLevel { get; }
-        void SetButton(Action onClick);
         void Random();
         void RandomNameAndTitle();
-        void UpdateName();
         void Init( AvatarPieceData hair, AvatarPieceData hat, AvatarPieceData brow, AvatarPieceData nose, AvatarPieceData chin, AvatarPieceData outfit, Action<HyperText> updateName, Dictionary<string, int> titles, ICharacterCreationPresenter characterPres);
     }
 }

@@ -16,7 +16,6 @@ namespace Skyless.Assets.Code.Skyless.UI.Presenters.CharacterCreation
         RectTransform AvatarContainer { get; }
         RectTransform AvatarSizeContainer { get; }
         void Init(ModestTree.Util.Action<HyperText, HyperText, HyperText, HyperText, HyperText, HyperText, HyperText, HyperText, HyperText> updateData, ICharacterCreationPresenter characterPres);
-        void Random();
         void UpdatePossessions(List<PossessionPresentation> branchResultPossessions, List<PossessionPresentation> twistResultPossessions);
     }
 }

@@ -13,7 +13,6 @@ namespace Skyless.Assets.Code.Skyless.UI.Presenters.CharacterCreation
         /// Null until a branch is chosen (or drawn by Random).
         /// </summary>
         int? BranchId { get; }
-        void UpdateTitleAndDescription(string title, string description);
         void SetSelectedTwist(ICharacterChoicePresenter choicePres);
     }
 }

@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using Skyless.Assets.Code.Skyless.UI.Interfaces;
 using UnityEngine;
 
@@ -6,7 +5,5 @@ namespace Skyless.Assets.Code.Skyless.UI.Presenters.CharacterCreation
 {
     public interface ICharacterNamePresenter : IPresenter
     {
-        void Initialise(Dictionary<string, int> titles);
-        void Random();
     }
 }

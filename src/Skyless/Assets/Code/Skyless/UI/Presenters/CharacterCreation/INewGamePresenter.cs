@@ -1,4 +1,3 @@
-using Skyless.Assets.Code.Skyless.Game.Data;
 using Skyless.Assets.Code.Skyless.UI.Interfaces;
 using UnityEngine;
 
@@ -12,6 +11,5 @@ namespace Skyless.Assets.Code.Skyless.UI.Presenters.CharacterCreation
         GameObject LegacyButtonContainer { get; }
         GameObject MercifulButtonContainer { get; }
         void Initialise(string title, string legacyTitle, string mercifulTitle, string dividerText);
-        void SetupSaveObject(SaveFileSnippet snippet, Texture2D avatarImage);
     }
 }

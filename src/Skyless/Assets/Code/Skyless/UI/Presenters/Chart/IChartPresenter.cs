@@ -2,7 +2,6 @@ using System;
 using Skyless.Assets.Code.Skyless.UI.Interfaces;
 using UnityEngine;
 using UnityEngine.UI;
-using Vectrosity;
 
 namespace Skyless.Assets.Code.Skyless.UI.Presenters.Chart
 {
@@ -18,13 +17,9 @@ namespace Skyless.Assets.Code.Skyless.UI.Presenters.Chart
         GameObject GamepadBack { get; set; }
         GridLayoutGroup ZoomGrid { get; set; }
         Transform GetSceneRoot();
-        void Expanded();
         void SetPlayerPosition(Vector2 pos, float angle);
-        void ChangeRegion(bool left);
         void SetRegion(int region, bool cameraTween);
         void Show(Action<int, bool> regionChangeCallback);
         void Hide();
-        VectorLine CreateCircle(bool isOuter);
-        VectorLine CreateLine(Vector3 start, Vector3 end);
     }
 }

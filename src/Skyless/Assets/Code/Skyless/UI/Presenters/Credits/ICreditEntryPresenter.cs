@@ -6,7 +6,5 @@ namespace Skyless.Assets.Code.Skyless.UI.Presenters.Credits
     public interface ICreditEntryPresenter : IPresenter
     {
         void InitCreditEntry(string title, string names, Action onDeathAction, int gutter, ICreditsPresenter creditsPres);
-        void SetSrollSpeed();
-        void SpawnAnother();
     }
 }

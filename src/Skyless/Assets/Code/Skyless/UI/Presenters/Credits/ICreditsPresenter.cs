@@ -9,9 +9,6 @@ namespace Skyless.Assets.Code.Skyless.UI.Presenters.Credits
         RectTransform Container { get; }
         bool CanAdd { get; set; }
         bool ShouldSpeedup { get; set; }
-        void FadeAndDestroy(Action callback);
-        void CallOnDestroy();
-        void CallOnFadeIn();
         void Init(Action addBlock);
     }
 }

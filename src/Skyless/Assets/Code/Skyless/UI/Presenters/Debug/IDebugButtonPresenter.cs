@@ -9,6 +9,5 @@ namespace Skyless.Assets.Code.Skyless.UI.Presenters.Debug
     public interface IDebugButtonPresenter : IPresenter
     {
         IObservable<Unit> WhenClickButton { get; }
-        void SetInteractable(bool interactable);
     }
 }

@@ -5,7 +5,5 @@ namespace Skyless.Assets.Code.Skyless.UI.Presenters.Debug
 {
     public interface IDebugDateAdjuster : IPresenter
     {
-        int GetLevelWanted();
-        void Initialize();
     }
 }

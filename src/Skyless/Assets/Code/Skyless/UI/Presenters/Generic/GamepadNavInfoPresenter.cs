@@ -28,11 +28,6 @@ namespace Skyless.Assets.Code.Skyless.UI.Presenters.Generic
         HyperText IGamepadNavInfoPresenter.MoreInfoText => MoreInfoText;
         HyperText IGamepadNavInfoPresenter.BackText => BackText;
 
-        /// <summary>
-        /// How many hints are showing, counted by the last ReadyToAdjust.
-        /// </summary>
-        public int VisibleHints => _visibleHints;
-
         public override string PrefabPath => "Prefabs/UI/Views/Generic/GamepadNavInfo";
 
         public void Init(bool updown, bool leftright, bool alldirections, bool select, bool moreinfo, bool back, bool jettison = false, bool titleScreen = false)

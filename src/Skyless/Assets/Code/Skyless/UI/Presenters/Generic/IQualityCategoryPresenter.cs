@@ -17,6 +17,5 @@ namespace Skyless.Assets.Code.Skyless.UI.Presenters.Generic
         void Init(string title, bool expanded);
         void StoreCatAndQualityButton(Button categoryButton, Button topQualityButton);
         void Toggle();
-        void CollapseIfExpanded();
     }
 }

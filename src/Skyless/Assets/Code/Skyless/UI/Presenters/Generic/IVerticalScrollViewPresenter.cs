@@ -9,7 +9,6 @@ namespace Skyless.Assets.Code.Skyless.UI.Presenters.Generic
     {
         GameObject ContainerObject { get; }
         GameObject FooterObject { get; }
-        void Initialise();
         void StorePanel(List<IMenuButtonPresenter> items);
     }
 }

@@ -11,9 +11,6 @@ namespace Skyless.Assets.Code.Skyless.UI.Presenters.Generic
         public RectTransform Requirements;
         public GameObject LockedIcon;
 
-        public bool IsShowing => Prompt.activeSelf;
-        public bool IsLocked => LockedIcon.activeSelf;
-
         public override string PrefabPath => "Prefabs/UI/Views/Generic/InteractionPrompt";
 
         private void Awake()

@@ -13,8 +13,6 @@ namespace Skyless.Assets.Code.Skyless.UI.Presenters.Generic
         public HyperText Title;
         public HyperText Body;
 
-        public bool IsShowing => Panel.activeSelf;
-
         public override string PrefabPath => "Prefabs/UI/Views/Generic/Tooltip";
 
         private void Awake()

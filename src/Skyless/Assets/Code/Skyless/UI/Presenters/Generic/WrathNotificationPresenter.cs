@@ -1,5 +1,4 @@
 using Skyless.Assets.Code.Skyless.UI.BaseClasses;
-using UnityEngine.UI;
 
 namespace Skyless.Assets.Code.Skyless.UI.Presenters.Generic
 {
@@ -8,8 +7,6 @@ namespace Skyless.Assets.Code.Skyless.UI.Presenters.Generic
     /// </summary>
     public class WrathNotificationPresenter : Presenter
     {
-        public Image Crescent;
-
         public override string PrefabPath => "Prefabs/UI/Views/HUD/wrath crescent";
     }
 }

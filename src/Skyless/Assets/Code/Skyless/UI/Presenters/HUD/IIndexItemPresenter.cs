@@ -18,6 +18,5 @@ namespace Skyless.Assets.Code.Skyless.UI.Presenters.HUD
         bool Hidden { get; set; }
         Sprite ButtonIcon { get; set; }
         string Text { get; set; }
-        void SetOnClick(Action action);
     }
 }

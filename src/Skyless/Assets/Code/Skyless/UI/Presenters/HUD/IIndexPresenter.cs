@@ -6,7 +6,6 @@ namespace Skyless.Assets.Code.Skyless.UI.Presenters.HUD
     public interface IIndexPresenter : IPresenter
     {
         void SetTitle(string title);
-        void UpdateScroll();
         IIndexItemPresenter AddItem(int order, string text, Action action, bool hidden);
     }
 }

@@ -5,8 +5,6 @@ namespace Skyless.Assets.Code.Skyless.UI.Presenters.HUD
 {
     public interface INotifierPresenter : IPresenter
     {
-        void HideNotifierUIObject();
-        void ShowNotifierUIObject();
         void UpdateNumber(int count);
         void Show();
         void Hide();

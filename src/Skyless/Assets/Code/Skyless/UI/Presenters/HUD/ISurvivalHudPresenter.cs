@@ -1,5 +1,3 @@
-using System.Collections.Generic;
-using Skyless.Assets.Code.Skyless.Game.Player;
 using Skyless.Assets.Code.Skyless.UI.Interfaces;
 
 namespace Skyless.Assets.Code.Skyless.UI.Presenters.HUD
@@ -10,12 +8,6 @@ namespace Skyless.Assets.Code.Skyless.UI.Presenters.HUD
         int OccupiedHold { get; set; }
         void UpdateFuelPercentage(float percentage);
         void UpdateSuppliesPercentage(float percentage);
-        void UpdateTerrorPercentage(int terrorLevel);
-        void UpdateManifestEffects(List<HeatQualitativeConsequence.ManifestEffect> effects);
-        void UpdateHull();
-        void UpdateCrew();
-        void UpdateOther();
-        void UpdateHold();
         void Init(int startingFuel, float percentageFuel, int startingSupplies, float percentageSupplies, int startingCondition, int startingTerrorValue, bool isPlayerDocked, int playerHull, int playerMaxHull, int startingCrew, int startingQuarters);
         void HideHUDUiObject();
         void ShowHUDUiObject();

@@ -12,7 +12,6 @@ namespace Skyless.Assets.Code.Skyless.UI.Presenters.Hold
         Slot Slot { get; }
         Button Button { get; set; }
         RectTransform QualityContainer { get; }
-        void AddEquipment(IEquipmentPresenter equipment);
         void Init(Slot slot, bool viewingInShipyard);
         void SetOnClick(Action onClick);
         void Interactable(bool interactive);

@@ -9,8 +9,6 @@ namespace Skyless.Assets.Code.Skyless.UI.Presenters.Generic.Forms
         Button LeftSelectedObject { get; }
         Button RightSelectedObject { get; }
         void Init(string label, string[] values, int currentIndex, UnityEngine.Events.UnityAction<int> changeCallback);
-        string ReturnTitle();
         void UpdateValueIndex(int newIndex);
-        void SetIndexByValue(string value);
     }
 }

@@ -1,4 +1,3 @@
-using Priderel.Presentation.PresentationData;
 using Skyless.Assets.Code.Skyless.UI.Interfaces;
 using UnityEngine.UI;
 
@@ -7,6 +6,5 @@ namespace Skyless.Assets.Code.Skyless.UI.Presenters.Generic.Qualities
     public interface IStatusWithNumber : IPresenter
     {
         Button IconButton { get; set; }
-        void Setup(PossessionPresentation presentation);
     }
 }
