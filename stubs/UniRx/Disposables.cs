@@ -13,7 +13,6 @@ namespace UniRx
         readonly Rx.CompositeDisposable inner;
 
         public CompositeDisposable() { inner = new Rx.CompositeDisposable(); }
-        public CompositeDisposable(params IDisposable[] disposables) { inner = new Rx.CompositeDisposable(disposables); }
 
         public int Count => inner.Count;
         public bool IsReadOnly => false;

@@ -68,6 +68,5 @@ namespace UniRx
     public class IntReactiveProperty : ReactiveProperty<int>
     {
         public IntReactiveProperty() { }
-        public IntReactiveProperty(int initialValue) : base(initialValue) { }
     }
 }

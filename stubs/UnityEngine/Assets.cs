@@ -49,20 +49,11 @@ namespace UnityEngine
         readonly Dictionary<string, Color> colors = new Dictionary<string, Color>();
 
         public Material() { }
-        public Material(Shader shader) { this.shader = shader; }
-        public Material(Material source)
-        {
-            name = source.name;
-            shader = source.shader;
-            foreach (var p in source.colors) colors[p.Key] = p.Value;
-        }
 
-        public Shader shader { get; set; }
         public Color GetColor(string propertyName) { return colors.TryGetValue(propertyName, out var c) ? c : default(Color); }
         public void SetColor(string propertyName, Color value) { colors[propertyName] = value; }
     }
 
-    public partial class Shader : Object { }
     public partial class AudioClip : Object { }
     public partial class TextAsset : Object { }
     public static partial class Resources { }

@@ -35,12 +35,10 @@ namespace UnityEngine
             if (Time.timeScale > 0) foreach (var b in Live()) if (b.started && Runs(b)) LifeCycle.Call(b, "FixedUpdate");
             foreach (var b in Live()) if (b.started && Runs(b)) LifeCycle.Call(b, "Update");
             foreach (var mb in Live().OfType<MonoBehaviour>())
-                foreach (var c in mb.coroutines.ToArray()) if (!c.Done && c.Ready(false)) c.Step();
+                foreach (var c in mb.coroutines.ToArray()) if (!c.Done && c.Ready()) c.Step();
             if (OnUpdate != null) foreach (Action<float> h in OnUpdate.GetInvocationList()) Safe(() => h(deltaTime));
             foreach (var b in Live()) if (b.started && Runs(b)) LifeCycle.Call(b, "LateUpdate");
             if (OnLateUpdate != null) foreach (Action h in OnLateUpdate.GetInvocationList()) Safe(h);
-            foreach (var mb in Live().OfType<MonoBehaviour>())
-                foreach (var c in mb.coroutines.ToArray()) if (!c.Done && c.Ready(true)) c.Step();
             var actions = endOfFrame.ToArray(); endOfFrame.Clear();
             foreach (var a in actions) Safe(a);
             foreach (var d in pendingDestroy.Where(p => p.at <= Time.time).ToList())
@@ -84,21 +82,16 @@ namespace UnityEngine
 
         internal void Stop() { Done = true; owner.coroutines.Remove(this); }
 
-        /// <summary>Whether what the routine yielded has come to pass (at the end of the frame or in the update).</summary>
-        internal bool Ready(bool endOfFrame)
+        /// <summary>Whether what the routine yielded has come to pass (in the update of a later frame).</summary>
+        internal bool Ready()
         {
-            // Only the end of the frame comes in the frame the routine yielded in; everything else waits for a later frame.
-            if (!endOfFrame && EngineLoop.FrameCount <= yieldFrame) return false;
+            if (EngineLoop.FrameCount <= yieldFrame) return false;
             switch (waitingOn)
             {
-                case null: return !endOfFrame;
-                case WaitForEndOfFrame _: return endOfFrame;
-                case WaitForSeconds w: return !endOfFrame && Time.time >= w.Until;
-                case WaitForSecondsRealtime r: return !endOfFrame && !r.keepWaiting;
-                case CustomYieldInstruction c: return !endOfFrame && !c.keepWaiting;
-                case Coroutine other: return !endOfFrame && other.Done;
-                case AsyncOperation op: return !endOfFrame && op.isDone;
-                default: return !endOfFrame;
+                case WaitForSeconds w: return Time.time >= w.Until;
+                case Coroutine other: return other.Done;
+                case AsyncOperation op: return op.isDone;
+                default: return true;
             }
         }
 
@@ -132,22 +125,7 @@ namespace UnityEngine
         internal float Until;
         public WaitForSeconds(float seconds) { Seconds = seconds; }
     }
-    public sealed class WaitForEndOfFrame : YieldInstruction { }
     public sealed class WaitForFixedUpdate : YieldInstruction { }
-
-    public abstract class CustomYieldInstruction : IEnumerator
-    {
-        public abstract bool keepWaiting { get; }
-        public object Current => null;
-        public bool MoveNext() { return keepWaiting; }
-        public virtual void Reset() { }
-    }
-    public class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        readonly float until;
-        public WaitForSecondsRealtime(float time) { until = Time.realtimeSinceStartup + time; }
-        public override bool keepWaiting => Time.realtimeSinceStartup < until;
-    }
 
     public class AsyncOperation : YieldInstruction
     {

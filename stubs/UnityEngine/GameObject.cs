@@ -18,10 +18,6 @@ namespace UnityEngine
 
         public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, false) { }
-        public GameObject(string name, params Type[] components) : this(name, false)
-        {
-            foreach (var t in components) AddComponent(t);
-        }
 
         internal GameObject(string name, bool asset)
         {
@@ -89,8 +85,7 @@ namespace UnityEngine
         public Component AddComponent(Type componentType)
         {
             foreach (RequireComponent need in componentType.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (var t in new[] { need.m_Type0, need.m_Type1, need.m_Type2 })
-                    if (t != null && !t.IsAbstract && GetComponent(t) == null) AddComponent(t);
+                if (need.m_Type0 != null && !need.m_Type0.IsAbstract && GetComponent(need.m_Type0) == null) AddComponent(need.m_Type0);
             var c = (Component)Activator.CreateInstance(componentType, true);
             AttachComponent(c);
             BlankReferences.Fill(c);

@@ -231,7 +231,6 @@ namespace UnityEngine
         byte[] data = new byte[0];
 
         public TextAsset() { }
-        public TextAsset(string text) { data = Encoding.UTF8.GetBytes(text ?? ""); }
         internal TextAsset(byte[] bytes) { data = bytes; }
 
         public byte[] bytes => data;

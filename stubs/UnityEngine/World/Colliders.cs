@@ -45,7 +45,6 @@ namespace UnityEngine
     public partial class PhysicsMaterial2D : Object
     {
         public PhysicsMaterial2D() { }
-        public PhysicsMaterial2D(string name) { this.name = name; }
     }
 
     /// <summary>A 3D collider: in this 2D stand-in it is only a switch (enabled, isTrigger).</summary>
