@@ -13,7 +13,6 @@ namespace DG.Tweening
         internal Sequence parent;
 
         internal bool active = true;
-        internal bool playing = true;
         internal bool started;
         internal bool complete;
         internal float elapsed;
@@ -35,7 +34,7 @@ namespace DG.Tweening
         /// <summary>One frame of a tween that is not nested in a sequence.</summary>
         internal void Tick(float dt)
         {
-            if (!active || !playing || complete || parent != null) return;
+            if (!active || complete || parent != null) return;
             if (EngineLoop.FrameCount == createdFrame) return;
             if (target is UnityEngine.Object o && o == null) { MarkKilled(); return; }
             Goto(elapsed + dt);

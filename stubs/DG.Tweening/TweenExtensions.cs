@@ -1,4 +1,4 @@
-// Stand-in for DOTween (DG.Tweening): settings (SetEase, SetUpdate, OnComplete...) and control (Kill, Complete, Pause...) of tweens.
+// Stand-in for DOTween (DG.Tweening): settings (SetEase, SetUpdate, OnComplete...) and control (Kill, Complete, IsPlaying) of tweens.
 namespace DG.Tweening
 {
     public static class TweenSettingsExtensions
@@ -14,6 +14,6 @@ namespace DG.Tweening
     {
         public static void Kill(this Tween t, bool complete = false) { t?.DoKill(complete); }
         public static void Complete(this Tween t) { t?.DoComplete(); }
-        public static bool IsPlaying(this Tween t) { return t != null && t.active && t.playing && !t.complete; }
+        public static bool IsPlaying(this Tween t) { return t != null && t.active && !t.complete; }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for Unity Test Tools' integration test hook (IntegrationTest): Pass and Fail record the outcome in static state.
+// Stand-in for Unity Test Tools' integration test hook (IntegrationTest): Pass records the outcome in static state.
 using System.Collections.Generic;
 using UnityEngine;
 

@@ -1,4 +1,4 @@
-// Stand-in for UniRx: CompositeDisposable, Disposable, SerialDisposable (over System.Reactive's) and AddTo.
+// Stand-in for UniRx: CompositeDisposable, Disposable (over System.Reactive's) and AddTo.
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine, UI module): canvas, canvas group and renderer state, text enums. Nothing is drawn.
+// Stand-in for the Unity engine (UnityEngine, UI module): canvas, canvas group and renderer state. Nothing is drawn.
 namespace UnityEngine
 {
     public sealed class Canvas : Behaviour

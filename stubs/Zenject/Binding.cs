@@ -44,8 +44,8 @@ namespace Zenject
     }
 
     /// <summary>
-    /// The fluent bind statement. For BindFactory and BindMemoryPool the From... and To calls describe the items, the
-    /// rest (scope, NonLazy) the factory or pool itself.
+    /// The fluent bind statement. For BindMemoryPool the From... and To calls describe the items, the rest (scope,
+    /// NonLazy) the pool itself.
     /// </summary>
     public class BindingBuilder<T>
     {

@@ -242,7 +242,7 @@ namespace Zenject
             finally { building.RemoveAt(building.Count - 1); }
         }
 
-        /// <summary>Makes an item for a factory or pool from its item binding.</summary>
+        /// <summary>Makes an item for a pool from its item binding.</summary>
         internal object CreateItem(Binding itemSource, Type type)
         {
             var concrete = itemSource.ConcretesFor(type).First();
@@ -405,7 +405,7 @@ namespace Zenject
         }
     }
 
-    /// <summary>A factory or pool that the container tells where its items come from.</summary>
+    /// <summary>A pool that the container tells where its items come from.</summary>
     internal interface IItemMaker
     {
         void Setup(DiContainer container, Binding itemSource);

@@ -1,4 +1,4 @@
-// Stand-in for Zenject: factories and memory pools that make their items through the container.
+// Stand-in for Zenject: the factories' base, prefab factories and memory pools that make their items through the container.
 using System;
 using System.Collections.Generic;
 using ModestTree;

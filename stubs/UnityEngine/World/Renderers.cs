@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: renderers keep what they would draw (sprite, colour, sorting, material); nothing is drawn.
+// Stand-in for the Unity engine: renderers keep what they would draw (sprite, sorting layer, material); nothing is drawn.
 using System;
 
 namespace UnityEngine
