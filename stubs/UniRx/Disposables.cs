@@ -1,4 +1,4 @@
-// Stand-in for UniRx: CompositeDisposable, Disposable, SerialDisposable (over System.Reactive's) and AddTo.
+// Stand-in for UniRx: CompositeDisposable, Disposable (over System.Reactive's) and AddTo.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -13,11 +13,9 @@ namespace UniRx
         readonly Rx.CompositeDisposable inner;
 
         public CompositeDisposable() { inner = new Rx.CompositeDisposable(); }
-        public CompositeDisposable(params IDisposable[] disposables) { inner = new Rx.CompositeDisposable(disposables); }
 
         public int Count => inner.Count;
         public bool IsReadOnly => false;
-        public bool IsDisposed => inner.IsDisposed;
         public void Add(IDisposable item) { inner.Add(item); }
         public bool Remove(IDisposable item) { return inner.Remove(item); }
         public void Clear() { inner.Clear(); }
@@ -30,17 +28,7 @@ namespace UniRx
 
     public static class Disposable
     {
-        public static readonly IDisposable Empty = Rx.Disposable.Empty;
         public static IDisposable Create(Action disposeAction) { return Rx.Disposable.Create(disposeAction); }
-    }
-
-    public sealed class SerialDisposable : IDisposable
-    {
-        readonly Rx.SerialDisposable inner = new Rx.SerialDisposable();
-        public bool IsDisposed => inner.IsDisposed;
-        /// <summary>Setting a new one disposes the previous one.</summary>
-        public IDisposable Disposable { get => inner.Disposable; set => inner.Disposable = value; }
-        public void Dispose() { inner.Dispose(); }
     }
 
     public static class DisposableExtensions

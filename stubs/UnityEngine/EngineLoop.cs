@@ -35,12 +35,10 @@ namespace UnityEngine
             if (Time.timeScale > 0) foreach (var b in Live()) if (b.started && Runs(b)) LifeCycle.Call(b, "FixedUpdate");
             foreach (var b in Live()) if (b.started && Runs(b)) LifeCycle.Call(b, "Update");
             foreach (var mb in Live().OfType<MonoBehaviour>())
-                foreach (var c in mb.coroutines.ToArray()) if (!c.Done && c.Ready(false)) c.Step();
+                foreach (var c in mb.coroutines.ToArray()) if (!c.Done && c.Ready()) c.Step();
             if (OnUpdate != null) foreach (Action<float> h in OnUpdate.GetInvocationList()) Safe(() => h(deltaTime));
             foreach (var b in Live()) if (b.started && Runs(b)) LifeCycle.Call(b, "LateUpdate");
             if (OnLateUpdate != null) foreach (Action h in OnLateUpdate.GetInvocationList()) Safe(h);
-            foreach (var mb in Live().OfType<MonoBehaviour>())
-                foreach (var c in mb.coroutines.ToArray()) if (!c.Done && c.Ready(true)) c.Step();
             var actions = endOfFrame.ToArray(); endOfFrame.Clear();
             foreach (var a in actions) Safe(a);
             foreach (var d in pendingDestroy.Where(p => p.at <= Time.time).ToList())
@@ -77,7 +75,6 @@ namespace UnityEngine
         readonly MonoBehaviour owner;
         object waitingOn;
         int yieldFrame;
-        internal string InvokeName;
         internal IEnumerator Routine { get; }
         internal bool Done { get; private set; }
 
@@ -85,21 +82,16 @@ namespace UnityEngine
 
         internal void Stop() { Done = true; owner.coroutines.Remove(this); }
 
-        /// <summary>Whether what the routine yielded has come to pass (at the end of the frame or in the update).</summary>
-        internal bool Ready(bool endOfFrame)
+        /// <summary>Whether what the routine yielded has come to pass (in the update of a later frame).</summary>
+        internal bool Ready()
         {
-            // Only the end of the frame comes in the frame the routine yielded in; everything else waits for a later frame.
-            if (!endOfFrame && EngineLoop.FrameCount <= yieldFrame) return false;
+            if (EngineLoop.FrameCount <= yieldFrame) return false;
             switch (waitingOn)
             {
-                case null: return !endOfFrame;
-                case WaitForEndOfFrame _: return endOfFrame;
-                case WaitForSeconds w: return !endOfFrame && Time.time >= w.Until;
-                case WaitForSecondsRealtime r: return !endOfFrame && !r.keepWaiting;
-                case CustomYieldInstruction c: return !endOfFrame && !c.keepWaiting;
-                case Coroutine other: return !endOfFrame && other.Done;
-                case AsyncOperation op: return !endOfFrame && op.isDone;
-                default: return !endOfFrame;
+                case WaitForSeconds w: return Time.time >= w.Until;
+                case Coroutine other: return other.Done;
+                case AsyncOperation op: return op.isDone;
+                default: return true;
             }
         }
 
@@ -133,41 +125,11 @@ namespace UnityEngine
         internal float Until;
         public WaitForSeconds(float seconds) { Seconds = seconds; }
     }
-    public sealed class WaitForEndOfFrame : YieldInstruction { }
     public sealed class WaitForFixedUpdate : YieldInstruction { }
-
-    public abstract class CustomYieldInstruction : IEnumerator
-    {
-        public abstract bool keepWaiting { get; }
-        public object Current => null;
-        public bool MoveNext() { return keepWaiting; }
-        public virtual void Reset() { }
-    }
-    public class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        readonly float until;
-        public WaitForSecondsRealtime(float time) { until = Time.realtimeSinceStartup + time; }
-        public override bool keepWaiting => Time.realtimeSinceStartup < until;
-    }
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        readonly Func<bool> predicate;
-        public WaitUntil(Func<bool> predicate) { this.predicate = predicate; }
-        public override bool keepWaiting => !predicate();
-    }
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> predicate;
-        public WaitWhile(Func<bool> predicate) { this.predicate = predicate; }
-        public override bool keepWaiting => predicate();
-    }
 
     public class AsyncOperation : YieldInstruction
     {
         public bool isDone { get; internal set; }
-        public float progress => isDone ? 1f : 0f;
-        public bool allowSceneActivation { get; set; } = true;
-        public int priority { get; set; }
         Action<AsyncOperation> completedHandlers;
         /// <summary>Raised when the operation is done; a handler added after that runs at once, as in the engine.</summary>
         public event Action<AsyncOperation> completed
