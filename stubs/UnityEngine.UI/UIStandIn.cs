@@ -69,7 +69,6 @@ namespace UnityEngine.UI
             ExecuteEvents.Execute(clickTarget, data, ExecuteEvents.pointerClickHandler);
             return true;
         }
-        public static bool Click(Component c) { return c != null && Click(c.gameObject); }
 
         public static void Select(GameObject go) { EventSystem.current.SetSelectedGameObject(go); }
 

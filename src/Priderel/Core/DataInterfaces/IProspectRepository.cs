@@ -3,11 +3,10 @@ using System.Collections.Generic;
 namespace Priderel.Core.DataInterfaces
 {
     /// <summary>
-    /// The prospects of the content, by id; Get returns null for an unknown id.
+    /// The prospects of the content.
     /// </summary>
     public interface IProspectRepository
     {
-        Prospect Get(int id);
         IList<Prospect> GetAll();
     }
 }

@@ -14,11 +14,6 @@ namespace Skyless.Assets.Code.Priderel.Data
         private readonly List<T> _all = new List<T>();
         private readonly Dictionary<int, T> _byId = new Dictionary<int, T>();
 
-        public int Count
-        {
-            get { return _byId.Count; }
-        }
-
         public virtual T Get(int id)
         {
             T found;
