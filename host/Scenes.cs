@@ -123,10 +123,7 @@ namespace Skyless.Host
                 child.transform.localPosition = landmark.Position;
                 if (landmark.Type == LandmarkType.Port)
                 {
-                    var port = child.AddComponent<PortBehaviour>();
-                    port.LandmarkName = landmark.Name;
-                    port.LandmarkDescription = landmark.Description;
-                    port.IconType = landmark.IconType;
+                    var port = Landmark<PortBehaviour>(child, landmark);
                     port.SettingId = landmark.SettingId;
                     port.IsMajorPort = landmark.MajorPort;
                     port.ExportQualityId = landmark.ExportQualityId;
@@ -134,15 +131,11 @@ namespace Skyless.Host
                     port.BazaarItemTags = landmark.BazaarItemTags ?? string.Empty;
                     // the docking sound the port's RandomClip picks from
                     port.DockingAudio.Clips = new[] { Resources.Load<AudioClip>(DockingClipPath) };
-                    var trigger = child.AddComponent<BoxCollider2D>();
-                    trigger.size = PortSize;
-                    trigger.isTrigger = true;
+                    Trigger(child).size = PortSize;
                 }
                 else if (landmark.Type == LandmarkType.Label)
                 {
-                    var label = child.AddComponent<LabelBehavior>();
-                    label.LandmarkName = landmark.Name;
-                    label.LandmarkDescription = landmark.Description;
+                    var label = Landmark<LabelBehavior>(child, landmark);
                     label.LType = landmark.LabelType;
                     label.textMesh.text = landmark.Label;
                     Trigger(child).size = LabelSize;
@@ -153,10 +146,7 @@ namespace Skyless.Host
                 }
                 else if (landmark.Type == LandmarkType.Spectacle)
                 {
-                    var spectacle = child.AddComponent<SpectacleBehaviour>();
-                    spectacle.LandmarkName = landmark.Name;
-                    spectacle.LandmarkDescription = landmark.Description;
-                    spectacle.IconType = landmark.IconType;
+                    Landmark<SpectacleBehaviour>(child, landmark);
                     Circle(child);
                 }
             }
@@ -180,10 +170,7 @@ namespace Skyless.Host
         /// </summary>
         static void Discovery(GameObject child, LandmarkData landmark, SceneBehaviour scene)
         {
-            var discovery = child.AddComponent<DiscoveryBehaviour>();
-            discovery.LandmarkName = landmark.Name;
-            discovery.LandmarkDescription = landmark.Description;
-            discovery.IconType = landmark.IconType;
+            var discovery = Landmark<DiscoveryBehaviour>(child, landmark);
             discovery.StoryletId = landmark.StoryletId;
             discovery.InteractVerb = string.Empty;
             Object.DestroyImmediate(discovery.AnimationManager.gameObject);
@@ -191,6 +178,16 @@ namespace Skyless.Host
             Object.DestroyImmediate(discovery.SceneBehaviour.gameObject);
             discovery.SceneBehaviour = scene;
             Circle(child);
+        }
+
+        /// <summary>The landmark's behaviour of its type, with its name, description and icon from the scene data.</summary>
+        static T Landmark<T>(GameObject child, LandmarkData landmark) where T : LandmarkBehaviour
+        {
+            var behaviour = child.AddComponent<T>();
+            behaviour.LandmarkName = landmark.Name;
+            behaviour.LandmarkDescription = landmark.Description;
+            behaviour.IconType = landmark.IconType;
+            return behaviour;
         }
 
         static BoxCollider2D Trigger(GameObject child)
