@@ -13,7 +13,7 @@ namespace Skyless.Tests
         public CombatTests()
         {
             Begin();
-            Run("axis Horizontal 1", "wait 1.4", "axis Horizontal 0", "axis Vertical 1", "wait 1", "axis Vertical 0");
+            Run("axis Horizontal 1", "wait 1.4", "axis Horizontal 0", "axis Vertical 1", "wait 14", "axis Vertical 0");
         }
 
         private void WaitFor(Func<bool> condition)

@@ -82,7 +82,7 @@ namespace Skyless.Tests
         /// <summary>From the start of a voyage, north into Home Port, where the ship docks.</summary>
         protected void Dock()
         {
-            Run("axis Vertical 1", "wait 1", "axis Vertical 0", "wait 2");
+            Run("axis Vertical 1", "wait 3", "axis Vertical 0", "wait 2");
         }
 
         /// <summary>The one storylet that a port area (or at sea the notifier) opens, taken by its one branch.</summary>

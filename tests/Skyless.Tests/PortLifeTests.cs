@@ -84,7 +84,7 @@ namespace Skyless.Tests
             Assert.Contains("HoldValueText: text \"20/20\"", Screen());
             Assert.Equal(7, Level(Qualities.Fuel()));
 
-            Run("axis Vertical 1", "wait 1", "axis Vertical 0", "wait 30");
+            Run("axis Vertical 1", "wait 20.5", "axis Vertical 0", "wait 2");
             Assert.Equal(30, Character.Setting.Id);
             Run("click Bazaar", "wait 1");
             var sovereigns = Level(Qualities.Sovereigns());
