@@ -158,6 +158,8 @@ namespace Skyless.Host
                 var tutorial = child.AddComponent<TutorialBehaviour>();
                 tutorial.TutorialId = prompt.TutorialId;
                 tutorial.Text.text = prompt.Text;
+                // the text's mesh, which the cameras see
+                child.AddComponent<MeshRenderer>().localBounds = new Bounds(Vector3.zero, TutorialSize);
                 Trigger(child).size = TutorialSize;
             }
             NodeZones(root, data);

@@ -37,6 +37,11 @@ namespace Skyless.Tests
             Run("wait 20");
             Assert.True(litGain > 0 && Level(Qualities.Terror()) - terror > litGain);
             Assert.Equal(2, Level(Qualities.Level()));
+            // the movement prompt, read on the way, is hidden once out of view; the terror gauge names the condition
+            Run("hover TerrorTooltipObj");
+            var hud = Screen();
+            Assert.DoesNotContain("Tutorial 1/Text", hud);
+            Assert.Contains("Tooltip(Clone)/Panel/Body: text \"当前状态：Steady (", hud);
 
             // the wreck of the inner scene ahead: the prompt shows in its reach, and Interact opens its storylet
             var discoveries = Get<IAvailableDiscoveries>();
@@ -75,6 +80,9 @@ namespace Skyless.Tests
             Assert.NotNull(GameObject.Find("ChartWindow(Clone)"));
             Run("click Home Port");
             Assert.Contains("Tooltip(Clone)/Panel/Body: text \"A harbour of brass and lamplight.\"", Screen());
+            // another region drawn: the pressed marker's tooltip goes with it
+            Run("click RightArrow");
+            Assert.DoesNotContain("Tooltip(Clone)/Panel/Body", Screen());
             Run("press Chart");
             Assert.Null(GameObject.Find("ChartWindow(Clone)"));
 
@@ -101,6 +109,8 @@ namespace Skyless.Tests
             Begin();
             Assert.Contains("Reach Centre/Tutorial 1/Text: text \"前进:", Screen());
             Run("axis Vertical 1", "wait 1", "axis Vertical 0");
+            // read, but hidden only once out of view
+            Assert.Contains("Tutorial 1/Text", Screen());
             Quit();
             Assert.Single(Directory.GetFiles(Data, "TutorialState.json", SearchOption.AllDirectories));
 

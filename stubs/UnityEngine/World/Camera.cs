@@ -17,6 +17,13 @@ namespace UnityEngine
         public int pixelHeight => Screen.height;
         public float aspect => pixelHeight == 0 ? 1f : (float)pixelWidth / pixelHeight;
 
+        /// <summary>Whether any of the box lies in the view (the camera stays upright, as the game's do).</summary>
+        internal bool Sees(Bounds bounds)
+        {
+            var offset = bounds.center - transform.position;
+            return Mathf.Abs(offset.x) <= orthographicSize * aspect + bounds.extents.x && Mathf.Abs(offset.y) <= orthographicSize + bounds.extents.y;
+        }
+
         public Vector3 WorldToViewportPoint(Vector3 position)
         {
             var local = transform.InverseTransformDirection(position - transform.position);

@@ -4,7 +4,7 @@ namespace Skyless.Assets.Code.Skyless.Game.Player
 {
     /// <summary>
     /// What the player's ship prefab gives its parts: the landmark finder's circle is a trigger,
-    /// which finds landmarks without running into them.
+    /// which finds landmarks without running into them; and the scene's camera follows the ship.
     /// </summary>
     public class PlayerControllerViewLayout : MonoBehaviour
     {
@@ -14,6 +14,11 @@ namespace Skyless.Assets.Code.Skyless.Game.Player
             if (finder != null)
             {
                 finder.collider.isTrigger = true;
+            }
+            var camera = FindObjectOfType<PlayerCamera>();
+            if (camera != null)
+            {
+                camera.target = transform;
             }
         }
     }

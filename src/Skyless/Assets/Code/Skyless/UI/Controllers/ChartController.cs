@@ -120,6 +120,8 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers
         private void DrawRegion(int regionIndex, bool cameraTween)
         {
             var root = _chartPresenter.GetSceneRoot();
+            // the pressed marker goes with the others: its tooltip is hidden first
+            ObjectPressed(null);
             foreach (Transform child in root.Cast<Transform>().ToList())
             {
                 Object.Destroy(child.gameObject);
