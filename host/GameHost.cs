@@ -57,9 +57,10 @@ namespace Skyless.Host
             EngineLoop.Run(SettleTime, FrameTime);
         }
 
-        /// <summary>Ends the run: the project context and every scene's objects go, as when the player quits.</summary>
+        /// <summary>Ends the run: the project context and every scene's objects go, and the input held, as when the player quits.</summary>
         public void Stop()
         {
+            Rewired.ReInput.Feed.Reset();
             foreach (var root in UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.parent == null))
                 UnityEngine.Object.DestroyImmediate(root.gameObject);
             SceneManager.Scenes[Scenes.NoScene] = () => { };

@@ -104,6 +104,8 @@ namespace Rewired
 
             public static void Press(int player, string action) { PlayerOf(player).Tap(ActionId(action)); }
             public static void SetAxis(int player, string action, float value) { PlayerOf(player).Hold(ActionId(action), value); }
+            /// <summary>Lets go of every button and axis, as a new run starts with none held.</summary>
+            public static void Reset() { players.Reset(); }
 
             static Player PlayerOf(int id)
             {

@@ -1,5 +1,6 @@
 using System.IO;
 using System.Linq;
+using Skyless.Assets.Code.Skyless.Game.BehaviourScripts;
 using Skyless.Assets.Code.Skyless.Game.Data;
 using Skyless.Assets.Code.Skyless.Game.Procedural_Generation.SceneBehaviourScripts;
 using Skyless.Assets.Code.Skyless.Game.Services;
@@ -51,6 +52,8 @@ namespace Skyless.Tests
             Assert.InRange(Level(Qualities.Supplies()), 3, 4);
             Assert.Contains("FuelValueText: text \"" + Level(Qualities.Fuel()) + "\"", screen);
             Assert.Contains("SuppliesValueText: text \"" + Level(Qualities.Supplies()) + "\"", screen);
+            // the inner scene greets the ship
+            Assert.Contains("TransientMessage/Text: text \"Day 1: You enter ", screen);
             Run("press Interact");
             screen = Screen();
             Assert.Contains("StoryletIn(Clone)/Title: text \"Wreckage in the Dark\"", screen);
@@ -64,6 +67,39 @@ namespace Skyless.Tests
             screen = Screen();
             Assert.Contains("XPBar: [slider 0.125 in 0..1]", screen);
             Assert.Contains("Level: 2\\nExperience: 25/200", screen);
+
+            // once its message has faded, back in the centre, the centre's greets the ship
+            Run("press UICancel");
+            for (int i = 0; i < 40 && Object.FindObjectOfType<TransientMessage>() != null; i++) Run("wait 1");
+            Run("axis Horizontal 1", "wait 1.4", "axis Horizontal 0", "axis Vertical 1");
+            for (int i = 0; i < 60 && Character.CurrentSkylessScene != "Reach Centre"; i++) Run("wait 1");
+            Assert.Contains(": The lights of home.\"", Screen());
+        }
+
+        /// <summary>
+        /// What was found stays found: The Reach's label, passed on the way north, pays once; docked at Orchard Halt on
+        /// the way back and continued after a restart, the captain flies past it again for nothing, and the chart still
+        /// knows Home Port, far behind.
+        /// </summary>
+        [Fact]
+        public void TheReachsLabelPaysOnceAcrossAContinueAndTheChartKeepsWhatWasFound()
+        {
+            Begin();
+            Run("axis Vertical 1");
+            for (int i = 0; i < 60 && Character.Experience == 0; i++) Run("wait 1");
+            Run("axis Horizontal 1", "wait 1.4", "axis Horizontal 0");
+            for (int i = 0; i < 60 && Character.Setting.Id != 30; i++) Run("wait 0.5");
+            Run("axis Vertical 0");
+            Assert.Equal(100, Character.Experience);
+            Quit();
+
+            Host.Start();
+            Run("wait 2", "click 继续", "wait 3");
+            Assert.Equal(30, Character.Setting.Id);
+            Run("axis Vertical 1", "wait 15", "axis Vertical 0");
+            Assert.Equal(100, Character.Experience);
+            Run("press Chart", "click Home Port");
+            Assert.Contains("Tooltip(Clone)/Panel/Body: text \"A harbour of brass and lamplight.\"", Screen());
         }
 
         /// <summary>

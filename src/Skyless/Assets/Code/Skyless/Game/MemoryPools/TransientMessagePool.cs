@@ -5,11 +5,20 @@ using Zenject;
 namespace Skyless.Assets.Code.Skyless.Game.MemoryPools
 {
     /// <summary>
-    /// The pool of on-screen messages; it keeps the ones it has out so they can all be taken back.
+    /// The pool of on-screen messages; it takes a message back when it has faded, and keeps the
+    /// ones it has out so they can all be taken back. A message's box is a trigger: it marks the
+    /// room the text takes from other messages, and nothing runs into it.
     /// </summary>
     public class TransientMessagePool : MonoMemoryPool<TransientMessage>
     {
         private readonly List<TransientMessage> _spawned = new List<TransientMessage>();
+
+        protected override void OnCreated(TransientMessage item)
+        {
+            base.OnCreated(item);
+            item.Collider.isTrigger = true;
+            item.OnEnd = () => Despawn(item);
+        }
 
         protected override void OnSpawned(TransientMessage item)
         {

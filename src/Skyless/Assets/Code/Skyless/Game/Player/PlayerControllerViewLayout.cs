@@ -4,7 +4,8 @@ namespace Skyless.Assets.Code.Skyless.Game.Player
 {
     /// <summary>
     /// What the player's ship prefab gives its parts: the landmark finder's circle is a trigger,
-    /// which finds landmarks without running into them; and the scene's camera follows the ship.
+    /// which finds landmarks without running into them, on the layer that queries pass over (a
+    /// message finds room beside the ship); and the scene's camera follows the ship.
     /// </summary>
     public class PlayerControllerViewLayout : MonoBehaviour
     {
@@ -14,6 +15,7 @@ namespace Skyless.Assets.Code.Skyless.Game.Player
             if (finder != null)
             {
                 finder.collider.isTrigger = true;
+                finder.collider.gameObject.layer = LayerMask.NameToLayer("Ignore Raycast");
             }
             var camera = FindObjectOfType<PlayerCamera>();
             if (camera != null)

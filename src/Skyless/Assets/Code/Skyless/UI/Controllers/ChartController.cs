@@ -139,8 +139,9 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers
                 return;
             }
             var rings = GeographyConstants.GetRegionDimentions(region.WorldRegion).Rings;
-            var discovered = Object.FindObjectsOfType<LandmarkBehaviour>()
-                .Where(x => x.IsDiscovered.Value).Select(x => x.InstanceId).ToList();
+            // the landmarks' records, which the world keeps for loaded scenes and the rest alike
+            var discovered = region.SegmentList().Where(x => x.SkylessScene != null).SelectMany(x => x.SkylessScene.Landmarks)
+                .Where(x => x.IsDiscovered).Select(x => x.InstanceId).ToList();
             foreach (var segment in region.SegmentList().Where(x => x.SkylessScene != null))
             {
                 var sceneData = _worldDataRepository.GetScene(segment.SkylessScene);

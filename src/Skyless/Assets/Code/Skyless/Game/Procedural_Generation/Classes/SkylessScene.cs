@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using Newtonsoft.Json;
 using Skyless.Assets.Code.Skyless.Game.Procedural_Generation.SceneBehaviourScripts;
 using UnityEngine;
@@ -6,8 +7,9 @@ using UnityEngine;
 namespace Skyless.Assets.Code.Skyless.Game.Procedural_Generation.Classes
 {
     /// <summary>
-    /// A scene placed in a segment: the name of its SceneData, its offset from the region centre
-    /// and, while loaded, the SceneBehaviour at its root.
+    /// A scene placed in a segment: the name of its SceneData, its offset from the region centre,
+    /// the records of its landmarks' state (saved with the world) and, while loaded, the
+    /// SceneBehaviour at its root.
     /// </summary>
     [Serializable]
     public class SkylessScene
@@ -15,6 +17,7 @@ namespace Skyless.Assets.Code.Skyless.Game.Procedural_Generation.Classes
         public string Name;
         public Vector2 Position;
         public bool IsStatic;
+        public List<Landmark> Landmarks = new List<Landmark>();
 
         [NonSerialized, JsonIgnore]
         public Segment ParentSegment;

@@ -1,11 +1,13 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Skyless.Assets.Code.Skyless.AI;
 using Skyless.Assets.Code.Skyless.Game.Procedural_Generation.Classes;
 using Skyless.Assets.Code.Skyless.Game.Services;
 using Skyless.Assets.Code.Skyless.Game.Spawning;
 using Skyless.Assets.Code.Skyless.Procgen;
 using Skyless.Assets.Code.Skyless.UI.Interfaces;
+using UniRx;
 using UnityEngine;
 using Zenject;
 
@@ -117,7 +119,8 @@ namespace Skyless.Assets.Code.Skyless.Game.Procedural_Generation.SceneBehaviourS
 
         /// <summary>
         /// Takes over the scene placed in a segment; each landmark gets an instance id made of the
-        /// scene's name and its own, which saves (a docked port id) refer to.
+        /// scene's name and its own, which saves (a docked port id) refer to, takes back the state
+        /// its record keeps, and its record follows its state from then on.
         /// </summary>
         public void SceneDataHandover(SkylessScene skylessScene)
         {
@@ -125,7 +128,20 @@ namespace Skyless.Assets.Code.Skyless.Game.Procedural_Generation.SceneBehaviourS
             foreach (var landmark in GetComponentsInChildren<LandmarkBehaviour>(true))
             {
                 landmark.InstanceId = skylessScene.Name + "/" + landmark.LandmarkName;
+                var record = skylessScene.Landmarks.FirstOrDefault(x => x.InstanceId == landmark.InstanceId);
+                if (record != null)
+                {
+                    landmark.SetDiscoveryOnSceneLoad(record.IsDiscovered);
+                }
+                var behaviour = landmark;
+                landmark.IsDiscovered.Subscribe(_ => KeepRecord(skylessScene, behaviour)).AddTo(landmark);
             }
+        }
+
+        private static void KeepRecord(SkylessScene skylessScene, LandmarkBehaviour landmark)
+        {
+            skylessScene.Landmarks.RemoveAll(x => x.InstanceId == landmark.InstanceId);
+            skylessScene.Landmarks.Add(new Landmark(landmark));
         }
 
         /// <summary>
