@@ -61,7 +61,8 @@ namespace Skyless.Host
             SceneManager.Scenes["Title Screen"] = () =>
             {
                 Context();
-                new GameObject("Title Screen").AddComponent<TitleScreen>();
+                // the advert shows once one has loaded (AdvertHandler.SetNewAdvert)
+                new GameObject("Title Screen").AddComponent<TitleScreen>().AdvertHandler.gameObject.SetActive(false);
             };
             SceneManager.Scenes["CharacterCreation"] = () => Context();
             SceneManager.Scenes["Init Game"] = () =>

@@ -27,6 +27,8 @@ namespace Skyless.Tests
             // No captain saved yet: Continue and Load are greyed out.
             Assert.False(TitleButton("继续").IsInteractable());
             Assert.False(TitleButton("载入游戏").IsInteractable());
+            // offline no advert loads, so none shows
+            Assert.DoesNotContain("AdvertButton", Screen());
 
             Run("click 选项", "click 声音", "set SliderField(Clone)/Slider 0.2", "set SliderField(Clone)/Slider#3 0.5", "click 返回", "click 返回");
             Assert.Equal(0.2f, Get<IPreferencesService>().MusicVol);
