@@ -8,15 +8,17 @@ namespace Skyless.Tests
     {
         /// <summary>
         /// The captain's making as a player goes through it: origin, history, ambition, face and name, then the
-        /// summary; the named captain has the chosen qualities and the game starts.
+        /// summary; the name preview follows the field and the title; the named captain has the chosen qualities
+        /// and the game starts.
         /// </summary>
         [Fact]
         public void StagesMakeTheNamedCaptainWithTheChosenHistoryAndAmbitionAndStartTheGame()
         {
             Host.Start();
             Run("wait 2", "click 新游戏", "wait 1", "click 仁慈战役", "wait 1", "click A SCHOLAR", "click NextButton",
-                "click Forbidden books", "click NextButton", "click Truth", "click NextButton", "type InputField Ada");
+                "click Forbidden books", "click NextButton", "click Truth", "click NextButton", "type InputField Ada", "click TitleCycler/RightArrow");
             var title = UnityEngine.Object.FindObjectOfType<CharacterFacePresenter>().TitleCycler.ReturnTitle();
+            Assert.Contains("CharacterFace(Clone)/Name: text \"" + title + " Ada\"", Screen());
             Run("click NextButton", "click NextButton", "wait 3");
 
             Assert.Equal(title + " Ada", Character.Name);
