@@ -1,7 +1,6 @@
 // Stand-in for Steamworks.NET (Steamworks): the store client is never there, so Steam never initialises and no DLC is
-// owned, unless a test grants one through SteamApps.GrantDlcForTest.
+// owned.
 using System;
-using System.Collections.Generic;
 
 namespace Steamworks
 {
@@ -23,13 +22,7 @@ namespace Steamworks
 
     public static class SteamApps
     {
-        static readonly HashSet<AppId_t> granted = new HashSet<AppId_t>();
-
-        public static bool BIsDlcInstalled(AppId_t appID) { return granted.Contains(appID); }
-
-        /// <summary>Stand-in only: makes a test's DLC count as installed.</summary>
-        public static void GrantDlcForTest(AppId_t appID) { granted.Add(appID); }
-        /// <summary>Stand-in only: forgets every DLC granted by tests.</summary>
-        public static void RevokeAllDlcForTest() { granted.Clear(); }
+        /// <summary>There is no Steam client: no DLC is installed.</summary>
+        public static bool BIsDlcInstalled(AppId_t appID) { return false; }
     }
 }

@@ -9,7 +9,7 @@ namespace Skyless.Tests
         /// <summary>
         /// The captain's making as a player goes through it: origin, history, ambition, face and name, then the
         /// summary; the name preview follows the field and the title; the named captain has the chosen qualities
-        /// and the game starts.
+        /// and none of the DLC's, and the game starts.
         /// </summary>
         [Fact]
         public void StagesMakeTheNamedCaptainWithTheChosenHistoryAndAmbitionAndStartTheGame()
@@ -26,6 +26,8 @@ namespace Skyless.Tests
             Assert.Equal(0, Character.GetUnmodifiedQualityLevel(60));
             Assert.True(Character.GetUnmodifiedQualityLevel(24) > 0);
             Assert.Equal(1, Character.GetUnmodifiedQualityLevel(63));
+            // without the store client no DLC is owned: no owl, no rabbit, nor their grants
+            Assert.All(new[] { 27, 28, 29, 30 }, id => Assert.Equal(0, Character.GetUnmodifiedQualityLevel(id)));
             Assert.True(SceneManager.GetSceneByName("Reach Centre").isLoaded);
             Assert.Null(UnityEngine.Object.FindObjectOfType<CharacterCreationPresenter>());
         }

@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using UnityEngine.SceneManagement;
 using Xunit;
 
@@ -10,9 +11,9 @@ namespace Skyless.Tests
     {
         /// <summary>
         /// A new game takes the title's place with the Reach's centre and saves the captain at once. Docked at Home
-        /// Port, the captain opens an account; in the pause menu, "no" to the return to the title keeps the game and
-        /// the menu, and Quit saves in port and ends the program: started again, Continue puts the ship there,
-        /// with the account.
+        /// Port, the captain opens an account and banks a good; in the pause menu, "no" to the return to the title
+        /// keeps the game and the menu, and Quit saves in port and ends the program: started again, Continue puts
+        /// the ship there, with the account, the banked good and the fitted Deck Gun.
         /// </summary>
         [Fact]
         public void PauseMenusNoKeepsTheGameAndQuitSavesInPort()
@@ -26,6 +27,7 @@ namespace Skyless.Tests
 
             Dock();
             Storylet("Hallidges Counting House");
+            Run("click Bank", "click HoldGrid/SlotPresenter(Clone)/Container/ThingPresentor(Clone)/MoveItem", "click Bank(Clone)/CloseButton");
             Run("press Pause", "click 返回到标题界面", "click 否");
             var screen = Screen();
             Assert.Contains("GenericMenu(Clone)/Title: text \"主菜单\"", screen);
@@ -40,6 +42,8 @@ namespace Skyless.Tests
             screen = Screen();
             Assert.Contains("Index(Clone)/Title: text \"Home Port\"", screen);
             Assert.Contains("text \"Bank\"", screen);
+            Assert.Equal(1, Character.BankedItems.Values.Sum());
+            Assert.Contains(Character.Slots, x => x.EquippedItem != null && x.EquipmentQualityId == 42);
         }
 
         /// <summary>

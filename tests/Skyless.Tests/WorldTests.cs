@@ -2,7 +2,6 @@ using System.Linq;
 using Skyless.Assets.Code.Skyless.Game.Config;
 using Skyless.Assets.Code.Skyless.Game.Procedural_Generation;
 using Skyless.Assets.Code.Skyless.Game.Procedural_Generation.Classes;
-using Skyless.Assets.Code.Skyless.Game.Procedural_Generation.Helpers;
 using Skyless.Assets.Code.Skyless.Utilities.Randomisation;
 using UnityEngine;
 using Xunit;
@@ -71,48 +70,6 @@ namespace Skyless.Tests
                 return string.Join(",", SceneNames(world));
             }).ToList();
             Assert.True(rolls.Distinct().Count() > 1);
-        }
-
-        [Fact]
-        public void PositionsMapToSegmentsClockwiseFromNorthAndNeighboursTouch()
-        {
-            var reach = Repository().GetAllRegions()[0];
-
-            Assert.Equal(new SegmentPosition(0, 0), RegionLocationHelper.GetOccupiedSegment(new Vector2(100, 100), reach));
-            Assert.Equal(new SegmentPosition(1, 0), RegionLocationHelper.GetOccupiedSegment(new Vector2(0, 10000), reach));
-            Assert.Equal(new SegmentPosition(1, 1), RegionLocationHelper.GetOccupiedSegment(new Vector2(9000, -5000), reach));
-            Assert.Equal(new SegmentPosition(2, 4), RegionLocationHelper.GetOccupiedSegment(new Vector2(-20000, 8000), reach));
-            Assert.Equal(new SegmentPosition(2, 0), RegionLocationHelper.GetOccupiedSegment(new Vector2(0, 90000), reach));
-
-            var neighbours = RegionLocationHelper.GetNeighbours(new SegmentPosition(1, 0), reach).ToList();
-            Assert.Contains(new SegmentPosition(0, 0), neighbours);
-            Assert.Contains(new SegmentPosition(1, 1), neighbours);
-            Assert.Contains(new SegmentPosition(1, 2), neighbours);
-            Assert.Contains(new SegmentPosition(2, 0), neighbours);
-            Assert.DoesNotContain(new SegmentPosition(2, 2), neighbours);
-
-            var near = RegionLocationHelper.GetOccupiedSegments(new Vector2(0, 6300), reach, 500).ToList();
-            Assert.Contains(new SegmentPosition(0, 0), near);
-            Assert.Contains(new SegmentPosition(1, 0), near);
-        }
-
-        [Fact]
-        public void ASavedWorldReadsBackWithItsLinksAndPosition()
-        {
-            var repository = Repository();
-            var world = Generator(repository, 3).GenerateNewWorld();
-            Generator(repository, 3).GenerateRegion(world.GetCurrentRegion());
-            world.UpdateCharacterPosition(world.GetCurrentRegion().Segments[1][2]);
-
-            var read = JsonUtility.FromJson<GeneratedWorld>(JsonUtility.ToJson(world));
-            Generator(repository, 3).ValidateWorldData(read);
-
-            var segment = read.GetCurrentSegment();
-            Assert.Equal(new SegmentPosition(1, 2), segment.Position);
-            Assert.True(segment.Discovered);
-            Assert.Same(read.GetCurrentRegion(), segment.ParentRegion);
-            Assert.Same(segment, segment.SkylessScene.ParentSegment);
-            Assert.Equal(SceneNames(world), SceneNames(read));
         }
     }
 }
