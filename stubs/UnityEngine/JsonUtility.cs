@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine.JsonUtility): JSON of an object's serialized fields, through Newtonsoft.Json.
+// Stand-in for the Unity engine (UnityEngine.JsonUtility): JSON read into an object's serialized fields, through Newtonsoft.Json.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -19,24 +19,6 @@ namespace UnityEngine
             ObjectCreationHandling = ObjectCreationHandling.Replace,
         };
 
-        public static string ToJson(object obj) { return ToJson(obj, false); }
-        public static string ToJson(object obj, bool prettyPrint)
-        {
-            if (obj == null) return "";
-            var formatting = prettyPrint ? Formatting.Indented : Formatting.None;
-            if (obj is Object unityObject) return FieldsOf(unityObject).ToString(formatting);
-            return JsonConvert.SerializeObject(obj, formatting, settings);
-        }
-
-        public static T FromJson<T>(string json) { return (T)FromJson(json, typeof(T)); }
-        public static object FromJson(string json, Type type)
-        {
-            if (typeof(Object).IsAssignableFrom(type))
-                throw new ArgumentException("Cannot deserialize JSON to new instances of type '" + type.Name + ".'");
-            if (string.IsNullOrEmpty(json)) return null;
-            return JsonConvert.DeserializeObject(json, type, settings);
-        }
-
         public static void FromJsonOverwrite(string json, object objectToOverwrite)
         {
             if (objectToOverwrite == null) throw new ArgumentNullException(nameof(objectToOverwrite));
@@ -47,18 +29,6 @@ namespace UnityEngine
         {
             if (string.IsNullOrWhiteSpace(json)) return;
             JsonConvert.PopulateObject(json, target, settings);
-        }
-
-        static JObject FieldsOf(Object o)
-        {
-            var serializer = JsonSerializer.Create(settings);
-            var result = new JObject();
-            foreach (var f in SerializedFields.Of(o.GetType()))
-            {
-                var value = f.GetValue(o);
-                result[f.Name] = value == null ? JValue.CreateNull() : JToken.FromObject(value, serializer);
-            }
-            return result;
         }
 
         /// <summary>Public and [SerializeField] fields, as the engine serializes them; no properties.</summary>
