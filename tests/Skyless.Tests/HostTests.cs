@@ -44,12 +44,13 @@ namespace Skyless.Tests
 
         /// <summary>
         /// A world scene opened on its own, as the editor plays it, boots a playtest: the test captain with 110
-        /// sovereigns and the Key of Dreams, the HUD and footer, a ship that flies, and the chart of the one segment.
+        /// sovereigns and the Key of Dreams, the HUD and footer, a ship that flies, and the chart of the one segment,
+        /// in the scene's own region (here Eleutheria, not the Reach that comes first).
         /// </summary>
         [Fact]
         public void AWorldSceneOpenedOnItsOwnIsPlaytestedWithATestCaptain()
         {
-            Host.Start("Reach Inner 1");
+            Host.Start("Eleutheria Inner 1");
             var player = UnityEngine.Object.FindObjectOfType<PlayerController>();
             var start = player.transform.position;
             Run("axis Vertical 1", "axis Vertical 0");
@@ -58,7 +59,8 @@ namespace Skyless.Tests
             Assert.Contains("SurvivalHUD(Clone)", Output.ToString());
             Assert.Contains("Currency: text \"金镑: 110\"", Output.ToString());
             Assert.Contains("Title: text \"Key of Dreams 1\"", Output.ToString());
-            Assert.Contains("SceneRoot/Scene(Clone)/Text: text \"Reach Inner 1\"", Output.ToString());
+            Assert.Contains("SceneRoot/Scene(Clone)/Text: text \"Eleutheria Inner 1\"", Output.ToString());
+            Assert.Contains("RegionName: text \"Eleutheria\"", Output.ToString());
         }
     }
 }

@@ -178,9 +178,9 @@ namespace Skyless.Assets.Code.Skyless.Game.Services
                 _characterService.CurrentCharacter.AcquireQualityAtExplicitLevel(_wellKnownQualityProvider.KeyOfDreams(), 1);
                 _characterService.CurrentCharacter.AcquireQualityAtExplicitLevel(_wellKnownQualityProvider.Sovereigns(), 110);
                 
-                // The first region is used only as a template; PlaceDummyScene later sets the
-                // region id from the scene data.
-                var regionData = _worldDataRepository.GetAllRegions().FirstOrDefault();
+                // The scene's own region is the template, so the current region is the one
+                // PlaceDummyScene later names from the scene data.
+                var regionData = _worldDataRepository.GetAllRegions()[(int)currentScene.ScenesData.Region];
                 var dummyRegion = new Region(regionData, _configuration);
                 var dummySegment = new Segment(dummyRegion, new SegmentPosition(0, 0));
                 dummySegment.SkylessScene = new SkylessScene(dummySegment, currentScene.ScenesData, new Vector2(0, 0));
