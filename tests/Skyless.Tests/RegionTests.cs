@@ -6,7 +6,8 @@ namespace Skyless.Tests
     {
         /// <summary>
         /// The passage at Home Port moves the ship to Eleutheria, where it docks at Free Harbour (the chart shows
-        /// Eleutheria); Continue keeps it there; the lanes home, played at sea, bring it back to Home Port.
+        /// Eleutheria); Continue after a restart keeps it there and enters no segment on its way; the lanes home,
+        /// played at sea, bring it back to Home Port.
         /// </summary>
         [Fact]
         public void StoryletsMoveTheShipToEleutheriaAndBackToTheReach()
@@ -22,9 +23,14 @@ namespace Skyless.Tests
             Assert.DoesNotContain("Index(Clone)/Title: text \"Home Port\"", screen);
             Assert.Contains("RegionName: text \"Eleutheria\"", screen);
 
-            Run("press Pause", "click 返回到标题界面", "click 是", "wait 1", "click 继续", "wait 3");
+            Quit();
+            Host.Start();
+            Run("wait 2", "click 继续", "wait 3");
+            screen = Screen();
             Assert.Equal("eleutheria", Character.GeneratedWorld.CurrentRegionId);
-            Assert.Contains("Index(Clone)/Title: text \"Free Harbour\"", Screen());
+            Assert.Contains("Index(Clone)/Title: text \"Free Harbour\"", screen);
+            Assert.DoesNotContain("You enter", screen);
+            Assert.Single(Character.GeneratedWorld.GetCurrentRegion().SegmentList(), x => x.Discovered);
 
             Run("axis Vertical 1", "wait 2", "axis Vertical 0");
             Storylet("Notifier(Clone)");

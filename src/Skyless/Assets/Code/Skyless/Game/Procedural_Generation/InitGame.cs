@@ -138,14 +138,15 @@ namespace Skyless.Assets.Code.Skyless.Game.Procedural_Generation
             // uses them.
             InitialiseScripts();
             // A saved port id means the player starts docked and is placed later through
-            // PlayerAwaitingPlacement. Otherwise a locomotive is created at the configured start.
+            // PlayerAwaitingPlacement. Both branches create the locomotive.
             if (!string.IsNullOrEmpty(_characterService.CurrentCharacter.GeneratedWorld.CurrentPortId))
             {
                 _gameState.IsDocked.Value = true;
                 _characterService.CurrentCharacter.PlayerAwaitingPlacement = true;
                 // The player awaiting placement exists from the start, as the camera follows it
-                // from the first frame; the saved port's scene places it there (SceneBehaviour).
-                _locomotiveService.CreateLocomotive(_config.PlayerStartLocation, 0);
+                // from the first frame; it waits at the saved region's centre, where the ports
+                // lie, so it enters no segment before the saved port's scene places it (SceneBehaviour).
+                _locomotiveService.CreateLocomotive(_worldDataRepository.GetRegion(_characterService.CurrentCharacter.GeneratedWorld.GetCurrentRegion()).Position, 0);
             }
             else
             {
