@@ -135,11 +135,10 @@ namespace Skyless.Assets.Code.Skyless.Game.Services
 			var distance = float.MaxValue;
             Vector2 directionLocoIsTravelling = (Vector2)_locomotiveService.PlayerActor.transform.position - _worldDataRepository.GetRegion(_characterService.CurrentCharacter.GeneratedWorld.GetCurrentRegion()).Position;
 
-            // SignedAngle is counter-clockwise positive from the travel direction to up; negating
-            // and wrapping gives a clockwise bearing from up in [0, 360). For example, travelling
-            // right gives -90 from SignedAngle, flipped to 90.
+            // SignedAngle is counter-clockwise positive from the travel direction to up, which is
+            // the clockwise bearing from up; wrapping puts it in [0, 360), as the segments' own
+            // bearings are. For example, travelling right gives 90.
             float angle = Vector2.SignedAngle(directionLocoIsTravelling, new Vector2(0, 1));
-            angle = -angle;
             if (angle < 0f)
             {
                 angle = 360f + angle;
@@ -147,9 +146,8 @@ namespace Skyless.Assets.Code.Skyless.Game.Services
 
             foreach (var segment in _characterService.CurrentCharacter.GeneratedWorld.GetCurrentRegion().GetOutermostSegments())
 	        {
-		        // Plain difference with no wrap-around, so 359 and 1 count as 358 apart rather
-		        // than 2.
-		        var angleDiff = Math.Abs(angle - segment.GetRotation());
+		        // The difference wraps around, so 359 and 1 count as 2 apart.
+		        var angleDiff = Math.Abs(Mathf.DeltaAngle(angle, segment.GetRotation()));
 
 				if (distance > angleDiff)
 		        {
@@ -163,8 +161,8 @@ namespace Skyless.Assets.Code.Skyless.Game.Services
 
 			_locomotiveService.PlayerTransform.position = closestNode;
 	        // Faces the locomotive opposite its outward bearing, so it points back toward the
-	        // region centre.
-	        _locomotiveService.PlayerTransform.eulerAngles = new Vector3(0,0, angle-180f);
+	        // region centre (a z rotation turns counter-clockwise, against the bearing).
+	        _locomotiveService.PlayerTransform.eulerAngles = new Vector3(0,0, 180f-angle);
 
 		}
     }
