@@ -1,5 +1,6 @@
 using System.IO;
 using System.Linq;
+using Skyless.Assets.Code.Skyless.Game.Services;
 using UnityEngine.SceneManagement;
 using Xunit;
 
@@ -48,22 +49,26 @@ namespace Skyless.Tests
 
         /// <summary>
         /// A world scene opened on its own, as the editor plays it, boots a playtest: the test captain with 110
-        /// sovereigns and the Key of Dreams, the HUD and footer, a ship that flies, and the chart of the one segment,
+        /// sovereigns and the Key of Dreams, the HUD and footer, a ship that flies out of port (nothing saved), and the chart of the one segment,
         /// in the scene's own region (here Eleutheria, not the Reach that comes first).
         /// </summary>
         [Fact]
         public void AWorldSceneOpenedOnItsOwnIsPlaytestedWithATestCaptain()
         {
-            Host.Start("Eleutheria Inner 1");
+            Host.Start("Eleutheria Centre");
             var player = UnityEngine.Object.FindObjectOfType<PlayerController>();
             var start = player.transform.position;
-            Run("axis Vertical 1", "axis Vertical 0");
+            Assert.True(Get<IGameState>().IsDocked.Value);
+            Run("axis Vertical 1", "wait 2", "axis Vertical 0");
             Assert.True(player.transform.position.y > start.y);
+            Assert.False(Get<IGameState>().IsDocked.Value);
+            // the test captain is not saved, docked or undocked
+            Assert.False(Directory.Exists(Path.Combine(Data, "characterrepository")));
             Run("click PossessionsButton", "click QualityPreview(Clone)/Button", "screen", "press UICancel", "click ChartButton", "screen");
             Assert.Contains("SurvivalHUD(Clone)", Output.ToString());
             Assert.Contains("Currency: text \"金镑: 110\"", Output.ToString());
             Assert.Contains("Title: text \"Key of Dreams 1\"", Output.ToString());
-            Assert.Contains("SceneRoot/Scene(Clone)/Text: text \"Eleutheria Inner 1\"", Output.ToString());
+            Assert.Contains("SceneRoot/Scene(Clone)/Text: text \"Eleutheria Centre\"", Output.ToString());
             Assert.Contains("RegionName: text \"Eleutheria\"", Output.ToString());
         }
     }

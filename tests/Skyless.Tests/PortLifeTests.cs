@@ -14,7 +14,7 @@ namespace Skyless.Tests
 
         /// <summary>
         /// Without money the shop refuses; the bank opens once an account is opened, takes two deposits and
-        /// gives one back; the errand, the mate and the pass fill the journal, officers and possessions; a
+        /// gives one back; another entry of the index closes the bank or shipyard open; the errand, the mate and the pass fill the journal, officers and possessions; a
         /// fitted Deck Gun raises Iron; a facet chosen spends the level and applies its effects.
         /// </summary>
         [Fact]
@@ -34,10 +34,13 @@ namespace Skyless.Tests
             Run("click BankGrid/SlotPresenter(Clone)/Container/ThingPresentor(Clone)/MoveItem");
             Assert.Equal(1, Character.BankedItems.Values.Sum());
             Assert.Contains("Bank(Clone)/HoldBarText: text \"Hold: 15/20\"", Screen());
-            Run("click Bank(Clone)/CloseButton");
 
+            // choosing another entry of the index closes the one open: the bank, then the shipyard
             Storylet("The Harbourmaster's Office");
+            Assert.DoesNotContain("Bank(Clone)", Screen());
+            Run("click Shipyard");
             Storylet("The Seamen's Mission");
+            Assert.DoesNotContain("[button, disabled]", Screen());
             Run("click JournalButton");
             Assert.Contains("Name: text \"The Harbourmaster's Errand\"", Screen());
             Run("click JournalButton", "click PossessionsButton");

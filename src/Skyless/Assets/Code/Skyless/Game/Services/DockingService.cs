@@ -100,7 +100,10 @@ namespace Skyless.Assets.Code.Skyless.Game.Services
         public void UndockPlayer(bool major)
         {
             _gameState.IsDocked.Value = false;
-            _characterService.Save(major);
+            if (!_gameState.PlayTestMode)
+            {
+                _characterService.Save(major);
+            }
             StubMoveToUndockArea();
             _musicService.PlayQueued();
             _storyletController.UpdateStoryletNotifierNumber();

@@ -301,8 +301,22 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers
             _buttons.Add(shipyardButton);
         }
 
+        /// <summary>
+        /// Opening one index entry first has the other entries close what they opened; an area
+        /// (opening null) closes all five.
+        /// </summary>
+        private void SwitchIndexTo(IController opening)
+        {
+            if (opening != _storyletController) _storyletController.ProcessIndexSwitching();
+            if (opening != _shopController) _shopController.ProcessIndexSwitching();
+            if (opening != _shipyardController) _shipyardController.ProcessIndexSwitching();
+            if (opening != _bazaarController) _bazaarController.ProcessIndexSwitching();
+            if (opening != _bankController) _bankController.ProcessIndexSwitching();
+        }
+
         private void StoreIndexAndDisplayShop(Shop shop)
         {
+            SwitchIndexTo(_shopController);
             // The selected index button is remembered before the shop opens so selection can
             // return to it later.
             this._shopController.StoreIndexButton(EventSystem.current.currentSelectedGameObject);
@@ -311,6 +325,7 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers
 
         private void StoreIndexAndDisplayShipyard(Shop shipYard)
         {
+            SwitchIndexTo(_shipyardController);
             this._shipyardController.StoreIndexButton(EventSystem.current.currentSelectedGameObject);
             this._shipyardController.DisplayShipyard(shipYard);
         }
@@ -336,7 +351,7 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers
 
         private void DisplayBazaar(bool majorPort)
         {
-            var button = this._indexPresenter.AddItem(1, "Bazaar", () => this._bazaarController.Toggle(), false);
+            var button = this._indexPresenter.AddItem(1, "Bazaar", () => { SwitchIndexTo(_bazaarController); this._bazaarController.Toggle(); }, false);
             button.ButtonIcon = this._spriteProvider.Bank;
             _buttons.Add(button);
             _bazaarController.StoreBazaarIndexButton(button.Button.gameObject);
@@ -345,7 +360,7 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers
         private void DisplayBank()
         {
             var hide = !this._characterService.CurrentCharacter.HasQualityAtLevelOrHigher(_wellKnownQualityProvider.BankStorage());
-            var button = this._indexPresenter.AddItem(4, "Bank", () => this._bankController.Toggle(), hide);
+            var button = this._indexPresenter.AddItem(4, "Bank", () => { SwitchIndexTo(_bankController); this._bankController.Toggle(); }, hide);
             button.ButtonIcon = this._spriteProvider.Bank;
             _buttons.Add(button);
             _bankController.StoreBankIndexButton(button.Button.gameObject);
@@ -353,6 +368,10 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers
 
         private void MoveToArea(Area area)
         {
+            // As each other entry does when it opens, the area takes the primary panel from what
+            // an entry closed by the switch left there.
+            SwitchIndexTo(null);
+            Director.ClearPanel(PanelOrder.Primary);
             // A storylet in progress is left before changing area.
             if (this._characterService.CurrentCharacter.AtEvent != null)
             {
