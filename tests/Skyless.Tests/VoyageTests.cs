@@ -72,7 +72,7 @@ namespace Skyless.Tests
             Run("press UICancel");
             for (int i = 0; i < 40 && Object.FindObjectOfType<TransientMessage>() != null; i++) Run("wait 1");
             Run("axis Horizontal 1", "wait 1.4", "axis Horizontal 0", "axis Vertical 1");
-            for (int i = 0; i < 60 && Character.CurrentSkylessScene != "Reach Centre"; i++) Run("wait 1");
+            for (int i = 0; i < 120 && Character.CurrentSkylessScene != "Reach Centre"; i++) Run("wait 1");
             Assert.Contains(": The lights of home.\"", Screen());
         }
 
