@@ -307,11 +307,30 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers
         /// </summary>
         private void SwitchIndexTo(IController opening)
         {
-            if (opening != _storyletController) _storyletController.ProcessIndexSwitching();
-            if (opening != _shopController) _shopController.ProcessIndexSwitching();
-            if (opening != _shipyardController) _shipyardController.ProcessIndexSwitching();
-            if (opening != _bazaarController) _bazaarController.ProcessIndexSwitching();
-            if (opening != _bankController) _bankController.ProcessIndexSwitching();
+            if (opening != _storyletController)
+            {
+                _storyletController.ProcessIndexSwitching();
+            }
+
+            if (opening != _shopController)
+            {
+                _shopController.ProcessIndexSwitching();
+            }
+
+            if (opening != _shipyardController)
+            {
+                _shipyardController.ProcessIndexSwitching();
+            }
+
+            if (opening != _bazaarController)
+            {
+                _bazaarController.ProcessIndexSwitching();
+            }
+
+            if (opening != _bankController)
+            {
+                _bankController.ProcessIndexSwitching();
+            }
         }
 
         private void StoreIndexAndDisplayShop(Shop shop)
