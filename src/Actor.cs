@@ -193,9 +193,9 @@ public abstract class Actor : MonoBehaviour
 				}
 			}
 
-			possibleTargets.OrderByDescending(x => x.Key);
+			var sortedTargets = possibleTargets.OrderByDescending(x => x.Key);
 
-			return possibleTargets.FirstOrDefault().Value;     
+			return sortedTargets.FirstOrDefault().Value;     
 		}
 		else
 		{
