@@ -122,6 +122,9 @@ public class AuraAttack : MonoBehaviour
 
     public void OnTriggerExit2D(Collider2D coll)
     {
+        if (coll.isTrigger)
+            return;
+
         if (coll.HasTag(TagName.Agent))
         {
             _agentControllers.Remove(coll.GetComponent<AgentController>());
