@@ -38,6 +38,7 @@ public class ParallaxLayer : MonoBehaviour
     private int _lastChildCount = 0;
 
     private bool _paralaxActive;
+    private float _appliedChildScale = 1f;
     public bool hasSetup = false;
     private void Setup(bool active)
     {
@@ -69,14 +70,18 @@ public class ParallaxLayer : MonoBehaviour
             outScale = 1f;    
         }
 
+        var childFactor = outScale / _appliedChildScale;
+
         for ( int i = 0; i < transform.childCount; i++ )
         {
             var childScale = transform.GetChild(i).localScale;
-            // Multiplies the current child scale rather than setting it, so calling Setup twice
-            // while active compounds the scale.
-            childScale.Scale(new Vector3(outScale, outScale, outScale));
+            // Multiplies the current child scale by the change from the last applied factor,
+            // so repeated calls do not compound and disabling restores the original scale.
+            childScale.Scale(new Vector3(childFactor, childFactor, childFactor));
             transform.GetChild(i).localScale = childScale;
         }
+
+        _appliedChildScale = outScale;
 
         hasSetup = true;
     }
