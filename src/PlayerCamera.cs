@@ -33,6 +33,9 @@ public class PlayerCamera : MonoBehaviour {
 
     private bool _zoomedOut = false;
 
+    private Coroutine _zoomRoutine;
+    private bool _zoomRoutineOut;
+
     public float ZoomSpeed = 1.0f;
     public float LerpSpeed = 3.0f;
 
@@ -60,6 +63,11 @@ public class PlayerCamera : MonoBehaviour {
     void Awake()
     {
         _trans = GetComponent<Transform>();
+    }
+
+    void OnDisable()
+    {
+        _zoomRoutine = null;
     }
 
 	void Start ()
@@ -113,20 +121,24 @@ public class PlayerCamera : MonoBehaviour {
 
     void LateUpdate()
     {
-        // _zoomedOut changes only when a zoom coroutine finishes, so this can start another
-        // zoom-out coroutine every frame while one is still running.
+        // _zoomedOut changes only when a zoom coroutine finishes, so the running coroutine is
+        // tracked to avoid starting another in the same direction while it runs.
         if (_playerController.PlayerMomentum == PlayerMomentum.Fast || _playerController.PlayerActor.InCombat)
         {
-            if (!_zoomedOut)
+            if (!_zoomedOut && (_zoomRoutine == null || !_zoomRoutineOut))
             {
+                if (_zoomRoutine != null) StopCoroutine(_zoomRoutine);
+                _zoomRoutineOut = true;
                 // Zoom-out target is MinZoom scaled by 1 + PunchoutIncrease; with MinZoom 10 and
                 // an increase of 0.5 it is 15.
-                StartCoroutine(ChangeZoom((_configuration.MinZoom + (_configuration.MinZoom * _configuration.PunchoutIncrease)),true));
+                _zoomRoutine = StartCoroutine(ChangeZoom((_configuration.MinZoom + (_configuration.MinZoom * _configuration.PunchoutIncrease)),true));
             }
         }
-        if (_playerController.PlayerMomentum != PlayerMomentum.Fast && !(_playerController.PlayerActor.InCombat) && _zoomedOut)
+        if (_playerController.PlayerMomentum != PlayerMomentum.Fast && !(_playerController.PlayerActor.InCombat) && _zoomedOut && (_zoomRoutine == null || _zoomRoutineOut))
         {
-            StartCoroutine(ChangeZoom(_configuration.MinZoom,false));
+            if (_zoomRoutine != null) StopCoroutine(_zoomRoutine);
+            _zoomRoutineOut = false;
+            _zoomRoutine = StartCoroutine(ChangeZoom(_configuration.MinZoom,false));
         }
 
         if(_animator != null)
@@ -172,6 +184,7 @@ public class PlayerCamera : MonoBehaviour {
         }
 
         _zoomedOut = zoomingOut;
+        _zoomRoutine = null;
     }
 
     public void ShakeCamera(float strength, float duration)
