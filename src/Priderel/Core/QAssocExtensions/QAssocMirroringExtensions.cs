@@ -38,9 +38,9 @@ namespace Priderel.Core.QAssocExtensions
 			// Mirror the opposite effect on the secondary
 			if (mirroredQEffect.Mirroring)
 			{
-				// The secondary's change uses the effect's full Level, not the capped change:
-				// level 5 gives -5 here.
-				var secondaryEffect = new BaseQEffect { AssociatedQuality = mirroredQEffect.AssociatedQuality, Level = -mirroredQEffect.Level, OnlyIfAtLeast = mirroredQEffect.OnlyIfAtLeast, OnlyIfNoMoreThan = mirroredQEffect.OnlyIfNoMoreThan };
+				// The secondary's change uses the same capped change the primary gained:
+				// a capped change of 5 gives -5 here.
+				var secondaryEffect = new BaseQEffect { AssociatedQuality = mirroredQEffect.AssociatedQuality, Level = -change, OnlyIfAtLeast = mirroredQEffect.OnlyIfAtLeast, OnlyIfNoMoreThan = mirroredQEffect.OnlyIfNoMoreThan };
 
 				result.AddSecondaryMessage(secondary.EnactQEffect(secondaryEffect));
 			}
