@@ -79,8 +79,8 @@ namespace Skyless.Assets.Code.Skyless.Audio.Monobehaviors {
             }
             _audioSource.playOnAwake = false;
             _audioSource.loop = true;
-            // _maxVolume is the ceiling that fade-ins lerp toward.
-            _maxVolume = _audioSource.volume;
+            // Restores the scaled volume. _maxVolume is the ceiling that fade-ins lerp toward.
+            UpdateVolume();
             AudioHelper.ConnectMixerIfNotConnected(_audioSource);
 
             // The extra source exists only when an intro or outro clip is in use. StartWithClip
