@@ -51,6 +51,7 @@ namespace Skyless.Assets.Code.Skyless.Audio.Services {
 
         public bool LoopMusic;
         private System.IDisposable _musicQueued;
+        private Coroutine _queueRoutine;
         public MusicQueue Queue;
         
         [Inject] private IPreferencesService _preferencesService;
@@ -215,10 +216,11 @@ namespace Skyless.Assets.Code.Skyless.Audio.Services {
             // Otherwise it goes to Next.
             if (!Queue.IsPlaying && (Queue.Current == null || Queue.Current.Track != clip)) {
                 Queue.Current = new AudioTrack(clip, priority, delay, forceLoop);
-                // StopCoroutine with a fresh enumerator does not stop the one already running, so
-                // two queue coroutines can overlap.
-                StopCoroutine(StartQueue());
-                StartCoroutine(StartQueue());
+                // The queue coroutine already running is stopped before a new one starts.
+                if (_queueRoutine != null) {
+                    StopCoroutine(_queueRoutine);
+                }
+                _queueRoutine = StartCoroutine(StartQueue());
             } else {
                 if (Queue.Next != null) {
                     if (Queue.Next.Track != clip) {
@@ -260,7 +262,7 @@ namespace Skyless.Assets.Code.Skyless.Audio.Services {
                     Queue.Current = new AudioTrack(Queue.Next);
                     Queue.Next = null;
                     Queue.IsPlaying = false;
-                    StartCoroutine(StartQueue());
+                    _queueRoutine = StartCoroutine(StartQueue());
                 }
             }
         }
@@ -297,7 +299,10 @@ namespace Skyless.Assets.Code.Skyless.Audio.Services {
         }
         
         public void StopMusic(float fadeTime = 0f) {
-            StopCoroutine(StartQueue());
+            if (_queueRoutine != null) {
+                StopCoroutine(_queueRoutine);
+                _queueRoutine = null;
+            }
             StartCoroutine(FadeOutMusic(fadeTime));
         }
 
@@ -305,7 +310,10 @@ namespace Skyless.Assets.Code.Skyless.Audio.Services {
             if (_musicTrack.isPlaying) {
                 return;
             }
-            StartCoroutine(StartQueue());
+            if (_queueRoutine != null) {
+                StopCoroutine(_queueRoutine);
+            }
+            _queueRoutine = StartCoroutine(StartQueue());
         }
         
         IEnumerator FadeOutMusic(float fadetime) {
@@ -334,7 +342,10 @@ namespace Skyless.Assets.Code.Skyless.Audio.Services {
             Queue.Current = track;
             Queue.Next = null;
 
-            StartCoroutine(StartQueue());
+            if (_queueRoutine != null) {
+                StopCoroutine(_queueRoutine);
+            }
+            _queueRoutine = StartCoroutine(StartQueue());
         }
 
         public void SetVolume(float percent) {
