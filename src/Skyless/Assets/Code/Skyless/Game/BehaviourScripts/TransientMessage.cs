@@ -152,6 +152,9 @@ namespace Skyless.Assets.Code.Skyless.Game.BehaviourScripts
 			_sceneName = string.Empty;
 			_fadingOut = false;
 			StopAllCoroutines();
+			if (_disposable != null)
+				_disposable.Dispose();
+			_disposable = null;
 		}
 
 		private bool IsEmpty(Vector3 pos)
