@@ -122,14 +122,21 @@ namespace Skyless.Assets.Code.Skyless.Game.Procedural_Generation
 
         /// <summary>
         /// Runs as the fade-in callback and uses the region stored by the first overload. If that
-        /// region is already current it returns early, so neither callback fires and Loading is
-        /// never reset.
+        /// region is already current it removes the screen and returns early, so neither callback
+        /// fires.
         /// </summary>
         public void LoadRegion()
         {
             var region = _newRegion;
             
-            if (_currentRegion == region) return;
+            if (_currentRegion == region)
+            {
+                _sfxService.ChangeSnapshot(SnapshotType.Default);
+                var samePanel = _fullscreenPanelPresenter;
+                samePanel.FadeAndDestroy(() => samePanel.Destroy());
+                Loading = false;
+                return;
+            }
             if (_beginLoadCallBack != null)
             {
                 _beginLoadCallBack();
@@ -143,9 +150,8 @@ namespace Skyless.Assets.Code.Skyless.Game.Procedural_Generation
                 
                 foreach (Segment segment in _currentRegion.SegmentList())
                 {
-                    // Assumes every segment of the old region has a scene; a segment whose
-                    // SkylessScene is null would throw here.
-                    if (segment.SkylessScene.ScriptInstance != null)
+                    // Segments of the old region without a scene have nothing to unload.
+                    if (segment.SkylessScene != null && segment.SkylessScene.ScriptInstance != null)
                     {
                         segment.SkylessScene.ScriptInstance.UnloadScene();
                     }
@@ -209,7 +215,8 @@ namespace Skyless.Assets.Code.Skyless.Game.Procedural_Generation
             if (progress >= 1)
             {
                 _sfxService.ChangeSnapshot(SnapshotType.Default);
-                _fullscreenPanelPresenter.FadeAndDestroy(HideScreen);
+                var panel = _fullscreenPanelPresenter;
+                panel.FadeAndDestroy(() => panel.Destroy());
                 
                 // Cleared before the end callback runs, so that callback may start another load.
                 Loading = false;
@@ -221,11 +228,6 @@ namespace Skyless.Assets.Code.Skyless.Game.Procedural_Generation
             }
         }
 
-        private void HideScreen()
-        {
-            _fullscreenPanelPresenter.Destroy();
-        }
-        
         /// <summary>
         /// Assigns a random unused scene of the matching ring to an undiscovered segment. Ring 0
         /// always gets the region's centre scene, and rings above 2 get nothing.
