@@ -49,13 +49,13 @@ namespace Skyless.Assets.Code.Skyless.Game.Services
         }
         
         /// <summary>
-        /// Adds one unit of the quality to the character's hold. Unlike the redraw methods, this
-        /// does not check that a hold controller has been stored.
+        /// Adds one unit of the quality to the character's hold. Like the redraw methods, this
+        /// skips the redraw when no hold controller has been stored.
         /// </summary>
         public void TransferItemToHold(Quality item, SkylessCharacter character)
         {
             character.AcquireQuality(item, 1);
-            _holdController.RedrawHoldIfOpen();
+            RedrawHold();
         }
     }
 }
