@@ -167,6 +167,9 @@ namespace Skyless.Assets.Code.Skyless.Game.Weapons
 
         private void OnTriggerEnter2D(Collider2D coll)
         {
+            if (_shouldNoLongerMove)
+                return;
+
             bool shouldMiss = false;
 
             // Triggers are ignored so zones and sensors do not detonate the projectile.
