@@ -464,7 +464,10 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers
 
                 if (plating.IndexOf(slotPresenter) == 0)
                 {
-                    slotNav.selectOnLeft = ReturnButtonForPresenter(aux[0]);
+                    if (aux.Count >= 1)
+                    {
+                        slotNav.selectOnLeft = ReturnButtonForPresenter(aux[0]);
+                    }
                     // The right end of the plating row wraps to the scout slot.
                     slotNav.selectOnRight = plating.Count > 1 ? ReturnButtonForPresenter(plating[1]) : ReturnButtonForPresenter(scout[0]);
                 }
@@ -523,9 +526,9 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers
                 else
                 {
                     slotNav.selectOnLeft = ReturnButtonForPresenter(aux[aux.IndexOf(slotPresenter) - 1]);
-                    if (aux.IndexOf(slotPresenter) == bridge.Count-1)
+                    if (aux.IndexOf(slotPresenter) == aux.Count-1)
                     {
-                        slotNav.selectOnRight = ReturnButtonForPresenter(plating[0]);
+                        slotNav.selectOnRight = ReturnButtonForPresenter(plating.Count > 0 ? plating[0] : bridge.Count > 0 ? bridge[0] : scout[0]);
                     }
                     else if (aux.Count > aux.IndexOf(slotPresenter) + 1)
                     {
@@ -938,15 +941,16 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers
             else
             {
                 e.Button.navigation = thingNav;
-                if (lastItem)
-                {
-                    _lastEquipmentItem = e.Button;
-                }
             
                 // Only the first item in the row becomes jettison's down target.
                 Navigation jetNav = _jettisonButton.navigation;
                 jetNav.selectOnDown = e.Button;
                 _jettisonButton.navigation = jetNav;
+            }
+
+            if (lastItem)
+            {
+                _lastEquipmentItem = e.Button;
             }
 
             _previousButton = e.Button;
