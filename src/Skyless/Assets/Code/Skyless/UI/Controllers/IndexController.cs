@@ -200,23 +200,23 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers
             Selectable previous = null;
             foreach (var but in _buttons)
             {
-                if (previous == null && but.Hidden)
+                if (previous == null && !but.Hidden)
                 {
-                    // With nothing earlier to link to, the first hidden button gets explicit
+                    // With nothing earlier to link to, the first visible button gets explicit
                     // navigation with no targets set here, so it has no automatic vertical
                     // neighbours.
                     var nav = but.Button.navigation;
                     nav.mode = Navigation.Mode.Explicit;
                     but.Button.navigation = nav;
                 }
-                else if (previous != null && but.Hidden)
+                else if (previous != null && !but.Hidden)
                 {
-                    // Only hidden buttons are chained to each other; visible buttons are left out
+                    // Only visible buttons are chained to each other; hidden buttons are left out
                     // of this mapping and keep their current navigation.
                     _runtimeInputHandler.MapVerticalNavigation(previous, but.Button);
                 }
 
-                if (but.Hidden)
+                if (!but.Hidden)
                 {
                     previous = but.Button;
                 }

@@ -52,12 +52,12 @@ namespace Skyless.Assets.Code.Skyless.UI.Presenters.HUD
         }
 
         /// <summary>
-        /// Setting Hidden to true deactivates the button object, and reading returns activeSelf, so
-        /// the getter reports visible rather than hidden.
+        /// Setting Hidden to true deactivates the button object, and reading reports whether it is
+        /// inactive.
         /// </summary>
         public bool Hidden
         {
-            get { return _button.gameObject.activeSelf; }
+            get { return !_button.gameObject.activeSelf; }
             set { _button.gameObject.SetActive(!value); }
         }
 
