@@ -194,6 +194,7 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers
 
             _fullscreenPanelPresenter = _fullscreenFactory.Create(Director.Creation);
             _legacyPresenter = _legacyPresenterFactory.Create(Director.Creation);
+            _currentlyDisplayed = true;
             _legacyPresenter.BackgroundImage.gameObject.SetActive(victory);
             _legacyPresenter.LeftTitle.text = victory ? "Your legacy" : "Not all is lost";
             // The whole panel fades in over 2 seconds on unscaled time, independent of the staged
