@@ -231,7 +231,10 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers
 
         private void SetGenericBackButtonActivity()
         {
-            _genericBackButton.Trans.gameObject.SetActive(!_gameState.GamepadActive.Value);
+            if (_genericBackButton != null && !_genericBackButton.Equals(null))
+            {
+                _genericBackButton.Trans.gameObject.SetActive(!_gameState.GamepadActive.Value);
+            }
         }
 
         /// <summary>
