@@ -328,39 +328,39 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers
             int smallWepCount = _playerShipService.ReturnSlotCategoryCount(shipQualityId, Category.SmallWeapon);
             int largeWepCount = _playerShipService.ReturnSlotCategoryCount(shipQualityId, Category.LargeWeapon);
             // Each list is indexed up to the candidate ship's slot count. If the player has fewer
-            // slots of that category than the candidate ship offers, this indexing goes out of
-            // range.
+            // slots of that category than the candidate ship offers, the extra slots are drawn
+            // empty.
             for (int i = 0; i < largeWepCount; i++)
             {
                 IEquipmentSlotPresenter pres = _equipmentSlotPresenterFactory.Create(
                     locoPres.Weapon1.childCount < 1 ? locoPres.Weapon1 : locoPres.Weapon2, string.Empty);
-                pres.Init(largeWepSlots[i], true);
+                pres.Init(i < largeWepSlots.Count ? largeWepSlots[i] : new Slot { Category = Category.LargeWeapon }, true);
             }
             for (int i = 0; i < smallWepCount; i++)
             {
                 IEquipmentSlotPresenter pres = _equipmentSlotPresenterFactory.Create(
                     locoPres.Weapon1.childCount < 1 ? locoPres.Weapon1 : locoPres.Weapon2, string.Empty);
-                pres.Init(smallWepSlots[i], true);
+                pres.Init(i < smallWepSlots.Count ? smallWepSlots[i] : new Slot { Category = Category.SmallWeapon }, true);
             }
             for (int i = 0; i < auxCount; i++)
             {
                 IEquipmentSlotPresenter pres = _equipmentSlotPresenterFactory.Create(locoPres.Auxiliary, string.Empty);
-                pres.Init(auxSlots[i], true);
+                pres.Init(i < auxSlots.Count ? auxSlots[i] : new Slot { Category = Category.Auxiliary }, true);
             }
             for (int i = 0; i < bridgeCount; i++)
             {
                 IEquipmentSlotPresenter pres = _equipmentSlotPresenterFactory.Create(locoPres.Bridge, string.Empty);
-                pres.Init(bridgeSlots[i], true);
+                pres.Init(i < bridgeSlots.Count ? bridgeSlots[i] : new Slot { Category = Category.Bridge }, true);
             }
             for (int i = 0; i < platCount; i++)
             {
                 IEquipmentSlotPresenter pres = _equipmentSlotPresenterFactory.Create(locoPres.Plating, string.Empty);
-                pres.Init(platSlots[i], true);
+                pres.Init(i < platSlots.Count ? platSlots[i] : new Slot { Category = Category.Plating }, true);
             }
             // Exactly one scout slot is always drawn. scoutSlot is null when the player has none,
-            // and that null is passed on as is.
+            // and an empty one is drawn then.
             IEquipmentSlotPresenter slotPres = _equipmentSlotPresenterFactory.Create(locoPres.Scout, string.Empty);
-            slotPres.Init(scoutSlot, true);
+            slotPres.Init(scoutSlot ?? new Slot { Category = Category.Scout }, true);
         }
 
         /// <summary>
