@@ -67,13 +67,19 @@ namespace Skyless.Tests
         {
             Get<IRepositoryManager>().Initialise();
             var characters = Get<ICharacterService>();
+            // saved by version 0.9.1, older than 1.0.3: the world is drawn anew once the player agrees
+            var version = Application.version;
+            Application.version = "0.9.1";
             characters.CreateNewSave("Vane", false);
             characters.CreateNewSave("Wren", false);
+            Application.version = version;
             characters.SetCurrentCharacter(null);
             Host.Start();
             Run("wait 2", "click 载入游戏");
             var second = Object.FindObjectsOfType<SaveGamePresenter>()[1].CaptainsName.text;
-            Run("click 载入#2", "wait 3");
+            Run("click 载入#2");
+            Assert.Contains("Welcome to our updated procedural generation system!", Screen());
+            Run("click Ok", "wait 3");
 
             Assert.StartsWith(characters.CurrentCharacter.Name, second);
             Assert.True(SceneManager.GetSceneByName("Init Game").isLoaded);

@@ -51,6 +51,7 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers
         private IVerticalScrollViewPresenter _scrollViewPresenter;
         private List<SaveFileSnippet> _saveSnippets;
         private readonly IList<IDisposable> _disposables = new List<IDisposable>();
+        private readonly CompositeDisposable _newGameBackDisposables = new CompositeDisposable();
         private List<ITitlescreenButtonPresenter> _titleLoadAndContinueButtons;
         private ICharacterCreationController _characterCreationController;
         private TitleScreen _titleScreenScript;
@@ -278,7 +279,10 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers
 
         private void SetNewGameAsFirstSelectable()
         {
-            _runtimeInputHandler.SetFirstSelected(_newGameBtn.Trans.gameObject);
+            if (_newGameBtn != null)
+            {
+                _runtimeInputHandler.SetFirstSelected(_newGameBtn.Trans.gameObject);
+            }
         }
 
         private void CharacterCreation()
@@ -477,7 +481,7 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers
             // opted for a legacy game after death - set up the legacy/merciful modes accordingly
             _legacyMode = legacyCharacter.LegacyMode;
             _legacyCharacter = legacyCharacter;
-            CreateNewGameMode(true);
+            CreateNewGameMode(_legacyMode);
 
         }
 
@@ -494,8 +498,8 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers
             _newGameBackBtn.WhenClickButton.Subscribe(x => Director.Crossfade(FadeTimes.Medium, ReturnFromNewGame));
             _newGameBackBtn.ButtonText = "返回";
             SetNewGameBackButtonActivity();
-            _disposables.Add(_gameState.GamepadActive.Where(x => x == true).Subscribe(y => SetNewGameBackButtonActivity()));
-            _disposables.Add(_gameState.GamepadActive.Where(x => x == false).Subscribe(y => SetNewGameBackButtonActivity()));
+            _newGameBackDisposables.Add(_gameState.GamepadActive.Where(x => x == true).Subscribe(y => SetNewGameBackButtonActivity()));
+            _newGameBackDisposables.Add(_gameState.GamepadActive.Where(x => x == false).Subscribe(y => SetNewGameBackButtonActivity()));
             // The back action for the new-game screen replaces any back action registered earlier.
             _runtimeInputHandler.SetBackAction(ReturnFromNewGame);
             // create the buttons at the bottom of the screen to allow a player to opt for legacy mode or not
@@ -558,6 +562,7 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers
 
         private void ReturnFromNewGame()
         {
+            _newGameBackDisposables.Clear();
             _namePres.Destroy();
             Show();
         }
@@ -595,10 +600,10 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers
             _alertAction = action;
             var snippet = _characterRepo.ReturnSnippet(_lineageFolder);
             var versionDigits = snippet.GameVersion.Split('.');
-            // Saves are flagged when every part of major.minor.patch is at or below 1.0.3. For
+            // Saves are flagged when major.minor.patch, compared as a version, is at or below 1.0.3. For
             // example, "1.0.3" and "0.9.1" show the alert, while "1.0.4" and "1.1.0" load straight
             // away. A version with fewer than three dot-separated parts skips the alert entirely.
-            if (versionDigits.Length >= 3 && int.Parse(versionDigits[2]) <= 3 && int.Parse(versionDigits[1]) <= 0 && int.Parse(versionDigits[0]) <= 1)
+            if (versionDigits.Length >= 3 && new Version(int.Parse(versionDigits[0]), int.Parse(versionDigits[1]), int.Parse(versionDigits[2])) <= new Version(1, 0, 3))
             {
                 Alerter.WithTwoButtons(string.Empty,
                     "Welcome to our updated procedural generation system! You can load from any existing save game, but please note that your map will now have regenerated, and you've been moved to the New Winchester starting area.",
@@ -723,6 +728,7 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers
         {
             // Subscriptions in _disposables are disposed, but the list is not cleared.
             _disposables.ForEach(x => x.Dispose());
+            _newGameBackDisposables.Clear();
             if (_continueBtn != null)
             {
                 _continueBtn.Destroy();
