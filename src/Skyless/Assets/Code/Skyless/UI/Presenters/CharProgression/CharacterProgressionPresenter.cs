@@ -69,6 +69,8 @@ namespace Skyless.Assets.Code.Skyless.UI.Presenters.CharProgression
 
         private bool _controllerCanScroll;
 
+        private IAvailableFacetPresenter _flippedFor;
+
         UnityEngine.UI.Button ICharacterProgressionPresenter.RightArrow
         {
             get { return RightArrowBtn; }
@@ -280,14 +282,22 @@ namespace Skyless.Assets.Code.Skyless.UI.Presenters.CharProgression
                 {
                     if (!offScreen.OnScreen)
                     {
-                        if (_activeIndex == 0)
+                        if (offScreen != _flippedFor)
                         {
-                            SlideRight();
+                            _flippedFor = offScreen;
+                            if (_activeIndex == 0)
+                            {
+                                SlideRight();
+                            }
+                            else
+                            {
+                                SlideLeft();
+                            }
                         }
-                        else
-                        {
-                            SlideLeft();
-                        }
+                    }
+                    else
+                    {
+                        _flippedFor = null;
                     }
                 }
             }
