@@ -32,7 +32,7 @@ namespace Skyless.Assets.Code.Skyless.UI.Presenters.CharProgression
             MakeCircular();
 
             // For example, "Iron" with level 2 gives "Iron +2". A set-to value gives "Iron 2".
-            string sign = (level > 0) ? " +" : " -";
+            string sign = (level > 0) ? " +" : " ";
             if (setTo)
                 sign = " ";
             Tooltip.Bind(this.gameObject, qualityName + sign + level, description);
