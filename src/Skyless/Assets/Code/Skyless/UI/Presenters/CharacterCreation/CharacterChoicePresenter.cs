@@ -138,7 +138,7 @@ namespace Skyless.Assets.Code.Skyless.UI.Presenters.CharacterCreation
                 }
             );
             _theBranch = theBranch;
-            // The glow is optional here. RemoveHighlight and Deselect use it without a check.
+            // The glow is optional here. RemoveHighlight and Deselect skip it when missing.
             if (ObjectGlowScript != null)
                 ObjectGlowScript.Init(_theBranch.QualityRequirements.Count > 0);
         }
@@ -191,12 +191,14 @@ namespace Skyless.Assets.Code.Skyless.UI.Presenters.CharacterCreation
 
         public void RemoveHighlight()
         {
-            ChangeAlpha(ObjectGlowScript.Glow, 0.0f);
+            if (ObjectGlowScript != null)
+                ChangeAlpha(ObjectGlowScript.Glow, 0.0f);
         }
 
         public void Deselect()
         {
-            ChangeAlpha(ObjectGlowScript.Glow, 0.0f);
+            if (ObjectGlowScript != null)
+                ChangeAlpha(ObjectGlowScript.Glow, 0.0f);
             ChangeAlpha(Selected, 0.0f);
         }
 
