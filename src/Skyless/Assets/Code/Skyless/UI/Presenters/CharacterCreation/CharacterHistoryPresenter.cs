@@ -78,6 +78,7 @@ namespace Skyless.Assets.Code.Skyless.UI.Presenters.CharacterCreation
             BranchId = null;
 
             _childPresenters.ForEach(x => x.Destroy());
+            _childPresenters.Clear();
             // Branch ids are dictionary keys, so two child branches with the same Id make Add
             // throw an ArgumentException.
             _branches.Clear();
