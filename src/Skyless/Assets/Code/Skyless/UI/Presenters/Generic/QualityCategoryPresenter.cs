@@ -133,6 +133,7 @@ namespace Skyless.Assets.Code.Skyless.UI.Presenters.Generic
                 FullGrid.SetActive(true);
             }
             Animator.SetBool(ANIM_EXPANDED, _qualitiesExpanded);
+            UpdateNav(_qualitiesExpanded);
         }
 
         /// <summary>
