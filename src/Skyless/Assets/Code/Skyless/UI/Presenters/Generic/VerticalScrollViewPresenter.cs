@@ -91,7 +91,7 @@ namespace Skyless.Assets.Code.Skyless.UI.Presenters.Generic
             {
                 var currIndex = _itemButtons.IndexOf(test);
                 _currBtnIndex = Mathf.Clamp(currIndex, 0, _itemButtons.Count - 1);
-                _verticalPosition = 1f - ((float)_currBtnIndex / (float)(_itemButtons.Count - 1));
+                _verticalPosition = _itemButtons.Count > 1 ? 1f - ((float)_currBtnIndex / (float)(_itemButtons.Count - 1)) : 1f;
                 // Eases about one sixth of the way per 60 fps frame; unscaled time keeps it moving
                 // while the game is paused.
                 ScrollRect.verticalNormalizedPosition = Mathf.Lerp(ScrollRect.verticalNormalizedPosition, _verticalPosition, (Time.unscaledDeltaTime) / LERP_TIME);
