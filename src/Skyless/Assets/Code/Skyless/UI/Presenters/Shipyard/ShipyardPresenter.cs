@@ -105,7 +105,7 @@ namespace Skyless.Assets.Code.Skyless.UI.Presenters.Shipyard
             {
                 var currentElement = toCheck.IndexOf(currentIShipAvailabilityPresenter);
                 _currBtnIndex = Mathf.Clamp(currentElement, 0, (toCheck.Count - 1));
-                _verticalPosition = 1 - (float)_currBtnIndex / (toCheck.Count - 1);
+                _verticalPosition = toCheck.Count > 1 ? 1 - (float)_currBtnIndex / (toCheck.Count - 1) : 1f;
 
                 // The lerp factor grows with frame time: at 60 fps it is about 0.0167 / 0.06,
                 // roughly 0.28 of the remaining distance per frame. Unscaled time keeps the
