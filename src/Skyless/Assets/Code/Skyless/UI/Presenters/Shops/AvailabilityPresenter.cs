@@ -181,7 +181,7 @@ namespace Skyless.Assets.Code.Skyless.UI.Presenters.Shops
                         Button.interactable = false;
                     }
                     else
-                        Button.interactable = newAmount <= ReturnQuantity();
+                        Button.interactable = newAmount >= ReturnQuantity();
                 }
             }
         }
