@@ -86,7 +86,8 @@ namespace Skyless.Assets.Code.Skyless.UI.Presenters.Shops
 
         public void Initialize(Shop shop, int currency, Action onBuyClick, Action onSellClick)
         {
-            _disposables = new List<IDisposable>();
+            if (_disposables == null)
+                _disposables = new List<IDisposable>();
 
             Title.text = shop.Name;
             Description.text = shop.Description;
@@ -102,17 +103,17 @@ namespace Skyless.Assets.Code.Skyless.UI.Presenters.Shops
                 // Subscribe to this chain only once, so that we don't add additional subscriptions
                 _disposables.Add(_gameState.GamepadActive.Where(x => x == true).Subscribe(y => ToggleFooter()));
                 _disposables.Add(_gameState.GamepadActive.Where(x => x == false).Subscribe(y => ToggleFooter()));
+                // The submit control flips between buying and selling, the same as pressing the other
+                // panel's button.
+                _disposables.Add(_playerInput.WhenKeyDown.
+                    Where(x => x.Option == ControlOption.UISubmit).
+                    Subscribe(y => TogglePanels()));
             }
 
             _hasBeenSetup = true;
             _buy = true;
             _buyButtonToggle = onBuyClick;
             _sellButtonToggle = onSellClick;
-            // The submit control flips between buying and selling, the same as pressing the other
-            // panel's button.
-            _disposables.Add(_playerInput.WhenKeyDown.
-                Where(x => x.Option == ControlOption.UISubmit).
-                Subscribe(y => TogglePanels()));
             _disposables.Add(_playerInput.WhenUpdate.Subscribe(EnableKeyboardControls));
 
             _heightStored = false;
@@ -198,7 +199,7 @@ namespace Skyless.Assets.Code.Skyless.UI.Presenters.Shops
             {
                 var currentElement = toCheck.IndexOf(currentAvailabilityPresenter);
                 _currBtnIndex = Mathf.Clamp(currentElement, 0, (toCheck.Count - 1));
-                _verticalPosition = 1 - (float)_currBtnIndex / (toCheck.Count - 1);
+                _verticalPosition = toCheck.Count > 1 ? 1 - (float)_currBtnIndex / (toCheck.Count - 1) : 1f;
 
                 // Eases toward the target by frame time; unscaled time keeps it moving while game
                 // time is paused.
