@@ -309,6 +309,7 @@ namespace Skyless.Assets.Code.Skyless.UI.Presenters.Storylets
 
             _modalCloseBtn = closeButton.Button;
             _modalNavInfo = qualityModal.NavInfo;
+            ToggleCloseBtn();
             
             _runtimeInputHandler.SetBackAction((CloseModal));
 
