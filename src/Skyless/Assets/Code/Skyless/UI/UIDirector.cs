@@ -302,7 +302,7 @@ namespace Skyless.Assets.Code.Skyless.UI
         }
 
         /// <summary>
-        /// Fades from black to clear, but leaves blocksRaycasts set to true when it ends.
+        /// Fades from black to clear, and sets blocksRaycasts back to false when it ends.
         /// </summary>
         public void FadeDown(float duration, Action midpointAction)
         {
@@ -320,6 +320,7 @@ namespace Skyless.Assets.Code.Skyless.UI
                 Fader.alpha = Mathf.Lerp(1.0f, 0.0f, c / duration);
                 yield return null;
             }
+            Fader.blocksRaycasts = false;
             if (midpointAction != null)
             {
                 midpointAction.Invoke();
@@ -507,6 +508,10 @@ namespace Skyless.Assets.Code.Skyless.UI
             }
             else
             {
+                if (_secondaryContents != null && _secondaryContents != secondary)
+                {
+                    _secondaryContents.Destroy();
+                }
                 _secondaryContents = secondary;
                 _secondaryContents.CurrentLocation = PanelOrder.Secondary;
             }
