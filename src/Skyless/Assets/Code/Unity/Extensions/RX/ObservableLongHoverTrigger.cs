@@ -70,8 +70,14 @@ namespace Skyless.Assets.Code.Unity.Extensions.RX
 
 		public void OnPointerEnter(PointerEventData eventData)
 		{
-			// Entering again restarts the countdown and clears loaded, so exit is not raised until
-			// enter fires again.
+			// Entering while an exit is pending cancels that exit and keeps the tooltip shown.
+			// Otherwise entering again restarts the countdown and clears loaded, so exit is not
+			// raised until enter fires again.
+			if(exitraiseTime != null)
+			{
+				exitraiseTime = null;
+				return;
+			}
 			raiseTime = Time.realtimeSinceStartup + IntervalSecond;
 			loaded = false;
 		}
