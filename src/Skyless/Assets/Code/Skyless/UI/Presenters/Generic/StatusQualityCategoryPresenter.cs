@@ -10,8 +10,7 @@ using Skyless.Assets.Code.Skyless.Utilities;
 namespace Skyless.Assets.Code.Skyless.UI.Presenters.Generic
 {
     /// <summary>
-    /// Same as QualityCategoryPresenter, except that Toggle also updates left navigation whenever
-    /// the state changes.
+    /// Same as QualityCategoryPresenter, without CollapseIfExpanded.
     /// </summary>
     public class StatusQualityCategoryPresenter : Presenter, IStatusQualityCategoryPresenter
     {
