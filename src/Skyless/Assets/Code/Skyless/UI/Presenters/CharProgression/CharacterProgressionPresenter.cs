@@ -277,14 +277,14 @@ namespace Skyless.Assets.Code.Skyless.UI.Presenters.CharProgression
             if (_gameState.GamepadActive.Value && _controllerCanScroll)
             {
                 _presenters.ForEach(x => x.OnScreenCheck());
-                var offScreen = _presenters.FirstOrDefault(x => x.CurrentlySelected);
-                if (offScreen != null)
+                var selected = _presenters.FirstOrDefault(x => x.CurrentlySelected);
+                if (selected != null)
                 {
-                    if (!offScreen.OnScreen)
+                    if (!selected.OnScreen)
                     {
-                        if (offScreen != _flippedFor)
+                        if (selected != _flippedFor)
                         {
-                            _flippedFor = offScreen;
+                            _flippedFor = selected;
                             if (_activeIndex == 0)
                             {
                                 SlideRight();
