@@ -111,10 +111,10 @@ namespace Skyless.Assets.Code.Skyless.AI
 				allNodes = targetLeaf.GetAllNodes();
 			}
 
-			var maxTries = 0;
+			var tries = 0;
 			// Tries at most five leaves, each one level higher, so a blocked area gives up and
 			// returns null instead of looping.
-			while (closest == null && maxTries < 5)
+			while (closest == null && tries < 5)
 			{
 				if (targetLeaf != null)
 				{
@@ -137,7 +137,7 @@ namespace Skyless.Assets.Code.Skyless.AI
 
 				if (closest == null)
 				{
-					maxTries++;
+					tries++;
 					// At depth 0 the leaf stays the same, so any remaining tries run the same
 					// failing search again.
 					if (targetLeaf.Depth > 0)
@@ -176,15 +176,13 @@ namespace Skyless.Assets.Code.Skyless.AI
 					}
 				}
 
-				var allocSh = leaf.GetAllNodes();
-				foreach (var node in allocSh)
+				var leafNodes = leaf.GetAllNodes();
+				foreach (var node in leafNodes)
 				{
 					// The added set keeps a node from being listed twice when the two points share
 					// leaves.
 					if (!added.Contains(node))
 					{
-						var n = this.Nodes[node];
-
 						p.Add(this.Nodes[node]);
 						added.Add(node);
 					}
@@ -198,7 +196,7 @@ namespace Skyless.Assets.Code.Skyless.AI
 		/// Samples eight points on a circle of the given radius, one every 45 degrees; for a radius
 		/// of 100, the first point is pos + (100, 0).
 		/// </summary>
-		public List<BSPLeaf> GetSurroundingLeafs(Vector3 pos, int threshold)
+		public List<BSPLeaf> GetSurroundingLeafs(Vector3 pos, int radius)
 		{
 			// A set of transforms, so a leaf that several sample points fall into is returned only
 			// once.
@@ -207,13 +205,13 @@ namespace Skyless.Assets.Code.Skyless.AI
 			{
 				int rot = 45 * i;
 				Vector3 vecToCheck = pos + new Vector3(
-					(threshold * Mathf.Cos(rot * Mathf.Deg2Rad)),
-					(threshold * Mathf.Sin(rot * Mathf.Deg2Rad)));
+					(radius * Mathf.Cos(rot * Mathf.Deg2Rad)),
+					(radius * Mathf.Sin(rot * Mathf.Deg2Rad)));
 
-				var transform = bspTree.GetLeaf(vecToCheck);
-				if (transform != null)
+				var leaf = bspTree.GetLeaf(vecToCheck);
+				if (leaf != null)
 				{
-					closestLeafSet.Add(bspTree.GetLeaf(vecToCheck));
+					closestLeafSet.Add(leaf);
 				}
 			}
 
