@@ -169,8 +169,7 @@ public class MetaNodeGraph : MonoBehaviour
                 var tempStartEndDistance = Vector2.Distance( start1.GetPosition(), end.GetPosition() );
                 if ( tempStartEndDistance < currentStartEndDistance )
                 {
-                    var temp = Vector2.Distance( start1.GetPosition(), pos );
-                    currentAgentStartDistance = temp;
+                    currentAgentStartDistance = Vector2.Distance( start1.GetPosition(), pos );
                     desiredNode = start1;
                     currentStartEndDistance = tempStartEndDistance;
                 }
