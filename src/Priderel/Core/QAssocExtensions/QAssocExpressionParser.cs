@@ -50,8 +50,7 @@ namespace Priderel.Core.QAssocExtensions
                 expression = expression.ReplaceQAssocExpressionIdsForEffectiveLevels(possessesQualities);
                 expression = expression.ReplaceQAssocExpressionIdsForUnmodifiedLevels(possessesQualities);
                 expression = expression.ReplaceQAssocExpressionRandomNumbers();
-                var toReturn = Evaluate(expression);
-                return toReturn;
+                return Evaluate(expression);
             }
             catch (Exception e)
             {
@@ -67,8 +66,8 @@ namespace Priderel.Core.QAssocExtensions
 		/// </summary>
 		public static string ReplaceQAssocExpressionIdsForRelationshipLevel(this string textToReplaceTokensIn, IPossessesQualities possessesQualities)
 		{
-			Regex rgxEffective = new Regex(@"\[(rs|ro):([^\]]+)\]");
-			return rgxEffective.Replace(textToReplaceTokensIn, match =>
+			Regex rgxRelationship = new Regex(@"\[(rs|ro):([^\]]+)\]");
+			return rgxRelationship.Replace(textToReplaceTokensIn, match =>
 			{
 				if (match.Groups.Count < 2)
 					return "0"; // Malformed, just return "0"
@@ -98,10 +97,10 @@ namespace Priderel.Core.QAssocExtensions
 		/// </summary>
 		public static string ReplaceQAssocExpressionRandomNumbers(this string textToReplaceTokensIn)
         {
-            Regex rgxEffective = new Regex(@"\[d:([^\]]+)\]");
+            Regex rgxDice = new Regex(@"\[d:([^\]]+)\]");
             try
             {
-                return rgxEffective.Replace(textToReplaceTokensIn, match =>
+                return rgxDice.Replace(textToReplaceTokensIn, match =>
                 {
                     if (match.Groups.Count < 2)
                         return "0"; // Malformed, just return "0"
@@ -129,8 +128,8 @@ namespace Priderel.Core.QAssocExtensions
 		/// </summary>
 		public static string ReplaceQAssocExpressionIdsForUnmodifiedLevels(this string textToReplaceTokensIn, IPossessesQualities possessesQualities)
         {
-            Regex rgxEffective = new Regex(@"\[qb:([^\]]+)\]");
-            return rgxEffective.Replace(textToReplaceTokensIn, match =>
+            Regex rgxUnmodified = new Regex(@"\[qb:([^\]]+)\]");
+            return rgxUnmodified.Replace(textToReplaceTokensIn, match =>
             {
                 if (match.Groups.Count < 2)
                     return "0"; // Malformed, just return "0"
@@ -176,8 +175,8 @@ namespace Priderel.Core.QAssocExtensions
             if (string.IsNullOrEmpty(textToReplaceTokensIn))
                 return null;
 
-            Regex rgxEffective = new Regex(@"\[(qb?):([^\]]+)\]");
-            return rgxEffective.Replace(textToReplaceTokensIn, match =>
+            Regex rgxQuality = new Regex(@"\[(qb?):([^\]]+)\]");
+            return rgxQuality.Replace(textToReplaceTokensIn, match =>
             {
                 if (match.Groups.Count < 3)
                     throw new Exception("malformed quality token in expression");
@@ -202,8 +201,8 @@ namespace Priderel.Core.QAssocExtensions
             if (string.IsNullOrEmpty(textToReplaceTokensIn))
                 return null;
 
-            Regex rgxEffective = new Regex(@"\[(qb?):([^\]]+)\]");
-            return rgxEffective.Replace(textToReplaceTokensIn, match =>
+            Regex rgxQuality = new Regex(@"\[(qb?):([^\]]+)\]");
+            return rgxQuality.Replace(textToReplaceTokensIn, match =>
             {
                 if (match.Groups.Count < 3)
                     throw new Exception("malformed quality token in expression");
