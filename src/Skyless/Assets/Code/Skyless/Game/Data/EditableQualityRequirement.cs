@@ -66,7 +66,7 @@ namespace Skyless.Assets.Code.Skyless.Game.Data
 			if (theInt == null)
 				return -1;
 
-			return (int) Math.Abs((int) theInt);
+			return Math.Abs((int) theInt);
 		}
 
 		/// <summary>
@@ -77,7 +77,7 @@ namespace Skyless.Assets.Code.Skyless.Game.Data
 			if (theInt == -1)
 				return null;
 
-			return (int?) Math.Abs(theInt);
+			return Math.Abs(theInt);
 		}
 
 		private ValueDropdownList<int> ValuesFunction()
