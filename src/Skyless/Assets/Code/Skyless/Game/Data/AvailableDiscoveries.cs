@@ -339,12 +339,12 @@ namespace Skyless.Assets.Code.Skyless.Game.Data
 						
 						if (quality == _wellKnownQualityProvider.Hull())
 						{
-							// Despite its name this holds the free hull space; e.g. MaxHull 20,
-							// Hull 15 and an award of 8 gives 5.
-							var currentHull = _characterService.CurrentCharacter.QualitiesPossessedDictionary()[_wellKnownQualityProvider.MaxHull()].EffectiveLevel - _characterService.CurrentCharacter.QualitiesPossessedDictionary()[_wellKnownQualityProvider.Hull()].EffectiveLevel; //We can only hold the max Hull, so we work out 
+							// The free hull space; e.g. MaxHull 20, Hull 15 and an award of 8
+							// gives 5.
+							var freeHullSpace = _characterService.CurrentCharacter.QualitiesPossessedDictionary()[_wellKnownQualityProvider.MaxHull()].EffectiveLevel - _characterService.CurrentCharacter.QualitiesPossessedDictionary()[_wellKnownQualityProvider.Hull()].EffectiveLevel; //We can only hold the max Hull, so we work out 
 							//an amount that won't exceed it 
 
-							ammount = Mathf.Min(currentHull, ammount);
+							ammount = Mathf.Min(freeHullSpace, ammount);
 						}
 
 						// i staggers the notifications so several awards in one group do not
