@@ -45,21 +45,21 @@ public class NodeZoneDiscoverySpawn : NodeZoneAgentSpawn
 
     protected override GameObject SpawnObject(GameObject toSpawn, Vector3 pos)
     {
-        var instantiatedShip =
+        var instantiatedDiscovery =
             _instantiator.Instantiate<DiscoveryBehaviour>(
                 _discoveryRoot.transform, toSpawn);
-        instantiatedShip.transform.position = pos;
+        instantiatedDiscovery.transform.position = pos;
 
         // The random value is scaled to a full turn, for example 0.25 gives 90 degrees about z.
-        if (instantiatedShip.rotate)
-            instantiatedShip.transform.eulerAngles =
+        if (instantiatedDiscovery.rotate)
+            instantiatedDiscovery.transform.eulerAngles =
                 new Vector3(0, 0, _randomUtility.RandomFloat() * 360);
 
-        instantiatedShip.Init(-1);
+        instantiatedDiscovery.Init(-1);
         // Transient discoveries belong to this spawn and are tied to its scene.
-        instantiatedShip.Transient = true;
-        instantiatedShip.SceneBehaviour = sceneBehaviour;
-        return instantiatedShip.gameObject;
+        instantiatedDiscovery.Transient = true;
+        instantiatedDiscovery.SceneBehaviour = sceneBehaviour;
+        return instantiatedDiscovery.gameObject;
     }
 
 
