@@ -29,9 +29,9 @@ namespace Skyless.Assets.Code.Skyless.Art.Managers
             TriggerHarvest(null, new KeyValuePair<DiscoveryBehaviour, int>(null, 1));
         }
 
-        public virtual void TriggerHarvest(Action<KeyValuePair<DiscoveryBehaviour, int>> action, KeyValuePair<DiscoveryBehaviour, int> discoveryBehaviour)
+        public virtual void TriggerHarvest(Action<KeyValuePair<DiscoveryBehaviour, int>> action, KeyValuePair<DiscoveryBehaviour, int> discovery)
         {
-            target = discoveryBehaviour;
+            target = discovery;
             harvestCallbackAction = action;
             Animator.SetTrigger(HARVEST);
         }

@@ -16,11 +16,11 @@ namespace Skyless.Assets.Code.Skyless.Art.Managers
 
         public float ExitAnimationTime = 0.7f;
 
-        public override void TriggerHarvest(Action<KeyValuePair<DiscoveryBehaviour, int>> action, KeyValuePair<DiscoveryBehaviour, int> discoveryBehaviour)
+        public override void TriggerHarvest(Action<KeyValuePair<DiscoveryBehaviour, int>> action, KeyValuePair<DiscoveryBehaviour, int> discovery)
         {
             // Gates skip the harvest animation and call back straight away; a null action throws
             // here.
-            action( discoveryBehaviour );
+            action( discovery );
         }
 
         public void PlayWarp( System.Action action )
