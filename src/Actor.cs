@@ -171,10 +171,9 @@ public abstract class Actor : MonoBehaviour
 
 	public float CheckForValidTargetAndReturnAngle(string targetLayerName, float weaponRange, float currentAngle)
 	{
-		int targetLayer = LayerMask.NameToLayer(targetLayerName);
 		// NameToLayer returns a layer index, and OverlapCircleAll needs a bit mask.
-		targetLayer = 1 << targetLayer;
-		Collider2D[] colliders = Physics2D.OverlapCircleAll(transform.position, weaponRange, targetLayer);
+		int targetLayerMask = 1 << LayerMask.NameToLayer(targetLayerName);
+		Collider2D[] colliders = Physics2D.OverlapCircleAll(transform.position, weaponRange, targetLayerMask);
 		System.Collections.Generic.Dictionary<float, float> possibleTargets = new System.Collections.Generic.Dictionary<float, float>();
 		if (colliders.Length > 0)
 		{
