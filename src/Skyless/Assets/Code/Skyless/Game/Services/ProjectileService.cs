@@ -22,12 +22,11 @@ public class ProjectileService : IProjectileService {
           return null;
       }
 
-      int layerId = LayerMask.NameToLayer(targetLayerName);
       // NameToLayer gives a layer index; shifting it turns that index into the bitmask that
       // OverlapCircleAll expects.
-      layerId = 1 << layerId;
+      int layerMask = 1 << LayerMask.NameToLayer(targetLayerName);
 
-      Collider2D[] collidersInRange = Physics2D.OverlapCircleAll(projectile.position, weaponRange, layerId);
+      Collider2D[] collidersInRange = Physics2D.OverlapCircleAll(projectile.position, weaponRange, layerMask);
 
       var validAgents = new System.Collections.Generic.Dictionary<float, Transform>();
 
@@ -36,13 +35,13 @@ public class ProjectileService : IProjectileService {
           foreach(var collider in collidersInRange)
           {
               Vector3 directionBetween = (collider.transform.position - projectile.position).normalized;
-              float rawAngle = Vector3.Dot(directionBetween, projectile.up);
+              float alignment = Vector3.Dot(directionBetween, projectile.up);
               // The threshold falls linearly with the arc rather than following cosine: arc 45
               // gives 0.5, and an arc of 90 or more lets targets beside or behind the projectile
               // through.
-              float converted = 1 - (arc / 90); //Basically, a 90 degree fov creates a result of zero due to being perpendicular, where as a result of 1 is parallel
+              float threshold = 1 - (arc / 90); //Basically, a 90 degree fov creates a result of zero due to being perpendicular, where as a result of 1 is parallel
 
-              if(rawAngle > converted)
+              if(alignment > threshold)
               {
                   ActorCentrePoint centrePoint = collider.GetComponentInChildren<ActorCentrePoint>();
                   Transform target = collider.transform;
@@ -54,15 +53,15 @@ public class ProjectileService : IProjectileService {
 
                   // The dictionary is keyed by the dot product, so two targets with exactly the
                   // same alignment overwrite each other and the later one wins.
-                  validAgents[rawAngle] = target;
+                  validAgents[alignment] = target;
               }
           }
 
           if(validAgents.Count > 0)
           {
               // The highest dot product is the target closest to straight ahead.
-              var maxAngle = validAgents.Keys.Max();
-              return validAgents[maxAngle];
+              var bestAlignment = validAgents.Keys.Max();
+              return validAgents[bestAlignment];
           }
           else
           {
