@@ -66,14 +66,13 @@ namespace Skyless.Assets.Code.Skyless.Game.Messages
             // A collection qualifies when any one of its required qualities has the same Id as
             // qToCheck, even if it also requires other qualities.
             var toCheck = MessageCollection.Where(x => x.QualitiesRequired.Any(y => y.QualityId == qToCheck.Id)).ToList();
-            // Of those, only the collections open for the current character are kept. Despite the
-            // name, this list does not filter on Dominant.
-            var toCheckWithDominance = toCheck.Where(x => x.OpenFor(characterService.CurrentCharacter)).ToList();
+            // Of those, only the collections open for the current character are kept.
+            var openCollections = toCheck.Where(x => x.OpenFor(characterService.CurrentCharacter)).ToList();
 	        
-	        if (toCheckWithDominance.Count > 0)
+	        if (openCollections.Count > 0)
 	        {
 	            //there are available choices, return a weighted one of these
-	            var weighted = toCheckWithDominance.Select(x => new Weighted<MessageCollection>(x.Weighting, x));
+	            var weighted = openCollections.Select(x => new Weighted<MessageCollection>(x.Weighting, x));
 	            returnValue = randomUtility.GetByRandomWeighted(weighted.Cast<IWeighted<MessageCollection>>()).ReturnRandomMessage(randomUtility);
 	        }
 	        // This is string.Empty when no matching collection is open, so callers must handle an
