@@ -194,9 +194,8 @@ namespace Skyless.Assets.Code.Skyless.Game.Player.Behaviours
         {
             if (_characterService.CurrentCharacter == null) return;
 
-            // The cast binds to BaseDamage alone, before the multiply, so the product keeps the
-            // modifier's type. Damage is passed negated so acquiring it lowers the hull.
-            var damage = (int) _config.BaseDamage * _config.SomeDamageModifier;
+            // Damage is passed negated so acquiring it lowers the hull.
+            var damage = _config.BaseDamage * _config.SomeDamageModifier;
             _characterService.CurrentCharacter.AcquireQuality(_wellKnownQualityProvider.Hull(), -damage);
         }
 
@@ -204,7 +203,7 @@ namespace Skyless.Assets.Code.Skyless.Game.Player.Behaviours
         {
             if (_characterService.CurrentCharacter == null) return;
 
-            var damage = (int) _config.BaseDamage * _config.LotsDamageModifier;
+            var damage = _config.BaseDamage * _config.LotsDamageModifier;
             _characterService.CurrentCharacter.AcquireQuality(_wellKnownQualityProvider.Hull(), -damage);
         }
 
