@@ -16,12 +16,12 @@ namespace Skyless.Assets.Code.Skyless.Game.Procedural_Generation.Classes
         /// <summary>
         /// Arguments are taken in field order: scene, data, position, rotation.
         /// </summary>
-        public SceneLoadingModel(SkylessScene c, SceneData s, Vector2 p, float r)
+        public SceneLoadingModel(SkylessScene skylessScene, SceneData sceneData, Vector2 position, float rotation)
         {
-            SkylessScene = c;
-            SceneData = s;
-            Position = p;
-            Rotation = r;
+            SkylessScene = skylessScene;
+            SceneData = sceneData;
+            Position = position;
+            Rotation = rotation;
         }      
     }
 }

@@ -8,7 +8,7 @@ namespace Skyless.Assets.Code.Skyless.Game.Procedural_Generation.Interfaces
     public interface IWorldDataRepository
     {
 	    RegionData[] GetAllRegions();
-        RegionData GetRegion( Region crd );
+        RegionData GetRegion( Region region );
         SceneData GetScene( SkylessScene scene );
 
         string GetRegionById( string regionId );
