@@ -63,13 +63,13 @@ namespace Skyless.Assets.Code.Skyless.Game.Procedural_Generation
             _disposables = new List<IDisposable>();
             _worldGenerator.Reset();
             
-            foreach (var regionDataPair in _characterService.CurrentCharacter.GeneratedWorld.Regions)
+            foreach (var region in _characterService.CurrentCharacter.GeneratedWorld.Regions)
             {
-                var regionData = _worldDataRepository.GetRegion(regionDataPair);
+                var regionData = _worldDataRepository.GetRegion(region);
 
                 if (regionData.Available || _configuration.EditorMode)
                 {
-                    _worldGenerator.GenerateRegion(regionDataPair);
+                    _worldGenerator.GenerateRegion(region);
                 }
             }
 
@@ -118,18 +118,15 @@ namespace Skyless.Assets.Code.Skyless.Game.Procedural_Generation
                 return;
             }
             
-            var previousRegionData = _worldDataRepository.GetRegion(_generatedWorld.GetCurrentRegion());
-            var regionData = previousRegionData;
+            var regionData = _worldDataRepository.GetRegion(_generatedWorld.GetCurrentRegion());
             var segmentPosition = RegionLocationHelper.GetOccupiedSegment(_player.PlayerTransform.position, regionData);
             var newSegment = _generatedWorld.GetCurrentRegion().Segments[segmentPosition.Ring][segmentPosition.Index];
             
             CheckSegmentsLoaded(_player.PlayerTransform, regionData);
             
-            // Both region values come from the same lookup, so only a change of ring or index
-            // triggers the segment change.
+            // Only a change of ring or index triggers the segment change.
             if (_generatedWorld.GetCurrentSegment().Position.Ring != segmentPosition.Ring ||
-                _generatedWorld.GetCurrentSegment().Position.Index != segmentPosition.Index ||
-                regionData != previousRegionData)
+                _generatedWorld.GetCurrentSegment().Position.Index != segmentPosition.Index)
             {
                 ChangingSegment(newSegment);
             }
