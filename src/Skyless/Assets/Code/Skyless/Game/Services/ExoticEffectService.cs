@@ -132,7 +132,7 @@ namespace Skyless.Assets.Code.Skyless.Game.Services
 	        // Stays null if the current region has no outermost segments, and the dereference
 	        // below then throws.
 	        Segment newSegment = null;
-			var distance = float.MaxValue;
+			var smallestAngleDiff = float.MaxValue;
             Vector2 directionLocoIsTravelling = (Vector2)_locomotiveService.PlayerActor.transform.position - _worldDataRepository.GetRegion(_characterService.CurrentCharacter.GeneratedWorld.GetCurrentRegion()).Position;
 
             // SignedAngle is counter-clockwise positive from the travel direction to up, which is
@@ -149,10 +149,10 @@ namespace Skyless.Assets.Code.Skyless.Game.Services
 		        // The difference wraps around, so 359 and 1 count as 2 apart.
 		        var angleDiff = Math.Abs(Mathf.DeltaAngle(angle, segment.GetRotation()));
 
-				if (distance > angleDiff)
+				if (smallestAngleDiff > angleDiff)
 		        {
 					newSegment = segment;
-					distance = angleDiff;
+					smallestAngleDiff = angleDiff;
 		        }
 	        }
 			
