@@ -114,8 +114,6 @@ namespace Skyless.Assets.Code.Skyless.Game.Services
         {
             if (!Application.isEditor) return false;
 
-            Time.timeScale = 1;
-            
             _gameState.PlayTestMode = true;
             _gameState.AgentDebugVisible = true;
             Time.timeScale = 1f;
@@ -205,7 +203,7 @@ namespace Skyless.Assets.Code.Skyless.Game.Services
                 _prospectsAndBargainsService.Init();
                 _runtimeInputHandler.SetupBinding(_playerInput, _uiDirector);
 
-                // currentScene is dereferenced at line 584 before this check.
+                // currentScene is already dereferenced above (its ScenesData.Region), before this check.
                 if (currentScene != null)
                 {
                     _locomotiveService.CreateLocomotive(currentScene.StartPosition, 0f);
