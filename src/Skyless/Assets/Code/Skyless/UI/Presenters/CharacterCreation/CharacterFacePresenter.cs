@@ -279,7 +279,8 @@ namespace Skyless.Assets.Code.Skyless.UI.Presenters.CharacterCreation
 
             SetupNav(RandomAvatar, _outfitSelect.LeftSelectedObject, TitleCycler.LeftArrow, null, null);
 
-            // Left from the name field goes to the title's right arrow, which mirrors line 255.
+            // Left from the name field goes to the title's right arrow, whose right leads back here
+            // (SetupLateNav).
             SetupNav(InputField, RandomAvatar, RandomButton, null, TitleCycler.RightArrow);
             
 
