@@ -146,14 +146,12 @@ namespace Skyless.Assets.Code.Skyless.Game.Spawning
         /// </summary>
         public virtual bool CheckPosition(Vector3 pos, GameObject toSpawn)
         {
-            var currentPlayerPos = _player.PlayerTransform;
-            if(currentPlayerPos == null)
+            var playerTransform = _player.PlayerTransform;
+            if(playerTransform == null)
             {
                 return false;
             }
-            bool closeEnough = true;
-                closeEnough = Vector3.Distance(currentPlayerPos.position, pos) > _configuration.SpawnDistance;            
-            return closeEnough;
+            return Vector3.Distance(playerTransform.position, pos) > _configuration.SpawnDistance;
         }
         /// <summary>
         /// Keeps only the groups open to the current character. If any of those are Dominant, only
