@@ -43,7 +43,6 @@ namespace Skyless.Assets.Code.Skyless.Game.Services
 
         public IEnumerable<Shop> GetShopsGivenSetting(int settingId)
         {
-            Exchange exchange = null;
             var locationSetting = _settingRepository.Get(settingId);
             if (locationSetting.Exchange == null)
             {
@@ -52,7 +51,7 @@ namespace Skyless.Assets.Code.Skyless.Game.Services
             }
 
             // Fetches the setting a second time; it is the same id as locationSetting.
-            exchange = _exchangeRepository.Get(_settingRepository.Get(settingId).Exchange.Id);
+            var exchange = _exchangeRepository.Get(_settingRepository.Get(settingId).Exchange.Id);
 
             return exchange.Shops;
         }
