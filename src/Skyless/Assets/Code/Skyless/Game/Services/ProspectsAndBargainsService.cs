@@ -416,8 +416,7 @@ namespace Skyless.Assets.Code.Skyless.Game.Services
             // null string fails here, so PlayerDocked must have stored tags first.
             tagString = tagString.Replace(" ", string.Empty);
 
-            string[] qualities = tagString.ToLower().Split(',');
-            return qualities;
+            return tagString.ToLower().Split(',');
         }
         #endregion
         public bool DoesSettingHaveBargin(int settingID)
