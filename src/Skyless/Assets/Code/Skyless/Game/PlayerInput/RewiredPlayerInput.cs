@@ -107,10 +107,10 @@ namespace Skyless.Assets.Code.Skyless.Game.PlayerInput
                 return new ControlVelocity(option, VELOCITY_BUTTON_PRESS, Time.deltaTime);
             }
                 
-                var getAxis = _player.GetAxis((int) option);
-            if (!Mathf.Approximately(getAxis, 0f))
+                var axisValue = _player.GetAxis((int) option);
+            if (!Mathf.Approximately(axisValue, 0f))
             {
-                return new ControlVelocity(option, getAxis, Time.deltaTime);
+                return new ControlVelocity(option, axisValue, Time.deltaTime);
             }            
 
             return new ControlVelocity(option, 0f, Time.deltaTime);
