@@ -599,13 +599,12 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers
 
                 if (EquipmentHelper.CanEquip(slotPres.Slot, equipmentPres.Equipment.AssociatedQuality.Category) || scoutHack)
                 {
-                    IEquipmentSlotPresenter presenter = slotPres;
                     slotPres.Highlight();
                     // Each eligible slot gets a click handler that equips this particular piece of
                     // equipment into that slot.
                     slotPres.SetOnClick(() =>
                     {
-                        EquipItem(presenter, equipmentPres);
+                        EquipItem(slotPres, equipmentPres);
                     });
                 } else
                 {
@@ -747,11 +746,11 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers
             // Hull is lowered to the new maximum before unequipping, because the enhancement is
             // read from the still-equipped item. Example: max hull 10, enhancement 3 sets hull to
             // 7. Without an enhancement, hull is left unchanged.
-            int currentHull = _characterService.CurrentCharacter.GetEffectiveQualityLevel(_wellKnownQualityProvider.MaxHull());
+            int newHull = _characterService.CurrentCharacter.GetEffectiveQualityLevel(_wellKnownQualityProvider.MaxHull());
             if (enhancement != null)
             {
-                currentHull -= enhancement.Level;
-                _characterService.CurrentCharacter.AcquireQualityAtExplicitLevel(_wellKnownQualityProvider.Hull(), currentHull);
+                newHull -= enhancement.Level;
+                _characterService.CurrentCharacter.AcquireQualityAtExplicitLevel(_wellKnownQualityProvider.Hull(), newHull);
             }
 
             ConfirmedUnequip();
@@ -766,11 +765,11 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers
 
             // Crew is cut to the Quarters that remain once this item is removed. Example: Quarters
             // 8, enhancement 2 sets crew to 6.
-            int currentCrew = _characterService.CurrentCharacter.GetEffectiveQualityLevel(_wellKnownQualityProvider.Quarters());
+            int newCrew = _characterService.CurrentCharacter.GetEffectiveQualityLevel(_wellKnownQualityProvider.Quarters());
             if (enhancement != null)
             {
-                currentCrew -= enhancement.Level;
-                _characterService.CurrentCharacter.AcquireQualityAtExplicitLevel(_wellKnownQualityProvider.Crew(), currentCrew);
+                newCrew -= enhancement.Level;
+                _characterService.CurrentCharacter.AcquireQualityAtExplicitLevel(_wellKnownQualityProvider.Crew(), newCrew);
             }
 
             ConfirmedUnequip();
@@ -893,9 +892,9 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers
             {
                 thingNav.selectOnLeft = _previousButton;
                 p.Button.navigation = thingNav;
-                Navigation prevtNav = _previousButton.navigation;
-                prevtNav.selectOnRight = p.Button;
-                _previousButton.navigation = prevtNav;
+                Navigation prevNav = _previousButton.navigation;
+                prevNav.selectOnRight = p.Button;
+                _previousButton.navigation = prevNav;
                 
             }
             else
@@ -934,9 +933,9 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers
             {
                 thingNav.selectOnLeft = _previousButton;
                 e.Button.navigation = thingNav;
-                Navigation prevtNav = _previousButton.navigation;
-                prevtNav.selectOnRight = e.Button;
-                _previousButton.navigation = prevtNav;
+                Navigation prevNav = _previousButton.navigation;
+                prevNav.selectOnRight = e.Button;
+                _previousButton.navigation = prevNav;
             }
             else
             {
@@ -989,7 +988,7 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers
             foreach (ProspectDataModel prospect in _characterService.CurrentCharacter.PlayerProspects.Where(x => x.Accepted && x.DemandLeft > 0))
             {
                 IProspectSlotPresenter prSp = _prospectSlotFactory.Create(_holdPresenter.GetProspectContainer(), string.Empty);
-                prSp.Init(prospect.Prospect, RemovePropsect, prospect.DemandLeft);
+                prSp.Init(prospect.Prospect, RemoveProspect, prospect.DemandLeft);
                 _prospects.Add(prSp);
 
                 if (_firstProspect == null)
@@ -1064,7 +1063,7 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers
             }
         }
 
-        private void RemovePropsect(global::Priderel.Core.Prospect prospect)
+        private void RemoveProspect(global::Priderel.Core.Prospect prospect)
         {
             _prospectsAndBargainsService.AbandonProspect(prospect);
             if (_gameState.IsDocked.Value)
