@@ -231,9 +231,9 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers
             _isOpen = false;
         }
 
-        public void StoreBankIndexButton(GameObject bazButton)
+        public void StoreBankIndexButton(GameObject bankButton)
         {
-            _selectBankIndexButton = bazButton;
+            _selectBankIndexButton = bankButton;
         }
         
         public void RedrawBankIfOpen()
