@@ -51,25 +51,24 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers
 		{
 			// The stored list is the caller's own instance, so changes the caller makes before
 			// closing reach the callback.
-			_qualitiesToBeRemoved = new List<Slot>();
 			_qualitiesToBeRemoved = qualityList;
-			var equipment = _messageFactory.Create(_director.Modal, string.Empty);
-			equipment.Init(title, message);
-			foreach (var quality in qualityList)
+			var messagePresenter = _messageFactory.Create(_director.Modal, string.Empty);
+			messagePresenter.Init(title, message);
+			foreach (var slot in qualityList)
 			{
 				// Every slot's EquipmentQualityId is looked up; an empty list shows the message
 				// with no equipment rows.
-				var qual = _qualityRepository.Get(quality.EquipmentQualityId);
-				var icon = ImageHelper.GetIcon(qual.Image, IconSize.Small);
-				_equipmentFactory.Create(equipment.EquipmentContainer(), string.Empty)
-					.Init(icon, qual.Name);
+				var quality = _qualityRepository.Get(slot.EquipmentQualityId);
+				var icon = ImageHelper.GetIcon(quality.Image, IconSize.Small);
+				_equipmentFactory.Create(messagePresenter.EquipmentContainer(), string.Empty)
+					.Init(icon, quality.Name);
 			}
 
-			var button = _buttonFactory.Create(equipment.ButtonContainer(), string.Empty);
+			var button = _buttonFactory.Create(messagePresenter.ButtonContainer(), string.Empty);
 			button.ButtonText = "Close";
 			button.WhenClickButton.Subscribe(x =>
 				{
-					ActionThenClose(callBack, equipment);
+					ActionThenClose(callBack, messagePresenter);
 				});
 			// Navigation is switched off so the gamepad cannot move focus away from the only
 			// button while the modal is open.
