@@ -115,7 +115,7 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers
 			// twice.
 			if (_disposables.Count > 0)
 			{
-				DisposeOfObserables();
+				DisposeOfObservables();
 			}
 			_gamepadNavService.CreateDpadNavInfo(Director.Notifications);
 			_footerPresenter = _footerPresenterFactory.Create(Director.Footer.transform, string.Empty);
@@ -254,7 +254,7 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers
 		public void HideFooterObject()
 		{
 			_gamepadNavService.DestroyDpadNavInfo();
-			DisposeOfObserables();
+			DisposeOfObservables();
 			_footerPresenter.Destroy();
 		}
 
@@ -288,7 +288,7 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers
 			}));
 		}
 
-		private void DisposeOfObserables()
+		private void DisposeOfObservables()
 		{
 			foreach (var disposable in _disposables)
 			{

@@ -46,7 +46,7 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers
             // callbacks would then act on the new presenter.
             if (_disposables != null && _disposables.Count > 0)
             {
-                DisposeOfObserables();
+                DisposeOfObservables();
             }
 
             _disposables = new List<IDisposable>();
@@ -193,7 +193,7 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers
         {
             if (_disposables != null && _disposables.Count > 0)
             {
-                DisposeOfObserables();
+                DisposeOfObservables();
             }
 
             if (_presenter != null)
@@ -205,7 +205,7 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers
         /// <summary>
         /// Replaces the list rather than clearing it, so later Add calls go to a fresh list.
         /// </summary>
-        private void DisposeOfObserables()
+        private void DisposeOfObservables()
         {
             foreach (var d in _disposables)
             {
