@@ -78,7 +78,7 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers
             IShopService shopService,
             IShopController shopController,
             IWellKnownSpriteProvider spriteProvider,
-            ICharacterObservable charactrObservable,
+            ICharacterObservable characterObservable,
             IShipyardController shipyardController,
             IBankController bankController,
             IWellKnownQualityProvider wellKnownQualityProvider,
@@ -103,7 +103,7 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers
 
             this._spriteProvider = spriteProvider;
 
-            this._characterObservable = charactrObservable;
+            this._characterObservable = characterObservable;
 
             this._shipyardController = shipyardController;
 
@@ -172,10 +172,9 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers
         }
 
         /// <summary>
-        /// The parameter is written straight into ButtonEnabled, so true enables the buttons and
-        /// false disables them.
+        /// The parameter is written straight into ButtonEnabled.
         /// </summary>
-        private void UpdateButtons(bool disable)
+        private void UpdateButtons(bool enable)
         {
             if (!_gameState.IsDocked.Value)
             {
@@ -184,7 +183,7 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers
 
             foreach (var but in _buttons)
             {
-                but.ButtonEnabled = disable;
+                but.ButtonEnabled = enable;
             }
         }
 
