@@ -273,7 +273,7 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers
                     hide = !shop.QualitiesRequired.OpenFor(this._characterService.CurrentCharacter);
                     var button = this._indexPresenter.AddItem(2, shop.Name, () => { StoreIndexAndDisplayShop(shop); }, hide);
                     button.Shop = shop;
-                    button.ButtonIcon = this._spriteProvider.Sovcereigns;
+                    button.ButtonIcon = this._spriteProvider.Sovereigns;
                     _buttons.Add(button);
                 }
                 else
@@ -296,7 +296,7 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers
             hide = !shipYard.QualitiesRequired.OpenFor(this._characterService.CurrentCharacter);
             var shipyardButton = this._indexPresenter.AddItem(3, shipYard.Name, () => { StoreIndexAndDisplayShipyard(shipYard); }, hide);
             shipyardButton.Shop = shipYard;
-            shipyardButton.ButtonIcon = this._spriteProvider.Sovcereigns;
+            shipyardButton.ButtonIcon = this._spriteProvider.Sovereigns;
             _buttons.Add(shipyardButton);
         }
 

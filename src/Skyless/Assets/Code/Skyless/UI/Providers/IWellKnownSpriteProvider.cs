@@ -12,7 +12,7 @@ namespace Skyless.Assets.Code.Skyless.UI.Providers
         Sprite Mirrors { get; }
         Sprite Hearts { get; }
 
-        Sprite Sovcereigns { get; }
+        Sprite Sovereigns { get; }
         Sprite Bank { get; }
 
         Sprite GetByName(string name);

@@ -50,11 +50,7 @@ namespace Skyless.Assets.Code.Skyless.UI.Providers
             }
         }
 
-        /// <summary>
-        /// The interface member is spelled Sovcereigns; renaming it here alone would stop this
-        /// explicit implementation compiling.
-        /// </summary>
-        Sprite IWellKnownSpriteProvider.Sovcereigns
+        Sprite IWellKnownSpriteProvider.Sovereigns
         {
             get
             {
