@@ -260,7 +260,6 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers
                 // The owned count excludes units currently slotted as equipment. For example, 3
                 // owned with 1 slotted shows 2.
                 var characterHas = _characterService.CurrentCharacter.GetEffectiveQualityLevel(availability.Quality);
-                var availability1 = availability;
                 if (_equipmentService.IsSlotCategory(availability.Quality.Category))
                 {
                     characterHas -= _equipmentService.CurrentlySlottedQuantityGivenCharacterAndId(_characterService.CurrentCharacter, availability.Quality.Id);
@@ -269,8 +268,8 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers
                 var storeHolds = _characterService.CurrentCharacter.GetEffectiveQualityLevel(availability.PurchaseQuality);
 
                 var actionPresenter = _availabilityFactory.Create(ShopPanel.AvailabilitiesContainer);
-                actionPresenter.Initialize(availability, true, () => PurchaseItem(availability1), () => IncreaseItem(availability1, true), () => DecreaseItem(availability1, true), characterHas, storeHolds);
-                _disposable.Add(_characterObservable.ObserveQualityChange(availability.Quality, x => UpdateQuantityPlayerOwns(availability1.Quality, x.EffectiveLevel, true)));
+                actionPresenter.Initialize(availability, true, () => PurchaseItem(availability), () => IncreaseItem(availability, true), () => DecreaseItem(availability, true), characterHas, storeHolds);
+                _disposable.Add(_characterObservable.ObserveQualityChange(availability.Quality, x => UpdateQuantityPlayerOwns(availability.Quality, x.EffectiveLevel, true)));
                 _shopItemCollections.Add(new ShopItem { Availability = availability, Presenter = actionPresenter, IsBuy = true });
 
                 // Gamepad nav
@@ -347,7 +346,6 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers
             foreach (var availability in orderedAvailabilities)
             {
                 var characterHas = _characterService.CurrentCharacter.GetEffectiveQualityLevel(availability.Quality);
-                var availability1 = availability;
                 if (_equipmentService.IsSlotCategory(availability.Quality.Category))
                 {
                     characterHas -= _equipmentService.CurrentlySlottedQuantityGivenCharacterAndId(_characterService.CurrentCharacter, availability.Quality.Id);
@@ -356,8 +354,8 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers
                 var storeHolds = _characterService.CurrentCharacter.GetEffectiveQualityLevel(availability.PurchaseQuality);
 
                 var actionPresenter = _availabilityFactory.Create(ShopPanel.AvailabilitiesContainer);
-                actionPresenter.Initialize(availability, false, () => SellItem(availability1), () => IncreaseItem(availability1, false), () => DecreaseItem(availability1, false), characterHas, storeHolds);
-                _disposable.Add(_characterObservable.ObserveQualityChange(availability.Quality, x => UpdateQuantityPlayerOwns(availability1.Quality, x.EffectiveLevel, false)));
+                actionPresenter.Initialize(availability, false, () => SellItem(availability), () => IncreaseItem(availability, false), () => DecreaseItem(availability, false), characterHas, storeHolds);
+                _disposable.Add(_characterObservable.ObserveQualityChange(availability.Quality, x => UpdateQuantityPlayerOwns(availability.Quality, x.EffectiveLevel, false)));
                 _shopItemCollections.Add(new ShopItem { Availability = availability, Presenter = actionPresenter, IsBuy = false });
 
                 // Gamepad nav
