@@ -134,13 +134,11 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers
                     _toggledQuests.Add(quest.Id, false);
                 
                 //Create The Presenter
-                var presenter = (IQuestPresenter) _questFactory.Create(journalPresenter.Container, string.Empty);
+                var presenter = _questFactory.Create(journalPresenter.Container, string.Empty);
                 
                 //Init Presenter
                 presenter.Init(quest, _toggledQuests[quest.Id], _characterService.CurrentCharacter, _storyFormatter);
                 
-                // Copies the loop variable so the click subscription captures this quest's id.
-                var tempQuest = quest;
                 //Get Objectives
                 var objectives = _characterService.GetObjectivesForQuest(quest.Id);
                 
@@ -150,7 +148,7 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers
                     // Only objectives with level text get a row; the rest produce no presenter.
                     if (objective.LevelDescriptionOnly != null)
                     {
-                        var subPresenter = (IObjectivePresenter)_objectiveFactory.Create(presenter.SubtaskContainer, string.Empty);
+                        var subPresenter = _objectiveFactory.Create(presenter.SubtaskContainer, string.Empty);
                         subPresenter.Init(objective);
                     }
                 }
@@ -173,7 +171,7 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers
                 lastPresenter = presenter;
 
                 // Subscribe to the click handler
-                presenter.OnClickHeader.Subscribe(x => ToggleQuest(presenter, tempQuest.Id));
+                presenter.OnClickHeader.Subscribe(x => ToggleQuest(presenter, quest.Id));
             }
 
             _gamepadNavService.CreateGamepadNavInfo(_scrollPanelPresenter.GetButtonContainer(), false, false, true, true,
