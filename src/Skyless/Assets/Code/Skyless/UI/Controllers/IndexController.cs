@@ -353,10 +353,8 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers
             var areas = this.RetrieveAreas(areaIds);
             foreach (var area in areas)
             {
-                // Copies the loop variable so each button's handler moves to its own area.
-                var localArea = area;
                 var buttonName = area.Name;
-                var button = _indexPresenter.AddItem(0, buttonName, () => MoveToArea(localArea), false);
+                var button = _indexPresenter.AddItem(0, buttonName, () => MoveToArea(area), false);
                 button.Area = area;
                 _buttons.Add(button);
             }
