@@ -6,6 +6,7 @@ namespace Skyless.Assets.Code.Skyless.UI
     using System.Linq;
     using Audio.Interfaces;
     using Candlelight.UI;
+    using Game.Config;
     using Game.Handlers;
     using Game.Helpers;
     using Game.Services;
@@ -90,16 +91,16 @@ namespace Skyless.Assets.Code.Skyless.UI
             // unloaded for gameplay.
             Scene uiScene = SceneManager.CreateScene("UI");
             SceneManager.MoveGameObjectToScene(gameObject, uiScene);
-            float maxFontSizeScale = _preferences.ReturnMaxUiScale();
+            float maxUiScale = _preferences.ReturnMaxUiScale();
             // The stored scale is clamped only when applied; the preference keeps its larger
             // value.
-            float uiScale = _preferences.UIScale > maxFontSizeScale ? maxFontSizeScale : _preferences.UIScale;
+            float uiScale = _preferences.UIScale > maxUiScale ? maxUiScale : _preferences.UIScale;
 
             // Unlike UI scale, an oversized font size is written back into preferences, capped at
-            // 1.4.
-            if (_preferences.FontSize > 1.4f)
+            // the font scale's maximum.
+            if (_preferences.FontSize > DefaultPreferences.MaxFontScale)
             {
-                _preferences.FontSize = 1.4f;
+                _preferences.FontSize = DefaultPreferences.MaxFontScale;
             }
 
             Canvases.ForEach(x => x.scaleFactor = uiScale);

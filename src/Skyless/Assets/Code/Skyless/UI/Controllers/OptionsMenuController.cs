@@ -325,15 +325,14 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers
             // value inside its range.
             CheckMaxUiScaleIsValid(false, 0f);
             _uiScaleSliderPres = _sliderFactory.Create(menu.ButtonContainer, String.Empty);
-            // The lower bound is fixed at 0.75. The upper bound comes from the preferences.
-            _uiScaleSliderPres.Init("UI比例", 0.75f, 
+            // The lower bound is fixed. The upper bound comes from the preferences.
+            _uiScaleSliderPres.Init("UI比例", DefaultPreferences.MinUIScale, 
                 _preferences.ReturnMaxUiScale(0f), 
                 _preferences.UIScale, Director.SetUIScale);
             _runtimeInputHandler.MapVerticalNavigation(_fullscreenToggle.ToggleSelectable,  _uiScaleSliderPres.SliderProperty);
 
             _fontScaleSliderPres = _sliderFactory.Create(menu.ButtonContainer, String.Empty);
-            // The range 0.5 to 1.4 must stay in step with the maximum used in RestoreDefaults.
-            _fontScaleSliderPres.Init("字体比例", 0.5f,  1.4f, _preferences.FontSize, Director.SetFontScale);
+            _fontScaleSliderPres.Init("字体比例", DefaultPreferences.MinFontScale,  DefaultPreferences.MaxFontScale, _preferences.FontSize, Director.SetFontScale);
             _runtimeInputHandler.MapVerticalNavigation(_uiScaleSliderPres.SliderProperty,  _fontScaleSliderPres.SliderProperty);
 
             // This has to come after the font slider is created, because the restore button's
@@ -353,8 +352,7 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers
             _preferences.RestoreDefaults();
             var maxScale = _preferences.ReturnMaxUiScale(Screen.height);
             _uiScaleSliderPres.UpdateSlider(maxScale, _preferences.UIScale);
-            // 1.4 matches the upper bound given to the font slider when it is built.
-            _fontScaleSliderPres.UpdateSlider(1.4f, _preferences.FontSize);
+            _fontScaleSliderPres.UpdateSlider(DefaultPreferences.MaxFontScale, _preferences.FontSize);
             Director.SetUIScale(_preferences.UIScale);
             Director.SetFontScale(_preferences.FontSize);
             // The parallax toggle may not have been created, so it is only updated when present.
