@@ -72,7 +72,7 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers
             IPresenterFactory<IStatusWithWords> statusWithWordsFactory,
             IWellKnownQualityProvider wellKnownQualityProvider,
             ICharacterRepository characterRepository,
-            IRuntimeInputHandler runtineInputHandler,
+            IRuntimeInputHandler runtimeInputHandler,
             IGamepadNavService gamepadNavService,
             IUIRedrawService redrawService)
         {
@@ -87,7 +87,7 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers
             _characterRepository = characterRepository;
             _redrawService = redrawService;
             _toggledGroups = new Dictionary<string, bool>();
-            this._runtimeInputHandler = runtineInputHandler;
+            this._runtimeInputHandler = runtimeInputHandler;
             _gamepadNavService = gamepadNavService;
 
             // Registers with the redraw service so it can call RedrawProfileIfOpen when the
