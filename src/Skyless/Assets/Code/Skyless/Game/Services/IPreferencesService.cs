@@ -26,7 +26,7 @@ namespace Skyless.Assets.Code.Skyless.Game.Services
 		Resolution CurrentResolution { get; set; }
 		bool FullscreenMode { get; set; }
 		void SetupPreferences();
-		bool MatchStoredResoltuion( int width, int height );
+		bool MatchStoredResolution( int width, int height );
 		/// <summary>
 		/// The maximum UI scale depends on the screen height.
 		/// </summary>

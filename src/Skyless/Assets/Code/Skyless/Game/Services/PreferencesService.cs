@@ -176,7 +176,7 @@ namespace Skyless.Assets.Code.Skyless.Game.Services
             set { PlayerPrefs.SetInt(Keys.Parallax, value ? 1 : 0); }
         }
 
-        public bool MatchStoredResoltuion(int width, int height)
+        public bool MatchStoredResolution(int width, int height)
         {
             if(width == Screen.currentResolution.width)
             {

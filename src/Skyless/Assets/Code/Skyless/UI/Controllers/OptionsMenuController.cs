@@ -39,7 +39,7 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers
         private Action _exitCallback;
         private IGenericMenu _overview;
         private IDropdownField _qualityDropdownField;
-        private IDropdownField _resoltionDropdownField;
+        private IDropdownField _resolutionDropdownField;
         private String[] _resolutions;
         private IControlsPresenter _controlsView;
         private ISliderFieldPresenter _uiScaleSliderPres;
@@ -306,20 +306,20 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers
             _qualityDropdownField = qualityDropdown;
             // Explicit mode makes the quality dropdown follow only the links set below, rather
             // than Unity's automatic navigation.
-            var nav = _qualityDropdownField.DropwdownSelectable.navigation;
+            var nav = _qualityDropdownField.DropdownSelectable.navigation;
             nav.mode = Navigation.Mode.Explicit;
-            _qualityDropdownField.DropwdownSelectable.navigation = nav;
+            _qualityDropdownField.DropdownSelectable.navigation = nav;
 
             var matchingIndex = SetupResolutionList();
             var resolutionDropdown = _dropdownFactory.Create(menu.ButtonContainer, String.Empty);
             resolutionDropdown.Init("分辨率：", _resolutions, matchingIndex, SetResolution);
-            _resoltionDropdownField = resolutionDropdown;
+            _resolutionDropdownField = resolutionDropdown;
 
-            _runtimeInputHandler.MapVerticalNavigation(_qualityDropdownField.DropwdownSelectable,  _resoltionDropdownField.DropwdownSelectable);
+            _runtimeInputHandler.MapVerticalNavigation(_qualityDropdownField.DropdownSelectable,  _resolutionDropdownField.DropdownSelectable);
 
             _fullscreenToggle = _toggleFactory.Create(menu.ButtonContainer, String.Empty);
             _fullscreenToggle.Init("全屏：", _preferences.FullscreenMode, SetFullScreen);
-            _runtimeInputHandler.MapVerticalNavigation(resolutionDropdown.DropwdownSelectable,  _fullscreenToggle.ToggleSelectable);
+            _runtimeInputHandler.MapVerticalNavigation(resolutionDropdown.DropdownSelectable,  _fullscreenToggle.ToggleSelectable);
 
             // This clamp runs before the UI scale slider is built, so the slider opens with a
             // value inside its range.
@@ -387,7 +387,7 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers
         /// </summary>
         private void SetResolution(int resolution)
         {
-            _resoltionDropdownField.UpdateValueIndex(resolution);
+            _resolutionDropdownField.UpdateValueIndex(resolution);
             var resString = _resolutions[resolution];
             var strWidth = resString.Split('x')[0];
             var strHeight = resString.Split('x')[1];
@@ -443,7 +443,7 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers
                 if (!resolutions.Contains(resString))
                 {
                     resolutions.Add(resString);
-                    if (_preferences.MatchStoredResoltuion(res.width, res.height))
+                    if (_preferences.MatchStoredResolution(res.width, res.height))
                     {
                         foundMatch = true;
                     }

@@ -12,7 +12,7 @@ namespace Skyless.Assets.Code.Skyless.UI.Presenters.Generic.Forms
         public HyperText Label;
         public Dropdown Dropdown;
 
-        Selectable IDropdownField.DropwdownSelectable => Dropdown;
+        Selectable IDropdownField.DropdownSelectable => Dropdown;
         GameObject IDropdownField.Dropdown => Dropdown.gameObject;
 
         public override string PrefabPath => "Prefabs/UI/Views/Generic/Forms/DropdownField";

@@ -10,7 +10,7 @@ namespace Skyless.Assets.Code.Skyless.UI.Presenters.Generic.Forms
     /// </summary>
     public interface IDropdownField : IPresenter
     {
-        Selectable DropwdownSelectable { get; }
+        Selectable DropdownSelectable { get; }
         GameObject Dropdown { get; }
         void Init(string label, string[] values, int currentIndex, Action<int> onChange);
         /// <summary>
