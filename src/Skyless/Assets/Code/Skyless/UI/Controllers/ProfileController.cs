@@ -149,7 +149,6 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers
             _currentlyOpen = true;
             SetUpScrollPanel();
 
-            _profilePres = null;
             _profilePres = _profilePresenterFactory.Create(_scrollPanelPresenter.GetContent());
             _profilePres.Init(_characterService.CurrentCharacter.Name,
                 _characterRepository.ReturnAvatarImage(_characterService.CurrentCharacter.LineageFolderName),
@@ -165,13 +164,13 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers
             // Grouping and ordering use the lowercased group name, so groups that differ only in
             // case merge and sort together. The shown name comes from the first item in each
             // group.
-            var obondoStatuses = _characterService.GetPossessionsForCategories(Category.MajorLateral)
+            var majorLateralStatuses = _characterService.GetPossessionsForCategories(Category.MajorLateral)
                 .GroupBy(x => x.QualityGroup.ToLower()).OrderBy(y => y.Key);
 
             IStatusQualityCategoryPresenter lastCatPres = null;
             IStatusWithWords lastDispPres = null;
             _qualityCatPres = new List<IStatusQualityCategoryPresenter>();
-            foreach (var group in obondoStatuses)
+            foreach (var group in majorLateralStatuses)
             {
                 // Items tagged as the default group are shown under "Misc".
                 var groupName = group.Key == PresentationConstants.DEFAULT_QUALITY_GROUP_TAG
