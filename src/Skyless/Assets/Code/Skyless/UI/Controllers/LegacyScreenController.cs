@@ -233,10 +233,9 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers
             var count = 1;
             
             //Find Loco Fixtures that your successor did not inherit and add a crossout sprite
-            Slot crossOut = null;
             // Returns the single slot whose fixture is lost, or null. The negated flag is passed
             // when the captain was defeated.
-            crossOut = _legacyService.CalculateNewEquipment(_characterService.CurrentCharacter, !victory);
+            var crossOut = _legacyService.CalculateNewEquipment(_characterService.CurrentCharacter, !victory);
 
           
             for (int i = 0; i < _characterService.CurrentCharacter.AvailableSlots.Count; i++) {
