@@ -249,7 +249,7 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers
 
             var collections = new List<IAvailabilityPresenter>();
 
-            var buy = true;
+            var firstRow = true;
 
             IAvailabilityPresenter previousAvailabilityPresenter = null;
             // Only entries with a positive Cost become buy rows. Sell rows are built in a second
@@ -273,7 +273,7 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers
                 _shopItemCollections.Add(new ShopItem { Availability = availability, Presenter = actionPresenter, IsBuy = true });
 
                 // Gamepad nav
-                if (buy == true)
+                if (firstRow == true)
                 {
                     var actionNav = actionPresenter.BuyButton.navigation;
                     actionNav.mode = Navigation.Mode.Explicit;
@@ -285,7 +285,7 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers
                     iconNav.selectOnRight = actionPresenter.BuyButton;
                     actionPresenter.IconButton.navigation = iconNav;
 
-                    buy = false;
+                    firstRow = false;
                     _firstBuyItem = actionPresenter;
                 }
                 else
@@ -325,7 +325,7 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers
 
             // Reset the first-row flag and the link chain, so the sell list gets its own
             // navigation chain that is not joined to the last buy row.
-            buy = true;
+            firstRow = true;
             previousAvailabilityPresenter = null;
 
             IList<Availability> orderedAvailabilities = new List<Availability>();
@@ -359,14 +359,14 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers
                 _shopItemCollections.Add(new ShopItem { Availability = availability, Presenter = actionPresenter, IsBuy = false });
 
                 // Gamepad nav
-                if (buy == true)
+                if (firstRow == true)
                 {
                     var actionNav = actionPresenter.BuyButton.navigation;
                     actionNav.mode = Navigation.Mode.Explicit;
                     actionNav.selectOnLeft = actionPresenter.IconButton;
                     // Each list starts the same way. The first row gets explicit left and right
                     // links between its icon and its buy button, and no up link. It is remembered
-                    // as _firstBuyItem, so switching to the buy panel focuses it.
+                    // as _firstSellItem, so switching to the sell panel focuses it.
                     actionPresenter.BuyButton.navigation = actionNav;
 
                     var iconNav = actionPresenter.IconButton.navigation;
@@ -374,7 +374,7 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers
                     iconNav.selectOnRight = actionPresenter.BuyButton;
                     actionPresenter.IconButton.navigation = iconNav;
 
-                    buy = false;
+                    firstRow = false;
                     _firstSellItem = actionPresenter;
                 }
                 else
@@ -448,18 +448,18 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers
 
         private void UpdateQuantityPlayerOwns(Quality qualityChanged, int newAmount, bool buying)
         {
-            foreach (var availability in _shopItemCollections)
+            foreach (var shopItem in _shopItemCollections)
             {
                 // This compares an Availability with a Quality. The slotted count is subtracted,
                 // as in RedrawShop, so owned counts stay consistent.
-                if (availability.Availability == qualityChanged)
+                if (shopItem.Availability == qualityChanged)
                 {
                     if (_equipmentService.IsSlotCategory(qualityChanged.Category))
                     {
                         newAmount -= _equipmentService.CurrentlySlottedQuantityGivenCharacterAndId(_characterService.CurrentCharacter, qualityChanged.Id);
                     }
 
-                    availability.Presenter.UpdateQuantityIfActive(newAmount, buying);
+                    shopItem.Presenter.UpdateQuantityIfActive(newAmount, buying);
                 }
             }
         }
