@@ -57,7 +57,7 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers
             IPresenterFactory<IArtPanelPresenter> artworkFactory,
             IPresenterFactory<IShipyardPresenter> shipFactory,
             IGameState gameState,
-            IPresenterFactory<IScrollPanelPresenter> scrollPanelPresenter,
+            IPresenterFactory<IScrollPanelPresenter> panelFactory,
             IPresenterFactory<IShipAvailabilityPresenter> shipAvailabilityFactory,
             IPresenterFactory<ILocomotiveRenamingPresenter> renamingPresenterFactory,
             IPresenterFactory<IMenuButtonPresenter> buttonFactory,
@@ -73,7 +73,7 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers
             _artworkFactory = artworkFactory;
             _shipFactory = shipFactory;
             _gameState = gameState;
-            _panelFactory = scrollPanelPresenter;
+            _panelFactory = panelFactory;
             _shipAvailabilityFactory = shipAvailabilityFactory;
             _renamingPresenterFactory = renamingPresenterFactory;
             _characterService = characterService;
