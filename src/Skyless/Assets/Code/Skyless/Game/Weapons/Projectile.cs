@@ -84,7 +84,7 @@ namespace Skyless.Assets.Code.Skyless.Game.Weapons
             float arc,
             ProjectileTarget projTarget,
             IProjectileService projectileService, IGameState gamestate,
-            IUnityTime unityTime, Actor firingAgentController,
+            IUnityTime unityTime, Actor firingActor,
             string targetLayer, bool selfDestruct)
         {
             _speed = speed;
@@ -93,7 +93,7 @@ namespace Skyless.Assets.Code.Skyless.Game.Weapons
             _blastRange = blastRange;
             _blastKnockback = blastKnockback;
             _arcing = arc;
-            _firingActor = firingAgentController;
+            _firingActor = firingActor;
             _gameState = gamestate;
             _unityTime = unityTime;
             _projectileService = projectileService;
