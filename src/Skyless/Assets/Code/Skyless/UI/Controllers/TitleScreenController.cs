@@ -33,7 +33,7 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers
         private readonly IOptionsMenuController _optionsMenu;
         private readonly ICreditsController _credits;
         private readonly IPresenterFactory<ITitlescreenButtonPresenter> _titleButtonPresenterFactory;
-        private readonly IPresenterFactory<INewGamePresenter> _newGamePresenter;
+        private readonly IPresenterFactory<INewGamePresenter> _newGamePresenterFactory;
         private readonly IPresenterFactory<IMenuButtonPresenter> _buttonFactory;
         private readonly ICharacterService _characterService;
         private readonly IConfiguration _config;
@@ -57,7 +57,7 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers
         private TitleScreen _titleScreenScript;
         private string _lineageFolder;
         const int MAX_SAVE_EXAMPLES = 5;
-        private INewGamePresenter _namePres;
+        private INewGamePresenter _newGamePres;
         private List<Scene> _allScenes;
         private SkylessCharacter _legacyCharacter;
         private bool _legacyMode;
@@ -73,7 +73,7 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers
             IPresenterFactory<ISaveGamePresenter> saveGamePresenterFactory, IOptionsMenuController optionsMenu,
             ICreditsController credits, ICharacterRepository characterRepo, IMusicService musicService,
             ISFXService sfxService, IPreferencesService preferencesService,
-            IPresenterFactory<INewGamePresenter> newGamePresenter, IPresenterFactory<IMenuButtonPresenter> buttonFactory,
+            IPresenterFactory<INewGamePresenter> newGamePresenterFactory, IPresenterFactory<IMenuButtonPresenter> buttonFactory,
             ICharacterCreationController characterCreation, IPlayerInput playerInput,
             IRuntimeInputHandler runtimeInputHandler, IJsonSerializer jsonSerializer, IGamepadNavService gamepadNavService)
         {
@@ -81,7 +81,7 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers
             _titleButtonPresenterFactory = titleScreenButtonPresenterFactory;
             _scrollViewPresenterFactory = scrollViewPresenterFactory;
             _saveGameViewPresenterFactory = saveGamePresenterFactory;
-            _newGamePresenter = newGamePresenter;
+            _newGamePresenterFactory = newGamePresenterFactory;
             _buttonFactory = buttonFactory;
             _optionsMenu = optionsMenu;
             _credits = credits;
@@ -140,7 +140,6 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers
             {
                 _characterService.SetCurrentCharacter(null);
             }
-            _saveSnippets = new List<SaveFileSnippet>();
             _saveSnippets = snippets;
             _titlePresenter = _titleScreenPresenterFactory.Create(Director.HUD, string.Empty);
             _titlePresenter.Initialise(_config.GameVersion);
@@ -287,9 +286,9 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers
 
         private void CharacterCreation()
         {
-            if (_namePres != null)
+            if (_newGamePres != null)
             {
-                _namePres.Destroy();
+                _newGamePres.Destroy();
             }
             _sfxService.StopAtmosphere(1f);
             // Subscription to the sceneLoaded completed event will trigger the character creation scene to become active
@@ -490,11 +489,11 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers
             // A player without a legacy induced via the extra choices at the legacy screen will land here
             _legacyMode = false;
             Hide();
-            INewGamePresenter presenter = _newGamePresenter.Create(Director.TitleScreen, string.Empty);
+            INewGamePresenter presenter = _newGamePresenterFactory.Create(Director.TitleScreen, string.Empty);
             // ask the player if they'd like to create a legacy character
             presenter.Initialise("开始新的游戏", "死亡之后只能以新的船长继续。", "死亡之后可以重新载入，或以新的船长继续。.", "- OR -");
-            _namePres = presenter;
-            _newGameBackBtn = _buttonFactory.Create(_namePres.FooterObject);
+            _newGamePres = presenter;
+            _newGameBackBtn = _buttonFactory.Create(_newGamePres.FooterObject);
             _newGameBackBtn.WhenClickButton.Subscribe(x => Director.Crossfade(FadeTimes.Medium, ReturnFromNewGame));
             _newGameBackBtn.ButtonText = "返回";
             SetNewGameBackButtonActivity();
@@ -503,10 +502,10 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers
             // The back action for the new-game screen replaces any back action registered earlier.
             _runtimeInputHandler.SetBackAction(ReturnFromNewGame);
             // create the buttons at the bottom of the screen to allow a player to opt for legacy mode or not
-            IMenuButtonPresenter createLegacyButton = _buttonFactory.Create(_namePres.LegacyButtonContainer);
+            IMenuButtonPresenter createLegacyButton = _buttonFactory.Create(_newGamePres.LegacyButtonContainer);
             createLegacyButton.WhenClickButton.Subscribe(x => CreateNewGameMode(true));
             createLegacyButton.ButtonText = "遗产战役";
-            IMenuButtonPresenter createMercifulButton = _buttonFactory.Create(_namePres.MercifulButtonContainer);
+            IMenuButtonPresenter createMercifulButton = _buttonFactory.Create(_newGamePres.MercifulButtonContainer);
             createMercifulButton.WhenClickButton.Subscribe(x => CreateNewGameMode(false));
             createMercifulButton.ButtonText = "仁慈战役";
             _runtimeInputHandler.SetFirstSelected(createLegacyButton.Trans.gameObject);
@@ -530,7 +529,7 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers
             backNav.selectOnUp = createLegacyButton.Button;
             _newGameBackBtn.Button.navigation = backNav;
 
-            _gamepadNavService.CreateGamepadNavInfo(_namePres.FooterObject.gameObject.transform, false, false, true, true, false, true, false, false);
+            _gamepadNavService.CreateGamepadNavInfo(_newGamePres.FooterObject.gameObject.transform, false, false, true, true, false, true, false, false);
         }
 
         private void SetNewGameBackButtonActivity()
@@ -563,7 +562,7 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers
         private void ReturnFromNewGame()
         {
             _newGameBackDisposables.Clear();
-            _namePres.Destroy();
+            _newGamePres.Destroy();
             Show();
         }
 
@@ -685,7 +684,6 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers
         private void ReturnFromLoadGameScreen()
         {
             _scrollViewPresenter.Dispose();
-            _saveSnippets = new List<SaveFileSnippet>();
             // Snippets are reloaded from the repository because deletions on the load screen made
             // the cached list stale.
             _saveSnippets = _characterRepo.EnsurePresenceOfSnippets();
