@@ -10,7 +10,7 @@ namespace Skyless.Assets.Code.Skyless.UI.Interfaces
     /// </summary>
     public interface ITitleScreenController : IController
     {
-        Action InitTitleScreen(List<SaveFileSnippet> ensurePresenceOfSnippets, TitleScreen titleScreenScript);
+        Action InitTitleScreen(List<SaveFileSnippet> snippets, TitleScreen titleScreenScript);
         void NewGame();
         /// <summary>
         /// Starts a new game from the given legacy character.
