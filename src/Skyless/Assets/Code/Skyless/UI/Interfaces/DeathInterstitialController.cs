@@ -22,7 +22,7 @@ namespace Skyless.Assets.Code.Skyless.UI.Interfaces
 		#region Dependencies
 		private readonly IPresenterFactory<IDeathInterstitialPresenter> _deathPresenterFactory;
 		private readonly IPresenterFactory<IMenuButtonPresenter> _buttonFactory;
-		private readonly IPresenterFactory<IDeathChoicePresenter> _availableFacetPresenterFactory;
+		private readonly IPresenterFactory<IDeathChoicePresenter> _deathChoicePresenterFactory;
 		private readonly IGameState _gameState;
 		private readonly ISFXService _sfxService;
 		private readonly IMusicService _musicService;
@@ -41,7 +41,7 @@ namespace Skyless.Assets.Code.Skyless.UI.Interfaces
 		public DeathInterstitialController(
 			IPresenterFactory<IDeathInterstitialPresenter> deathPresenterFactory,
 			IPresenterFactory<IMenuButtonPresenter> buttonFactory,
-			IPresenterFactory<IDeathChoicePresenter> availableFacetPresenterFactory,
+			IPresenterFactory<IDeathChoicePresenter> deathChoicePresenterFactory,
 			IGameState gameState,
 			ISFXService sfxService,
 			IMusicService musicService,
@@ -51,7 +51,7 @@ namespace Skyless.Assets.Code.Skyless.UI.Interfaces
 		{
 			_deathPresenterFactory = deathPresenterFactory;
 			_buttonFactory = buttonFactory;
-			_availableFacetPresenterFactory = availableFacetPresenterFactory;
+			_deathChoicePresenterFactory = deathChoicePresenterFactory;
 			_gameState = gameState;
 			_sfxService = sfxService;
 			_musicService = musicService;
@@ -76,14 +76,14 @@ namespace Skyless.Assets.Code.Skyless.UI.Interfaces
 			quitButton.WhenClickButton.Subscribe(x => MarkCharacterDead());
 			quitButton.ButtonText = "Quit to Title Screen";
 
-			var restartChoice = _availableFacetPresenterFactory.Create(_deathPresenter.LeftContainer, string.Empty);
+			var restartChoice = _deathChoicePresenterFactory.Create(_deathPresenter.LeftContainer, string.Empty);
 			var restartButton = _buttonFactory.Create(restartChoice.ButtonContainer, string.Empty);
 			restartButton.WhenClickButton.Subscribe(x =>
 				Director.Crossfade(Constants.FadeTimes.Slow, PrepareToContinue));
 			restartButton.ButtonText = "Resume from last autosave";
 			restartChoice.Init("It is not my time!", true, "death_screen_restart");
 
-			var legacyChoice = _availableFacetPresenterFactory.Create(_deathPresenter.RightContainer, string.Empty);
+			var legacyChoice = _deathChoicePresenterFactory.Create(_deathPresenter.RightContainer, string.Empty);
 			var legacyButton = _buttonFactory.Create(legacyChoice.ButtonContainer, string.Empty);
 			legacyButton.WhenClickButton.Subscribe(x =>
 				Director.Crossfade(Constants.FadeTimes.Medium, MoveToLegacy));
