@@ -11,8 +11,8 @@ namespace Skyless.Assets.Code.Skyless.UI.FormatHelpers
         string GetTooltipDescription(Quality quality);
         string GetTooltipDescription(PossessionPresentation possession);
         /// <summary>
-        /// Picks a colour for an enhancement value; the method name is spelled "Ehancement".
+        /// Picks a colour for an enhancement value.
         /// </summary>
-        string GetColorForEhancement(int value);
+        string GetColorForEnhancement(int value);
     }
 }

@@ -63,7 +63,7 @@ namespace Skyless.Assets.Code.Skyless.UI.FormatHelpers
 				foreach (QEnhancement enhancement in from x in quality.Enhancements where x.AssociatedQuality.Id != _wellKnownQualityProvider.OccupiedHold().Id select x)
 				{
 					sb.Append("<b>");
-					sb.Append("<color=" + GetColorForEhancement(enhancement.Level) + ">");
+					sb.Append("<color=" + GetColorForEnhancement(enhancement.Level) + ">");
 					if (enhancement.Level > 0)
 					{
 						sb.Append("+");
@@ -145,7 +145,7 @@ namespace Skyless.Assets.Code.Skyless.UI.FormatHelpers
 				foreach (KeyValuePair<Quality, int> enhancement in from x in possession.Enhancements where x.Key.Id != _wellKnownQualityProvider.OccupiedHold().Id select x)
 				{
 					sb.Append("<b>");
-					sb.Append("<color=" + GetColorForEhancement(enhancement.Value) + ">");
+					sb.Append("<color=" + GetColorForEnhancement(enhancement.Value) + ">");
 					if (enhancement.Value > 0)
 					{
 						sb.Append("+");
@@ -182,7 +182,7 @@ namespace Skyless.Assets.Code.Skyless.UI.FormatHelpers
             return sb.ToString();
 		}
 
-		public string GetColorForEhancement(int value)
+		public string GetColorForEnhancement(int value)
 		{
 			if (value < 0)
 			{

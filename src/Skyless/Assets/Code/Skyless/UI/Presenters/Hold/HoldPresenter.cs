@@ -169,9 +169,9 @@ namespace Skyless.Assets.Code.Skyless.UI.Presenters.Hold
         /// </summary>
         public void SetEnhancements(KeyValuePair<int, int> quarters, KeyValuePair<int, int> hold, KeyValuePair<int, int> hull)
         {
-            Hold.text = DescribeEhancement(hold);
-            Quarters.text = DescribeEhancement(quarters);
-            Hull.text = DescribeEhancement(hull);
+            Hold.text = DescribeEnhancement(hold);
+            Quarters.text = DescribeEnhancement(quarters);
+            Hull.text = DescribeEnhancement(hull);
 
             Tooltip.Bind(Hull.transform.parent.gameObject, "Armour",
                 "This Locomotive has a base armour rating of " + hull.Key + ".");
@@ -187,14 +187,14 @@ namespace Skyless.Assets.Code.Skyless.UI.Presenters.Hold
         /// Example: (10, 0) gives "10". (10, 2) gives "10 &lt;color=...&gt;+2&lt;/color&gt;". (10,
         /// -3) gives "10 &lt;color=...&gt;-3&lt;/color&gt;".
         /// </summary>
-        private string DescribeEhancement(KeyValuePair<int, int> value)
+        private string DescribeEnhancement(KeyValuePair<int, int> value)
         {
             string text = value.Key.ToString();
             if (value.Value == 0)
             {
                 return text;
             }
-            text += " <color=" + TooltipHelper.GetColorForEhancement(value.Value) + ">";
+            text += " <color=" + TooltipHelper.GetColorForEnhancement(value.Value) + ">";
             // Negative numbers already carry their own minus sign, so only non-negative ones get a
             // "+".
             if (value.Value >= 0)
