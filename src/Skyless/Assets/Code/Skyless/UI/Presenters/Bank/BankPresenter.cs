@@ -42,7 +42,7 @@ namespace Skyless.Assets.Code.Skyless.UI.Presenters.Bank
 		#region Private attributes
 		private IList<IDisposable> _disposables = new List<IDisposable>();
 		private int _numberOfHoldItems;
-		private int _currentMaxHull;
+		private int _currentMaxHold;
 		#endregion
 
 		#region Properties
@@ -56,8 +56,8 @@ namespace Skyless.Assets.Code.Skyless.UI.Presenters.Bank
 		/// Each setter redraws the bar, so assigning either value keeps the bar and its text
 		/// current.
 		/// </summary>
-		public int NumberOfHoldItems { get { return _numberOfHoldItems; } set { _numberOfHoldItems = value; UpdateHullPercentageBar(); } }
-		public int CurrentMaxHull { get { return _currentMaxHull; } set { _currentMaxHull = value; UpdateHullPercentageBar(); } }
+		public int NumberOfHoldItems { get { return _numberOfHoldItems; } set { _numberOfHoldItems = value; UpdateHoldPercentageBar(); } }
+		public int CurrentMaxHold { get { return _currentMaxHold; } set { _currentMaxHold = value; UpdateHoldPercentageBar(); } }
 		#endregion
 
 		#region IBankPresenter implementation
@@ -129,24 +129,24 @@ namespace Skyless.Assets.Code.Skyless.UI.Presenters.Bank
 		{
 			// Max is set first so the bar is drawn against the new capacity. The second setter
 			// then redraws with both new values.
-			CurrentMaxHull = max;
+			CurrentMaxHold = max;
 			NumberOfHoldItems = current;
 		}
 
 
-		public void UpdateHullPercentageBar()
+		public void UpdateHoldPercentageBar()
 		{
 			// An empty hold shows 0 without dividing. A non-zero count with max 0 would give an
 			// infinite or NaN value, e.g. 3 items in a hold of 12 gives 0.25.
 			if (NumberOfHoldItems != 0)
 			{
-				HoldBar.value = (float)NumberOfHoldItems / (float)CurrentMaxHull;
+				HoldBar.value = (float)NumberOfHoldItems / (float)CurrentMaxHold;
 			}
 			else
 			{
 				HoldBar.value = 0.0f;
 			}
-			HoldBarText.text = "Hold: " + NumberOfHoldItems + "/" + CurrentMaxHull;
+			HoldBarText.text = "Hold: " + NumberOfHoldItems + "/" + CurrentMaxHold;
 		}
 	}
 }
