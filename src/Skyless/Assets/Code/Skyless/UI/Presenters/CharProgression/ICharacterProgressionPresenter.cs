@@ -21,7 +21,7 @@ namespace Skyless.Assets.Code.Skyless.UI.Presenters.CharProgression
         /// The stats are passed in the order irons, mirrors, veils, hearts; UpdateBaseStats keeps
         /// the same order.
         /// </summary>
-        void Init(IWellKnownQualityProvider _wellKnownQualityProvider, int irons, int mirrors, int veils, int hearts);
+        void Init(IWellKnownQualityProvider wellKnownQualityProvider, int irons, int mirrors, int veils, int hearts);
         void StorePresenters(List<IAvailableFacetPresenter> presenters);
         void UpdateBaseStats(int irons, int mirrors, int veils, int hearts);
         void DestroyFacetObjects(List<GameObject> children);
