@@ -137,7 +137,7 @@ namespace Skyless.Assets.Code.Skyless.UI.Presenters.CharProgression
 
         void LateUpdate()
         {
-            // after perample update has ran at least once, we can start checking for scroll repositioning
+            // after Update has run at least once, we can start checking for scroll repositioning
             if (!_beginScrollCheck 
                 && _facetHeightStored)
             {
