@@ -90,8 +90,7 @@ namespace Skyless.Assets.Code.Skyless.UI.Presenters.CharacterCreation
                 var currentBranch = childBranch;
 
                 //Fetch default event description of the embedded branch
-                var desc = string.Empty;
-                desc = childBranch.Description;
+                var desc = childBranch.Description;
                 // The repository copy of the event supplies the branch's default event, whose text
                 // is appended below the short description.
                 var branch = _eventRepository.Get(ambitionEvent.Id).ChildBranches.FirstOrDefault(x => x.Id == childBranch.Id);
