@@ -60,7 +60,7 @@ namespace Skyless.Assets.Code.Skyless.UI.Presenters.Credits
             {
                 Splitter.SetActive(true);
             }
-            SetSrollSpeed();
+            SetScrollSpeed();
         }
 
         private void Update()
@@ -72,7 +72,7 @@ namespace Skyless.Assets.Code.Skyless.UI.Presenters.Credits
 
             transform.Translate(Vector3.up * ScrollSpeed * Time.deltaTime);
             // The speed is re-read each frame, so holding Space takes effect from the next frame.
-            SetSrollSpeed();
+            SetScrollSpeed();
 
             // The next entry is requested only once per entry.
             if (!HasSpawnedAnother)
@@ -87,7 +87,7 @@ namespace Skyless.Assets.Code.Skyless.UI.Presenters.Credits
             }
         }
 
-        public void SetSrollSpeed()
+        public void SetScrollSpeed()
         {
             // Speed is 550 units per second while sped up, otherwise 100.
             ScrollSpeed = (Input.GetKey(KeyCode.Space) || _creditsPresenter.ShouldSpeedup) ? 550 : 100;
