@@ -42,8 +42,6 @@ namespace Skyless.Assets.Code.Skyless.UI.Presenters.Generic
         public void StorePanel(List<IMenuButtonPresenter> items)
         {
 
-            _itemButtons = new List<IMenuButtonPresenter>();
-
             _itemButtons = new List<IMenuButtonPresenter>(items.Where(x => !x.Equals(null)));
             // Top item maps to 1 and bottom item to 0; with 5 items, index 2 gives 1 - 2/4 = 0.5.
             // With one item the divisor is zero.
@@ -85,11 +83,11 @@ namespace Skyless.Assets.Code.Skyless.UI.Presenters.Generic
         private void Update()
         {
             if (!_shouldAutoScroll) return;
-            var test = _itemButtons.FirstOrDefault(x => x.CurrentlySelected);
+            var selected = _itemButtons.FirstOrDefault(x => x.CurrentlySelected);
  
-            if (test != null)
+            if (selected != null)
             {
-                var currIndex = _itemButtons.IndexOf(test);
+                var currIndex = _itemButtons.IndexOf(selected);
                 _currBtnIndex = Mathf.Clamp(currIndex, 0, _itemButtons.Count - 1);
                 _verticalPosition = _itemButtons.Count > 1 ? 1f - ((float)_currBtnIndex / (float)(_itemButtons.Count - 1)) : 1f;
                 // Eases about one sixth of the way per 60 fps frame; unscaled time keeps it moving
