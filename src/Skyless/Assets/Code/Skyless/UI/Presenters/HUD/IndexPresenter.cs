@@ -25,7 +25,7 @@ namespace Skyless.Assets.Code.Skyless.UI.Presenters.HUD
         public Transform ScrollContent;
 
         [Inject]
-        private IPresenterFactory<IIndexItemPresenter> _indexPresenterFactory;
+        private IPresenterFactory<IIndexItemPresenter> _indexItemPresenterFactory;
 
         public IndexPresenter()
         {
@@ -53,7 +53,7 @@ namespace Skyless.Assets.Code.Skyless.UI.Presenters.HUD
 
         public IIndexItemPresenter AddItem(int order, string text, Action action, bool hidden)
         {
-            var indexItemPresenter = _indexPresenterFactory.Create(ScrollContent, string.Empty);
+            var indexItemPresenter = _indexItemPresenterFactory.Create(ScrollContent, string.Empty);
             indexItemPresenter.Order = order;
             indexItemPresenter.Text = text;
             // The subscription is never stored, so it lives as long as the button's click stream.
