@@ -180,7 +180,6 @@ namespace Skyless.Assets.Code.Skyless.UI.Presenters.Shops
         /// <param name="items"></param>
         public void StorePanel(List<IAvailabilityPresenter> items)
         {
-            _itemButtons = new List<IAvailabilityPresenter>();
             _itemButtons = (items.Where(x => !x.Equals(null)).ToList());
             // Sets the starting target from the last selected index. The range 0 to 1 runs from
             // the bottom of the list to the top.
