@@ -31,7 +31,7 @@ namespace Skyless.Assets.Code.Skyless.UI.Presenters.Storylets
         public HyperText Name;
         public HyperText Description;
 
-        public bool IsDisabed
+        public bool IsDisabled
         {
             get { return !Button.interactable; }
             set { Button.interactable = !value; }
@@ -58,11 +58,9 @@ namespace Skyless.Assets.Code.Skyless.UI.Presenters.Storylets
 
             Name.text = theEvent.Name;
             
-            var text = theEvent.Description;
-            
-            Description.text = text;
+            Description.text = theEvent.Description;
 
-            IsDisabed = theEvent.IsLocked;
+            IsDisabled = theEvent.IsLocked;
             
             // Added beside the SetOnClick handler, so a click plays the sound and runs onClick.
             Button.onClick.AddListener(() =>
