@@ -12,7 +12,7 @@ namespace Skyless.Assets.Code.Unity.Extensions.UI
         bool _scrollerVisible;
 
         const float _scrollFadeWait = 0.2f;
-        const float _scrollFadeSpeed = 0.5f;
+        const float _scrollFadeDuration = 0.5f;
 
         public Color ScrollHandleColor;
 
@@ -20,7 +20,7 @@ namespace Skyless.Assets.Code.Unity.Extensions.UI
         public Image BottomBorder;
         
         Image _handleRectImage;
-        Color _handeRectEndColor;
+        Color _handleRectEndColor;
         IDisposable _fadeOutScroller;
 
         private const float TOLERANCE = .05f;
@@ -48,10 +48,10 @@ namespace Skyless.Assets.Code.Unity.Extensions.UI
 
             // Same color as the handle with alpha 0. The handle starts hidden and fades back to
             // this color.
-            _handeRectEndColor = new Color(ScrollHandleColor.r,ScrollHandleColor.g,ScrollHandleColor.b,0);
+            _handleRectEndColor = new Color(ScrollHandleColor.r,ScrollHandleColor.g,ScrollHandleColor.b,0);
             
             if (_handleRectImage != null) {
-                _handleRectImage.color = _handeRectEndColor;
+                _handleRectImage.color = _handleRectEndColor;
             }
 
         }
@@ -101,11 +101,11 @@ namespace Skyless.Assets.Code.Unity.Extensions.UI
         IEnumerator FadeOutScroller() {
             yield return new WaitForSeconds(_scrollFadeWait);
             float wait = 0;
-            while (wait < _scrollFadeSpeed && _handleRectImage != null) {
+            while (wait < _scrollFadeDuration && _handleRectImage != null) {
                 // Adds the fixed timestep per rendered frame, so the 0.5 fade length counts in
                 // frames, not in real seconds.
                 wait += Time.fixedDeltaTime;
-                _handleRectImage.color = Color.Lerp(ScrollHandleColor, _handeRectEndColor, wait / _scrollFadeSpeed);
+                _handleRectImage.color = Color.Lerp(ScrollHandleColor, _handleRectEndColor, wait / _scrollFadeDuration);
                 yield return null;
             }
             // _fadeOutScroller is not reset here, so Update will not start another fade until a
