@@ -1,6 +1,7 @@
 using System;
 using Skyless.Assets.Code.Skyless.Game.Enums;
 using Skyless.Assets.Code.Skyless.Game.Services;
+using Skyless.Assets.Code.Skyless.Game.Spawning;
 using Xunit;
 
 namespace Skyless.Tests
@@ -62,6 +63,22 @@ namespace Skyless.Tests
             Run("wait 6");
             Assert.Equal(OverheatState.Normal, character.OverheatState);
             Assert.Contains("Tooltip(Clone)/Panel/Body: text \"0%\"", Hover("HeatBar(Clone)/TooltipObj"));
+        }
+
+        /// <summary>
+        /// Despawning the marauder's scene while it hunts the captain, within range, leaves it alive and still
+        /// counted in that scene.
+        /// </summary>
+        [Fact]
+        public void AnAgentInRangeOutlivesItsScenesDespawn()
+        {
+            var marauder = UnityEngine.Object.FindObjectOfType<AgentController>();
+            WaitFor(() => marauder.CurrentPassion != null);
+            var agents = Get<IAgentService>();
+            var scene = marauder.GetComponent<AgentBehaviour>().SceneBehaviour;
+            agents.DespawnScene(scene);
+            Assert.True(marauder != null);
+            Assert.True(agents.AnySpawnedInScene(scene));
         }
 
         /// <summary>

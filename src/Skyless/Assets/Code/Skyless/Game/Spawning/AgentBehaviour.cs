@@ -92,12 +92,14 @@ namespace Skyless.Assets.Code.Skyless.Game.Spawning
             return DistanceToPlayer() > DespawnDistance();
         }
 
-        public void Despawn()
+        public bool Despawn()
         {
             if (OutOfRange())
             {
                 Remove();
+                return true;
             }
+            return false;
         }
         /// <summary>
         /// Unregisters from the node graph before destroying the object, so the graph holds no

@@ -97,7 +97,8 @@ namespace Skyless.Assets.Code.Skyless.Game.Spawning
 
         /// <summary>
         /// The matches are copied with ToList first, because removing entries while enumerating the
-        /// dictionary itself would throw.
+        /// dictionary itself would throw. An agent still within range of the player is neither
+        /// destroyed nor dropped from tracking.
         /// </summary>
         public void DespawnScene(SceneBehaviour sceneBehaviour)
         {
@@ -105,8 +106,10 @@ namespace Skyless.Assets.Code.Skyless.Game.Spawning
                 x.Value == sceneBehaviour).ToList();
             foreach (var agentInScene in agentsInScene)
             {
-                agentInScene.Key.Despawn();
-                _agentsInScenes.Remove(agentInScene.Key);
+                if (agentInScene.Key.Despawn())
+                {
+                    _agentsInScenes.Remove(agentInScene.Key);
+                }
             }
         }
     }
